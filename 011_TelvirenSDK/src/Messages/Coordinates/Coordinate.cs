@@ -1,0 +1,24 @@
+using Telviren.SDK.Interfaces.Messages.Coordinates;
+using Telviren.SDK.ProtocolBuffers.Ontology;
+using Telviren.SDK.ProtocolBuffers.Types;
+
+namespace Telviren.SDK.Messages.Coordinates
+{
+    /// <summary>
+    /// Generic coordinate.
+    /// </summary>
+    public class Coordinate : ICoordinate
+    {
+        /// <summary>
+        /// Carries the flag passed in by the factories from the message's SystemCoordinate field.
+        /// </summary>
+        public bool SystemCoordinate { get; set; }
+
+		/// <summary>
+		/// Protected, so only derived coordinate types can create one.
+		/// </summary>
+		protected Coordinate (bool systemCoordinate) {
+            SystemCoordinate = systemCoordinate;
+        }
+    }
+}

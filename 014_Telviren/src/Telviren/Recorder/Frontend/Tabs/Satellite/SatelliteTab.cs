@@ -1,0 +1,62 @@
+using System;
+using System.Linq;
+using Telviren.Recorder.Frontend.Interfaces;
+using Telviren.Recorder.Frontend.Core;
+
+namespace Telviren.Recorder.Frontend.Tabs.Satellite
+{
+    public partial class SatelliteTab : UserControlView
+    {
+        public IApplication Application { get; private set; }
+
+        public ITabPresenter TabPresenter { get; private set; }
+
+        object _lock = new object();     
+
+        public SatelliteTab()
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>
+        /// Runs on whatever thread raises GpsReading; the lock keeps readings from overlapping, and
+        /// Draw takes its own lock as well.
+        /// </summary>
+        void gpsService_GpsReading(object sender, GpsReadingEventArgs e)
+        {
+            lock (_lock)
+            {
+                skyControl1.Draw(e.GPSReading);
+            }
+        }
+
+        public SatelliteTab(IApplication application)
+            : this()
+        {
+            this.Application = application;
+
+            // Only the first IGPSService is used; with none registered the tab shows an empty sky.
+            var gpsService = application.Services.OfType<IGPSService>().FirstOrDefault();
+
+            if (gpsService != null)
+            {
+                // The handler is never removed, so the service keeps this tab alive for as long as
+                // it lives.
+                gpsService.GpsReading += new EventHandler<GpsReadingEventArgs>(gpsService_GpsReading);
+            }
+        }
+
+        public SatelliteTab(IApplication application, ITabPresenter dockedPresenter)
+            : this(application)
+        {
+            this.Application = application;
+            this.TabPresenter = dockedPresenter;
+        }
+
+        private void skyControl1_Load(object sender, EventArgs e)
+        {
+
+        }
+    }
+
+}

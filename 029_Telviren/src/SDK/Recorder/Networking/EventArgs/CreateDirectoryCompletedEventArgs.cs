@@ -1,0 +1,38 @@
+using System; 
+using Telviren.Recorder.ControlMessages; 
+using Telviren.SDK.Recorder.Interfaces; 
+using Telviren.SDK.Recorder.Interfaces.EventArgs; 
+ 
+ 
+namespace Telviren.SDK.Recorder.Networking.EventArgs 
+{ 
+	/// <summary> 
+	/// Event args for a async create directory method 
+	/// </summary> 
+	internal class CreateDirectoryCompletedEventArgs : AsyncCompletedEventArgs, ICreateDirectoryCompletedEventArgs, IAsyncCompletedEventArgs 
+	{ 
+		/// <summary>
+		/// The response is ignored, so Error is always null.
+		/// </summary>
+		public CreateDirectoryCompletedEventArgs(object userState, ResponseBase response) : base(null, false, userState) 
+		{ 
+		} 
+ 
+		#region Implementation of IAsyncCompletedEventArgs 
+		bool IAsyncCompletedEventArgs.Cancelled 
+		{ 
+			get { return Cancelled; } 
+		} 
+ 
+		Exception IAsyncCompletedEventArgs.Error 
+		{ 
+			get { return Error; } 
+		} 
+ 
+		object IAsyncCompletedEventArgs.UserState 
+		{ 
+			get { return UserState; } 
+		} 
+		#endregion 
+	} 
+} 

@@ -1,0 +1,44 @@
+using System;
+using ExifLib;
+
+namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
+{
+	public class ExifSummary
+	{
+		public double Altitude = 0.0;
+		public DateTime Date;
+		public double[] Latitude;
+		public double[] Longitude;
+		public bool Valid = false;
+		public int ProjectNr = 0;
+		public int FrameNr = 0;
+		public double[] Timestamp;
+		public string Url;
+
+		public ExifSummary(ExifReader reader,string url)
+		{
+			try
+			{
+				Valid = false;
+				var goodAlt = reader.GetTagValue<double>(ExifTags.GPSAltitude, out Altitude);
+				goodAlt = reader.GetTagValue<double[]>(ExifTags.GPSLongitude, out Longitude);
+				goodAlt = reader.GetTagValue<double[]>(ExifTags.GPSLatitude, out Latitude);
+				goodAlt = reader.GetTagValue<double[]>(ExifTags.GPSTimeStamp, out Timestamp);
+				goodAlt = reader.GetTagValue(ExifTags.DateTime, out Date);
+
+				// ProjectNr is the GPS time of day in whole seconds, so photos sharing a timestamp
+				// form one project. For example, 10:05:03 gives 36000 + 300 + 3 = 36303.
+				ProjectNr = (int)(3600 * Timestamp[0]) + (int)(60 * Timestamp[1]) + (int)Timestamp[2];
+				// The frame number is stored in the altitude tag and truncated. For example, 12.9
+				// gives 12.
+				FrameNr = (int)this.Altitude;
+				this.Url = url;
+			}
+			catch (Exception ex)
+			{
+				Valid = true;
+				Console.WriteLine(ex);
+			}
+		}
+	}
+}

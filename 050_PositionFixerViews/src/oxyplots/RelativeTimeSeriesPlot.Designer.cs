@@ -1,0 +1,26 @@
+namespace PositionFixer.Views.oxyplots
+{
+    partial class RelativeTimeSeriesPlot
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            this.AutoScaleDimensions = new System.Drawing.SizeF(12F, 25F);
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
+            this.Name = "RelativeTimeSeriesPlot";
+            this.Size = new System.Drawing.Size(831, 828);
+            this.ResumeLayout(false);
+        }
+    }
+}
