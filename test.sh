@@ -1,0 +1,25 @@
+#!/usr/bin/env bash
+# Builds the whole solution and runs every test project; the last line is "N passed, N failed".
+set -euo pipefail
+cd "$(dirname "$0")"
+need=()
+command -v mono >/dev/null || need+=(mono-devel)
+command -v xvfb-run >/dev/null || need+=(xvfb)
+command -v xauth >/dev/null || need+=(xauth)
+[ -e /usr/lib/libgdiplus.so ] || [ -e /usr/lib/x86_64-linux-gnu/libgdiplus.so.0 ] || need+=(libgdiplus)
+if [ ${#need[@]} -gt 0 ]; then
+  apt-get update -qq
+  DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null
+fi
+dotnet build Telviren.sln -nologo -v:q -clp:NoSummary
+runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+passed=0; failed=0; status=0
+for dll in tests/*/bin/Debug/*.Tests.dll; do
+  xml=$(mktemp)
+  MONO_IOMAP=all xvfb-run -a mono "$runner" "$dll" -noappdomain -xml "$xml" || status=1
+  read -r p f < <(python3 -c "import sys,xml.etree.ElementTree as E;a=E.parse(sys.argv[1]).getroot().findall('assembly');print(sum(int(x.get('passed'))for x in a),sum(int(x.get('failed'))+int(x.get('errors',0))for x in a))" "$xml")
+  passed=$((passed+p)); failed=$((failed+f)); rm -f "$xml"
+done
+[ "$failed" -eq 0 ] || status=1
+echo "$passed passed, $failed failed"
+exit $status
