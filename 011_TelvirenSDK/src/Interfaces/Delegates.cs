@@ -3,6 +3,11 @@ using Telviren.SDK.Interfaces.Events;
 
 namespace Telviren.SDK.Interfaces
 {
+    /// <summary>
+    /// Tells that the sender has finished its work.
+    /// </summary>
+    public delegate void CompletedEventHandler(object sender);
+
     public delegate void LayerAddedEventHandler(object sender, ILayerAddedEventArgs args);
 
     public delegate void LayerRemovedEventHandler(object sender, ILayerRemovedEventArgs args);

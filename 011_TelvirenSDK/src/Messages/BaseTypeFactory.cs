@@ -9,7 +9,6 @@ using Telviren.SDK.ProtocolBuffers.Coordinates;
 using Telviren.SDK.ProtocolBuffers.Data;
 using ProtoBuf;
 using Coordinate = Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate;
-using Data = Telviren.SDK.ProtocolBuffers.Data.Data;
 using Metadata = Telviren.SDK.ProtocolBuffers.Data.Metadata;
 
 namespace Telviren.SDK.Messages {
@@ -172,10 +171,10 @@ namespace Telviren.SDK.Messages {
             return retVal;
         }
 
-        public static Data Transform(IData input) {
+        public static ProtocolBuffers.Data.Data Transform(IData input) {
             // Unrecognised IData kinds return null, and no DataId, coordinates or stream indices
             // are attached.
-            Data retVal = null;
+            ProtocolBuffers.Data.Data retVal = null;
 
             if (input is Interfaces.Messages.Data.IText) {
                 retVal = Transform((Interfaces.Messages.Data.IText)input);
@@ -202,8 +201,8 @@ namespace Telviren.SDK.Messages {
             return retVal;
         }
 
-        private static Data Transform(Interfaces.Messages.Data.IText input) {
-            var retVal = new Data();
+        private static ProtocolBuffers.Data.Data Transform(Interfaces.Messages.Data.IText input) {
+            var retVal = new ProtocolBuffers.Data.Data();
             retVal.Metadata = new Metadata();
             retVal.Metadata.Codec = new Codec();
             retVal.Metadata.Codec.MajorType = Codec.CodecType.TEXT;
@@ -217,8 +216,8 @@ namespace Telviren.SDK.Messages {
             return retVal;
         }
 
-        private static Data Transform(Interfaces.Messages.Data.IVideo input) {
-            var retVal = new Data();
+        private static ProtocolBuffers.Data.Data Transform(Interfaces.Messages.Data.IVideo input) {
+            var retVal = new ProtocolBuffers.Data.Data();
             retVal.Metadata = new Metadata();
             retVal.Metadata.Codec = new Codec();
             retVal.Metadata.Codec.MajorType = Codec.CodecType.MEDIA;
@@ -257,7 +256,7 @@ namespace Telviren.SDK.Messages {
             // DataFormat and Resolution are cast to uint to fit the protobuf fields.
             props.DataFormat = (uint)ladybugVideoCodec.DataFormat;
             props.Stippled = ladybugVideoCodec.Stippled;
-            props.StippledFormat = ladybugVideoCodec.StippledFormat;
+            props.StippledFormat = (LadybugCodecProperties.LadybugStippledFormat)ladybugVideoCodec.StippledFormat;
             props.Resolution = (uint)ladybugVideoCodec.Resolution;
             props.Border = new LadybugImageBorder(ladybugVideoCodec);
             props.ImageInfo = new LadybugImageInfo(ladybugVideoCodec);
@@ -269,7 +268,7 @@ namespace Telviren.SDK.Messages {
             // default value.
             var retVal = new MediaCodecProperties {
                 CodecIdSpecified = true,
-                CodecId = input.VideoCodec.Codec
+                CodecId = (MediaCodecProperties.MediaCodecId)input.VideoCodec.Codec
             };
             return retVal;
         }
@@ -282,13 +281,13 @@ namespace Telviren.SDK.Messages {
             retVal.CodedWidth = input.VideoCodec.CodedWidth;
             retVal.CodedHeight = input.VideoCodec.CodedHeight;
             retVal.IsKeyFrame = input.KeyFrame;
-            retVal.PixelFormat = input.VideoCodec.PixelFormat;
+            retVal.PixelFormat = (VideoCodecProperties.PixelFormatType)input.VideoCodec.PixelFormat;
 
             return retVal;
         }
 
-        public static Data Transform(IAudio input) {
-            var retVal = new Data();
+        public static ProtocolBuffers.Data.Data Transform(IAudio input) {
+            var retVal = new ProtocolBuffers.Data.Data();
             retVal.Metadata = new Metadata();
             retVal.Metadata.Codec = new Codec();
             retVal.Metadata.Codec.MajorType = Codec.CodecType.MEDIA;
@@ -297,7 +296,7 @@ namespace Telviren.SDK.Messages {
             retVal.Metadata.Codec.Properties = new CodecProperties();
 
             var mediaProps = new MediaCodecProperties();
-            mediaProps.CodecId = input.AudioCodec.Codec;
+            mediaProps.CodecId = (MediaCodecProperties.MediaCodecId)input.AudioCodec.Codec;
 
             var audioProps = new AudioCodecProperties();
             audioProps.Channels = input.AudioCodec.Channels;

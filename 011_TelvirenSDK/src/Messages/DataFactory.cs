@@ -13,8 +13,6 @@ using Telviren.SDK.Messages.Types;
 using Telviren.SDK.ProtocolBuffers;
 using Telviren.SDK.ProtocolBuffers.Coordinates;
 using Telviren.SDK.ProtocolBuffers.Data;
-using Telviren.SDK.ProtocolBuffers.Ontology;
-using Telviren.SDK.ProtocolBuffers.Types;
 using Telviren.SDK.ProtocolBuffers.Attributes;
 using Telviren.SDK.Decoding.Codecs;
 using Coordinate = Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate;

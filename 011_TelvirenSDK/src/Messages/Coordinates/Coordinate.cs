@@ -1,6 +1,4 @@
 using Telviren.SDK.Interfaces.Messages.Coordinates;
-using Telviren.SDK.ProtocolBuffers.Ontology;
-using Telviren.SDK.ProtocolBuffers.Types;
 
 namespace Telviren.SDK.Messages.Coordinates
 {

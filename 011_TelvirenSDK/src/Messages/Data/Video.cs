@@ -5,7 +5,6 @@ namespace Telviren.SDK.Messages.Data
 
     using Telviren.SDK.Decoding.Interfaces.Media;
     using Telviren.SDK.Interfaces.Messages.Data;
-    using Telviren.SDK.Interfaces.Messages.Media;
     using Telviren.SDK.Interfaces.Messages.Types;
     using Telviren.SDK.Messages.Coordinates;
     using Telviren.SDK.Messages.Media;

@@ -48,7 +48,7 @@ namespace Telviren.SDK.Messages.Media
 
                 if (ladybugCodecProperties.StippledFormatSpecified)
                 {
-                    StippledFormat = ladybugCodecProperties.StippledFormat;
+                    StippledFormat = (LadybugStippledFormat)ladybugCodecProperties.StippledFormat;
                 }
                 else
                 {

@@ -10,7 +10,7 @@ using Telviren.SDK.Networking.Messages;
 using Telviren.SDK.Networking.ZeroMQ.Providers;
 using Telviren.SDK.ProtocolBuffers;
 using Telviren.SDK.ProtocolBuffers.Data;
-using Telviren.SDK.ProtocolBuffers.Data.Codec;
+using static Telviren.SDK.ProtocolBuffers.Data.Codec;
 
 namespace Telviren.SDK.Networking.ZeroMQ
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using ProtoBuf;
 using System.Xml;
 using System.Xml.Serialization;
-using Telviren.SDK.ProtocolBuffers.Communication;
 using IEnumerable = System.Collections.IEnumerable;
 using ProtoBuf.Meta;
 

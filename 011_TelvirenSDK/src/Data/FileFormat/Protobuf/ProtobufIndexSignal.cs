@@ -4,7 +4,7 @@ using System.Linq;
 using Telviren.SDK.Data.FileFormat.Signals;
 using Telviren.SDK.Data.Types;
 using Telviren.SDK.Interfaces;
-using Telviren.SDK.ProtocolBuffers.Coordinates.Time;
+using static Telviren.SDK.ProtocolBuffers.Coordinates.Time;
 
 namespace Telviren.SDK.Data.FileFormat.Protobuf
 {

@@ -1,6 +1,6 @@
 using Telviren.SDK.Data.FileFormat.Signals;
 using Telviren.SDK.Interfaces;
-using Telviren.SDK.ProtocolBuffers.Coordinates.Time;
+using static Telviren.SDK.ProtocolBuffers.Coordinates.Time;
 
 namespace Telviren.SDK.Data.FileFormat.Protobuf
 {

@@ -1,5 +1,4 @@
 using System.IO;
-using Telviren.SDK.Data.FileFormat.Common;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Messages;
 using Telviren.SDK.Messages;

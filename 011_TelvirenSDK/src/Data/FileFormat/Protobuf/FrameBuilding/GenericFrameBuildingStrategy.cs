@@ -1,6 +1,6 @@
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.ProtocolBuffers;
-using Telviren.SDK.ProtocolBuffers.Coordinates.Time;
+using static Telviren.SDK.ProtocolBuffers.Coordinates.Time;
 using Telviren.SDK.Interfaces.Signals;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,7 @@ using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Coordinates;
 using Telviren.SDK.Interfaces.Signals;
 using Telviren.SDK.ProtocolBuffers.Coordinates;
-using Telviren.SDK.ProtocolBuffers.Coordinates.Time;
+using static Telviren.SDK.ProtocolBuffers.Coordinates.Time;
 using System;
 using System.Collections.Generic;
 using System.Linq;

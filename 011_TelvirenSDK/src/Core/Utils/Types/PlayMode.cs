@@ -1,0 +1,10 @@
+namespace Core.Utils.Types
+{
+    /// <summary>
+    /// State a player command sets.
+    /// </summary>
+    internal enum PlayMode
+    {
+        Stop = 0,
+    }
+}

@@ -1,0 +1,23 @@
+namespace Telviren.SDK.Interfaces
+{
+    /// <summary>
+    /// Where a recording lives: a folder of streams, or a single file.
+    /// </summary>
+    public interface IRecordingInfo
+    {
+        /// <summary>
+        /// Full path of the recording folder, or of the file for a file recording.
+        /// </summary>
+        string Path { get; }
+
+        /// <summary>
+        /// True when the recording is a single file.
+        /// </summary>
+        bool isFile { get; }
+
+        /// <summary>
+        /// Extension of the recording file; empty for a folder.
+        /// </summary>
+        string FileExtension { get; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Telviren.SDK.Interfaces.Messages.Commands
+{
+    /// <summary>
+    /// Base type for the commands a message carries.
+    /// </summary>
+    public interface ICommand
+    {
+    }
+}

@@ -1,0 +1,9 @@
+namespace Telviren.SDK.Interfaces.Messages.Coordinates
+{
+    /// <summary>
+    /// Base type for the coordinates that give a time.
+    /// </summary>
+    public interface ITimeCoordinate : ICoordinate
+    {
+    }
+}
