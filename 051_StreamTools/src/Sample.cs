@@ -177,9 +177,9 @@ namespace StreamTools
                     if (currentTime >= rangeStartTime && currentTime <= rangeEndTime)
                     {
                         inputData.Seek((long)entry.Offset, SeekOrigin.Begin);
-                        // Each sample is a Base128 length-prefixed BaseType at the offset stored
+                        // Each sample is a Fixed32 length-prefixed BaseType at the offset stored
                         // in the index.
-                        BaseType baseType = Serializer.DeserializeWithLengthPrefix<BaseType>(inputData, PrefixStyle.Base128);
+                        BaseType baseType = Serializer.DeserializeWithLengthPrefix<BaseType>(inputData, PrefixStyle.Fixed32);
                         streamWriter.Write(baseType);
                     }
                     Console.Write("\r{0:0.00%}", (double) i/relevant.Count);

@@ -21,8 +21,8 @@ namespace StreamTools
             // printed and null is returned instead of an operation.
             if (args.Length < 4)
             {
-                Console.WriteLine("Usage: {0} {1} <input dir> <output dir> <0%-100%> [0%-100%] ...", Name, Path.GetFileName(Assembly.GetExecutingAssembly().Location));
-                Console.WriteLine("Example: {0} {1} SomeRecording SampledRecording 40%-50%", Name, Path.GetFileName(Assembly.GetExecutingAssembly().Location));
+                Console.WriteLine("Usage: {1} {0} <input dir> <output dir> <0%-100%> [0%-100%] ...", Name, Path.GetFileName(Assembly.GetExecutingAssembly().Location));
+                Console.WriteLine("Example: {1} {0} SomeRecording SampledRecording 40%-50%", Name, Path.GetFileName(Assembly.GetExecutingAssembly().Location));
                 return null;
             }
 

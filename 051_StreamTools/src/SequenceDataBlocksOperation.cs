@@ -33,7 +33,7 @@ namespace StreamTools
                     try
                     {
                         offset = stream.Position;
-                        BaseType item = Serializer.DeserializeWithLengthPrefix<BaseType>(stream, PrefixStyle.Base128);
+                        BaseType item = Serializer.DeserializeWithLengthPrefix<BaseType>(stream, PrefixStyle.Fixed32);
                         long endOffset = stream.Position;
                         // The output files are created from the first item only; later items must
                         // have the same block count and order, or the indexing into outputStreams
@@ -55,7 +55,7 @@ namespace StreamTools
                             BaseType toWrite = Serializer.DeepClone(item);
                             toWrite.Data.Clear();
                             toWrite.Data.Add(item.Data[i]);
-                            Serializer.SerializeWithLengthPrefix(outputStreams[i], toWrite, PrefixStyle.Base128);
+                            Serializer.SerializeWithLengthPrefix(outputStreams[i], toWrite, PrefixStyle.Fixed32);
                             outputStreams[i].Flush();
                         }
                     }

@@ -49,8 +49,8 @@ namespace StreamTools
                 var ctr = 0;
                 foreach (IndexEntry entry in indexEntries)
                 {
-                    // Index entries use a Fixed32 length prefix, while data items use Base128.
-                    Serializer.SerializeWithLengthPrefix(indices, entry, PrefixStyle.Fixed32);
+                    // Index entries use a Base128 length prefix, while data items use Fixed32.
+                    Serializer.SerializeWithLengthPrefix(indices, entry, PrefixStyle.Base128);
                     if (++ctr%1000 == 0)
                     {
                         Console.Write("\r{0:0.0}%", 100.0*ctr/indexEntries.Count);
@@ -92,7 +92,7 @@ namespace StreamTools
                     Telviren.SDK.ProtocolBuffers.BaseType baseType;
                     try
                     {
-                        baseType = Serializer.DeserializeWithLengthPrefix<BaseType>(currentInput, PrefixStyle.Base128);
+                        baseType = Serializer.DeserializeWithLengthPrefix<BaseType>(currentInput, PrefixStyle.Fixed32);
                     }
                     catch (Exception e)
                     {
@@ -101,7 +101,7 @@ namespace StreamTools
                         // so the index can hold fewer entries than the inputs.
                         continue;
                     }
-                    Serializer.SerializeWithLengthPrefix(data, baseType, PrefixStyle.Base128);
+                    Serializer.SerializeWithLengthPrefix(data, baseType, PrefixStyle.Fixed32);
 
                     // Mutates the shared entry in place; the caller's list then carries output
                     // offsets.

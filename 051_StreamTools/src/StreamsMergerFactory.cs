@@ -16,7 +16,7 @@ namespace StreamTools
             // parent directory and the output directory.
             if (args.Length < 4)
             {
-                Console.WriteLine("Usage: merge <stream name> <input directory> <output directory>");
+                Console.WriteLine("Usage: Merge <stream name> <input directory> <output directory>");
                 return null;
             }
 
