@@ -80,14 +80,14 @@ namespace Telviren.SDK.GIS
         private void Parse(double value)
         {
             this.IsNegative = (value < 0);
-            value = Math.Abs(value);
-            this.Degrees = Math.Floor(value);
+            value = System.Math.Abs(value);
+            this.Degrees = System.Math.Floor(value);
             double fractionalMinutes = (value - this.Degrees) * 60;
-            double fractionalSeconds = (fractionalMinutes - Math.Floor(fractionalMinutes)) * 60;
-            double fractionalTenths = (fractionalSeconds - Math.Floor(fractionalSeconds)) * 10;
-            this.Minutes = Math.Floor(fractionalMinutes);
-            this.Seconds = Math.Floor(fractionalSeconds);
-            this.Tenths = Math.Floor(fractionalTenths);
+            double fractionalSeconds = (fractionalMinutes - System.Math.Floor(fractionalMinutes)) * 60;
+            double fractionalTenths = (fractionalSeconds - System.Math.Floor(fractionalSeconds)) * 10;
+            this.Minutes = System.Math.Floor(fractionalMinutes);
+            this.Seconds = System.Math.Floor(fractionalSeconds);
+            this.Tenths = System.Math.Floor(fractionalTenths);
             this.Value = this.Degrees * 100 + fractionalMinutes;
         }
 

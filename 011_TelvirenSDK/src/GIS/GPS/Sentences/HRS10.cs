@@ -36,7 +36,7 @@ namespace Telviren.SDK.GIS.GPS.Sentences
                     // e.g. 900 then 100 adds 1 s.
                     if (count < prev)
                     {
-                        int dif = (int)Math.Ceiling((double)((prev - count) / 1000.0));
+                        int dif = (int)System.Math.Ceiling((double)((prev - count) / 1000.0));
                         span = span.Add(TimeSpan.FromSeconds(dif));
                     }
                 }

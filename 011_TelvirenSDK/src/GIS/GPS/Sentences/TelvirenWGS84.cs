@@ -55,7 +55,7 @@ namespace Telviren.SDK.GIS.GPS.Sentences
                                 fixedGps.Position.Latitude = new PositionalDegree();
                                 // The sign of the parsed value picks S or W; the value passes
                                 // through double on its way to decimal.
-                                fixedGps.Position.Latitude.Direction = lat.IsNegative ? Direction.S : Direction.N;
+                                fixedGps.Position.Latitude.Direction = lat.IsNegative ? Direction.South : Direction.North;
                                 fixedGps.Position.Latitude.Degrees = (decimal)((double)lat.Value);
                             }
                             break;
@@ -64,7 +64,7 @@ namespace Telviren.SDK.GIS.GPS.Sentences
                             if (lon.IsValid)
                             {
                                 fixedGps.Position.Longitude = new PositionalDegree();
-                                fixedGps.Position.Longitude.Direction = lon.IsNegative ? Direction.W : Direction.E;
+                                fixedGps.Position.Longitude.Direction = lon.IsNegative ? Direction.West : Direction.East;
                                 fixedGps.Position.Longitude.Degrees = (decimal)((double)lon.Value);
                             }
                             break;
