@@ -1,4 +1,3 @@
-using Telviren.SDK.GIS.Sbas;
 using System;
 using System.Globalization;
 using System.Linq;

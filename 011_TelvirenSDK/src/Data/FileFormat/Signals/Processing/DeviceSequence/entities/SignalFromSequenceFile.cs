@@ -1,4 +1,3 @@
-using Telviren.SDK.GIS.GPS.Formats;
 using System.Globalization;
 using System.IO;
 using System.Linq;
