@@ -18,7 +18,7 @@ namespace Telviren.SDK.Decoding
         public int ImageQuality
         {
             get { return _imageQuality; }
-            set { _imageQuality = Math.Min(MaximumImageQuality, Math.Max(MinimumImageQuality, value)); }
+            set { _imageQuality = System.Math.Min(MaximumImageQuality, System.Math.Max(MinimumImageQuality, value)); }
         }
 
         // the requested "speed" of this call. If this is false, then the caller might be 

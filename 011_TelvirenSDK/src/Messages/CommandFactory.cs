@@ -64,13 +64,13 @@ namespace Telviren.SDK.Messages
             {
                 var serialCommand = (Interfaces.Messages.Commands.ISerialCommand)command;
                 cmd.MyType = ProtocolBuffers.Commands.Command.Type.SERIAL;
-                SerialCommand sc = new SerialCommand();
+                ProtocolBuffers.Commands.SerialCommand sc = new ProtocolBuffers.Commands.SerialCommand();
                 // The serial bytes are copied, so later changes to the caller's buffer do not
                 // alter the message.
                 sc.Buffer = new byte[serialCommand.Buffer.Length];
                 Buffer.BlockCopy(serialCommand.Buffer, 0, sc.Buffer, 0, sc.Buffer.Length);
                 // Written to the extension field numbered by SERIAL, mirroring the PTZ case.
-                Extensible.AppendValue<SerialCommand>(cmd, (int)cmd.MyType, sc);
+                Extensible.AppendValue<ProtocolBuffers.Commands.SerialCommand>(cmd, (int)cmd.MyType, sc);
             }
             return cmd;
         }

@@ -118,7 +118,7 @@ namespace Telviren.SDK.Messages {
                     AudioCodecProperties acdp = Extensible.GetValue<AudioCodecProperties>(mcdp, 400);
                   // Unlike text, audio passes DataId and Buffer through without checking whether
                   // they are specified.
-                  retval = new Audio(input.DataId, input.Buffer, new AudioCodec(TransformAudio(mcdp.CodecId), acdp.Channels, acdp.SampleRate));
+                  retval = new Data.Audio(input.DataId, input.Buffer, new AudioCodec(TransformAudio(mcdp.CodecId), acdp.Channels, acdp.SampleRate));
                     break;
                 }
             }

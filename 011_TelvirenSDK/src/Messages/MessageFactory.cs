@@ -56,7 +56,7 @@ namespace Telviren.SDK.Messages
 
         public IVideoCodec GetVideoCodec(VideoCodecType codec, PixelFormatType pixelformat, uint width, uint height, uint codedWidth, uint codedHeight)
         {
-            return new VideoCodec(codec, pixelformat, width, height, codedWidth, codedHeight);
+            return new Media.VideoCodec(codec, pixelformat, width, height, codedWidth, codedHeight);
         }
 
 

@@ -189,6 +189,7 @@ namespace Telviren.SDK.ProtocolBuffers
         /// <summary>
         /// Tag 50 is far apart from the others; it stays fixed for wire compatibility.
         /// </summary>
+        private string _ProjectionRef;
         [ProtoMember(50, IsRequired = false, Name = @"ProjectionRef", DataFormat = ProtoBuf.DataFormat.Default)]
         [XmlIgnore]
         public string ProjectionRef

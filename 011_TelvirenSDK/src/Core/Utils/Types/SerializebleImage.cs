@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using ProtoBuf;
 using System.Drawing;
+using Telviren.SDK.Data.Types;
 
 namespace Core.Utils.Types {
 	/// <summary>

@@ -2,7 +2,6 @@ namespace Telviren.SDK.Data.FileFormat.Legacy
 {
   using Telviren.SDK.Data.FileFormat.Signals;
   using Telviren.SDK.Data.Types;
-  using Telviren.SDK.Extensions;
   using Telviren.SDK.Interfaces;
   using Telviren.SDK.Interfaces.Events;
 

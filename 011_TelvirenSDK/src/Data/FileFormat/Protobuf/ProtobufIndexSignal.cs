@@ -229,7 +229,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
                 IndexSignalInfo result = new IndexSignalInfo()
                 {
                     median = (long)median,
-                    variance = (long)Math.Sqrt(variance),
+                    variance = (long)System.Math.Sqrt(variance),
                     Hz = CalculateHz(coordinate.Second, (long)median),
                     error = errorPackets
                 };
