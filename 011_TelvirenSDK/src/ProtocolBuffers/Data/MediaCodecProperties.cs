@@ -16,7 +16,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data {
         /// FFmpeg's codec numbers, the same as VideoCodecType and AudioCodecType, so they convert
         /// by a cast; every number passes through unchanged, named here or not.
         /// </summary>
-        [global::ProtoBuf.ProtoContract(Name="MediaCodecId", EnumPassthru=true)]
+        [global::ProtoBuf.ProtoContract(Name="MediaCodecId")]
         public enum MediaCodecId {
 
             /// <summary>

@@ -13,7 +13,7 @@ namespace Telviren.SDK.ProtocolBuffers.Units
         /// The numbers are those of Interfaces.Enumerations.Units, and the two convert by a cast;
         /// every number of that enum passes through unchanged.
         /// </summary>
-        [ProtoContract(Name = "UnitType", EnumPassthru = true)]
+        [ProtoContract(Name = "UnitType")]
         public enum UnitType
         {
             /// <summary>

@@ -14,6 +14,11 @@ namespace Telviren.SDK.Decoding.Interfaces.Media
         /// <summary>
         /// G.711 mu-law samples (AV_CODEC_ID_PCM_MULAW).
         /// </summary>
-        G711 = 0x10006
+        G711 = 0x10006,
+
+        /// <summary>
+        /// MPEG audio layer 3 (AV_CODEC_ID_MP3).
+        /// </summary>
+        MP3 = 0x15001
     }
 }
