@@ -3,18 +3,18 @@ using System;
 namespace Telviren.SDK.GIS
 {
     /// <summary>
-    /// Degree/radian conversion; for example 180.0.ToRadians() gives Math.PI.
+    /// Degree/radian conversion; for example 180.0.ToRadians() gives System.Math.PI.
     /// </summary>
     public static class ExtensionMethods
     {
         public static double ToRadians(this double val)
         {
-            return val*Math.PI/180;
+            return val*System.Math.PI/180;
         }
 
         public static double ToDegrees(this double val)
         {
-            return val*180/Math.PI;
+            return val*180/System.Math.PI;
         }
 
         /// <summary>
@@ -22,12 +22,12 @@ namespace Telviren.SDK.GIS
         /// </summary>
         public static double ToRadians(this int val)
         {
-            return val*Math.PI/180;
+            return val*System.Math.PI/180;
         }
 
         public static double ToDegrees(this int val)
         {
-            return val*180/Math.PI;
+            return val*180/System.Math.PI;
         }
     }
 }

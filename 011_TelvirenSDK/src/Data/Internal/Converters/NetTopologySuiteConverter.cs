@@ -128,7 +128,7 @@ namespace Telviren.SDK.Data.Internal.Converters {
     /// </summary>
     /// <param name="geometry">NTS geometry object</param>
     /// <returns>A list of Telviren coordinates</returns>
-    internal static IEnumerable<ICoordinate> WrapCoordinates(GeoAPI.Geometries.IGeometry geometry) {
+    internal static IEnumerable<ICoordinate> WrapCoordinates(this GeoAPI.Geometries.IGeometry geometry) {
       return WrapCoordinates(geometry.Coordinates);
     }
 
@@ -137,7 +137,7 @@ namespace Telviren.SDK.Data.Internal.Converters {
     /// </summary>
     /// <param name="geometry">NTS geometry object</param>
     /// <returns>Telviren' geometry object</returns>
-    internal static IGeometryInternal WrapGeometry(GeoAPI.Geometries.IGeometry geometry) {
+    internal static IGeometryInternal WrapGeometry(this GeoAPI.Geometries.IGeometry geometry) {
       // first, try convert into 'primitive' types
       // point
       if(geometry is GeoAPI.Geometries.IPoint) {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Telviren.SDK.Data.Events;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Geometries;
-using Telviren.SDK.Interfaces.Layers;
 using System.Threading;
 
 namespace Telviren.SDK.Data.Internal.Layer

@@ -23,7 +23,7 @@ namespace Telviren.SDK.Interfaces.Messages.Data
         /// <summary>
         /// Attributes of the data.
         /// </summary>
-        IList<IAttribute> Attributes { get; }
+        IList<Attributes.IAttribute> Attributes { get; }
         /// <summary>
         /// Indices of the streams the data belongs to.
         /// </summary>

@@ -12,6 +12,6 @@ namespace Telviren.SDK.Interfaces.Messages.Events
         /// <summary>
         /// Attributes of the event.
         /// </summary>
-        System.Collections.Generic.IList<IAttribute> Attributes { get; }
+        System.Collections.Generic.IList<Attributes.IAttribute> Attributes { get; }
     }
 }
