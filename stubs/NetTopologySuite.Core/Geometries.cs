@@ -81,7 +81,12 @@ namespace NetTopologySuite.Geometries
 
         public IGeometry Envelope { get { var g = _factory.ToGeometry(EnvelopeInternal); g.SRID = SRID; return g; } }
 
-        public string AsText() { return new IO.WKTWriter().Write(this); }
+        /// <summary>Writes Z values where present, without the ISO "Z" tag, as 1.x did.</summary>
+        public string AsText()
+        {
+            var text = new IO.WKTWriter { HandleOrdinates = Ordinates.XYZ }.Write(this);
+            return System.Text.RegularExpressions.Regex.Replace(text, "([A-Z]) Z ?\\(", "$1 (");
+        }
         public byte[] AsBinary() { return new IO.WKBWriter().Write(this); }
 
         public IGeometry ConvexHull() { return FromNts2(Nts2.To(this).ConvexHull()); }

@@ -20,7 +20,7 @@ namespace NetTopologySuite.IO
         /// <summary>A null or malformed text throws; an "SRID=n;" prefix sets the SRID.</summary>
         public IGeometry Read(string wellKnownText)
         {
-            var g = new N2.IO.WKTReader { IsOldNtsCoordinateSyntaxAllowed = false }.Read(wellKnownText);
+            var g = new N2.IO.WKTReader { IsOldNtsCoordinateSyntaxAllowed = true }.Read(wellKnownText);
             var r = Nts2.From(g, _factory, (HandleOrdinates & Ordinates.Z) != 0);
             if (g.SRID <= 0) r.SRID = _factory.SRID;
             return r;

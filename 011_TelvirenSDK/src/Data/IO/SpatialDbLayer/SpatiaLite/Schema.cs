@@ -8,15 +8,9 @@ using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
 using GeoAPI.Geometries;
-using Telviren.SDK.Data.IO.Contracts;
 using Telviren.SDK.Interfaces;
-using Telviren.SDK.Interfaces.Data;
 using Telviren.SDK.Interfaces.Geometries;
-using Telviren.SDK.Serialization;
-using Telviren.SDK.Serialization.Contracts;
 using Newtonsoft.Json;
-using AdapterNames = Telviren.SDK.Data.IO.Contracts.AdapterNames;
-using Geometry = Telviren.SDK.Interfaces.Geometries.Geometry;
 
 namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
 {

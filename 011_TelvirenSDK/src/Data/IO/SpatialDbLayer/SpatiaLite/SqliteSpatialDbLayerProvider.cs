@@ -48,7 +48,8 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
 
         public bool Open(FileInfo url, bool create)
         {
-            _connection = new SQLiteConnection("Data Source=" + url.FullName + ";Version=3;Pooling=True;"); 
+            // With create false a missing file fails to open instead of being made.
+            _connection = new SQLiteConnection("Data Source=" + url.FullName + ";Version=3;Pooling=True;FailIfMissing=" + !create + ";");
             _connection.Open();
 
             // Enable referential integrity when using FKs
@@ -65,7 +66,10 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
             try
             {
 
-                ExecuteNonQuery(SpatiaLiteSQLProvider.LoadExtension("mod_spatialite"));
+                // Extensions must be enabled first; SQL's load_extension() stays unauthorised in
+                // System.Data.SQLite, so the extension is loaded through the connection.
+                _connection.EnableExtensions(true);
+                _connection.LoadExtension("mod_spatialite");
             }
             catch (SQLiteException se)
             {

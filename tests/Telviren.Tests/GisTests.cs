@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Telviren.SDK.Data;
+using Telviren.SDK.Data.Entities;
+using Telviren.SDK.Data.Exceptions;
+using Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite;
+using Telviren.SDK.Interfaces;
+using Telviren.SDK.Interfaces.Geometries;
+using Xunit;
+
+namespace Telviren.Tests
+{
+    public class GisTests : IDisposable
+    {
+        private readonly DirectoryInfo _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "gis-" + Guid.NewGuid().ToString("N")));
+
+        public void Dispose()
+        {
+            _dir.Delete(true);
+        }
+
+        [Fact]
+        public void LayerFeaturesComeFromWktAndWkbAndRaiseTheirLayersEvents()
+        {
+            var factory = new LayerFactory();
+            var layer = factory.Layer("roads");
+            var added = new List<IFeatureAddedEventArgs>();
+            var removed = new List<IFeature>();
+            layer.FeatureAdded += (s, a) => added.Add(a);
+            layer.FeatureRemoved += (s, a) => removed.Add(a.Feature);
+
+            var line = layer.Features.Add("LINESTRING (4.9 52.3 1, 5.1 52.4 2)", 4326);
+            var copy = layer.Features.Add(line.Geometry.ToWkb(true), 4326);
+
+            Assert.IsAssignableFrom<ILineString>(copy.Geometry);
+            Assert.Equal(4326, copy.Geometry.SRID);
+            Assert.Equal("LINESTRING Z(4.9 52.3 1, 5.1 52.4 2)", copy.Geometry.ToWkt(true).Replace(" (", "("));
+            Assert.Equal(new[] { line, copy }, added.Select(a => a.Feature));
+            Assert.All(added, a => Assert.Same(layer, a.Layer));
+
+            layer.Features.Remove(line);
+            Assert.Equal(new[] { line }, removed);
+            Assert.Equal(1, layer.Features.Count);
+        }
+
+        [Fact]
+        public void BadWktIsAParsingErrorAndADuplicateAttributeIsRefused()
+        {
+            var factory = new LayerFactory();
+            Assert.Throws<GeometryParsingException>(() => factory.Feature("LINESTRING (1 2,", 4326));
+            var feature = factory.Feature("POINT (1 2)", 4326);
+            feature.Attributes.Add("name", "a");
+            Assert.Throws<ArgumentException>(() => feature.Attributes.Add("name", "b"));
+            Assert.Null(feature.Attributes["other"]);
+        }
+
+        [Fact]
+        public void SpatialDatabaseTableIsQueriedByBoundingBoxAndNearestNeighbour()
+        {
+            var factory = new LayerFactory();
+            using (var db = new SqliteSpatialDbLayerProvider())
+            {
+                db.Open(new FileInfo(Path.Combine(_dir.FullName, "points.sqlite")), true);
+                db.CreateTable("poi", new List<KeyValuePair<string, Type>>
+                {
+                    new KeyValuePair<string, Type>("the_geom", typeof(IGeometry)),
+                    new KeyValuePair<string, Type>("name", typeof(string))
+                });
+                var features = new[] { "POINT (1 1 0)", "POINT (2 2 0)", "POINT (8 8 0)" }.Select((wkt, i) =>
+                {
+                    var f = factory.Feature(wkt, 4326);
+                    f.Attributes.Add("name", "p" + i);
+                    return f;
+                }).ToList();
+                var ids = db.Insert("poi", features);
+                Assert.Equal(new[] { 1, 2, 3 }, ids);
+
+                var inBox = db.Retrieve("poi", new BoundingBoxQuery("POLYGON ((0 0, 0 3, 3 3, 3 0, 0 0))"));
+                Assert.Equal(new[] { "p0", "p1" }, inBox.Features.Select(f => (string)f.Attributes["name"].Value).OrderBy(n => n));
+
+                var nearest = db.Retrieve("poi", new NearestNeighbourQuery("POLYGON ((0 0, 0 10, 10 10, 10 0, 0 0))", "POINT (7 7)", 1));
+                Assert.Equal("p2", nearest.Features.Single().Attributes["name"].Value);
+            }
+        }
+
+        [Fact]
+        public void OpeningAMissingDatabaseWithoutCreateFails()
+        {
+            using (var db = new SqliteSpatialDbLayerProvider())
+            {
+                Assert.ThrowsAny<Exception>(() => db.Open(new FileInfo(Path.Combine(_dir.FullName, "none.sqlite")), false));
+                Assert.False(File.Exists(Path.Combine(_dir.FullName, "none.sqlite")));
+            }
+        }
+    }
+}
