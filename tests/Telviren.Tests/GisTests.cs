@@ -5,6 +5,7 @@ using System.Linq;
 using Telviren.SDK.Data;
 using Telviren.SDK.Data.Entities;
 using Telviren.SDK.Data.Exceptions;
+using Telviren.SDK.Data.IO.Ply;
 using Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Geometries;
@@ -54,6 +55,35 @@ namespace Telviren.Tests
             feature.Attributes.Add("name", "a");
             Assert.Throws<ArgumentException>(() => feature.Attributes.Add("name", "b"));
             Assert.Null(feature.Attributes["other"]);
+        }
+
+        [Fact]
+        public void LayerPointsWrittenAsPlyAreParsedBackWithProjectionAndColours()
+        {
+            var layer = new LayerFactory().Layer("cloud");
+            foreach (var wkt in new[] { "POINT (4.5 52.25 1.5)", "POINT (4.75 52 -2)" })
+                layer.Features.Add(wkt, 4326).Attributes.Add("COLOR", System.Drawing.Color.FromArgb(10, 20, 30));
+            var path = Path.Combine(_dir.FullName, "cloud.ply");
+            PlyWriter.Write(PlyCreator.From(layer), path);
+
+            PlyFile ply;
+            using (var reader = new StreamReader(path))
+                ply = new PlyParser().Parse(reader);
+
+            Assert.Equal(4326, ply.Elements[ply.ElementTypes["projection"]].Single().GetValue("SRID"));
+            var vertices = ply.Elements[ply.ElementTypes["vertex"]];
+            Assert.Equal(2, vertices.Length);
+            Assert.Equal(52.25f, vertices[0].GetValue("y"));
+            Assert.Equal(-2f, vertices[1].GetValue("z"));
+            Assert.Equal((byte)30, vertices[1].GetValue("diffuse_blue"));
+        }
+
+        [Fact]
+        public void PlyWithTooFewRowsOrNoHeaderEndIsRefused()
+        {
+            var parser = new PlyParser();
+            Assert.Throws<FormatException>(() => parser.Parse(new StringReader("ply\nformat ascii 1.0\nelement vertex 2\nproperty float x\nend_header\n1\n")));
+            Assert.Throws<FormatException>(() => parser.Parse(new StringReader("ply\nformat ascii 1.0\nelement vertex 0\n")));
         }
 
         [Fact]
