@@ -5,6 +5,7 @@ using System.Linq;
 using Telviren.SDK.Data;
 using Telviren.SDK.Data.Entities;
 using Telviren.SDK.Data.Exceptions;
+using Telviren.SDK.Data.FileFormat.TelvirenProject;
 using Telviren.SDK.Data.IO.Ply;
 using Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite;
 using Telviren.SDK.Interfaces;
@@ -76,6 +77,30 @@ namespace Telviren.Tests
             Assert.Equal(52.25f, vertices[0].GetValue("y"));
             Assert.Equal(-2f, vertices[1].GetValue("z"));
             Assert.Equal((byte)30, vertices[1].GetValue("diffuse_blue"));
+        }
+
+        [Fact]
+        public void ProjectKmlIsReadIntoLineFeaturesWithColourAndData()
+        {
+            var path = Path.Combine(_dir.FullName, "TelvirenProject.kml");
+            File.WriteAllText(path,
+                "<kml xmlns='http://www.opengis.net/kml/2.2'><Document><Document><name>rec</name>" +
+                "<Placemark><Style><LineStyle><color>ff1e140a</color></LineStyle></Style>" +
+                "<ExtendedData><Data name='Time'><value>2020-01-01T10:00:00</value></Data></ExtendedData>" +
+                "<LineString><coordinates>4.9,52.3,30 5.0,52.4,30</coordinates></LineString></Placemark>" +
+                "</Document></Document></kml>");
+
+            var project = new TelvirenKmlProject();
+            Assert.True(project.OpenDocument(new FileInfo(path)));
+
+            var feature = project.Layer.Features.Single();
+            Assert.Equal("LINESTRING (4.9 52.3, 5 52.4)", feature.Geometry.ToWkt());
+            Assert.Equal("2020-01-01T10:00:00", feature.Attributes["Time"].Value);
+            Assert.Equal((byte)10, feature.Attributes["COLOR_R"].Value);
+            Assert.Equal((byte)30, feature.Attributes["COLOR_B"].Value);
+
+            File.WriteAllText(path, "<kml xmlns='http://www.opengis.net/kml/2.2'><Document><Placemark><Point><coordinates>1,2</coordinates></Point></Placemark></Document></kml>");
+            Assert.False(project.OpenDocument(new FileInfo(path)));
         }
 
         [Fact]
