@@ -8,6 +8,7 @@ using Telviren.SDK.Data.Exceptions;
 using Telviren.SDK.Data.FileFormat.TelvirenProject;
 using Telviren.SDK.Data.IO.Ply;
 using Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite;
+using Telviren.SDK.GIS;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Geometries;
 using Xunit;
@@ -138,6 +139,22 @@ namespace Telviren.Tests
                 var nearest = db.Retrieve("poi", new NearestNeighbourQuery("POLYGON ((0 0, 0 10, 10 10, 10 0, 0 0))", "POINT (7 7)", 1));
                 Assert.Equal("p2", nearest.Features.Single().Attributes["name"].Value);
             }
+        }
+
+        [Fact]
+        public void UtmOfTheCentralMeridianAndTheSouthAndDistanceInMetres()
+        {
+            var onMeridian = WGS84Utilities.ToUtm(0, 3);
+            Assert.Equal("31 N 500000 0", onMeridian.ToString());
+            var south = WGS84Utilities.ToUtm(-10, 117);
+            Assert.Equal("S", south.Hemi);
+            Assert.Equal(50, south.Zone);
+            Assert.InRange(south.Northing, 8893000m, 8895000m);
+            Assert.Throws<ArgumentOutOfRangeException>(() => WGS84Utilities.ToUtm(85, 0));
+
+            var metres = WGS84Utilities.DistanceBetweenPointsInMeters(
+                new GeoAPI.Geometries.Coordinate(117, 30), new GeoAPI.Geometries.Coordinate(117, 30.001));
+            Assert.InRange(metres, 110.3, 111.3);
         }
 
         [Fact]

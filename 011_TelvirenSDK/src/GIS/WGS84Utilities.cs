@@ -48,7 +48,7 @@ namespace Telviren.SDK.GIS
             var result = new UTMResult();
 
             //longituinal zone
-            int longZone = Convert.ToInt32(Math.Floor((lon + 180) / 6) + 1);
+            int longZone = Convert.ToInt32(System.Math.Floor((lon + 180) / 6) + 1);
 
 
             double falseEasting = 500000; //constant default falseEasting
@@ -58,7 +58,7 @@ namespace Telviren.SDK.GIS
             var latZones = "CDEFGHJKLMNPQRSTUVWXX";
             // The index is floor(lat/8 + 10). For example -80 gives 0 ('C') and 84 gives 20.5, so
             // 20. The doubled X lets 72–84 stay in band X.
-            char latZone = latZones.ElementAt(Convert.ToInt32(Math.Floor(lat / 8 + 10)));
+            char latZone = latZones.ElementAt(Convert.ToInt32(System.Math.Floor(lat / 8 + 10)));
 
             //correct zone number for exceptional cases
             if (longZone == 31 && latZone == 'V' && lon >= 3) { longZone++; longOrigin += (6).ToRadians(); } // Norway
@@ -83,7 +83,7 @@ namespace Telviren.SDK.GIS
 
             double k0 = 0.9996; //scale on central meridian
             // This is about 0.0818192 for WGS84.
-            double e = Math.Sqrt(f * (2 - f)); //eccentricity
+            double e = System.Math.Sqrt(f * (2 - f)); //eccentricity
 
             double n = f / (2 - f);
             double n2 = n * n, n3 = n * n * n, n4 = n * n * n * n, n5 = n * n * n * n * n, n6 = n * n * n * n * n * n;
@@ -104,26 +104,26 @@ namespace Telviren.SDK.GIS
                       };
 
             // These take the longitude offset from the zone's central meridian, not the latitude.
-            double cosLat = Math.Cos(longRad);
-            double sinLat = Math.Sin(longRad);
-            double t = Math.Tan(latRad);
+            double cosLat = System.Math.Cos(longRad);
+            double sinLat = System.Math.Sin(longRad);
+            double t = System.Math.Tan(latRad);
             // Together with the next line this turns tan(lat) into the tangent of the conformal
             // latitude, held in tauPrime2.
-            double tauPrime = Math.Sinh(e * Trig.Atanh(e * t / Math.Sqrt(1 + (t * t))));
-            double tauPrime2 = t * Math.Sqrt(1 + tauPrime * tauPrime) - tauPrime * Math.Sqrt(1 + t * t);
-            double xiPrime = Math.Atan2(tauPrime2, cosLat);
-            double etaPrime = Trig.Asinh(sinLat / Math.Sqrt(tauPrime2 * tauPrime2 + cosLat * cosLat));
+            double tauPrime = System.Math.Sinh(e * Trig.Atanh(e * t / System.Math.Sqrt(1 + (t * t))));
+            double tauPrime2 = t * System.Math.Sqrt(1 + tauPrime * tauPrime) - tauPrime * System.Math.Sqrt(1 + t * t);
+            double xiPrime = System.Math.Atan2(tauPrime2, cosLat);
+            double etaPrime = Trig.Asinh(sinLat / System.Math.Sqrt(tauPrime2 * tauPrime2 + cosLat * cosLat));
 
             //northing series
             double xi = xiPrime;
             // j runs from 1 to 6, so the NaN placeholder in alpha[0] is never read.
             for (int j = 1; j != 7; j++)
-                xi += alpha[j] * Math.Sin(2 * j * xiPrime) * Math.Cosh(2 * j * etaPrime);
+                xi += alpha[j] * System.Math.Sin(2 * j * xiPrime) * System.Math.Cosh(2 * j * etaPrime);
 
             //easting series
             double eta = etaPrime;
             for (int j = 1; j != 7; j++)
-                eta += alpha[j] * Math.Cos(2 * j * xiPrime) * Math.Sinh(2 * j * etaPrime);
+                eta += alpha[j] * System.Math.Cos(2 * j * xiPrime) * System.Math.Sinh(2 * j * etaPrime);
 
             // k0 scales the central meridian to 0.9996 of true length.
             double easting = k0 * A * eta;
@@ -143,8 +143,8 @@ namespace Telviren.SDK.GIS
             }
 
             // Three decimals on a meter value keeps millimeters.
-            decimal easting6 = Math.Round(Convert.ToDecimal(easting), 3); //round to millimeters
-            decimal northing6 = Math.Round(Convert.ToDecimal(northing), 3); //round to millimeters
+            decimal easting6 = System.Math.Round(Convert.ToDecimal(easting), 3); //round to millimeters
+            decimal northing6 = System.Math.Round(Convert.ToDecimal(northing), 3); //round to millimeters
 
             result.Zone = longZone;
             result.Easting = easting6;
