@@ -1,7 +1,7 @@
 namespace Telviren.SDK.Interfaces.Events
 {
     /// <summary>
-    /// Common base of the SDK's event data interfaces.
+    /// Base type for the data of the SDK's events.
     /// </summary>
     public interface IEventArgs
     {
