@@ -8,6 +8,7 @@ using Telviren.SDK.Recorder.Interfaces;
 using Telviren.SDK.Recorder.Interfaces.EventArgs; 
 using Telviren.SDK.Recorder.Networking.Commands; 
 using Telviren.SDK.Recorder.Networking.EventArgs; 
+using PropertyAvailability = Telviren.SDK.Recorder.Interfaces.PropertyAvailability;
  
 namespace Telviren.SDK.Recorder.Data 
 { 

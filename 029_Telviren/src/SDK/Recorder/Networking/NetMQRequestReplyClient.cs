@@ -11,7 +11,7 @@ namespace Telviren.SDK.Recorder.Networking
 	/// </summary>
 	internal class NetMQRequestReplyClient : IDisposable
 	{
-		public class MessageReceivedEventArgs : EventArgs
+		public class MessageReceivedEventArgs : System.EventArgs
 		{
 			public byte[] Message { get; private set; }
 
@@ -156,7 +156,7 @@ namespace Telviren.SDK.Recorder.Networking
 	        var handler = Aborted;
 	        if (handler != null)
 	        {
-	            handler(this, EventArgs.Empty);
+	            handler(this, System.EventArgs.Empty);
 	        }
 	    }
 

@@ -17,6 +17,7 @@ using Telviren.SDK.Recorder.Interfaces.EventArgs;
 using Telviren.SDK.Recorder.Networking.EventArgs;
 using ProtoBuf;
 using Telviren.SDK.Recorder.Interfaces.Enumerations;
+using Property = Telviren.Recorder.ControlMessages.Property;
  
 namespace Telviren.SDK.Recorder.Networking
 {
@@ -955,8 +956,9 @@ namespace Telviren.SDK.Recorder.Networking
         }
 
         /// <summary>
-        /// The file must hold one Pipeline with a fixed 32-bit length prefix. A missing file, a
-        /// decode failure or a send failure is swallowed, and then no completion event follows.
+        /// The file must start with a Pipeline with a Base128 length prefix, as the Pipeline Builder
+        /// writes it. A missing file, a decode failure or a send failure is swallowed, and then no
+        /// completion event follows.
         /// </summary>
         public void SendPipelineToRecorder(string pipelinePath, object userState)
         {
@@ -968,7 +970,7 @@ namespace Telviren.SDK.Recorder.Networking
                 {
                     using (var stream = File.Open(pipelinePath, FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
-                        var pipeline = ProtoBuf.Serializer.DeserializeWithLengthPrefix<Pipeline>(stream, PrefixStyle.Fixed32);
+                        var pipeline = ProtoBuf.Serializer.DeserializeWithLengthPrefix<Pipeline>(stream, PrefixStyle.Base128);
                         SendPipelineToRecorder(pipeline, userState);
                     }
                 }
@@ -1000,7 +1002,6 @@ namespace Telviren.SDK.Recorder.Networking
                                                            Pipeline = pipeline
                                                        });
             var entry = new RequestEntry(message.Request.Id, userState, OnPipelineSendCompleted);
-            StoreRequestEntry(entry);
             SendMessage(message, entry);
         }
 
@@ -1015,7 +1016,6 @@ namespace Telviren.SDK.Recorder.Networking
             // Start
             var message = _builder.GenerateMessage(MessageType.START_PIPELINE, (RequestBase x) => x.StartPipelineRequest);
             var entry = new RequestEntry(message.Request.Id, userState, OnStartCompleted);
-            StoreRequestEntry(entry);
             SendMessage(message, entry);
         }
 
@@ -1027,8 +1027,7 @@ namespace Telviren.SDK.Recorder.Networking
         public void AutoCalibrateGrabbers(object userState)
         {
             var message = _builder.GenerateMessage(MessageType.AUTO_CALIBRATE, (RequestBase x) => x.AutoCalibrateRequest);
-            var entry = new RequestEntry(message.Request.Id, userState, OnStopCompleted);
-            StoreRequestEntry(entry);
+            var entry = new RequestEntry(message.Request.Id, userState, OnAutoCalibrateCompleted);
             SendMessage(message, entry);
         }
 
@@ -1039,10 +1038,9 @@ namespace Telviren.SDK.Recorder.Networking
 
         public void StopPipelineAsync(object userState)
         {
-            var message = _builder.GenerateMessage(MessageType.STOP_PIPELINE, (RequestBase x) => x.StartPipelineRequest);
+            var message = _builder.GenerateMessage(MessageType.STOP_PIPELINE, (RequestBase x) => x.StopPipelineRequest);
             var entry = new RequestEntry(message.Request.Id, userState, OnStopCompleted);
 
-            StoreRequestEntry(entry);
             SendMessage(message, entry);
         }
 
@@ -1063,6 +1061,14 @@ namespace Telviren.SDK.Recorder.Networking
             if (StopCompleted != null)
             {
                 StopCompleted(this, new AsyncCompletedEventArgs(null, false, entry.UserState));
+            }
+        }
+
+        private void OnAutoCalibrateCompleted(RequestEntry entry, MessageBase message)
+        {
+            if (AutoCalibrateCompleted != null)
+            {
+                AutoCalibrateCompleted(this, System.EventArgs.Empty);
             }
         }
 
@@ -1218,7 +1224,6 @@ namespace Telviren.SDK.Recorder.Networking
                        };
             var message = _builder.GenerateMessage(MessageType.DELETE_PATH, (RequestBase x) => x.DeletePathRequest, data);
             var entry = new RequestEntry(message.Request.Id, userState, OnDeletePathCompleted);
-            StoreRequestEntry(entry);
             SendMessage(message, entry);
         }
 
@@ -1231,7 +1236,6 @@ namespace Telviren.SDK.Recorder.Networking
         {
             var message = _builder.GenerateMessage(MessageType.DISCOVER_DEVICES, (RequestBase x) => x.DiscoverDevicesRequest);
             var entry = new RequestEntry(message.Request.Id, userState, OnDiscoverDevicesCompleted);
-            StoreRequestEntry(entry);
             SendMessage(message, entry);
         }
 
@@ -1249,7 +1253,6 @@ namespace Telviren.SDK.Recorder.Networking
                        };
             var message = _builder.GenerateMessage(MessageType.RENAME_PATH, (RequestBase x) => x.RenamePathRequest, data);
             var entry = new RequestEntry(message.Request.Id, userState, OnRenamePathCompleted);
-            StoreRequestEntry(entry);
             SendMessage(message, entry);
         }
 
@@ -1268,7 +1271,6 @@ namespace Telviren.SDK.Recorder.Networking
             var message = _builder.GenerateMessage(MessageType.GET_PROPERTY_VALUE_SUGGESTIONS,
                              (RequestBase x) => x.GetPropertyValueSuggestionsRequest, data);
             var entry = new RequestEntry(message.Request.Id, userState, OnGetPropertyValueSuggestionsCompleted);
-            StoreRequestEntry(entry);
             SendMessage(message, entry);
             
         }
@@ -1277,7 +1279,6 @@ namespace Telviren.SDK.Recorder.Networking
         {
             var message = _builder.GenerateMessage(MessageType.GET_PIPELINE, (RequestBase x) => x.GetPipelineRequest);
             var entry = new RequestEntry(message.Request.Id, userState, OnGetPipelineCompleted);
-            StoreRequestEntry(entry);
             SendMessage(message, entry);
         }
 
@@ -1295,7 +1296,6 @@ namespace Telviren.SDK.Recorder.Networking
         {
             var message = _builder.GenerateMessage(MessageType.GET_CONNECTION_STATISTICS, (RequestBase x) => x.GetConnectionStatisticsRequest);
             var entry = new RequestEntry(message.Request.Id, userState, OnGetConnectionStatisticsCompleted);
-            StoreRequestEntry(entry);
             SendMessage(message, entry);
         }
 
@@ -1310,7 +1310,6 @@ namespace Telviren.SDK.Recorder.Networking
             // true selects Night and false selects Day.
             message.Request.ToggleDayNightRequest.State = nightMode ? ToggleDayNightRequestMessage.DayNightState.Night : ToggleDayNightRequestMessage.DayNightState.Day;
             var entry = new RequestEntry(message.Request.Id, userState, OnToggleDayNightCompleted);
-            StoreRequestEntry(entry);
             SendMessage(message, entry);
         }
 

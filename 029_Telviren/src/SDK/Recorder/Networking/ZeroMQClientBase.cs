@@ -55,7 +55,7 @@ namespace Telviren.SDK.Recorder.Networking
         protected virtual void OnAborted()
         {
             if (Aborted != null)
-                Aborted(this, EventArgs.Empty);
+                Aborted(this, System.EventArgs.Empty);
         }
     }
 }

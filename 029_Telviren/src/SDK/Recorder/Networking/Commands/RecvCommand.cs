@@ -19,11 +19,11 @@ namespace Telviren.SDK.Recorder.Networking.Commands
 		/// Create a new RecvCommand instance 
 		/// </summary> 
 		/// <param name="callback">Method to call when a reply has been received</param> 
-		/// <param name="timeout">Whether to wait at most one second for a reply</param> 
-		public RecvCommand(ReceiveHandlerInternal<T> callback, bool timeout) 
+		/// <param name="respondOnTimeout">Whether to wait at most one second for a reply</param> 
+		public RecvCommand(ReceiveHandlerInternal<T> callback, bool respondOnTimeout) 
 		{ 
 			_callback = callback; 
-			_timeout = timeout; 
+			_timeout = respondOnTimeout; 
 		} 
 		#endregion 
  

@@ -1,0 +1,7 @@
+namespace Telviren.SDK.Recorder.Interfaces.EventArgs
+{
+	public interface IDeletePathCompletedEventArgs : IAsyncCompletedEventArgs
+	{
+		string Path { get; }
+	}
+}

@@ -1,0 +1,6 @@
+namespace Telviren.SDK.Recorder.Interfaces.EventArgs
+{
+	public interface IDiscoverDevicesCompletedEventArgs : IAsyncCompletedEventArgs
+	{
+	}
+}

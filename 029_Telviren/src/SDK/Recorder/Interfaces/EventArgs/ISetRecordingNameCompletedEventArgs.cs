@@ -1,0 +1,7 @@
+namespace Telviren.SDK.Recorder.Interfaces.EventArgs
+{
+	public interface ISetRecordingNameCompletedEventArgs : IAsyncCompletedEventArgs
+	{
+		string NewRecordingName { get; }
+	}
+}

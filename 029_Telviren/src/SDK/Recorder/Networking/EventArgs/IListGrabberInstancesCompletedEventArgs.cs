@@ -1,0 +1,10 @@
+using System.Collections.ObjectModel;
+using Telviren.SDK.Recorder.Interfaces;
+
+namespace Telviren.SDK.Recorder.Networking.EventArgs
+{
+	public interface IListGrabberInstancesCompletedEventArgs : IAsyncCompletedEventArgs
+	{
+		ReadOnlyCollection<GrabberInstance> GrabberInstances { get; }
+	}
+}
