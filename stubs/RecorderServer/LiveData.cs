@@ -1,0 +1,220 @@
+// Stand-in recorder server: the output catalog and its live streams. Each entry publishes on its
+// own loopback port, with the SDK's BaseType encoding as far as it goes (see LiveMessage below):
+// JPEG images from a camera, NMEA sentences, IMU readings, audio and PTZ positions.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using NetMQ;
+using ProtoBuf;
+using Telviren.Recorder.ControlMessages;
+
+namespace Telviren.Stubs.RecorderServer
+{
+    internal sealed class LiveData : IDisposable
+    {
+        private const int TickMilliseconds = 100;
+
+        private readonly OutputCatalog _catalog = new OutputCatalog();
+        private readonly List<NetMQSocket> _sockets = new List<NetMQSocket>();
+        private readonly Thread _thread;
+        private volatile bool _stop;
+        private long _packets, _bytes, _packetsPerSecond, _bytesPerSecond;
+
+        /// <summary>Binds the streams on the ports from firstPort on.</summary>
+        public LiveData(NetMQContext context, int firstPort)
+        {
+            var streams = new[] { "Camera", "NMEA", "IMU", "Audio", "PTZ" };
+            for (int i = 0; i < streams.Length; i++)
+            {
+                var url = string.Format(CultureInfo.InvariantCulture, "tcp://127.0.0.1:{0}", firstPort + i);
+                var socket = context.CreatePublisherSocket();
+                socket.Options.Linger = TimeSpan.Zero;
+                socket.Bind(url);
+                _sockets.Add(socket);
+
+                var entry = new OutputCatalogEntry { Url = url, Name = streams[i] + " 1", Direction = OutputCatalogEntry.DirectionEnum.OUTGOING };
+                entry.Options.Add(new OutputCatalogEntryOption { Key = "TransportStrategy", Value = "PublishSubscribe" });
+                var grabber = new OutputCatalogEntryGrabber { Name = entry.Name, Type = streams[i] };
+                if (i == 0)
+                {
+                    grabber.StreamIndices.Add("0");
+                }
+                entry.Grabbers.Add(grabber);
+                _catalog.Entries.Add(entry);
+            }
+            _thread = new Thread(Publish) { IsBackground = true, Name = "live data" };
+            _thread.Start();
+        }
+
+        public OutputCatalog Catalog { get { return _catalog; } }
+
+        /// <summary>What the streams published in the last second.</summary>
+        public long PacketsPerSecond { get { return Interlocked.Read(ref _packetsPerSecond); } }
+
+        public long BytesPerSecond { get { return Interlocked.Read(ref _bytesPerSecond); } }
+
+        /// <summary>
+        /// Every tick: IMU and 100 ms of audio; every second tick a camera image; every ten ticks a
+        /// GGA sentence and a PTZ position.
+        /// </summary>
+        private void Publish()
+        {
+            for (long tick = 0; !_stop; tick++)
+            {
+                var seconds = tick * TickMilliseconds / 1000.0;
+                if (tick % 2 == 0)
+                {
+                    Send(0, Media(_catalog.Entries[0].Name, CameraImage(tick), 2));
+                }
+                if (tick % 10 == 0)
+                {
+                    Send(1, Text(_catalog.Entries[1].Name, Gga(seconds)));
+                    Send(4, Text(_catalog.Entries[4].Name, string.Format(CultureInfo.InvariantCulture, "PTZ,{0:0.0},{1:0.0},{2:0.0}", (seconds * 10) % 360, 10 * Math.Sin(seconds / 10), 1.0)));
+                    Interlocked.Exchange(ref _packetsPerSecond, Interlocked.Exchange(ref _packets, 0));
+                    Interlocked.Exchange(ref _bytesPerSecond, Interlocked.Exchange(ref _bytes, 0));
+                }
+                Send(2, Text(_catalog.Entries[2].Name, string.Format(CultureInfo.InvariantCulture, "IMU,{0:0.000},{1:0.000},{2:0.000},{3:0.00},{4:0.00},{5:0.00}", 0.1 * Math.Sin(seconds), 0.1 * Math.Cos(seconds), 9.81, Math.Sin(seconds), Math.Cos(seconds), (seconds * 10) % 360)));
+                Send(3, Media(_catalog.Entries[3].Name, Tone(tick), 3));
+                Thread.Sleep(TickMilliseconds);
+            }
+        }
+
+        private void Send(int stream, LiveMessage message)
+        {
+            using (var buffer = new MemoryStream())
+            {
+                Serializer.Serialize(buffer, message);
+                _sockets[stream].Send(buffer.ToArray());
+                Interlocked.Increment(ref _packets);
+                Interlocked.Add(ref _bytes, buffer.Length);
+            }
+        }
+
+        /// <summary>A 320 x 240 JPEG with a bar that moves across it.</summary>
+        private static byte[] CameraImage(long tick)
+        {
+            using (var bitmap = new Bitmap(320, 240))
+            using (var graphics = Graphics.FromImage(bitmap))
+            using (var stream = new MemoryStream())
+            {
+                graphics.Clear(Color.LightSkyBlue);
+                graphics.FillRectangle(Brushes.DarkGreen, 0, 160, 320, 80);
+                graphics.FillRectangle(Brushes.Orange, (int)(tick * 4 % 320), 100, 20, 60);
+                bitmap.Save(stream, ImageFormat.Jpeg);
+                return stream.ToArray();
+            }
+        }
+
+        /// <summary>100 ms of a 440 Hz tone, 16-bit mono PCM at 8000 Hz.</summary>
+        private static byte[] Tone(long tick)
+        {
+            var samples = new byte[1600];
+            for (int i = 0; i < 800; i++)
+            {
+                var value = (short)(8000 * Math.Sin(2 * Math.PI * 440 * (tick * 800 + i) / 8000.0));
+                samples[2 * i] = (byte)value;
+                samples[2 * i + 1] = (byte)(value >> 8);
+            }
+            return samples;
+        }
+
+        /// <summary>A GGA sentence of a position that goes round a small circle.</summary>
+        private static string Gga(double seconds)
+        {
+            var latitude = 52.0 + 0.001 * Math.Sin(seconds / 60);
+            var longitude = 5.0 + 0.001 * Math.Cos(seconds / 60);
+            var time = DateTime.UtcNow;
+            var body = string.Format(CultureInfo.InvariantCulture, "GPGGA,{0:HHmmss.ff},{1:00}{2:00.0000},N,{3:000}{4:00.0000},E,1,08,0.9,10.0,M,46.9,M,,",
+                time, Math.Floor(latitude), (latitude - Math.Floor(latitude)) * 60, Math.Floor(longitude), (longitude - Math.Floor(longitude)) * 60);
+            var checksum = body.Aggregate(0, (sum, c) => sum ^ c);
+            return string.Format(CultureInfo.InvariantCulture, "${0}*{1:X2}", body, checksum);
+        }
+
+        private static LiveMessage Media(string source, byte[] bytes, int mediaCodec)
+        {
+            return new LiveMessage(source, bytes, new LiveCodec { MajorType = 3, MediaCodec = mediaCodec });
+        }
+
+        private static LiveMessage Text(string source, string text)
+        {
+            return new LiveMessage(source, Encoding.ASCII.GetBytes(text), new LiveCodec { MajorType = 2, TextEncoding = 2 });
+        }
+
+        public void Dispose()
+        {
+            _stop = true;
+            _thread.Join();
+            foreach (var socket in _sockets)
+            {
+                socket.Dispose();
+            }
+        }
+    }
+
+    // The live encoding: the fields of the SDK's protobuf BaseType (011, ProtocolBuffers) that the
+    // stand-in fills, with BaseType's field numbers, so that BaseType reads them:
+    //   BaseType { 1 SourceId: string; 60 Data: [Data] }
+    //   Data     { 1 DataId: string; 2 Buffer: bytes; 10 Metadata }
+    //   Metadata { 1 Codec }
+    //   Codec    { 1 MajorType (2 TEXT, 3 MEDIA); 21 MediaCodec (2 VIDEO, 3 AUDIO); 22 TextEncoding (2 ASCII) }
+    // Buffer holds a JPEG (camera), an NMEA sentence, "IMU,ax,ay,az,gx,gy,gz", 16-bit mono PCM at
+    // 8000 Hz (audio) or "PTZ,pan,tilt,zoom".
+    [ProtoContract(Name = "BaseType")]
+    internal class LiveMessage
+    {
+        public LiveMessage()
+        {
+        }
+
+        public LiveMessage(string source, byte[] buffer, LiveCodec codec)
+        {
+            SourceId = source;
+            Data.Add(new LiveItem { DataId = source, Buffer = buffer, Metadata = new LiveMetadata { Codec = codec } });
+        }
+
+        [ProtoMember(1, IsRequired = true)]
+        public string SourceId { get; set; }
+
+        [ProtoMember(60)]
+        public List<LiveItem> Data { get; } = new List<LiveItem>();
+    }
+
+    [ProtoContract(Name = "Data")]
+    internal class LiveItem
+    {
+        [ProtoMember(1)]
+        public string DataId { get; set; }
+
+        [ProtoMember(2)]
+        public byte[] Buffer { get; set; }
+
+        [ProtoMember(10)]
+        public LiveMetadata Metadata { get; set; }
+    }
+
+    [ProtoContract(Name = "Metadata")]
+    internal class LiveMetadata
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public LiveCodec Codec { get; set; }
+    }
+
+    [ProtoContract(Name = "Codec")]
+    internal class LiveCodec
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public int MajorType { get; set; }
+
+        [ProtoMember(21)]
+        public int? MediaCodec { get; set; }
+
+        [ProtoMember(22)]
+        public int? TextEncoding { get; set; }
+    }
+}
