@@ -1,10 +1,6 @@
 using Telviren.SDK.GIS.GPS;
 using Telviren.SDK.Interfaces.Signals;
 
-using SharpKml.Dom;
-using SharpKml.Engine;
-
-
 public enum MeshFormat
 {
     /// <summary>

@@ -100,7 +100,7 @@ namespace Telviren.SDK.Data.Types
                 // Horizontal FOV = 2 * arctan(d / (2 * f))
                 var f = this.LensInfo.FocalLength;
                 var d = this.CameraInfo.SensorInfo.SensorSizeInfo.Width;
-                return 180 / Math.PI * 2 * Math.Atan(d / (2 * f));
+                return 180 / System.Math.PI * 2 * System.Math.Atan(d / (2 * f));
             }
 
             return -1;
@@ -116,7 +116,7 @@ namespace Telviren.SDK.Data.Types
             {
                 var f = this.LensInfo.FocalLength;
                 var d = this.CameraInfo.SensorInfo.SensorSizeInfo.Height;
-                return 180 / Math.PI * 2 * Math.Atan(d / (2 * f));
+                return 180 / System.Math.PI * 2 * System.Math.Atan(d / (2 * f));
             }
 
             return -1;

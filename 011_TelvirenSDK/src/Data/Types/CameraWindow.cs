@@ -258,7 +258,7 @@ namespace Telviren.SDK.Data.Types
            double k2,
            bool horizontalFlip,
            bool verticalFlip,
-           double globalYaw,
+           double globalYaw = 0,
            double tX = 0,
            double tY = 0,
            double tZ = 0)

@@ -185,13 +185,13 @@ namespace Telviren.SDK.Utils.MeshGenerators
 
                     // Maps panorama pixels to angles. For a 2000x1000 panorama, lon 1500 gives
                     // +pi/2, and lat 0 gives +pi/2, which is the top row.
-                    double lon_rad = Math.PI * (lon - _panoramaSize.Width / 2d) / (_panoramaSize.Width / 2d);
-                    double lat_rad = -Math.PI / 2 * (lat - _panoramaSize.Height / 2d) / (_panoramaSize.Height / 2d);
+                    double lon_rad = System.Math.PI * (lon - _panoramaSize.Width / 2d) / (_panoramaSize.Width / 2d);
+                    double lat_rad = -System.Math.PI / 2 * (lat - _panoramaSize.Height / 2d) / (_panoramaSize.Height / 2d);
 
                     // Places each point on a sphere of radius 10, with Y as the up axis.
-                    float x = 10 * (float)(Math.Cos(lat_rad) * Math.Cos(lon_rad));
-                    float y = 10 * (float)(Math.Sin(lat_rad));
-                    float z = 10 * (float)(Math.Cos(lat_rad) * Math.Sin(lon_rad));
+                    float x = 10 * (float)(System.Math.Cos(lat_rad) * System.Math.Cos(lon_rad));
+                    float y = 10 * (float)(System.Math.Sin(lat_rad));
+                    float z = 10 * (float)(System.Math.Cos(lat_rad) * System.Math.Sin(lon_rad));
 
                     float um = (float)(l / _cameraSize[cameraNr].Width);
                     float vm = (float)(u / _cameraSize[cameraNr].Height);

@@ -4,7 +4,6 @@ using System.Drawing;
 
 using OpenTK;
 
-using Telviren.SDK.Utils.Exceptions;
 using Telviren.SDK.Data.Types;
 
 namespace Telviren.SDK.Utils.MeshGenerators
@@ -49,13 +48,13 @@ namespace Telviren.SDK.Utils.MeshGenerators
             {
                 double _pX = screenWidth * p.X;
                 double _pY = screenHeight * p.Y;
-                double pX = (_pX * Math.PI) / 180;
-                double pY = (_pY * Math.PI) / 180;
+                double pX = (_pX * System.Math.PI) / 180;
+                double pY = (_pY * System.Math.PI) / 180;
 
                 var vertex = new Vertex();
-                vertex.X = (float)(sphereRadius * Math.Sin(pX) * Math.Cos(pY));
-                vertex.Y = (float)(sphereRadius * Math.Sin(pY));
-                vertex.Z = (float)(sphereRadius * Math.Cos(pX) * Math.Cos(pY));
+                vertex.X = (float)(sphereRadius * System.Math.Sin(pX) * System.Math.Cos(pY));
+                vertex.Y = (float)(sphereRadius * System.Math.Sin(pY));
+                vertex.Z = (float)(sphereRadius * System.Math.Cos(pX) * System.Math.Cos(pY));
 
                 vertex.S = p.S;
                 vertex.T = p.T;
@@ -65,7 +64,7 @@ namespace Telviren.SDK.Utils.MeshGenerators
 
             // Roll is applied first, around Z, the forward axis of the unrotated patch. Doing it
             // after yaw or pitch would spin the patch around a different axis.
-            double _roll = (roll * Math.PI) / 180;
+            double _roll = (roll * System.Math.PI) / 180;
             {
                 Matrix4d rot = Matrix4d.CreateRotationZ(_roll);
                 for (int i = 0; i < result.Count; i++)
@@ -88,7 +87,7 @@ namespace Telviren.SDK.Utils.MeshGenerators
 
 
             // Yaw is applied second, around the vertical Y axis.
-            double _yaw = (yaw * Math.PI) / 180;
+            double _yaw = (yaw * System.Math.PI) / 180;
             {
                 Matrix4d rot = Matrix4d.CreateRotationY(_yaw);
                 for (int i = 0; i < result.Count; i++)
@@ -105,12 +104,12 @@ namespace Telviren.SDK.Utils.MeshGenerators
                 }
             }
 
-            double _pitch = (pitch * Math.PI) / 180;
+            double _pitch = (pitch * System.Math.PI) / 180;
             {
                 // The pitch axis is the X axis turned by the same yaw angle. Pitch tilts around
                 // the patch's own horizontal axis rather than world X, so its result depends on
                 // yaw being applied before it.
-                Vector3d axis = new Vector3d(Math.Cos(_yaw), 0, -Math.Sin(_yaw)); //yaw rotate axis
+                Vector3d axis = new Vector3d(System.Math.Cos(_yaw), 0, -System.Math.Sin(_yaw)); //yaw rotate axis
                 Matrix4d rot = Matrix4d.CreateFromAxisAngle(axis, _pitch);
                 for (int i = 0; i < result.Count; i++)
                 {
@@ -140,7 +139,7 @@ namespace Telviren.SDK.Utils.MeshGenerators
 
             foreach (var p in grid)
             {
-                double mag = Math.Sqrt(p.X * p.X + p.Y * p.Y);
+                double mag = System.Math.Sqrt(p.X * p.X + p.Y * p.Y);
                 double unrealmag = 1 + k1 * mag * mag + k2 * mag * mag * mag * mag;
 
                 var vertex = new Vertex();
@@ -188,7 +187,7 @@ namespace Telviren.SDK.Utils.MeshGenerators
             foreach (var p in grid)
             {
                 double magSqrd = p.X * p.X + p.Y * p.Y;
-                double mag = Math.Sqrt(magSqrd);
+                double mag = System.Math.Sqrt(magSqrd);
                 double unrealmag = 1 + a * magSqrd * magSqrd + b * magSqrd * mag + c * magSqrd + d * mag;
 
                 var vertex = new Vertex();

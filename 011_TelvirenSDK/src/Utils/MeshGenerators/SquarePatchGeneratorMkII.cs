@@ -4,7 +4,6 @@ using System.Drawing;
 
 using OpenTK;
 
-using Telviren.SDK.Utils.Exceptions;
 using Telviren.SDK.Data.Types;
 
 namespace Telviren.SDK.Utils.MeshGenerators
@@ -61,19 +60,19 @@ namespace Telviren.SDK.Utils.MeshGenerators
         {
             var result = new List<Vertex>();
 
-            double screenWidth = (Math.PI * horizontal_fov) / 180;
-            double screenHeight = (Math.PI * vertical_fov) / 180;
+            double screenWidth = (System.Math.PI * horizontal_fov) / 180;
+            double screenHeight = (System.Math.PI * vertical_fov) / 180;
 
             // This is the half-width of the screen at distance 1. With horizontal_fov = 90,
             // tan(45°) = 1, so the patch spans X from -R to +R at distance R. A field of view of
             // 180 or more makes the tangent blow up or change sign.
-            double freccia = Math.Tan(screenWidth / 2);
-            double freccia2 = Math.Tan(screenHeight / 2);
+            double freccia = System.Math.Tan(screenWidth / 2);
+            double freccia2 = System.Math.Tan(screenHeight / 2);
 
-            double _roll = (Math.PI * roll) / 180;
-            double _yaw = (Math.PI * yaw) / 180;
-            double _pitch = (Math.PI * pitch) / 180;
-            Vector3d axis = new Vector3d(Math.Cos(_yaw), 0, -Math.Sin(_yaw)); //yaw rotate axis
+            double _roll = (System.Math.PI * roll) / 180;
+            double _yaw = (System.Math.PI * yaw) / 180;
+            double _pitch = (System.Math.PI * pitch) / 180;
+            Vector3d axis = new Vector3d(System.Math.Cos(_yaw), 0, -System.Math.Sin(_yaw)); //yaw rotate axis
 
             // OpenTK multiplies row vectors (v * M), so each *= adds a step applied after the
             // previous ones. The order is scale, push out to distance R, roll, yaw, then pitch.
@@ -123,14 +122,14 @@ namespace Telviren.SDK.Utils.MeshGenerators
             {
                 double _pX = screenWidth * p.X;
                 double _pY = screenHeight * p.Y;
-                double pX = (_pX * Math.PI) / 180;
-                double pY = (_pY * Math.PI) / 180;
+                double pX = (_pX * System.Math.PI) / 180;
+                double pY = (_pY * System.Math.PI) / 180;
 
 
                 var vertex = new Vertex();
-                vertex.X = (float)(sphereRadius * Math.Sin(pX) * Math.Cos(pY));
-                vertex.Y = (float)(sphereRadius * Math.Sin(pY));
-                vertex.Z = (float)(sphereRadius * Math.Cos(pX) * Math.Cos(pY));
+                vertex.X = (float)(sphereRadius * System.Math.Sin(pX) * System.Math.Cos(pY));
+                vertex.Y = (float)(sphereRadius * System.Math.Sin(pY));
+                vertex.Z = (float)(sphereRadius * System.Math.Cos(pX) * System.Math.Cos(pY));
 
                 vertex.S = p.S;
                 vertex.T = p.T;
@@ -139,7 +138,7 @@ namespace Telviren.SDK.Utils.MeshGenerators
             }
 
             // Roll is applied first, around the forward Z axis, and then yaw and pitch follow.
-            double _roll = (roll * Math.PI) / 180;
+            double _roll = (roll * System.Math.PI) / 180;
             {
                 Matrix4d rot = Matrix4d.CreateRotationZ(_roll);
                 for (int i = 0; i < result.Count; i++)
@@ -157,7 +156,7 @@ namespace Telviren.SDK.Utils.MeshGenerators
             }
 
 
-            double _yaw = (yaw * Math.PI) / 180;
+            double _yaw = (yaw * System.Math.PI) / 180;
             {
                 Matrix4d rot = Matrix4d.CreateRotationY(_yaw);
                 for (int i = 0; i < result.Count; i++)
@@ -174,11 +173,11 @@ namespace Telviren.SDK.Utils.MeshGenerators
                 }
             }
 
-            double _pitch = (pitch * Math.PI) / 180;
+            double _pitch = (pitch * System.Math.PI) / 180;
             {
                 // The pitch axis is built from the yaw angle, so pitch turns around the patch's
                 // yawed horizontal axis.
-                Vector3d axis = new Vector3d(Math.Cos(_yaw), 0, -Math.Sin(_yaw)); //yaw rotate axis
+                Vector3d axis = new Vector3d(System.Math.Cos(_yaw), 0, -System.Math.Sin(_yaw)); //yaw rotate axis
                 Matrix4d rot = Matrix4d.CreateFromAxisAngle(axis, _pitch);
                 for (int i = 0; i < result.Count; i++)
                 {
@@ -211,7 +210,7 @@ namespace Telviren.SDK.Utils.MeshGenerators
 
             foreach (var p in grid)
             {
-                double mag = Math.Sqrt(p.X * p.X + p.Y * p.Y);
+                double mag = System.Math.Sqrt(p.X * p.X + p.Y * p.Y);
                 double unrealmag = 1 + k1 * mag * mag + k2 * mag * mag * mag * mag;
 
                 var vertex = new Vertex();
@@ -260,7 +259,7 @@ namespace Telviren.SDK.Utils.MeshGenerators
             foreach (var p in grid)
             {
                 double magSqrd = p.X * p.X + p.Y * p.Y;
-                double mag = Math.Sqrt(magSqrd);
+                double mag = System.Math.Sqrt(magSqrd);
                 double unrealmag = 1 + a * magSqrd * magSqrd + b * magSqrd * mag + c * magSqrd + d * mag;
 
                 var vertex = new Vertex();
