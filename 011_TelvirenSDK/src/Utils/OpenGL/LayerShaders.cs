@@ -26,7 +26,7 @@ namespace Telviren.SDK.Utils.OpenGL
 
         private IDictionary<LayerShader, ShaderProgram> _shaders;
         private Assembly _currentAssembly;
-        private String _namespace;
+        private System.String _namespace;
 
         public LayerShaders()
         {
@@ -48,7 +48,7 @@ namespace Telviren.SDK.Utils.OpenGL
             get { return _shaders[key]; }
         }
 
-        private ShaderProgram GetShaderProgram(String name)
+        private ShaderProgram GetShaderProgram(System.String name)
         {
             return new ShaderProgram(GetShaders(name));
         }
@@ -57,7 +57,7 @@ namespace Telviren.SDK.Utils.OpenGL
         /// Each stage is optional; a missing or empty resource means that stage is left out of the
         /// program.
         /// </summary>
-        private List<Shader> GetShaders(String name)
+        private List<Shader> GetShaders(System.String name)
         {
             var shaders = new List<Shader>();
             var vert = GetResource(name + VERTEX);
@@ -65,11 +65,11 @@ namespace Telviren.SDK.Utils.OpenGL
             // For example, WGS84 looks up WGS84.vert, WGS84.frag and WGS84.geom.
             var geom = GetResource(name + GEOMETRY);
 
-            if (!String.IsNullOrEmpty(vert))
+            if (!System.String.IsNullOrEmpty(vert))
                 shaders.Add(new Shader(ShaderType.VertexShader, vert));
-            if (!String.IsNullOrEmpty(frag))
+            if (!System.String.IsNullOrEmpty(frag))
                 shaders.Add(new Shader(ShaderType.FragmentShader, frag));
-            if (!String.IsNullOrEmpty(geom))
+            if (!System.String.IsNullOrEmpty(geom))
                 shaders.Add(new Shader(ShaderType.GeometryShaderExt, geom));
 
             return shaders;

@@ -16,14 +16,14 @@ namespace Telviren.SDK.Utils.OpenGL
     public class MainContext:IDisposable
     {
         private static object _lockobject = new object();
-        private static Boolean _instanceCreated = false;
+        private static bool _instanceCreated = false;
         private static MainContext _instance = null;
 
         private IGraphicsContext _graphicsContext;
 
         private IWindowInfo _windowInfo;
 
-        private Boolean _disposed;
+        private bool _disposed;
 
         #region Constructor
         private MainContext()

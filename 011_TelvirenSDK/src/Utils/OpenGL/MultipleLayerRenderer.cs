@@ -5,7 +5,6 @@ using System.Threading;
 using Telviren.SDK.Data.Internal;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Events;
-using Telviren.SDK.Utils.OpenGL.Interfaces;
 using OpenTK;
 using OpenTK.Graphics.OpenGL;
 

@@ -112,7 +112,7 @@ namespace Telviren.SDK.Utils.OpenGL
         {
             string version = GL.GetString(StringName.Version);
 
-            if (version != null && !String.Empty.Equals(version))
+            if (version != null && !System.String.Empty.Equals(version))
             {
                 // Only the single characters at index 0 and 2 are read. "4.5.0" gives (4,5), but a
                 // two-digit major or minor version would parse wrongly. A string shorter than 3

@@ -172,7 +172,7 @@ namespace Telviren.SDK.Utils.OpenGL
             return mesh;
         }
 
-        public static QuadMesh CreateDefault(float left, float right, float top, float bottom, Boolean useAlphaMask)
+        public static QuadMesh CreateDefault(float left, float right, float top, float bottom, bool useAlphaMask)
         {
             QuadMesh mesh = new QuadMesh();
 

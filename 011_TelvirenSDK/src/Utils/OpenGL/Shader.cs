@@ -61,7 +61,7 @@ namespace Telviren.SDK.Utils.OpenGL
             Dispose(true);
         }
 
-        protected virtual void Dispose(Boolean disposing)
+        protected virtual void Dispose(bool disposing)
         {
             if (_disposed) { return; }
             if (disposing && _shaderId != 0) { GL.DeleteShader(_shaderId); }
@@ -72,6 +72,6 @@ namespace Telviren.SDK.Utils.OpenGL
         public string GetErrorMessage() { return GL.GetShaderInfoLog(_shaderId); }
 
         // These properties need to be lock()'ed
-        public Boolean Initialized { get { bool ret = false; lock (this) { ret = _initialized; } return ret; } }
+        public bool Initialized { get { bool ret = false; lock (this) { ret = _initialized; } return ret; } }
     }
 }

@@ -113,10 +113,10 @@ namespace Telviren.SDK.Utils.OpenGL
             // Each channel is clamped to 0..1. For example, r = 1.7 becomes 1.0 and -0.2 becomes
             // 0.0.
             CurrentColor = new Vector4(
-                    Math.Max(Math.Min(1.0f, r), 0.0f),
-                    Math.Max(Math.Min(1.0f, g), 0.0f),
-                    Math.Max(Math.Min(1.0f, b), 0.0f),
-                    Math.Max(Math.Min(1.0f, a), 0.0f));
+                    System.Math.Max(System.Math.Min(1.0f, r), 0.0f),
+                    System.Math.Max(System.Math.Min(1.0f, g), 0.0f),
+                    System.Math.Max(System.Math.Min(1.0f, b), 0.0f),
+                    System.Math.Max(System.Math.Min(1.0f, a), 0.0f));
         }
 
         public void glColor4fv(float[] rgba)

@@ -121,8 +121,8 @@ namespace Telviren.SDK.Views.RenderStrategies
             double cameraSquereWidth = (double)_controlSize.Width / (_showSelected ? _columns * 2 : _columns);
             double cameraSquareHeight = (double)_controlSize.Height / (_showSelected ? _rows * 2 : _rows);
             //find in which camera square mouse is clicked
-            int cameraColumn = (int)Math.Floor(screenCoordinate.X / cameraSquereWidth);
-            int cameraRow = (int)Math.Floor(screenCoordinate.Y / cameraSquareHeight);
+            int cameraColumn = (int)System.Math.Floor(screenCoordinate.X / cameraSquereWidth);
+            int cameraRow = (int)System.Math.Floor(screenCoordinate.Y / cameraSquareHeight);
             //Clicking either the back bar or selected camera changes view status i.e. show choice screen or camera screen 
             if (_showSelected)
             {
@@ -296,14 +296,14 @@ namespace Telviren.SDK.Views.RenderStrategies
             }
 
             //Decimal used here to prevent rounding-error
-            int aspectRatio = (int)Math.Round((decimal)this._controlSize.Width / this._controlSize.Height / 1.33m);
+            int aspectRatio = (int)System.Math.Round((decimal)this._controlSize.Width / this._controlSize.Height / 1.33m);
             int totalCamsCount = ((Data.Types.CameraServerConfiguration)_iRenderConfiguration.CameraServerConfiguration).CameraServers
                                     .SelectMany(cs => cs.CameraWindowConfiguration.CameraWindows).Count();
             if (totalCamsCount >0)
             {
                 // Rows are the smallest square-root size that fits all cameras, e.g. 5 cameras at
                 // ratio 2 gives ceil(sqrt(2.5)) = 2 rows and 4 columns.
-                int scale = (int)Math.Ceiling(Math.Sqrt((double)totalCamsCount / aspectRatio));
+                int scale = (int)System.Math.Ceiling(System.Math.Sqrt((double)totalCamsCount / aspectRatio));
                 // Scale is zero only when the ratio rounds to zero and the division gives zero
                 // rather than infinity; in that case it throws instead of making an empty grid.
                 if (scale == 0)

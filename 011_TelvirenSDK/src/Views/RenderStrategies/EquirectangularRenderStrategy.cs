@@ -97,7 +97,7 @@ namespace Telviren.SDK.Views.RenderStrategies
 
         private static float Clamp(float value, float min, float max)
         {
-            return Math.Min(max, Math.Max(min, value));
+            return System.Math.Min(max, System.Math.Max(min, value));
         }
 
         /// <summary>
@@ -239,7 +239,7 @@ namespace Telviren.SDK.Views.RenderStrategies
                         this.Meshes.Add(camWindow.StreamIndex, mesh);
                         // MaskValue is clamped to 0..2 before it is cast to BlendMode. A missing
                         // value uses 1.
-                        mesh.Blend = (BlendMode)((camWindow.MaskValue != null) ? Math.Max(Math.Min(camWindow.MaskValue.Value, 2), 0) : 1);
+                        mesh.Blend = (BlendMode)((camWindow.MaskValue != null) ? System.Math.Max(System.Math.Min(camWindow.MaskValue.Value, 2), 0) : 1);
 
                         // Vertices are read four at a time, so the count is assumed to be a
                         // multiple of 4; a partial last group would index past the end.
@@ -282,7 +282,7 @@ namespace Telviren.SDK.Views.RenderStrategies
                                 tmpTexCoord.X = 0.0f;
                                 // The pole point sits on the Y axis at the same radius as begin,
                                 // so after conversion its latitude is ±90.
-                                tmpTexCoord.Y = (float)Math.Sqrt(begin.X * begin.X + begin.Y * begin.Y + begin.Z * begin.Z);
+                                tmpTexCoord.Y = (float)System.Math.Sqrt(begin.X * begin.X + begin.Y * begin.Y + begin.Z * begin.Z);
                                 tmpTexCoord.Z = 0.0f; /*At pole, atan2 calculation changes all vertices on longitude 0.*/
                                 tmpTexCoord = getTexcoords(begin, end, middle1, middle2, tmpTexCoord);
                                 // The pole point is moved to the south pole when the quad lies
@@ -401,10 +401,10 @@ namespace Telviren.SDK.Views.RenderStrategies
 
             // Longitude is shifted by -90 so that +Z maps to 0. The result falls between -270 and
             // 90, and the seam fixes later bring it back into range. Example: +X gives -90.
-            double longitude = -90 + Math.Atan2(v.Z, v.X) * 180.0 / Math.PI;
-            double r_xz = Math.Sqrt(v.X * v.X + v.Z * v.Z);
+            double longitude = -90 + System.Math.Atan2(v.Z, v.X) * 180.0 / System.Math.PI;
+            double r_xz = System.Math.Sqrt(v.X * v.X + v.Z * v.Z);
             // The sign is inverted so that +Y maps to latitude -90.
-            double latitude = -Math.Atan2(v.Y, r_xz) * 180.0 / Math.PI;
+            double latitude = -System.Math.Atan2(v.Y, r_xz) * 180.0 / System.Math.PI;
             return new Vertex((float)longitude, (float)latitude, 0f, v.S, v.T);
         }
 
@@ -585,7 +585,7 @@ namespace Telviren.SDK.Views.RenderStrategies
         private static bool TooWide(float x, float y)
         {
             // A gap of more than 180 degrees along an edge is treated as having crossed the seam.
-            return Math.Abs(x - y) > 180;
+            return System.Math.Abs(x - y) > 180;
         }
         #endregion Private Functions
 

@@ -176,7 +176,7 @@ namespace Telviren.SDK.Views.RenderStrategies
 
             // Columns are a whole multiple of rows, scaled by how many 4:3 tiles fit across. For
             // example, a 1600x600 control gives 1600/600/1.33 ≈ 2.0, so multiple is 2.
-            var multiple = (int)Math.Round(_controlSize.Width / (decimal) _controlSize.Height / (decimal) 1.33);
+            var multiple = (int)System.Math.Round(_controlSize.Width / (decimal) _controlSize.Height / (decimal) 1.33);
             var numWindows = ((CameraServerConfiguration)(object)_iRenderConfiguration.CameraServerConfiguration).CameraServers.SelectMany(cs => cs.CameraWindowConfiguration.CameraWindows).Count();
 
             if (numWindows > 0)
@@ -185,7 +185,7 @@ namespace Telviren.SDK.Views.RenderStrategies
                 // covers every view. For example, 5 views with multiple 2 give dim 2, which is a
                 // 4x2 grid. A multiple of 0 (a control less than about two-thirds as wide as it is
                 // tall) divides to infinity and makes dim overflow.
-                var dim = (int)Math.Ceiling(Math.Sqrt((double)numWindows/multiple));
+                var dim = (int)System.Math.Ceiling(System.Math.Sqrt((double)numWindows/multiple));
                 if(dim == 0)
                     throw new InvalidOperationException("Grid Render Strategy, AdjustRowAndColums");
 

@@ -309,12 +309,12 @@ namespace Telviren.SDK.Views.RenderStrategies
 
         private static float Clamp(float value, float min, float max)
         {
-            return Math.Min(max, Math.Max(min, value));
+            return System.Math.Min(max, System.Math.Max(min, value));
         }
 
         private static double Clamp(double value, double min, double max)
         {
-            return Math.Min(max, Math.Max(min, value));
+            return System.Math.Min(max, System.Math.Max(min, value));
         }
 
         public override void SetViewPort(Size size)
@@ -505,8 +505,8 @@ namespace Telviren.SDK.Views.RenderStrategies
                 // The panorama is an equirectangular image and uses a 2:1 proportion, capped at
                 // 4096x2160. A maximum texture size of 16384 gives 4096x2160, and a maximum of
                 // 2048 gives 2048x1024.
-                int width = Math.Min(4096, maxTextureSize[0]);
-                int height = Math.Min(2160, (maxTextureSize[0] / 2));
+                int width = System.Math.Min(4096, maxTextureSize[0]);
+                int height = System.Math.Min(2160, (maxTextureSize[0] / 2));
 
                 _offScreenRenderSize = new Size(width, height);
 
@@ -651,7 +651,7 @@ namespace Telviren.SDK.Views.RenderStrategies
                         RenderOrder.Add(cameraWindow.StreamIndex);
                         // MaskValue is clamped to the range 0..2 before it is cast to BlendMode. A
                         // missing value gives 1.
-                        mesh.Blend = (BlendMode)(cameraWindow.MaskValue.HasValue ? Math.Max(Math.Min(cameraWindow.MaskValue.Value, 2), 0) : 1);
+                        mesh.Blend = (BlendMode)(cameraWindow.MaskValue.HasValue ? System.Math.Max(System.Math.Min(cameraWindow.MaskValue.Value, 2), 0) : 1);
 
                         //Equirectangular
                         List<IVertex> meshVertices = cameraWindow.MeshVertices.ToList();
@@ -720,7 +720,7 @@ namespace Telviren.SDK.Views.RenderStrategies
                                 zenith.X = 0;
                                 // The pole point is placed on the Y axis at the same radius as v0,
                                 // so it lies on the same sphere.
-                                zenith.Y = (float)Math.Sqrt(v0.X * v0.X + v0.Y * v0.Y + v0.Z * v0.Z);
+                                zenith.Y = (float)System.Math.Sqrt(v0.X * v0.X + v0.Y * v0.Y + v0.Z * v0.Z);
                                 zenith.Z = 0;
 
                                 zenith = getTexcoords(v0, v1, v2, v3, zenith);
@@ -814,9 +814,9 @@ namespace Telviren.SDK.Views.RenderStrategies
         {
             // Yaw is measured so that +Z maps to 0°. For example, (1,0,0) gives -90° and (0,0,1)
             // gives 0°. Pitch is the elevation above the XZ plane, in -90..90.
-            double yaw = -90d + Math.Atan2(v.Z, v.X) * (180d / Math.PI);
-            double c = Math.Sqrt(v.X * v.X + v.Z * v.Z);
-            double pitch = Math.Atan2(v.Y, c) * (180d / Math.PI);
+            double yaw = -90d + System.Math.Atan2(v.Z, v.X) * (180d / System.Math.PI);
+            double c = System.Math.Sqrt(v.X * v.X + v.Z * v.Z);
+            double pitch = System.Math.Atan2(v.Y, c) * (180d / System.Math.PI);
 
             return new Vertex((float)yaw, (float)pitch, 0, v.S, v.T);
         }
@@ -939,7 +939,7 @@ namespace Telviren.SDK.Views.RenderStrategies
         /// </summary>
         private static bool TooWide(float x, float y)
         {
-            return Math.Abs(x - y) > 180d;
+            return System.Math.Abs(x - y) > 180d;
         }
 
         /*****************************************************************/
@@ -1085,8 +1085,8 @@ namespace Telviren.SDK.Views.RenderStrategies
             var fov_calc = _fovVertical - delta / 100f;
             var fov_calc_lp = _fovVerticalLittleplanet - delta / 10;
 
-            _fovVertical = Math.Min(Math.Max(fov_calc, MIN_FOV), MAX_FOV);
-            _fovVerticalLittleplanet = Math.Min(Math.Max(fov_calc_lp, MIN_FOV), MAX_FOV_LITTLEPLANET);
+            _fovVertical = System.Math.Min(System.Math.Max(fov_calc, MIN_FOV), MAX_FOV);
+            _fovVerticalLittleplanet = System.Math.Min(System.Math.Max(fov_calc_lp, MIN_FOV), MAX_FOV_LITTLEPLANET);
             this._fovHorizontal = CalculateHorizontalFieldOfView(this._fovVertical);
         }
 
@@ -1097,8 +1097,8 @@ namespace Telviren.SDK.Views.RenderStrategies
             // _move_fov 10 and zoom 1, that is +10° and +100°.
             var fov_calc_lp = _fovVerticalLittleplanet + (_move_fov * zoom) * 10f;
 
-            _fovVertical = Math.Min(Math.Max(fov_calc, MIN_FOV), MAX_FOV);
-            _fovVerticalLittleplanet = Math.Min(Math.Max(fov_calc_lp, MIN_FOV), MAX_FOV_LITTLEPLANET);
+            _fovVertical = System.Math.Min(System.Math.Max(fov_calc, MIN_FOV), MAX_FOV);
+            _fovVerticalLittleplanet = System.Math.Min(System.Math.Max(fov_calc_lp, MIN_FOV), MAX_FOV_LITTLEPLANET);
             this._fovHorizontal = CalculateHorizontalFieldOfView(this._fovVertical);
         }
 
@@ -1114,8 +1114,8 @@ namespace Telviren.SDK.Views.RenderStrategies
             var fov_calc = zoom;
             var fov_calc_lp = _fovVerticalLittleplanet + (_move_fov * zoom) * 10f;
 
-            _fovVertical = Math.Min(Math.Max(fov_calc, MIN_FOV), MAX_FOV);
-            _fovVerticalLittleplanet = Math.Min(Math.Max(fov_calc_lp, MIN_FOV), MAX_FOV_LITTLEPLANET);
+            _fovVertical = System.Math.Min(System.Math.Max(fov_calc, MIN_FOV), MAX_FOV);
+            _fovVerticalLittleplanet = System.Math.Min(System.Math.Max(fov_calc_lp, MIN_FOV), MAX_FOV_LITTLEPLANET);
             this._fovHorizontal = CalculateHorizontalFieldOfView(this._fovVertical);
         }
 

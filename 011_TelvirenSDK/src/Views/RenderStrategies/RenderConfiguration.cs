@@ -5,9 +5,7 @@ using Telviren.SDK.Data.Types;
 using Telviren.SDK.Interfaces;
 using System.Drawing;
 using System.Runtime.InteropServices;
-using Telviren.SDK.IO;
 using Telviren.SDK.Utils.OpenGL;
-using Telviren.SDK.Utils.OpenGL.TB;
 
 namespace Telviren.SDK.Views.RenderStrategies
 {

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Drawing;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Utils.OpenGL;
-using Telviren.SDK.Utils.OpenGL.Interfaces;
 using Telviren.SDK.Interfaces.Camera;
 using OpenTK;
 using System;

@@ -8,7 +8,6 @@ using Telviren.SDK.Interfaces.Camera;
 using Telviren.SDK.Interfaces.Enumerations;
 using Telviren.SDK.Math.Geometries;
 using Telviren.SDK.Utils.OpenGL;
-using Telviren.SDK.Utils.Bitmaps;
 using OpenTK;
 using OpenTK.Graphics.OpenGL;
 using ImageFormat = System.Drawing.Imaging.ImageFormat;

@@ -267,7 +267,7 @@ namespace Telviren.SDK.Views.Window
 			{
 				// Sleeps for what is left of the frame time; at 60 fps the budget is 1000 / 60 =
 				// 16 ms, so a 10 ms frame sleeps 6 ms and a 20 ms frame sleeps 0.
-				sleepTime = Math.Max(1000 / this._fps - (int)this._fpsTimer.ElapsedMilliseconds, 0);
+				sleepTime = System.Math.Max(1000 / this._fps - (int)this._fpsTimer.ElapsedMilliseconds, 0);
 			}
 
 			this._fpsTimer.Reset();

@@ -186,9 +186,9 @@ namespace Telviren.SDK.Views.Window
         /// </summary>
         private void CalculateHorizontalFieldOfView()
         {
-            var vertFOV = Math.PI * _fovVertical / 180.0;
-            var distance = Size.Height / 2.0 / Math.Tan(vertFOV / 2.0);
-            _fovHorizontal = (float)(2.0 * (180.0 / Math.PI) * Math.Atan2(Size.Width / 2.0, distance));
+            var vertFOV = System.Math.PI * _fovVertical / 180.0;
+            var distance = Size.Height / 2.0 / System.Math.Tan(vertFOV / 2.0);
+            _fovHorizontal = (float)(2.0 * (180.0 / System.Math.PI) * System.Math.Atan2(Size.Width / 2.0, distance));
         }
 
       
@@ -309,10 +309,10 @@ namespace Telviren.SDK.Views.Window
             {
                 case Keys.A:
                     // Damping steps by 1 within [0, 25].
-                    _pointSizeExtended.Damping = Math.Min(25, _pointSizeExtended.Damping + 1); changed = true;
+                    _pointSizeExtended.Damping = System.Math.Min(25, _pointSizeExtended.Damping + 1); changed = true;
                     break;
                 case Keys.Z:
-                    _pointSizeExtended.Damping = Math.Max(0, _pointSizeExtended.Damping - 1); changed = true;
+                    _pointSizeExtended.Damping = System.Math.Max(0, _pointSizeExtended.Damping - 1); changed = true;
                     break;
                 default:
                     break;
@@ -322,16 +322,16 @@ namespace Telviren.SDK.Views.Window
             switch (e.KeyValue)
             {
                 case 219: //[
-                    _pointSizeExtended.PointMaxSize = Math.Max(_pointSizeExtended.PointMaxSize - 1, _pointSizeExtended.PointMinSize); changed = true;
+                    _pointSizeExtended.PointMaxSize = System.Math.Max(_pointSizeExtended.PointMaxSize - 1, _pointSizeExtended.PointMinSize); changed = true;
                     break;
                 case 221: //]
-                    _pointSizeExtended.PointMaxSize = Math.Min(_pointSizeExtended.PointMaxSize + 1, 50); changed = true;
+                    _pointSizeExtended.PointMaxSize = System.Math.Min(_pointSizeExtended.PointMaxSize + 1, 50); changed = true;
                     break;
                 case 188: // ,
-                    _pointSizeExtended.PointMinSize = Math.Max(_pointSizeExtended.PointMinSize - 0.1f, 0); changed = true;
+                    _pointSizeExtended.PointMinSize = System.Math.Max(_pointSizeExtended.PointMinSize - 0.1f, 0); changed = true;
                     break;
                 case 190: // .
-                    _pointSizeExtended.PointMinSize = Math.Min(_pointSizeExtended.PointMaxSize, _pointSizeExtended.PointMinSize + 0.1f); changed = true;
+                    _pointSizeExtended.PointMinSize = System.Math.Min(_pointSizeExtended.PointMaxSize, _pointSizeExtended.PointMinSize + 0.1f); changed = true;
                     break;
                 case 189: // -
                     break;

@@ -1,0 +1,10 @@
+namespace Telviren.SDK.Interfaces
+{
+    public interface ICanSetFieldOfView
+    {
+        /// <summary>
+        /// Field of view in degrees.
+        /// </summary>
+        void SetFieldOfView(double fov);
+    }
+}
