@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Telviren.SDK.Data;
+using Telviren.SDK.Data.Entities;
+using Telviren.SDK.Data.Exceptions;
+using Telviren.SDK.Data.FileFormat.TelvirenProject;
+using Telviren.SDK.Data.IO.Ply;
+using Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite;
+using Telviren.SDK.GIS;
+using Telviren.SDK.Interfaces;
+using Telviren.SDK.Interfaces.Geometries;
+using Xunit;
+
+namespace Telviren.Tests
+{
+    public class GisTests : IDisposable
+    {
+        private readonly DirectoryInfo _dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "gis-" + Guid.NewGuid().ToString("N")));
+
+        public void Dispose()
+        {
+            _dir.Delete(true);
+        }
+
+        [Fact]
+        public void LayerFeaturesComeFromWktAndWkbAndRaiseTheirLayersEvents()
+        {
+            var factory = new LayerFactory();
+            var layer = factory.Layer("roads");
+            var added = new List<IFeatureAddedEventArgs>();
+            var removed = new List<IFeature>();
+            layer.FeatureAdded += (s, a) => added.Add(a);
+            layer.FeatureRemoved += (s, a) => removed.Add(a.Feature);
+
+            var line = layer.Features.Add("LINESTRING (4.9 52.3 1, 5.1 52.4 2)", 4326);
+            var copy = layer.Features.Add(line.Geometry.ToWkb(true), 4326);
+
+            Assert.IsAssignableFrom<ILineString>(copy.Geometry);
+            Assert.Equal(4326, copy.Geometry.SRID);
+            Assert.Equal("LINESTRING Z(4.9 52.3 1, 5.1 52.4 2)", copy.Geometry.ToWkt(true).Replace(" (", "("));
+            Assert.Equal(new[] { line, copy }, added.Select(a => a.Feature));
+            Assert.All(added, a => Assert.Same(layer, a.Layer));
+
+            layer.Features.Remove(line);
+            Assert.Equal(new[] { line }, removed);
+            Assert.Equal(1, layer.Features.Count);
+        }
+
+        [Fact]
+        public void BadWktIsAParsingErrorAndADuplicateAttributeIsRefused()
+        {
+            var factory = new LayerFactory();
+            Assert.Throws<GeometryParsingException>(() => factory.Feature("LINESTRING (1 2,", 4326));
+            var feature = factory.Feature("POINT (1 2)", 4326);
+            feature.Attributes.Add("name", "a");
+            Assert.Throws<ArgumentException>(() => feature.Attributes.Add("name", "b"));
+            Assert.Null(feature.Attributes["other"]);
+        }
+
+        [Fact]
+        public void LayerPointsWrittenAsPlyAreParsedBackWithProjectionAndColours()
+        {
+            var layer = new LayerFactory().Layer("cloud");
+            foreach (var wkt in new[] { "POINT (4.5 52.25 1.5)", "POINT (4.75 52 -2)" })
+                layer.Features.Add(wkt, 4326).Attributes.Add("COLOR", System.Drawing.Color.FromArgb(10, 20, 30));
+            var path = Path.Combine(_dir.FullName, "cloud.ply");
+            PlyWriter.Write(PlyCreator.From(layer), path);
+
+            PlyFile ply;
+            using (var reader = new StreamReader(path))
+                ply = new PlyParser().Parse(reader);
+
+            Assert.Equal(4326, ply.Elements[ply.ElementTypes["projection"]].Single().GetValue("SRID"));
+            var vertices = ply.Elements[ply.ElementTypes["vertex"]];
+            Assert.Equal(2, vertices.Length);
+            Assert.Equal(52.25f, vertices[0].GetValue("y"));
+            Assert.Equal(-2f, vertices[1].GetValue("z"));
+            Assert.Equal((byte)30, vertices[1].GetValue("diffuse_blue"));
+        }
+
+        [Fact]
+        public void ProjectKmlIsReadIntoLineFeaturesWithColourAndData()
+        {
+            var path = Path.Combine(_dir.FullName, "TelvirenProject.kml");
+            File.WriteAllText(path,
+                "<kml xmlns='http://www.opengis.net/kml/2.2'><Document><Document><name>rec</name>" +
+                "<Placemark><Style><LineStyle><color>ff1e140a</color></LineStyle></Style>" +
+                "<ExtendedData><Data name='Time'><value>2020-01-01T10:00:00</value></Data></ExtendedData>" +
+                "<LineString><coordinates>4.9,52.3,30 5.0,52.4,30</coordinates></LineString></Placemark>" +
+                "</Document></Document></kml>");
+
+            var project = new TelvirenKmlProject();
+            Assert.True(project.OpenDocument(new FileInfo(path)));
+
+            var feature = project.Layer.Features.Single();
+            Assert.Equal("LINESTRING (4.9 52.3, 5 52.4)", feature.Geometry.ToWkt());
+            Assert.Equal("2020-01-01T10:00:00", feature.Attributes["Time"].Value);
+            Assert.Equal((byte)10, feature.Attributes["COLOR_R"].Value);
+            Assert.Equal((byte)30, feature.Attributes["COLOR_B"].Value);
+
+            File.WriteAllText(path, "<kml xmlns='http://www.opengis.net/kml/2.2'><Document><Placemark><Point><coordinates>1,2</coordinates></Point></Placemark></Document></kml>");
+            Assert.False(project.OpenDocument(new FileInfo(path)));
+        }
+
+        [Fact]
+        public void PlyWithTooFewRowsOrNoHeaderEndIsRefused()
+        {
+            var parser = new PlyParser();
+            Assert.Throws<FormatException>(() => parser.Parse(new StringReader("ply\nformat ascii 1.0\nelement vertex 2\nproperty float x\nend_header\n1\n")));
+            Assert.Throws<FormatException>(() => parser.Parse(new StringReader("ply\nformat ascii 1.0\nelement vertex 0\n")));
+        }
+
+        [Fact]
+        public void SpatialDatabaseTableIsQueriedByBoundingBoxAndNearestNeighbour()
+        {
+            var factory = new LayerFactory();
+            using (var db = new SqliteSpatialDbLayerProvider())
+            {
+                db.Open(new FileInfo(Path.Combine(_dir.FullName, "points.sqlite")), true);
+                db.CreateTable("poi", new List<KeyValuePair<string, Type>>
+                {
+                    new KeyValuePair<string, Type>("the_geom", typeof(IGeometry)),
+                    new KeyValuePair<string, Type>("name", typeof(string))
+                });
+                var features = new[] { "POINT (1 1 0)", "POINT (2 2 0)", "POINT (8 8 0)" }.Select((wkt, i) =>
+                {
+                    var f = factory.Feature(wkt, 4326);
+                    f.Attributes.Add("name", "p" + i);
+                    return f;
+                }).ToList();
+                var ids = db.Insert("poi", features);
+                Assert.Equal(new[] { 1, 2, 3 }, ids);
+
+                var inBox = db.Retrieve("poi", new BoundingBoxQuery("POLYGON ((0 0, 0 3, 3 3, 3 0, 0 0))"));
+                Assert.Equal(new[] { "p0", "p1" }, inBox.Features.Select(f => (string)f.Attributes["name"].Value).OrderBy(n => n));
+
+                var nearest = db.Retrieve("poi", new NearestNeighbourQuery("POLYGON ((0 0, 0 10, 10 10, 10 0, 0 0))", "POINT (7 7)", 1));
+                Assert.Equal("p2", nearest.Features.Single().Attributes["name"].Value);
+            }
+        }
+
+        [Fact]
+        public void UtmOfTheCentralMeridianAndTheSouthAndDistanceInMetres()
+        {
+            var onMeridian = WGS84Utilities.ToUtm(0, 3);
+            Assert.Equal("31 N 500000 0", onMeridian.ToString());
+            var south = WGS84Utilities.ToUtm(-10, 117);
+            Assert.Equal("S", south.Hemi);
+            Assert.Equal(50, south.Zone);
+            Assert.InRange(south.Northing, 8893000m, 8895000m);
+            Assert.Throws<ArgumentOutOfRangeException>(() => WGS84Utilities.ToUtm(85, 0));
+
+            var metres = WGS84Utilities.DistanceBetweenPointsInMeters(
+                new GeoAPI.Geometries.Coordinate(117, 30), new GeoAPI.Geometries.Coordinate(117, 30.001));
+            Assert.InRange(metres, 110.3, 111.3);
+        }
+
+        [Fact]
+        public void OpeningAMissingDatabaseWithoutCreateFails()
+        {
+            using (var db = new SqliteSpatialDbLayerProvider())
+            {
+                Assert.ThrowsAny<Exception>(() => db.Open(new FileInfo(Path.Combine(_dir.FullName, "none.sqlite")), false));
+                Assert.False(File.Exists(Path.Combine(_dir.FullName, "none.sqlite")));
+            }
+        }
+    }
+}
