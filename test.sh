@@ -8,6 +8,7 @@ command -v xvfb-run >/dev/null || need+=(xvfb)
 command -v xauth >/dev/null || need+=(xauth)
 [ -e /usr/lib/libgdiplus.so ] || [ -e /usr/lib/x86_64-linux-gnu/libgdiplus.so.0 ] || need+=(libgdiplus)
 dpkg -s libsqlite3-mod-spatialite >/dev/null 2>&1 || need+=(libsqlite3-mod-spatialite)
+command -v pano_trafo >/dev/null || need+=(hugin-tools)
 if [ ${#need[@]} -gt 0 ]; then
   apt-get update -qq
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null

@@ -6,6 +6,11 @@ namespace Telviren.SDK.Interfaces
     public interface ICameraServer
     {
         /// <summary>
+        /// Kind of server, e.g. "LadyBug" for a spherical camera with built-in masks.
+        /// </summary>
+        string Type { get; set; }
+
+        /// <summary>
         /// The windows of this server's cameras.
         /// </summary>
         ICameraWindowConfiguration CameraWindowConfig { get; }

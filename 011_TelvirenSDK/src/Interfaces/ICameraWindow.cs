@@ -19,6 +19,22 @@ namespace Telviren.SDK.Interfaces
         int StreamIndex { get; set; }
 
         /// <summary>
+        /// File of the window's mask, relative to the configuration file.
+        /// </summary>
+        string URL { get; set; }
+
+        /// <summary>
+        /// Orientation of the mesh in degrees.
+        /// </summary>
+        double MeshYaw { get; set; }
+        double MeshPitch { get; set; }
+
+        /// <summary>
+        /// Marks the mesh for rebuilding before it is drawn again.
+        /// </summary>
+        void ResetMesh(double globalYaw = 0);
+
+        /// <summary>
         /// Order in which the windows are drawn.
         /// </summary>
         int DrawingOrder { get; set; }

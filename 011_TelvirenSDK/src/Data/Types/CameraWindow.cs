@@ -285,7 +285,7 @@ namespace Telviren.SDK.Data.Types
         }
 
 
-        public void ResetMesh(double globalYaw)
+        public void ResetMesh(double globalYaw = 0)
         {
             // globalYaw is not used here; only the rebuild flag is set.
             DisplayListCreationNeeded = true;

@@ -13,5 +13,5 @@ namespace Telviren.SDK.Utils.OpenGL
     /// <summary>
     /// Raised by a layer renderer when its layers or position changed.
     /// </summary>
-    public delegate void LayerRendererChangedEventHandler(object sender);
+    public delegate void LayerRendererChangedEventHandler(ILayerRenderer layerRenderer);
 }

@@ -433,8 +433,8 @@ namespace Telviren.SDK.Views.Window
         private void StateScreenShot()
         {
             // Sized from the current size, so a zero width or height throws here.
-            _screenshot = new Bitmap(_currentSize.Width, _currentSize.Height, PixelFormat.Format24bppRgb);
-            BitmapData data = _screenshot.LockBits(new Rectangle(0, 0, _currentSize.Width, _currentSize.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+            _screenshot = new Bitmap(_currentSize.Width, _currentSize.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
+            BitmapData data = _screenshot.LockBits(new Rectangle(0, 0, _currentSize.Width, _currentSize.Height), ImageLockMode.ReadWrite, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
             // Reads the front buffer, the last swapped frame, then restores the back buffer for
             // drawing.
             GL.ReadBuffer(ReadBufferMode.Front);

@@ -171,8 +171,10 @@ namespace Telviren.SDK.Views.Window
 				else if (_major == 2 && this._minor >= 1)
 				{
 					this._graphicsContext.Dispose();
-					var flags = GraphicsContextFlags.Offscreen;
-					mode.OffScreenSize = this._backBufferSize;
+					// OpenTK 2.0 has neither an off-screen (pbuffer) context flag nor
+					// GraphicsMode.OffScreenSize, so this context draws into the window's own
+					// back buffer, which PbufferContext reads back.
+					var flags = GraphicsContextFlags.Default;
 					this._graphicsContext = new GraphicsContext(
 						mode,
 						_windowInfo,

@@ -34,11 +34,11 @@ namespace Telviren.SDK.Views.Window
         #region Constructor
 
         public WindowOffScreenRenderer(IRenderStrategy<int> renderStrategy) :
-            this(renderStrategy, new RenderConfiguration(), new UploaderImageDummy())
+            this(renderStrategy, new RenderConfiguration(null), new UploaderImageDummy())
         { }
 
         public WindowOffScreenRenderer(Size size, IRenderStrategy<int> renderStrategy) :
-            this(size, renderStrategy, new RenderConfiguration(), new UploaderImageDummy())
+            this(size, renderStrategy, new RenderConfiguration(null), new UploaderImageDummy())
         { }
 
         public WindowOffScreenRenderer(IRenderStrategy<int> renderStrategy, RenderConfiguration renderConfiguration) :
