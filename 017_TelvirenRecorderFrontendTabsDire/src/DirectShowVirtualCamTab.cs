@@ -430,6 +430,11 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
             _cameraWindow.CorrectYawPitchRoll(yaw, pitch, roll);
         }
 
+        public void SetRotation(Quaterniond q)
+        {
+            _cameraWindow.SetRotation(q);
+        }
+
         protected override void CreateHandle()
         {
             base.CreateHandle();

@@ -90,8 +90,8 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
 
 			// Setting Checked raises CheckedChanged. A mode change made in code therefore also
 			// raises RenderModeButtonPressed.
-			this.sphereModeButton.Checked = renderMode == RenderMode.Sphere;
-			this.panoramicModeButton.Checked = renderMode == RenderMode.Panorama;
+			this.sphereModeButton.Checked = renderMode == RenderMode.Spherical;
+			this.panoramicModeButton.Checked = renderMode == RenderMode.Panoramic;
 			this.selectionModeButton.Checked = renderMode == RenderMode.Selection;
 		}
 
@@ -125,11 +125,11 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
 		RenderMode? ButtonToRenderMode(RadioButton button)
 		{
 			if (button == panoramicModeButton)
-				return RenderMode.Panorama;
+				return RenderMode.Panoramic;
 			else if (button == selectionModeButton)
 				return RenderMode.Selection;
 			else if (button == sphereModeButton)
-				return RenderMode.Sphere;
+				return RenderMode.Spherical;
 			// A button that maps to no mode raises no event.
 			return null;
 		}

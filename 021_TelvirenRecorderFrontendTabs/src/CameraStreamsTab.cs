@@ -237,7 +237,7 @@ namespace Telviren.Recorder.Frontend.Tabs
             this.frameViewerControl1.Dock = DockStyle.Fill;
             this.frameViewerControl1.Location = new System.Drawing.Point(0, 0);
             this.frameViewerControl1.Name = "frameViewerControl1";
-            this.frameViewerControl1.RenderMode = SDK.Interfaces.RenderMode.IR_20;
+            this.frameViewerControl1.RenderMode = SDK.Interfaces.RenderMode.Selection;
             this.frameViewerControl1.Size = new System.Drawing.Size(703, 418);
             this.frameViewerControl1.TabIndex = 1;
             this.frameViewerControl1.DoubleClick += OnControlDoubleClicked;

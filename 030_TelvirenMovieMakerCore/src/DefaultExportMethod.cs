@@ -752,7 +752,7 @@ namespace Telviren.MovieMaker.Core
             //set dimensions
             context.CameraOffScreenWindow.Resize(context.ImageSize);
 
-            context.CameraOffScreenWindow.RenderMode = RenderMode.Cylindrical360;
+            context.CameraOffScreenWindow.RenderMode = RenderMode.Panoramic;
 
             if (context.WriteMetadata)
             {
