@@ -258,7 +258,7 @@ namespace Telviren.SDK.Data.Types
            double k2,
            bool horizontalFlip,
            bool verticalFlip,
-           double globalYaw,
+           double globalYaw = 0,
            double tX = 0,
            double tY = 0,
            double tZ = 0)
@@ -285,7 +285,7 @@ namespace Telviren.SDK.Data.Types
         }
 
 
-        public void ResetMesh(double globalYaw)
+        public void ResetMesh(double globalYaw = 0)
         {
             // globalYaw is not used here; only the rebuild flag is set.
             DisplayListCreationNeeded = true;
