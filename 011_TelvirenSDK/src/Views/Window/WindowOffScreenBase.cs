@@ -171,8 +171,10 @@ namespace Telviren.SDK.Views.Window
 				else if (_major == 2 && this._minor >= 1)
 				{
 					this._graphicsContext.Dispose();
-					var flags = GraphicsContextFlags.Offscreen;
-					mode.OffScreenSize = this._backBufferSize;
+					// OpenTK 2.0 has neither an off-screen (pbuffer) context flag nor
+					// GraphicsMode.OffScreenSize, so this context draws into the window's own
+					// back buffer, which PbufferContext reads back.
+					var flags = GraphicsContextFlags.Default;
 					this._graphicsContext = new GraphicsContext(
 						mode,
 						_windowInfo,
@@ -267,7 +269,7 @@ namespace Telviren.SDK.Views.Window
 			{
 				// Sleeps for what is left of the frame time; at 60 fps the budget is 1000 / 60 =
 				// 16 ms, so a 10 ms frame sleeps 6 ms and a 20 ms frame sleeps 0.
-				sleepTime = Math.Max(1000 / this._fps - (int)this._fpsTimer.ElapsedMilliseconds, 0);
+				sleepTime = System.Math.Max(1000 / this._fps - (int)this._fpsTimer.ElapsedMilliseconds, 0);
 			}
 
 			this._fpsTimer.Reset();
