@@ -11,6 +11,8 @@ using Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite;
 using Telviren.SDK.GIS;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Geometries;
+using Telviren.SDK.Projections;
+using Telviren.SDK.Projections.Data;
 using Xunit;
 
 namespace Telviren.Tests
@@ -165,6 +167,32 @@ namespace Telviren.Tests
                 Assert.ThrowsAny<Exception>(() => db.Open(new FileInfo(Path.Combine(_dir.FullName, "none.sqlite")), false));
                 Assert.False(File.Exists(Path.Combine(_dir.FullName, "none.sqlite")));
             }
+        }
+
+        [Fact]
+        public void CrsSearchByEpsgCodeFindsTheSystemWithItsNameAndMapProjection()
+        {
+            var projected = new Search("EPSG:32632");
+            new ProjectionsProvider().Search(projected);
+            var utm = Assert.Single(projected.Projected);
+            Assert.Equal("WGS 84 / UTM zone 32N", utm.Name);
+            Assert.Equal("Universal Transverse Mercator (UTM)", utm.MapProjectionName);
+            Assert.Empty(projected.Geographic);
+
+            var geographic = new Search("EPSG:4326");
+            new ProjectionsProvider().Search(geographic);
+            Assert.Equal("WGS 84", Assert.Single(geographic.Geographic).Name);
+        }
+
+        [Fact]
+        public void AnUnknownEpsgCodeIsFoundNowhereAndItsLookUpThrows()
+        {
+            var provider = new ProjectionsProvider();
+            var search = new Search("EPSG:99999");
+            provider.Search(search);
+            Assert.Empty(search.Projected);
+            Assert.Empty(search.Geographic);
+            Assert.Throws<ArgumentOutOfRangeException>(() => provider.FromEpsgCode(99999));
         }
     }
 }
