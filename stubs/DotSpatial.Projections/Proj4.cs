@@ -73,14 +73,9 @@ namespace DotSpatial.Projections
             { "oslo", 10.722916666667 },
         };
 
-        private static readonly Dictionary<string, string> UnitNames = new Dictionary<string, string>
+        private static readonly Dictionary<string, (string Name, double Metres)> Units = new Dictionary<string, (string, double)>
         {
-            { "m", "metre" }, { "km", "kilometre" }, { "ft", "foot" }, { "us-ft", "US survey foot" },
-        };
-
-        private static readonly Dictionary<string, double> Units = new Dictionary<string, double>
-        {
-            { "m", 1 }, { "km", 1000 }, { "ft", 0.3048 }, { "us-ft", 1200.0 / 3937 },
+            { "m", ("metre", 1) }, { "km", ("kilometre", 1000) }, { "ft", ("foot", 0.3048) }, { "us-ft", ("US survey foot", 1200.0 / 3937) },
         };
 
         /// <summary>The +proj name of a proj4 string (latlong and its kin as longlat); null where it has none.</summary>
@@ -139,7 +134,7 @@ namespace DotSpatial.Projections
                 throw new NotSupportedException("No WKT projection is known for +proj=" + name);
             }
             // proj4 gives false eastings and northings in metres, WKT in the system's unit.
-            double metres = ToMetre(p);
+            var unit = Unit(p);
             var wkt = new StringBuilder("PROJCS[\"unknown\"," + geographic + ",PROJECTION[\"" + method[1] + "\"]");
             foreach (string parameter in method[2].Split(' '))
             {
@@ -156,12 +151,11 @@ namespace DotSpatial.Projections
                 double number = double.Parse(value, CultureInfo.InvariantCulture);
                 if (parts[1].StartsWith("false_", StringComparison.Ordinal))
                 {
-                    number /= metres;
+                    number /= unit.Metres;
                 }
                 wkt.Append(",PARAMETER[\"" + parts[1] + "\"," + Number(number) + "]");
             }
-            string unit = p.ContainsKey("to_meter") ? "unknown" : UnitNames[p.ContainsKey("units") ? p["units"] : "m"];
-            wkt.Append(",UNIT[\"" + unit + "\"," + Number(metres) + "]]");
+            wkt.Append(",UNIT[\"" + unit.Name + "\"," + Number(unit.Metres) + "]]");
             return wkt.ToString();
         }
 
@@ -230,19 +224,19 @@ namespace DotSpatial.Projections
                 + "PRIMEM[\"" + pmName + "\"," + Number(pm) + "],UNIT[\"degree\",0.0174532925199433]]";
         }
 
-        private static double ToMetre(Dictionary<string, string> p)
+        private static (string Name, double Metres) Unit(Dictionary<string, string> p)
         {
             if (p.ContainsKey("to_meter"))
             {
-                return Double(p, "to_meter");
+                return ("unknown", Double(p, "to_meter"));
             }
-            string unit;
-            double metres = 1;
-            if (p.TryGetValue("units", out unit) && !Units.TryGetValue(unit, out metres))
+            string name = p.ContainsKey("units") ? p["units"] : "m";
+            (string Name, double Metres) unit;
+            if (!Units.TryGetValue(name, out unit))
             {
-                throw new ArgumentException("Unknown +units: " + unit);
+                throw new ArgumentException("Unknown +units: " + name);
             }
-            return metres;
+            return unit;
         }
 
         private static Dictionary<string, string> Read(string proj4)
