@@ -49,7 +49,7 @@ namespace Telviren.SDK.Decoding.Ladybug
         public double dGGAHorizontalDilutionOfPrecision;
 
         [FieldOffset(48)]
-        public double dGGAAntennaAltitudeMeters;
+        public double dGGAAltitude;
 
         [FieldOffset(56)]
         public double dGGAGeoidSeperationMeters;
