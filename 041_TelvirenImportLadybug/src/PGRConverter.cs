@@ -184,7 +184,7 @@ namespace Telviren.Import.Ladybug
 
 
                 uint imageCount = 0;
-                error = Ladybug.GetStreamNumOfImages(_streamContext, ref imageCount);
+                error = Ladybug.GetStreamNumOfImages(_streamContext, out imageCount);
                 if (error != LadybugError.LADYBUG_PGR_OK)
                 {
                     // When the image count cannot be read, the contexts are reset and this file is
@@ -200,7 +200,7 @@ namespace Telviren.Import.Ladybug
                     if (!checkError(error, "GetStreamConfigFile()"))
                         return;
 
-                    error = Ladybug.GetStreamHeader(_streamContext, ref streamInfo, null);
+                    error = Ladybug.GetStreamHeader(_streamContext, out streamInfo, null);
                     if (!checkError(error, "GetStreamHeader()"))
                         return;
 
@@ -221,7 +221,7 @@ namespace Telviren.Import.Ladybug
                     // The first frame is read and stored before the loop. The loop below then
                     // reads imageCount more times, each read continuing from the current stream
                     // position.
-                    error = Ladybug.ReadImageFromStream(_streamContext, ref ladybugImage);
+                    error = Ladybug.ReadImageFromStream(_streamContext, out ladybugImage);
                     if (LadybugError.LADYBUG_PGR_OK != error)
                         return;
 
@@ -248,7 +248,7 @@ namespace Telviren.Import.Ladybug
                     _doStop |= !LadybugError.LADYBUG_PGR_OK.Equals(error);
                     for (int i = 0; !_doStop && i < imageCount; i++)
                     {
-                        error = Ladybug.ReadImageFromStream(_streamContext, ref ladybugImage);
+                        error = Ladybug.ReadImageFromStream(_streamContext, out ladybugImage);
                         timeValue = FromUnixTime(ladybugImage.timeStamp.ulSeconds, ladybugImage.timeStamp.ulMicroSeconds / 1000);
                         t = TimeSpan.FromTicks(timeValue.Ticks);
                         tmp = (UInt64)(t.TotalMilliseconds * 1000);
@@ -497,7 +497,7 @@ namespace Telviren.Import.Ladybug
                 }
             }
 
-            error = Ladybug.CreateContext(ref _ladybugContext);
+            error = Ladybug.CreateContext(out _ladybugContext);
             if (!checkFatalError(error, "CreateContext()"))
                 return false;
             return true;
@@ -529,7 +529,7 @@ namespace Telviren.Import.Ladybug
                 }
             }
 
-            error = Ladybug.CreateStreamContext(ref _streamContext);
+            error = Ladybug.CreateStreamContext(out _streamContext);
             if (!checkFatalError(error, "CreateContext()"))
                 return false;
 
