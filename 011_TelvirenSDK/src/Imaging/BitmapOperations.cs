@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
-using AForge.Imaging.Filters;
 using Emgu.CV;
 using Emgu.CV.Structure;
 
