@@ -454,7 +454,7 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
 
                             // Open a video file
                             writer.Open(String.Format("{0}_{1}-{2}{3}", filename, from, to, ext), image.Width, image.Height,
-                                frameRate, Telviren.SDK.Encoding.VideoCodec.Mpeg4, bitRate);
+                                frameRate, Telviren.SDK.Encoding.VideoCodec.MPEG4, bitRate);
 
                             // Check encoder state if it is opened correctly or not.
                             video = writer.IsOpen;
