@@ -7,6 +7,9 @@ command -v mono >/dev/null || need+=(mono-devel)
 command -v xvfb-run >/dev/null || need+=(xvfb)
 command -v xauth >/dev/null || need+=(xauth)
 [ -e /usr/lib/libgdiplus.so ] || [ -e /usr/lib/x86_64-linux-gnu/libgdiplus.so.0 ] || need+=(libgdiplus)
+command -v gcc >/dev/null || need+=(gcc)
+command -v ffmpeg >/dev/null || need+=(ffmpeg)
+[ -e /usr/lib/x86_64-linux-gnu/libturbojpeg.so.0 ] || need+=(libturbojpeg0)
 if [ ${#need[@]} -gt 0 ]; then
   apt-get update -qq
   DEBIAN_FRONTEND=noninteractive apt-get install -y -qq "${need[@]}" >/dev/null
