@@ -53,8 +53,7 @@ namespace Telviren.SDK.Decoding.AOS
         /// </value>
         public PixelFormat PixelFormat
         {
-            // The constructors never set the pixel format, so it stays Undefined unless another
-            // member assigns it.
+            // Taken from the bitmap by the constructors; Undefined without a bitmap.
             get { return _pfmt; }
         }
 
@@ -66,7 +65,7 @@ namespace Telviren.SDK.Decoding.AOS
         /// </value>
         public int Height
         {
-            // The constructors never set the height, so it stays zero unless assigned elsewhere.
+            // Taken from the bitmap by the constructors; zero without a bitmap.
             get { return _height; }
         }
 
