@@ -5,7 +5,7 @@ using Telviren.SDK.Decoding.Ladybug;
 
 namespace Telviren.SDK.Decoding
 {
-    class LadybugDecoderUtils
+    static class LadybugDecoderUtils
     {
         /// <summary>
         /// The version is looked up from uiCols times uiRows; a product that matches no enum value
@@ -27,7 +27,7 @@ namespace Telviren.SDK.Decoding
         /// Copies SizeOf(T) bytes from offset into a pinned buffer and marshals them; throws if
         /// data is shorter than offset plus that size.
         /// </summary>
-        public static T ToStruct<T>(byte[] data, int offset = 0) where T : struct
+        public static T ToStruct<T>(this byte[] data, int offset = 0) where T : struct
         {
             int size = Marshal.SizeOf(typeof (T));
 
@@ -60,7 +60,7 @@ namespace Telviren.SDK.Decoding
         /// Overwrites SizeOf(T) bytes of data starting at offset with the struct's marshalled
         /// bytes.
         /// </summary>
-        public static void Persist<T>(byte[] data, T s, int offset = 0)  where T : struct
+        public static void Persist<T>(this byte[] data, T s, int offset = 0)  where T : struct
         {
             int size = Marshal.SizeOf( typeof( T ) );
             byte[] bytes = ToBytes<T>( s );

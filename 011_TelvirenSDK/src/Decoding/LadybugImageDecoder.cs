@@ -10,6 +10,8 @@ using Telviren.SDK.Decoding.Codecs;
 using Telviren.SDK.Data.Types;
 using Telviren.SDK.Decoding.Interfaces;
 using Telviren.SDK.Decoding.Ladybug;
+using LadybugDataFormat = Telviren.SDK.Decoding.Ladybug.LadybugDataFormat;
+using LadybugResolution = Telviren.SDK.Decoding.Ladybug.LadybugResolution;
 
 namespace Telviren.SDK.Decoding
 {

@@ -1,6 +1,8 @@
 using Telviren.SDK.Data.Types;
 using Telviren.SDK.Decoding.Interfaces;
 using Telviren.SDK.Decoding.Ladybug;
+using LadybugDataFormat = Telviren.SDK.Data.Types.LadybugDataFormat;
+using LadybugResolution = Telviren.SDK.Data.Types.LadybugResolution;
 
 
 namespace Telviren.SDK.Decoding.Codecs
