@@ -391,10 +391,8 @@ namespace Telviren.SDK.Decoding
                 image.imageHeader.needSoftwareAdjustment = true;
             }
 
-            fixed (uint* gainAdjust = image.imageInfo.arulGainAdjust)
-            {
-                System.Runtime.InteropServices.Marshal.Copy(ladybugImage.imageInfo.arulGainAdjust, 0, (IntPtr)gainAdjust, 6);
-            }
+            // image is a local, so its fixed buffers need no pinning.
+            System.Runtime.InteropServices.Marshal.Copy(ladybugImage.imageInfo.arulGainAdjust, 0, (IntPtr)image.imageInfo.arulGainAdjust, 6);
 
             image.imageInfo.dGPSAltitude = ladybugImage.imageInfo.dGPSAltitude;
             image.imageInfo.dGPSLatitude = ladybugImage.imageInfo.dGPSLatitude;
@@ -407,10 +405,8 @@ namespace Telviren.SDK.Decoding
             image.imageInfo.ulHRate = ladybugImage.imageInfo.ulHRate;
             image.imageInfo.ulSequenceId = ladybugImage.imageInfo.ulSequenceId;
             image.imageInfo.ulSerialNum = ladybugImage.imageInfo.ulSerialNum;
-            fixed (uint* shutter = image.imageInfo.ulShutter)
-            {
-                System.Runtime.InteropServices.Marshal.Copy(ladybugImage.imageInfo.ulShutter, 0, (IntPtr)shutter, 6);
-            }
+            // image is a local, so its fixed buffers need no pinning.
+            System.Runtime.InteropServices.Marshal.Copy(ladybugImage.imageInfo.ulShutter, 0, (IntPtr)image.imageInfo.ulShutter, 6);
             image.imageInfo.ulTimeMicroSeconds = ladybugImage.imageInfo.ulTimeMicroSeconds;
             image.imageInfo.ulTimeSeconds = ladybugImage.imageInfo.ulTimeSeconds;
             image.imageInfo.ulVersion = ladybugImage.imageInfo.ulVersion;
