@@ -19,5 +19,10 @@ namespace Telviren.SDK.Interfaces
         /// Extension of the recording file; empty for a folder.
         /// </summary>
         string FileExtension { get; }
+
+        /// <summary>
+        /// True when the recording has a frames file.
+        /// </summary>
+        bool HasFramesXml { get; }
     }
 }

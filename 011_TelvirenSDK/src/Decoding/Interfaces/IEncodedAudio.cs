@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Telviren.SDK.Decoding.Interfaces.Media;
 
 namespace Telviren.SDK.Decoding.Interfaces
@@ -7,7 +6,7 @@ namespace Telviren.SDK.Decoding.Interfaces
     /// <summary>
     /// Audio samples as they were recorded, before decoding.
     /// </summary>
-    public interface IEncodedAudio
+    public interface IEncodedAudio : IEncodedMedia
     {
         /// <summary>
         /// The encoded bytes.
@@ -23,10 +22,5 @@ namespace Telviren.SDK.Decoding.Interfaces
         /// Time at which the grabber took the samples.
         /// </summary>
         DateTime GrabberStamp { get; }
-
-        /// <summary>
-        /// Indices of the streams the samples belong to.
-        /// </summary>
-        List<int> StreamIndices { get; }
     }
 }

@@ -1,12 +1,11 @@
 using System;
-using System.Collections.Generic;
 
 namespace Telviren.SDK.Decoding.Interfaces
 {
     /// <summary>
     /// An image as it was recorded, before decoding.
     /// </summary>
-    public interface IEncodedImage
+    public interface IEncodedImage : IEncodedMedia
     {
         /// <summary>
         /// The encoded bytes.
@@ -22,10 +21,5 @@ namespace Telviren.SDK.Decoding.Interfaces
         /// Time at which the grabber took the image.
         /// </summary>
         DateTime GrabberStamp { get; }
-
-        /// <summary>
-        /// Indices of the streams the image belongs to.
-        /// </summary>
-        List<int> StreamIndices { get; }
     }
 }

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using ProtoBuf;
 using System.Drawing.Imaging;
-using Telviren.SDK.Interfaces.Flir;
-using Telviren.SDK.MiscMath;
 using System.Security.Cryptography;
 
 
