@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using ProtoBuf;
 using Telviren.SDK.Data.FileFormat;
 using Telviren.SDK.Data.FileFormat.Protobuf;
 using Telviren.SDK.Decoding.Interfaces.Media;
@@ -12,7 +11,6 @@ using Telviren.SDK.Interfaces.Messages.Coordinates;
 using Telviren.SDK.Interfaces.Messages.Data;
 using Telviren.SDK.Messages;
 using Telviren.SDK.Messages.Coordinates;
-using Telviren.SDK.ProtocolBuffers;
 using Xunit;
 
 namespace Telviren.Tests
@@ -111,30 +109,26 @@ namespace Telviren.Tests
         }
 
         [Fact]
-        public void IndexEntriesPointAtTheirMessagesAndCarryTheirCoordinatesWithoutTheImage()
+        public void TheIndexReaderGivesEachStreamsEntriesWhichPointAtTheirMessages()
         {
             WriteRecording();
 
-            List<IndexEntry> entries;
-            using (var idx = File.OpenRead(Path.Combine(Recording, "cam1.idx")))
-                entries = Enumerable.Range(0, 3).Select(_ => Serializer.DeserializeWithLengthPrefix<IndexEntry>(idx, PrefixStyle.Base128)).ToList();
+            var signals = IndexFileReaderFactory.GetReaderForRecording(new Folder(Recording)).ReadEntries();
+            Assert.Equal(new[] { "cam1", "gps" }, signals.Select(x => x.Name).OrderBy(x => x));
 
-            // offsets and lengths tile the .dat file
-            Assert.Equal(0ul, entries[0].Offset);
-            Assert.Equal(entries[0].Offset + entries[0].Length, entries[1].Offset);
-            Assert.Equal(new FileInfo(Path.Combine(Recording, "cam1.dat")).Length, (long)(entries[2].Offset + entries[2].Length));
+            var entries = signals.Single(x => x.Name == "cam1").Cast<ProtobufIndexEntry>().ToList();
+            Assert.Equal(3, entries.Count);
+            Assert.Equal(0, entries[0].Offset);
+            Assert.Equal(Start.AddMilliseconds(40), entries[1].GrabberStamp);
 
-            // the entry keeps the data's metadata and coordinates but not its buffer
-            Assert.False(entries[1].Data.Single().BufferSpecified);
-            var indexed = MessageTransformFactory.TransformMessage(entries[1]);
+            // the index keeps the data's codec and coordinates, but not the image itself
+            var indexed = (IVideo)entries[1].Message.Data.Single();
+            Assert.Null(indexed.Data);
+            Assert.Equal(VideoCodecType.MJPEG, indexed.VideoCodec.Codec);
             Assert.Equal(Start.AddMilliseconds(40), Utc(indexed.Coordinates));
-            Assert.Equal(VideoCodecType.MJPEG, ((IVideo)indexed.Data.Single()).VideoCodec.Codec);
 
             using (var reader = Stream("cam1").CreateReader())
-            {
-                var message = reader.Read(new ProtobufIndexEntry { Device = "cam1", Offset = (long)entries[1].Offset });
-                Assert.Equal(Frame(1), ((IVideo)message.Data.Single()).Data);
-            }
+                Assert.Equal(Frame(1), ((IVideo)reader.Read(entries[1]).Data.Single()).Data);
         }
 
         [Fact]
@@ -165,15 +159,17 @@ namespace Telviren.Tests
         }
 
         [Fact]
-        public void WithoutIndexFilesTheFolderIsNoRecording()
+        public void AStreamWithoutItsIndexIsLeftOutOfTheIndexAndWithoutAnyTheFolderIsNoRecording()
         {
             WriteRecording();
             File.Delete(Path.Combine(Recording, "gps.idx"));
 
-            // one .idx + .dat pair is enough; a stream without its index is still read from its .dat
+            Assert.Equal(new[] { "cam1" }, IndexFileReaderFactory.GetReaderForRecording(new Folder(Recording)).ReadEntries().Select(x => x.Name));
+            // its data is still read from the .dat
             Assert.Equal(3, ReadAll(Stream("gps")).Count);
 
             File.Delete(Path.Combine(Recording, "cam1.idx"));
+            Assert.Throws<ArgumentException>(() => IndexFileReaderFactory.GetReaderForRecording(new Folder(Recording)));
             Assert.Empty(RecordingStreamsFactory.GetRecordingStreams(new Folder(Recording)));
         }
 
@@ -200,6 +196,7 @@ namespace Telviren.Tests
             public string Path { get; }
             public bool isFile => false;
             public string FileExtension => "";
+            public bool HasFramesXml => false;
         }
     }
 }
