@@ -1117,7 +1117,7 @@ namespace Telviren.MovieMaker.Core
                 get { return Bitmap.Height; }
             }
 
-            public PixelFormat PixelFormat
+            public System.Drawing.Imaging.PixelFormat PixelFormat
             {
                 get { return Bitmap.PixelFormat; }
             }
