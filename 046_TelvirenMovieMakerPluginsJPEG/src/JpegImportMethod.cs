@@ -21,7 +21,6 @@ using Telviren.SDK.Interfaces.Messages.Data;
 using Telviren.SDK.Interfaces.Messages.Time;
 using Telviren.SDK.Interfaces.Messages.Types;
 using Telviren.SDK.Math.Camera;
-using Telviren.SDK.Math.Transform;
 using Telviren.SDK.Messages;
 using Telviren.SDK.Messages.Coordinates;
 using Telviren.SDK.Messages.Time;

@@ -5,7 +5,6 @@ using System.Runtime.Serialization.Formatters.Binary;
 using ProtoBuf;
 using System.Drawing.Imaging;
 using Telviren.SDK.Interfaces.Flir;
-using Telviren.SDK.MiscMath;
 using System.Security.Cryptography;
 
 

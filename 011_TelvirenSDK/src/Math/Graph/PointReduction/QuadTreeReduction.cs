@@ -3,7 +3,6 @@ using Telviren.SDK.Data.Types.Mathematics;
 using Telviren.SDK.Data.Types.Trees.QuadTree;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Math.Gis;
-using Telviren.SDK.Math.Stats;
 using System;
 using System.Collections;
 using System.Collections.Generic;

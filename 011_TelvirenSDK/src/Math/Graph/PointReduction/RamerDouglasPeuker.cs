@@ -1,8 +1,5 @@
 using Telviren.SDK.Data.Types;
-using Telviren.SDK.Data.Types.Count;
-using Telviren.SDK.Data.Types.Frame;
 using Telviren.SDK.Data.Types.Mathematics;
-using Telviren.SDK.Data.Types.Messages.Coordinates;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Messages.Coordinates;
 using System;

@@ -2,7 +2,7 @@ using System;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Geometries;
 using Telviren.SDK.Math.Gis;
-using Telviren.SDK.Math.Gis.Transform;
+using static Telviren.SDK.Math.Gis.Transform;
 
 namespace Telviren.SDK.Data.Entities.Inserters.Features
 {
