@@ -8,6 +8,8 @@ namespace Telviren.SDK.Interfaces
 
     public delegate void FeatureRemovedEventHandler(object sender, IFeatureRemovedEventArgs args);
 
+    public delegate void FeatureRemovedFromLayerEventHandler(object sender, IFeatureRemovedFromLayerEventArgs args);
+
     public delegate void FeatureSelectedEventHandler(object sender, IFeatureSelectedEventArgs args);
 
     /// <summary>

@@ -10,11 +10,23 @@ namespace Telviren.SDK.Interfaces
 
         IFeatureCollection Features { get; }
 
+        bool Editable { get; set; }
+
+        /// <summary>
+        /// Only visible layers are drawn.
+        /// </summary>
+        bool Visible { get; set; }
+
+        /// <summary>
+        /// Only selectable layers take part in picking features on screen.
+        /// </summary>
+        bool Selectable { get; set; }
+
         event FeatureAddedEventHandler FeatureAdded;
 
         event FeatureChangedEventHandler FeatureChanged;
 
-        event FeatureRemovedEventHandler FeatureRemoved;
+        event FeatureRemovedFromLayerEventHandler FeatureRemoved;
 
         event FeatureSelectedEventHandler FeatureSelected;
     }

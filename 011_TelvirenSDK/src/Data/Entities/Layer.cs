@@ -23,6 +23,12 @@ namespace Telviren.SDK.Data.Entities
 
         public string Name { get; set; }
 
+        public bool Editable { get; set; }
+
+        public bool Visible { get; set; } = true;
+
+        public bool Selectable { get; set; } = true;
+
         public IFeatureCollection Features
         {
             get { return _features; }
@@ -32,7 +38,7 @@ namespace Telviren.SDK.Data.Entities
 
         public event FeatureChangedEventHandler FeatureChanged;
 
-        public event FeatureRemovedEventHandler FeatureRemoved;
+        public event FeatureRemovedFromLayerEventHandler FeatureRemoved;
 
         public event FeatureSelectedEventHandler FeatureSelected;
 

@@ -6,13 +6,9 @@ namespace Telviren.SDK.Views.Window
     using System.Windows.Forms;
 
     using Telviren.SDK.Data.Internal.Layer.FeatureProviders;
-    using Telviren.SDK.Data.Internal.Layer.FeatureProviders.Cursor;
     using Telviren.SDK.Data.Types;
     using Telviren.SDK.Interfaces;
     using Telviren.SDK.Utils.OpenGL;
-    using Telviren.SDK.Utils.OpenGL.Renderer;
-    using Telviren.SDK.Utils.OpenGL.Renderer.Shader;
-    using Telviren.SDK.Utils.OpenGL.Renderer.Shader.Rectangle;
     using Telviren.SDK.Views.RenderStrategies;
     using Telviren.SDK.Views.RenderStrategies.Events;
 

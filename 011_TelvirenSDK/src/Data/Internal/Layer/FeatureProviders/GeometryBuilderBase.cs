@@ -1,7 +1,6 @@
 using System;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Geometries;
-using Telviren.SDK.Interfaces.Layer;
 
 namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders {
     /// <summary>

@@ -1,6 +1,5 @@
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Enumerations;
-using Telviren.SDK.Interfaces.Layer;
 using System;
 
 namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders

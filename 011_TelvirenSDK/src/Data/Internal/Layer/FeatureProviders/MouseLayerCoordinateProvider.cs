@@ -131,7 +131,7 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
                 if (_layer.Features.Count() <= 0)
                 {
                     Interfaces.Geometries.IGeometry itemToDraw = (Interfaces.Geometries.IGeometry)_factory.CreatePoint(new GeoAPI.Geometries.Coordinate(cor.X, cor.Y, cor.Z));
-                    _feature = new Data.Feature(itemToDraw);
+                    _feature = new Feature(itemToDraw);
                     _feature.Attributes.Add(new ColorAttribute(Color.FromArgb(255, Color.White)));
                     _feature.Attributes.Add(new InnerColorAttribute(Color.FromArgb(123, Color.Red)));
                     _feature.Attributes.Add(new LineWidthAttribute(2));

@@ -193,8 +193,8 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
             // Pitch in degrees, with 0 taken as level and negative values pointing down. tan(90° +
             // pitch) times the camera height is the ground distance: for pitch -45° and a height
             // of 2 m, tan(45°) × 2 = 2 m.
-            var rp = Math.PI*pitch/180;
-            var distance = Math.Tan(Math.PI/2 + rp)*CameraHeight();
+            var rp = System.Math.PI*pitch/180;
+            var distance = System.Math.Tan(System.Math.PI/2 + rp)*CameraHeight();
             // At or above the horizon the tangent is zero or negative, so no ground point exists
             // and null is returned.
             if (distance > 0)
@@ -223,17 +223,17 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
 
             // Despite its name, this holds the destination latitude in radians.
             var yaw =
-                Math.Asin(Math.Sin(lat)*Math.Cos(d/R) +
-                          Math.Cos(lat)*Math.Sin(d/R)*Math.Cos(brng));
+                System.Math.Asin(System.Math.Sin(lat)*System.Math.Cos(d/R) +
+                          System.Math.Cos(lat)*System.Math.Sin(d/R)*System.Math.Cos(brng));
 
             // Despite its name, this holds the destination longitude in radians.
-            var pitch = lon + Math.Atan2(Math.Sin(brng)*Math.Sin(d/R)*Math.Cos(lat),
-                Math.Cos(d/R) - Math.Sin(lat)*Math.Sin(yaw));
+            var pitch = lon + System.Math.Atan2(System.Math.Sin(brng)*System.Math.Sin(d/R)*System.Math.Cos(lat),
+                System.Math.Cos(d/R) - System.Math.Sin(lat)*System.Math.Sin(yaw));
 
             // Wraps the longitude into the range -π to π, so that crossing the antimeridian gives
             // a valid longitude. C# % keeps the sign of the dividend, so values far below -π are
             // not fully wrapped.
-            pitch = (pitch + Math.PI)%(2*Math.PI) - Math.PI;
+            pitch = (pitch + System.Math.PI)%(2*System.Math.PI) - System.Math.PI;
 
             // NaN can come from an out-of-range start latitude or NaN inputs; throwing here stops
             // an invalid point from being returned.
@@ -249,12 +249,12 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
 
         private static double ToRadians(double degrees)
         {
-            return degrees*(Math.PI/180);
+            return degrees*(System.Math.PI/180);
         }
 
         private static double ToDegrees(double radians)
         {
-            return radians*(180/Math.PI);
+            return radians*(180/System.Math.PI);
         }
 
         protected virtual void Close()
