@@ -5,13 +5,24 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Runtime.InteropServices;
+using Telviren.SDK.Data;
+using Telviren.SDK.Data.Types;
+using Telviren.SDK.Decoding;
+using Telviren.SDK.Decoding.Codecs;
+using Telviren.SDK.Decoding.Interfaces;
+using Telviren.SDK.Decoding.Interfaces.Enumerations;
 using Telviren.SDK.Decoding.Ladybug;
+using Telviren.SDK.Decoding.Rectification;
 using Telviren.SDK.Encoding;
 using Telviren.SDK.GenericExtensionMethods;
 using Telviren.SDK.Imaging;
+using Telviren.SDK.Interfaces;
+using Telviren.SDK.Interfaces.Decoding;
 using Xunit;
 using JpegEncoder = Telviren.SDK.Encoding.LibJpegTurbo.Encoder;
+using PixelFormat = System.Drawing.Imaging.PixelFormat;
+using SdkPixelFormat = Telviren.SDK.Data.Types.PixelFormat;
+using VideoCodec = Telviren.SDK.Encoding.VideoCodec;
 
 namespace Telviren.Tests
 {
@@ -120,45 +131,109 @@ namespace Telviren.Tests
             Assert.Equal("6", Run("ffprobe", "-v error -count_frames -select_streams v:0 -show_entries stream=nb_read_frames -of csv=p=0 \"" + file + "\""));
         }
 
+        private static IBitmapHandle DecodeOne(string device, EncodedImage image, IImageOptions options)
+        {
+            using (IImageDecoder decoder = ImageDecoderFactory.CreateDecoder(device, image, options))
+            {
+                return decoder.Decode(image).Single();
+            }
+        }
+
         [Fact]
-        public void H264ClipMadeByFfmpegIsDecodedPacketByPacket()
+        public void JpegEncodedBy002ComesBackThroughTheFactoryWithItsSizeAndPixels()
+        {
+            using (var bitmap = Pattern(96, 64))
+            using (var encoder = new JpegEncoder())
+            {
+                var image = new EncodedImage { ImageData = encoder.Encode(bitmap), Codec = new JPEGCodec(), StreamIndices = new List<int> { 1 } };
+                var options = new ImageOptions { Decoding = new DecodingOptions { JPEGDecoder = JPEGDecoderType.LibJpegTurbo } };
+                using (IBitmapHandle decoded = DecodeOne("camera", image, options))
+                {
+                    Assert.Equal(96, decoded.Width);
+                    Assert.Equal(64, decoded.Height);
+                    Assert.True(MeanDifference(bitmap, decoded.Bitmap) < 3);
+                }
+            }
+        }
+
+        [Fact]
+        public void BayerPatternIsDemosaicedIntoItsColours()
+        {
+            // An RGGB mosaic of one colour: red sites 200, green 100, blue 50.
+            int width = 8, height = 6;
+            var raw = new byte[width * height];
+            for (int y = 0; y < height; y++)
+                for (int x = 0; x < width; x++)
+                    raw[y * width + x] = (byte)(y % 2 == 0 && x % 2 == 0 ? 200 : y % 2 == 1 && x % 2 == 1 ? 50 : 100);
+            var image = new EncodedImage
+            {
+                ImageData = raw,
+                Codec = new Telviren.SDK.Decoding.Codecs.VideoCodec { Width = width, Height = height, PixelFormat = (int)SdkPixelFormat.PIX_FMT_BAYER_RGGB8 },
+                StreamIndices = new List<int> { 1 }
+            };
+
+            using (IBitmapHandle decoded = DecodeOne("camera", image, new ImageOptions()))
+            {
+                foreach (var point in new[] { new Point(0, 0), new Point(3, 3), new Point(7, 5) })
+                    Assert.Equal(Color.FromArgb(200, 100, 50).ToArgb(), decoded.Bitmap.GetPixel(point.X, point.Y).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void H264ClipMadeByFfmpegIsDecodedPacketByPacketThroughTheFactory()
         {
             string clip = Path.Combine(_dir, "clip.h264");
             Run("ffmpeg", "-v error -f lavfi -i testsrc=size=64x48:rate=10 -frames:v 8 -c:v libx264 -g 4 -bf 0 -pix_fmt yuv420p -bsf:v h264_metadata=aud=insert -f h264 \"" + clip + "\"");
-            List<byte[]> packets = SplitAtAccessUnitDelimiters(File.ReadAllBytes(clip));
-            Assert.Equal(8, packets.Count);
+            byte[] stream = File.ReadAllBytes(clip);
+            var starts = Enumerable.Range(0, stream.Length - 4).Where(i => stream[i] == 0 && stream[i + 1] == 0 && stream[i + 2] == 0 && stream[i + 3] == 1 && (stream[i + 4] & 0x1f) == 9).ToList();
+            starts.Add(stream.Length);
+            var codec = new Telviren.SDK.Decoding.Codecs.VideoCodec { CodecID = 27 /* H.264 */, Width = 64, Height = 48 };
 
-            var frames = new List<byte[]>();
-            using (var decoder = new FFMpegDecoderWrapper.Decoder(3))
+            IImageDecoder decoder = null;
+            var frames = new List<Bitmap>();
+            for (int i = 0; i + 1 < starts.Count; i++)
             {
-                decoder.setCodec(27 /* H.264 */, 64, 48, 0 /* YUV 4:2:0 */, null, 0, 0, 0, 64, 48);
-                for (int i = 0; i < packets.Count; i++)
-                {
-                    Assert.True(decoder.addDataPacket(packets[i], (uint)packets[i].Length, i, i % 4 == 0));
-                    var frame = new byte[decoder.getDecodedFrameSize()];
-                    Marshal.Copy(decoder.getDecodedFrame(), frame, 0, frame.Length);
-                    frames.Add(frame);
-                }
-                Assert.False(decoder.addDataPacket(new byte[] { 1, 2, 3, 4 }, 4, 9, false));
+                var image = new EncodedImage { ImageData = stream.Skip(starts[i]).Take(starts[i + 1] - starts[i]).ToArray(), Codec = codec, Pts = (uint)i, IsKeyFrame = i % 4 == 0, StreamIndices = new List<int> { 1 } };
+                decoder = decoder ?? ImageDecoderFactory.CreateDecoder("camera", image, new ImageOptions());
+                foreach (var handle in decoder.Decode(image))
+                    frames.Add(handle.Bitmap);
             }
+            decoder.Dispose();
+            Assert.Equal(Enumerable.Repeat(new Size(64, 48), 8), frames.Select(f => f.Size));
 
-            // ffmpeg's own decoding of the clip, in the same 24-bit BGR rows; the last frame is compared.
-            string raw = Path.Combine(_dir, "clip.bgr");
-            Run("ffmpeg", "-v error -i \"" + clip + "\" -f rawvideo -pix_fmt bgr24 \"" + raw + "\"");
-            byte[] expected = File.ReadAllBytes(raw).Skip(7 * 64 * 48 * 3).ToArray();
-            Assert.Equal(expected.Length, frames[7].Length);
-            Assert.True(expected.Zip(frames[7], (a, b) => Math.Abs(a - b)).Average() < 4);
-            Assert.True(frames[0].Zip(frames[7], (a, b) => Math.Abs(a - b)).Average() > 4);
+            // ffmpeg's own decoding of the last frame, as a PNG.
+            string last = Path.Combine(_dir, "last.png");
+            Run("ffmpeg", "-v error -i \"" + clip + "\" -vf trim=start_frame=7 -frames:v 1 \"" + last + "\"");
+            using (var expected = new Bitmap(last))
+                Assert.True(MeanDifference(expected, frames[7]) < 4);
+            Assert.True(MeanDifference(frames[0], frames[7]) > 4);
         }
 
-        private static List<byte[]> SplitAtAccessUnitDelimiters(byte[] stream)
+        [Fact]
+        public void RemapUndoesRadialDistortionAroundTheCentre()
         {
-            var starts = new List<int>();
-            for (int i = 0; i + 4 < stream.Length; i++)
-                if (stream[i] == 0 && stream[i + 1] == 0 && stream[i + 2] == 0 && stream[i + 3] == 1 && (stream[i + 4] & 0x1f) == 9)
-                    starts.Add(i);
-            starts.Add(stream.Length);
-            return starts.Zip(starts.Skip(1), (a, b) => stream.Skip(a).Take(b - a).ToArray()).ToList();
+            var intrinsic = new GeneralMatrix(3, 3);
+            intrinsic.SetElement(0, 0, 64);
+            intrinsic.SetElement(1, 1, 64);
+            intrinsic.SetElement(0, 2, 32);
+            intrinsic.SetElement(1, 2, 24);
+            intrinsic.SetElement(2, 2, 1);
+            var none = new GeneralMatrix(4, 1);
+            var barrel = new GeneralMatrix(4, 1);
+            barrel.SetElement(0, 0, -0.3);
+
+            using (var bitmap = Pattern(64, 48))
+            {
+                CheckRectified(new OpenCVRemapper(intrinsic, none).Rectify(bitmap), bitmap, same: true);
+                CheckRectified(new OpenCVRemapper(intrinsic, barrel).Rectify(bitmap), bitmap, same: false);
+            }
+        }
+
+        private static void CheckRectified(IImageRectificationResult result, Bitmap original, bool same)
+        {
+            Assert.True(result.Succes, result.Message);
+            Assert.Equal(original.GetPixel(32, 24), result.Rectified.GetPixel(32, 24));
+            Assert.Equal(same, original.GetPixel(2, 2) == result.Rectified.GetPixel(2, 2));
         }
 
         [Fact]

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 using System.IO;
-using Telviren.SDK.Calibration;
-using Telviren.SDK.Data.Tracking;
 using Telviren.SDK.Data.Types;
 using Telviren.SDK.Decoding.AOS;
 using Telviren.SDK.Decoding.Bayer;

@@ -81,7 +81,7 @@ namespace Telviren.SDK.Decoding {
             // Alpha masks are built once per context; DisposeContext resets the flag so a new
             // context gets them again.
             if (!initializedAlphaMasks) {
-                HandleError(Ladybug.InitializeAlphaMasks(context, destinationCols, destinationRows, false));
+                HandleError(Telviren.SDK.Decoding.Ladybug.Ladybug.InitializeAlphaMasks(context, destinationCols, destinationRows, false));
                 initializedAlphaMasks = true;
             }
             // Default output is twice the destination width wide and as tall as that width, for
@@ -94,7 +94,7 @@ namespace Telviren.SDK.Decoding {
             var op = (LadybugEquirectangularDecodingOptions)this._options;
             if (op.LadybugToneMappingParams.HasValue) {
                 LadybugToneMappingParams ltmp = op.LadybugToneMappingParams.Value;
-                HandleError(Ladybug.SetToneMappingParams(context, ref ltmp));
+                HandleError(Telviren.SDK.Decoding.Ladybug.Ladybug.SetToneMappingParams(context, ref ltmp));
             }
             if (op.EquirectangularSize.HasValue) {
                 Size eqsize = op.EquirectangularSize.Value;
@@ -180,15 +180,15 @@ namespace Telviren.SDK.Decoding {
         /// is static.
         /// </summary>
         public static void Setup() {
-            LadybugError err = Ladybug.CreateContext(out context);
+            LadybugError err = Telviren.SDK.Decoding.Ladybug.Ladybug.CreateContext(out context);
             HandleError(err);
             if (_calibrationFile != null) {
                 Console.WriteLine("Load configuration file...");
-                HandleError(Ladybug.LoadConfig(context, _calibrationFile.FullName));
+                HandleError(Telviren.SDK.Decoding.Ladybug.Ladybug.LoadConfig(context, _calibrationFile.FullName));
             }
-            HandleError(Ladybug.SetAlphaMasking(context, true));
-            HandleError(Ladybug.ConfigureOutputImages(context,4096));
-            HandleError(Ladybug.SetColorProcessingMethod(context, colorProcessingMethod));
+            HandleError(Telviren.SDK.Decoding.Ladybug.Ladybug.SetAlphaMasking(context, true));
+            HandleError(Telviren.SDK.Decoding.Ladybug.Ladybug.ConfigureOutputImages(context,4096));
+            HandleError(Telviren.SDK.Decoding.Ladybug.Ladybug.SetColorProcessingMethod(context, colorProcessingMethod));
             _setup = true;
         }
 
@@ -236,14 +236,14 @@ namespace Telviren.SDK.Decoding {
             ApplyLadybugEquirectangularDecodingOptions(image);
             // Conversion has to come before the texture update, and the output size has to be set
             // before rendering.
-            LadybugError err = Ladybug.ConvertImage(context, ref image, null, requestedPixelFormat);
+            LadybugError err = Telviren.SDK.Decoding.Ladybug.Ladybug.ConvertImage(context, ref image, null, requestedPixelFormat);
             HandleError(err);
-            err = Ladybug.UpdateTextures(context, 6, null, pixelFormat);
+            err = Telviren.SDK.Decoding.Ladybug.Ladybug.UpdateTextures(context, 6, null, pixelFormat);
             HandleError(err);
-            err = Ladybug.SetOffScreenImageSize(context, LadybugOutputImage.LADYBUG_PANORAMIC, renderingWidth, renderingHeight);
+            err = Telviren.SDK.Decoding.Ladybug.Ladybug.SetOffScreenImageSize(context, LadybugOutputImage.LADYBUG_PANORAMIC, renderingWidth, renderingHeight);
             HandleError(err);
             LadybugProcessedImage processedImage;
-            err = Ladybug.RenderOffScreenImage(context, LadybugOutputImage.LADYBUG_PANORAMIC, LadybugPixelFormat.LADYBUG_BGR, out processedImage);
+            err = Telviren.SDK.Decoding.Ladybug.Ladybug.RenderOffScreenImage(context, LadybugOutputImage.LADYBUG_PANORAMIC, LadybugPixelFormat.LADYBUG_BGR, out processedImage);
             HandleError(err);
             // This bitmap only wraps native memory owned by the context, so its stride of three
             // bytes per pixel must match the BGR output.
@@ -288,7 +288,7 @@ namespace Telviren.SDK.Decoding {
                 try {
                     // On success the native call is expected to clear the handle; only a thrown
                     // exception resets it here.
-                    Ladybug.DestroyContext(ref context);
+                    Telviren.SDK.Decoding.Ladybug.Ladybug.DestroyContext(ref context);
                 }
                 catch {
                     context = IntPtr.Zero;

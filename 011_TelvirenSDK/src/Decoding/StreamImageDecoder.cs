@@ -14,7 +14,7 @@ namespace Telviren.SDK.Decoding
     {
         /// <summary>
         /// Streams with this codec id are first transformed by the AOS decoder and then decoded
-        /// with codec id 14.
+        /// with codec id 13 (FFmpeg's raw video).
         /// </summary>
         private const int AosCodecId = 131073;
         private const int Res16BppGreyscalePixelFormat = 32;
@@ -49,7 +49,7 @@ namespace Telviren.SDK.Decoding
             {
                 lock (s_lock)
                 {
-                    var codecId = value.CodecID == AosCodecId ? 14 : value.CodecID;
+                    var codecId = value.CodecID == AosCodecId ? 13 : value.CodecID;
 
                     // For AOS, only the AOS decoder is created; _codec stays null until Decode
                     // assigns the codec carried by the transformed image.
@@ -101,8 +101,8 @@ namespace Telviren.SDK.Decoding
                 var rect = new Rectangle(0, 0, codec.Width, codec.Height);
                 var bmpData = bmp.LockBits(rect, ImageLockMode.ReadWrite, format);
 
-                var capacity = Math.Abs(bmpData.Stride) * bmpData.Height;
-                var length = Math.Min(encodedImage.ImageData.Length, capacity);
+                var capacity = System.Math.Abs(bmpData.Stride) * bmpData.Height;
+                var length = System.Math.Min(encodedImage.ImageData.Length, capacity);
                 Marshal.Copy(encodedImage.ImageData, 0, bmpData.Scan0, length);
 
                 bmp.UnlockBits(bmpData);
@@ -143,7 +143,7 @@ namespace Telviren.SDK.Decoding
 
                     unsafe
                     {
-                        var sz = Math.Abs(bd.Stride) * bd.Height;
+                        var sz = System.Math.Abs(bd.Stride) * bd.Height;
                         var dst = (byte*) _decoder.getDecodedFrame().ToPointer();
                         // Copies the last sz bytes of the decoded frame, so any data before the
                         // pixel rows is skipped. Example: a frame of 1000 bytes with sz 900 copies

@@ -31,7 +31,7 @@ namespace Telviren.SDK.Decoding.AOS
         /// Codec ID of the raw images that come out, which StreamImageDecoder also gives AOS
         /// streams.
         /// </summary>
-        private const int RawVideoCodecId = 14;
+        private const int RawVideoCodecId = 13;
 
         /// <summary>
         /// Demodulates a double-rate image into a raw image of the size that its codec gives, with
