@@ -23,6 +23,7 @@ using Telviren.SDK.Messages.Media;
 namespace Telviren.Import.Ladybug
 {
     using Ladybug = Telviren.SDK.Decoding.Ladybug.Ladybug;
+    using LadybugDataFormat = Telviren.SDK.Decoding.Ladybug.LadybugDataFormat;
 
     public delegate void ReportProgress(PGRConverter pgrConverter, int percent);
 
