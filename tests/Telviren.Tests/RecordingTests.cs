@@ -197,6 +197,8 @@ namespace Telviren.Tests
             public bool isFile => false;
             public string FileExtension => "";
             public bool HasFramesXml => false;
+            public string FramesXmlPath => System.IO.Path.Combine(Path, "frames.xml");
+            public bool HasSetupFile => false;
         }
     }
 }

@@ -10,8 +10,6 @@ using Telviren.SDK.Data.Entities;
 using Telviren.SDK.Decoding.Interfaces;
 using Telviren.SDK.GenericExtensionMethods;
 using Telviren.SDK.Decoding;
-using Telviren.SDK.Data.FileFormat.Image;
-using Telviren.SDK.Data.GPSFile;
 
 namespace Telviren.SDK.Data
 {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Telviren.SDK.Interfaces.Signals;
 
 namespace Telviren.SDK.Interfaces
 {
@@ -11,6 +12,11 @@ namespace Telviren.SDK.Interfaces
         /// Name of the device.
         /// </summary>
         string Name { get; }
+
+        /// <summary>
+        /// What the device records, as the signal resolving found it.
+        /// </summary>
+        List<SignalType> SignalType { get; set; }
     }
 
     /// <summary>

@@ -14,5 +14,11 @@ namespace Telviren.SDK.Interfaces
     /// </summary>
     public interface IIndexSignalCollection<T> : IIndexSignalCollection
     {
+        IEnumerable<IIndexSignal<T>> TypedSignals { get; }
+
+        /// <summary>
+        /// The entries of all signals, signal after signal.
+        /// </summary>
+        IEnumerable<T> TypedEntries { get; }
     }
 }

@@ -24,5 +24,15 @@ namespace Telviren.SDK.Interfaces
         /// True when the recording has a frames file.
         /// </summary>
         bool HasFramesXml { get; }
+
+        /// <summary>
+        /// Path of the frames file, whether it exists or not.
+        /// </summary>
+        string FramesXmlPath { get; }
+
+        /// <summary>
+        /// True when the recording has a camera setup file.
+        /// </summary>
+        bool HasSetupFile { get; }
     }
 }

@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using Telviren.SDK.Interfaces;
-using Telviren.SDK.Helpers;
 using Telviren.SDK.Data.FileFormat;
-using Telviren.SDK.Calibration;
-using Telviren.SDK.Interfaces.Errors;
 using System.Collections;
 
 namespace Telviren.SDK.Data.Entities

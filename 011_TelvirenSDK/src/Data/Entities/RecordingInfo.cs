@@ -1,4 +1,3 @@
-using Telviren.SDK.Calibration.Multicamera;
 using Telviren.SDK.Data.Types;
 using Telviren.SDK.Interfaces;
 using System;

@@ -134,10 +134,10 @@ namespace Telviren.SDK.Data.FileFormat
             switch (HeightType)
             {
                 case Interfaces.Signals.HeightType.GEOID:
-                    return gps.FixedGpsData.Elevation.Value;
+                    return (double)gps.FixedGpsData.Elevation.Value;
                 case Interfaces.Signals.HeightType.ELLIPSOID:
                     if (gps.FixedGpsData.GeoidalSeparation != null)
-                        return gps.FixedGpsData.Elevation.Value + gps.FixedGpsData.GeoidalSeparation.Difference;
+                        return (double)(gps.FixedGpsData.Elevation.Value + gps.FixedGpsData.GeoidalSeparation.Difference);
                     break;
             }
             return null;

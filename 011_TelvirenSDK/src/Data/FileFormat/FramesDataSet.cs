@@ -5,7 +5,7 @@ namespace Telviren.SDK.Data.FileFormat
     /// <summary>
     /// Plain holder whose lists are created once and exposed for callers to fill in place.
     /// </summary>
-    internal class FramesDataSet : Interfaces.IFramesDataSet
+    public partial class FramesDataSet : Interfaces.IFramesDataSet
     {
         private List<Interfaces.IFrame> _frames = new List<Interfaces.IFrame>();
 

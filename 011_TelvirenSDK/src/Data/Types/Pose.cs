@@ -89,14 +89,14 @@ namespace Telviren.SDK.Data.Types
 
             double fSinRoll, fSinPitch, fSinYaw, fCosRoll, fCosPitch, fCosYaw;
             double fRollOver2 = roll * 0.5;
-            fSinRoll = Math.Sin(fRollOver2);
-            fCosRoll = Math.Cos(fRollOver2);
+            fSinRoll = System.Math.Sin(fRollOver2);
+            fCosRoll = System.Math.Cos(fRollOver2);
             double fPitchOver2 = pitch * 0.5;
-            fSinPitch = Math.Sin(fPitchOver2);
-            fCosPitch = Math.Cos(fPitchOver2);
+            fSinPitch = System.Math.Sin(fPitchOver2);
+            fCosPitch = System.Math.Cos(fPitchOver2);
             double fYawOver2 = yaw * 0.5;
-            fSinYaw = Math.Sin((double)fYawOver2);
-            fCosYaw = Math.Cos((double)fYawOver2);
+            fSinYaw = System.Math.Sin((double)fYawOver2);
+            fCosYaw = System.Math.Cos((double)fYawOver2);
 
             // Roll scales Z, pitch scales X and yaw scales Y; e.g. pitch π with roll and yaw 0
             // gives X 1, W about 0.

@@ -1,7 +1,5 @@
 using Telviren.SDK.Data.Entities;
 using Telviren.SDK.Decoding.Interfaces;
-using Telviren.SDK.Decoding.Interfaces.Stream;
-using Telviren.SDK.Helpers;
 using Telviren.SDK.Interfaces;
 using System;
 

@@ -19,7 +19,6 @@ using Telviren.SDK.Data.FileFormat.Signals.Multiplexing;
 using Telviren.SDK.Data.FileFormat.Signals.Processing;
 using Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet;
 using Telviren.SDK.ProtocolBuffers.Coordinates;
-using Telviren.SDK.ProtocolBuffers.Frames;
 
 namespace Telviren.SDK.Data.FileFormat.Protobuf
 {

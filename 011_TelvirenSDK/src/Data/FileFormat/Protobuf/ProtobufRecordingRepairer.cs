@@ -198,7 +198,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
 
             // Caps the buffer at 100 MB so a large file is not loaded whole. A valid message
             // beyond that window is never found.
-            var maxReadLen = (int)Math.Min(1024 * 1024 * 100, stream.Length - stream.Position);
+            var maxReadLen = (int)System.Math.Min(1024 * 1024 * 100, stream.Length - stream.Position);
 
             byte[] buffer = new byte[maxReadLen];
             stream.Read(buffer, 0, (int)maxReadLen);

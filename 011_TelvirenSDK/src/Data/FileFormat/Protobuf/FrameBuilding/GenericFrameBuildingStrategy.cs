@@ -53,7 +53,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf.FrameBuilding
             var list = new List<uint>();
             foreach (ProtobufIndexSignal signal in _leadingSignals.Cast<ProtobufIndexSignal>())
             {
-                list.Add((uint)Math.Ceiling(signal.Hz));
+                list.Add((uint)System.Math.Ceiling(signal.Hz));
             }
 
             // BASEFREQ_MULTIPLIER sets the doubling. An empty leading set makes Max throw
@@ -86,7 +86,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf.FrameBuilding
                 GpsHz = 0;
                 return;
             }
-            GpsHz = (uint)Math.Ceiling(gpsfreqs.Select(x => ((ProtobufIndexSignal)x).Hz).Max());
+            GpsHz = (uint)System.Math.Ceiling(gpsfreqs.Select(x => ((ProtobufIndexSignal)x).Hz).Max());
         }
     }
 }

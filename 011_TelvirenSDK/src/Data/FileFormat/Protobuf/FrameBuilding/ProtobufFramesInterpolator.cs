@@ -1,7 +1,5 @@
-using Telviren.SDK.ComputerVision.OrthoNormalization.Bundle;
 using Telviren.SDK.GIS.GPS;
 using Telviren.SDK.Interfaces;
-using Telviren.SDK.Interfaces.Coordinates;
 using Telviren.SDK.Interfaces.Signals;
 using Telviren.SDK.ProtocolBuffers.Coordinates;
 using static Telviren.SDK.ProtocolBuffers.Coordinates.Time;

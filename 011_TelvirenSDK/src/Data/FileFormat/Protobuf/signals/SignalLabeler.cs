@@ -155,7 +155,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf.signals
             {
                 // Find signal type     
                 var histogram = new Dictionary<Codec.CodecType, int>();
-                for (int i = Math.Min(signal.Count(), _inspectionLength), j = 0; j != i; j++)
+                for (int i = System.Math.Min(signal.Count(), _inspectionLength), j = 0; j != i; j++)
                 {
 
                     BaseType obj = _reader.FetchObject(signal.ElementAt(j));

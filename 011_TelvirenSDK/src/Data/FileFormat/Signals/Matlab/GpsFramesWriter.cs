@@ -1,5 +1,3 @@
-using Telviren.ManagedCode;
-using Telviren.Native;
 using Telviren.SDK.GIS;
 using Telviren.SDK.GIS.GPS;
 using Telviren.SDK.Interfaces.Signals;
@@ -41,7 +39,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Matlab
                             var reading = current.GPSreading();
                             // Readings without a valid fix are written with zeros in place of fix
                             // and position.
-                            if (reading.FixedGpsData.Quality == Quality.INVALID)
+                            if (reading.FixedGpsData.Quality == Quality.Invalid)
                             {
                                 f.WriteLine("{0},{1},{2},{3},{4}",
                                     current.Coordinate(), 0,

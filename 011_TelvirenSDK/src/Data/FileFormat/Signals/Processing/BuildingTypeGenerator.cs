@@ -15,9 +15,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
         /// </summary>
         public void Process(ITelvirenRawSignal signal)
         {
-            // NONE is replaced so later steps always see a concrete building type; GENERIC is the
+            // UNKNOWN is replaced so later steps always see a concrete building type; GENERIC is the
             // default.
-            if (signal.FrameBuilderConfiguration.BuildingType == BuildingType.NONE)
+            if (signal.FrameBuilderConfiguration.BuildingType == BuildingType.UNKNOWN)
             {
                 signal.FrameBuilderConfiguration.BuildingType = BuildingType.GENERIC;
             }

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using Telviren.SDK.Data.FileFormat.Protobuf;
 using Telviren.SDK.Interfaces.Signals;
-using Telviren.SDK.Data.FileFormat.Signals.Classification;
 using Telviren.SDK.Math.LinearAlgebra.PolyFit;
 using Telviren.SDK.Data.Types;
 
@@ -72,8 +71,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
 
              // Reference counters are the dependent values (Y) and device counters are the
              // independent values (X) of the fit.
-             double [] V = matches.Select(x => lhs[x.Lhs.Index].cnt).ToArray();
-             double [] Vt = matches.Select(x => rhs[x.Rhs.Index].cnt).ToArray();
+             double [] V = matches.Select(x => (double)lhs[x.Lhs.Index].cnt).ToArray();
+             double [] Vt = matches.Select(x => (double)rhs[x.Rhs.Index].cnt).ToArray();
 
              Telviren.SDK.Data.Types.GeneralMatrix Y = new  GeneralMatrix(V, 1);
              Telviren.SDK.Data.Types.GeneralMatrix X = new GeneralMatrix(Vt, 1);

@@ -3,7 +3,6 @@ using Telviren.SDK.Data.FileFormat.Signals.Multiplexing;
 using Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Signals;
-using Telviren.SDK.IO.Recording.RecordingTable;
 using Telviren.SDK.ProtocolBuffers.Coordinates;
 using System;
 using System.Collections.Generic;

@@ -130,7 +130,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
             _hsignal.Frames = new List<ICompareableFrame>();
             // Step is whole milliseconds rounded up, so 3 Hz gives 334 ms, slightly below the
             // requested rate.
-            var step = new TimeSpan(0, 0, 0, 0, (int)Math.Ceiling(1000 / Hz));
+            var step = new TimeSpan(0, 0, 0, 0, (int)System.Math.Ceiling(1000 / Hz));
             var timestamp = start;
             while (timestamp <= stop)
             {

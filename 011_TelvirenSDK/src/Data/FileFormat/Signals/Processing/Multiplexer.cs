@@ -143,9 +143,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
             var par = rawsignal.ComparableFrameIdentifier;
             ICompareableFrame cur = null;
 
-            imin = Math.Max(imin, 0);
+            imin = System.Math.Max(imin, 0);
             // Capped at Count - 2 so that i + 1 is always a valid index.
-            imax = Math.Min(list.Count - 2, imax);
+            imax = System.Math.Min(list.Count - 2, imax);
 
             // The bound is exclusive, so only imin and imin+1 are checked at most; the last match
             // where cmp is not below the item wins.
@@ -155,8 +155,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
                 if (cmp.CompareTo(item.Comparer) >= 0)
                 {
                     var nextItem = rawsignal.Frames[i + 1];
-                    var prevdiff = Math.Abs(par.Compare(cmp, item.Comparer));
-                    var nexdiff = Math.Abs(par.Compare(cmp, nextItem.Comparer));
+                    var prevdiff = System.Math.Abs(par.Compare(cmp, item.Comparer));
+                    var nexdiff = System.Math.Abs(par.Compare(cmp, nextItem.Comparer));
                     // On equal distance the earlier frame is chosen.
                     if (prevdiff > nexdiff)
                     {
@@ -184,7 +184,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
             // how far the sample lies from it in milliseconds.
             var b = (DateTime)_grabberStampView.Identifier(f.Entries.FirstOrDefault());
             var msDiff = (b - a).TotalMilliseconds;
-            _steamer.WriteLine("{0}\t{1}\t{2}\t{3}\t{4}\t{5}", ToString(f.Comparer), ToString(cmp), f.Comparer.CompareTo(cmp), Math.Abs(view.Compare(cmp, f.Comparer)), a.ToString("yyyy-MM-dd HH:mm:ss.fff"), msDiff);
+            _steamer.WriteLine("{0}\t{1}\t{2}\t{3}\t{4}\t{5}", ToString(f.Comparer), ToString(cmp), f.Comparer.CompareTo(cmp), System.Math.Abs(view.Compare(cmp, f.Comparer)), a.ToString("yyyy-MM-dd HH:mm:ss.fff"), msDiff);
         }
 
         private string ToString(IComparable com)

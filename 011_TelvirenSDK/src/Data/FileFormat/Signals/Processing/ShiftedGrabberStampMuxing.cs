@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Linq;
+using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Signals;
 
 namespace Telviren.SDK.Data.FileFormat.Signals.Processing

@@ -113,7 +113,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
             // The period is rounded up to whole milliseconds, so 50 Hz gives 20 ms and 30 Hz gives
             // 34 ms rather than 33.3 ms. A Hz above 1000 gives a 1 ms step. A step of zero would
             // never end the loop.
-            TimeSpan step = new TimeSpan(0, 0, 0, 0, (int)Math.Ceiling(1000 / Hz));
+            TimeSpan step = new TimeSpan(0, 0, 0, 0, (int)System.Math.Ceiling(1000 / Hz));
             DateTime timestamp = start;
             // The bound is inclusive, so a frame lands on stop whenever the range is a whole
             // number of steps.

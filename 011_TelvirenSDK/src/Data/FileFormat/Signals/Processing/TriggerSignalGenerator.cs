@@ -1,3 +1,4 @@
+using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Signals;
 using System;
 using System.Collections.Generic;

@@ -3,6 +3,8 @@ using System.Linq;
 using Telviren.SDK.Data.FileFormat.Protobuf.FrameBuilding;
 using Telviren.SDK.Data.FileFormat.Signals.Multiplexing;
 using Telviren.SDK.Data.Types;
+using Telviren.SDK.Data.FileFormat.Protobuf;
+using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Signals;
 
 namespace Telviren.SDK.Data.FileFormat.Signals.Repairing

@@ -43,7 +43,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Repairing
         private void Backward(ISignalShift shift)
         {
             var frames = _signal.Frames;
-            int shiftCount = Math.Abs(shift.Shift);
+            int shiftCount = System.Math.Abs(shift.Shift);
             
              // -1 means the range is open: start at frame 0 and stop at the frame count.
              if (shift.Start == -1)

@@ -51,7 +51,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
                 {
                     // Entries are ordered by grabber stamp so the earliest matching sentence in
                     // the frame wins.
-                    var entries = frame.Where(x => x.Geographic.Count > 0).OrderBy(x => x.GrabberStamp);
+                    IEnumerable<ProtobufIndexEntry> entries = frame.Where(x => x.Geographic.Count > 0).OrderBy(x => x.GrabberStamp);
 
                     // Only real NMEA signals
                     if (_signalResolver != null)

@@ -137,7 +137,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
         /// <returns>The parsed GPS reading.</returns>
         GPSReading GetGPSReadingForFrame(IEnumerable<ProtobufIndexEntry> frame, bool orignalNmeaStreamsOnly)
         {
-            var entries = frame.Where(x => x.Geographic.Count > 0).OrderBy(x => x.GrabberStamp);
+            IEnumerable<ProtobufIndexEntry> entries = frame.Where(x => x.Geographic.Count > 0).OrderBy(x => x.GrabberStamp);
             if (_signalResolver != null)
             {
                 if (orignalNmeaStreamsOnly)

@@ -5,7 +5,6 @@ using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Signals;
 using Telviren.SDK.Math.Gis;
 using Telviren.SDK.GIS.GPS;
-using Telviren.SDK.ReadingReferenceStream;
 using System;
 using System.Collections.Generic;
 using System.Globalization;

@@ -6,7 +6,6 @@ using Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.SequenceBui
 using Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entities;
 using Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.SequenceRepairs;
 using Telviren.SDK.Data.FileFormat.Protobuf;
-using Telviren.SDK.Data.FileFormat.Signals.Processing.Multiplexing;
 using Telviren.SDK.Data.FileFormat.Reporting.Multiplexing;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Messages;

@@ -153,7 +153,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence
             {
                // The epoch seconds are uint, so a decrease wraps to a huge difference instead of a
                // negative one.
-               var floor = (double)Math.Floor((double)(crr.seconds - prev.seconds) / CYCLE_TIME_S);
+               var floor = (double)System.Math.Floor((double)(crr.seconds - prev.seconds) / CYCLE_TIME_S);
                offsetIncluidoPorReemplazoDeCero = offsetIncluidoPorReemplazoDeCero + (floor * CYCLE_TIME_MS);
             }
             // A timestamp that fails to increase means the counter wrapped, so one more cycle is

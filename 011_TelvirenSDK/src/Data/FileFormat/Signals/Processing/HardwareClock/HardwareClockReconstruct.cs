@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock.Entities;
-using Telviren.SDK.Drawing;
 using Telviren.SDK.Interfaces.Signals;
-using Telviren.SDK.IO.Recording.RecordingTable;
 using Telviren.SDK.ProtocolBuffers.Coordinates;
 
 namespace Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock

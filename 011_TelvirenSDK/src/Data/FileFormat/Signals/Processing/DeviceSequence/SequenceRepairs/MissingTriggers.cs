@@ -36,7 +36,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.Sequenc
                         y++;
                         if(!signal1[x + y].masked && !signal2[x].masked)
                         {
-                            var diff = Math.Abs((signal1[x + y].value - s1offset) - (signal2[x].value - s2offset));
+                            var diff = System.Math.Abs((signal1[x + y].value - s1offset) - (signal2[x].value - s2offset));
                             // found becomes true one step past the best match, so y ends one
                             // beyond the closest master offset.
                             found = diff > min;

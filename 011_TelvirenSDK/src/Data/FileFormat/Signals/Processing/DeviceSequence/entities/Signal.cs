@@ -81,7 +81,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
       {
          double correlation = 0;
          int points = 0;
-         int size = Math.Min(other._entries.Count, this._entries.Count);
+         int size = System.Math.Min(other._entries.Count, this._entries.Count);
          for (int i = 0; i != size; i++)
          {
             int offseti = i + offset;
@@ -90,7 +90,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
                bool masked =  this._entries[offseti].masked || other._entries[i].masked ;
                if (!masked )
                {
-                  correlation += Math.Abs(this._entries[offseti].value - other._entries[i].value) ;
+                  correlation += System.Math.Abs(this._entries[offseti].value - other._entries[i].value) ;
                   points += 1;
                }
             }
@@ -168,7 +168,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
       /// </summary>
       internal void CopyMaskedValuesFrom(Signal signal)
       {
-         int size = Math.Min(signal._entries.Count, this._entries.Count);
+         int size = System.Math.Min(signal._entries.Count, this._entries.Count);
          for (int i = 0; i != size; i++)
          {
             if(this._entries[i].masked)
@@ -226,8 +226,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
                {
                   validElements++;
                   var ex = (slope * i) + zero - ei.value;
-                  errors_array.Add(Math.Abs(ex));
-                  error += Math.Abs(ex);
+                  errors_array.Add(System.Math.Abs(ex));
+                  error += System.Math.Abs(ex);
                }
             }
             if (validElements != 0)

@@ -38,14 +38,14 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock.FindMiss
                 var diff = clock[i - 1] - clock[i] + clock[i + 1];
 
                 //Do not change the meaning of the if-clause, this was 100% Emperical evaluated
-                if (Math.Abs(diff) < clock[i] * 0.5)
+                if (System.Math.Abs(diff) < clock[i] * 0.5)
                 {
                     var derAvg = (clock[i - 1] + clock[i + 1])/2.0;
                     // Example: neighbours 10 and 10 with middle 20 give factor 2, so one missing
                     // reading.
-                    var factor = Math.Abs(clock[i])/Math.Abs(derAvg);
+                    var factor = System.Math.Abs(clock[i])/System.Math.Abs(derAvg);
                     derivativeProportions.Add(factor);
-                    int mult = (int) Math.Round(factor);
+                    int mult = (int) System.Math.Round(factor);
                     // Offset maps interval positions back to sample indices.
                     int val = i + offset;
                     switch (mult)

@@ -40,7 +40,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock.FindOffs
                     // clock; zero compares them unshifted.
                     if (shift < 0)
                     {
-                        lc = Utils.Shift(lc, Math.Abs(shift));
+                        lc = Utils.Shift(lc, System.Math.Abs(shift));
                         cc = clock.Value;
                     }
                     else if (shift > 0)
@@ -60,7 +60,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock.FindOffs
 
                     // Only the overlapping length is compared so clocks of different lengths can
                     // be matched.
-                    var upper = Math.Min(lc.Time.Count, cc.Time.Count);
+                    var upper = System.Math.Min(lc.Time.Count, cc.Time.Count);
 
                     double sum = 0;
                     var lClock = Utils.ToDoubleList(lc);
@@ -68,7 +68,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock.FindOffs
 
                     for (int i = 0; i != upper; i++)
                     {
-                        sum += Math.Pow((lClock[i] - cClock[i]), 2.0);
+                        sum += System.Math.Pow((lClock[i] - cClock[i]), 2.0);
                     }
                     ret[clock.Key].Add(sum / upper);
 

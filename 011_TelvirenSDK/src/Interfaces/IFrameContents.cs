@@ -1,0 +1,18 @@
+using System.Collections.Generic;
+using Telviren.SDK.Decoding.Interfaces;
+using Telviren.SDK.Interfaces.Messages;
+
+namespace Telviren.SDK.Interfaces
+{
+    /// <summary>
+    /// What a frame holds: its decoded images, its audio and the messages they came in.
+    /// </summary>
+    public interface IFrameContents
+    {
+        IEnumerable<IFrameImage> Images { get; }
+
+        IEnumerable<IEncodedAudio> Audio { get; }
+
+        IEnumerable<IMessage> Messages { get; }
+    }
+}
