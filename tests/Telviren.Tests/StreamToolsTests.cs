@@ -53,8 +53,9 @@ namespace Telviren.Tests
         }
 
         /// <summary>
-        /// "gps" NMEA fixes 0.01' further north each second, and "cam1" JPEG frames with a PTS
-        /// 40 ms (4000000 ticks) on, both stamped with the same UTC times.
+        /// "gps" NMEA fixes 0.01' further north each second, and "cam1" JPEG frames whose PTS grows
+        /// by 4000000 (40 once ProsilicaFix divides it by 100000), by 21200000 more at ptsJumpAt;
+        /// both stamped with the same UTC times.
         /// </summary>
         string WriteRecording(string name, DateTime start, int count, int ptsJumpAt = -1)
         {
