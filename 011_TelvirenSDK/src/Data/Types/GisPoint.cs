@@ -1,7 +1,7 @@
 namespace Telviren.SDK.Data.Types
 {
     /// <summary>
-    /// A point on the earth: latitude and longitude in degrees, altitude in metres.
+    /// A geographic point: latitude and longitude in degrees, altitude in metres.
     /// </summary>
     public class GisPoint
     {
