@@ -199,6 +199,7 @@ namespace Telviren.Tests
             public bool HasFramesXml => false;
             public string FramesXmlPath => System.IO.Path.Combine(Path, "frames.xml");
             public bool HasSetupFile => false;
+            public ICameraServerConfiguration CameraServerConfiguration => null;
         }
     }
 }

@@ -17,5 +17,15 @@ namespace Telviren.SDK.Interfaces
         ILayer CreateLayer(string name);
 
         void Remove(ILayer layer);
+
+        /// <summary>
+        /// Raised after a layer that was not in the collection is added.
+        /// </summary>
+        event LayerAddedEventHandler LayerAdded;
+
+        /// <summary>
+        /// Raised after a layer is taken out of the collection.
+        /// </summary>
+        event LayerRemovedEventHandler LayerRemoved;
     }
 }

@@ -34,5 +34,10 @@ namespace Telviren.SDK.Interfaces
         /// True when the recording has a camera setup file.
         /// </summary>
         bool HasSetupFile { get; }
+
+        /// <summary>
+        /// The camera setup read from the setup file.
+        /// </summary>
+        ICameraServerConfiguration CameraServerConfiguration { get; }
     }
 }

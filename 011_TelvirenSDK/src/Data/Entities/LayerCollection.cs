@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using Telviren.SDK.Data.Events;
 using Telviren.SDK.Interfaces;
 
 namespace Telviren.SDK.Data.Entities
@@ -17,13 +18,26 @@ namespace Telviren.SDK.Data.Entities
             get { lock (_lock) return _layers.Count; }
         }
 
+        public event LayerAddedEventHandler LayerAdded;
+
+        public event LayerRemovedEventHandler LayerRemoved;
+
+        /// <summary>
+        /// The events are raised outside the lock, so a handler may use the collection.
+        /// </summary>
         public void Add(ILayer layer)
         {
+            bool added = false;
             lock (_lock)
             {
                 if (!_layers.Contains(layer))
+                {
                     _layers.Add(layer);
+                    added = true;
+                }
             }
+            if (added)
+                LayerAdded?.Invoke(this, new LayerAddedEventArgs(layer));
         }
 
         public ILayer CreateLayer(string name)
@@ -35,7 +49,10 @@ namespace Telviren.SDK.Data.Entities
 
         public void Remove(ILayer layer)
         {
-            lock (_lock) _layers.Remove(layer);
+            bool removed;
+            lock (_lock) removed = _layers.Remove(layer);
+            if (removed)
+                LayerRemoved?.Invoke(this, new LayerRemovedEventArgs(layer));
         }
 
         /// <summary>
