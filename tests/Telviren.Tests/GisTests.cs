@@ -2,17 +2,23 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Telviren.SDK.Data;
 using Telviren.SDK.Data.Entities;
 using Telviren.SDK.Data.Exceptions;
 using Telviren.SDK.Data.FileFormat.TelvirenProject;
 using Telviren.SDK.Data.IO.Ply;
 using Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite;
+using Telviren.SDK.Data.Internal.Layer.FeatureProviders;
+using Telviren.SDK.Data.Types;
 using Telviren.SDK.GIS;
 using Telviren.SDK.Interfaces;
+using Telviren.SDK.Interfaces.Enumerations;
 using Telviren.SDK.Interfaces.Geometries;
+using Telviren.SDK.Math.Gis;
 using Telviren.SDK.Projections;
 using Telviren.SDK.Projections.Data;
+using Telviren.SDK.Utils.OpenGL;
 using Xunit;
 
 namespace Telviren.Tests
@@ -59,6 +65,61 @@ namespace Telviren.Tests
             feature.Attributes.Add("name", "a");
             Assert.Throws<ArgumentException>(() => feature.Attributes.Add("name", "b"));
             Assert.Null(feature.Attributes["other"]);
+        }
+
+        [Fact]
+        public void ALineGeneratorDrawsTwoClicksOnTheGroundIntoItsLayer()
+        {
+            // The camera is 2.4 m above the ground (the layer renderer's lever arm) at 52N 5E,
+            // heading east; a click 45 degrees down thus lands 2.4 m away.
+            var pose = new MultipleLayerRenderer();
+            pose.SetLongitudeLatitudeAltitudeYawPitchRoll(5, 52, 10, 90, 0, 0);
+            var mouse = new Mouse();
+            var layer = new LayerCollection().CreateLayer("drawing");
+            var builder = GeometryBuilderProvider.Provider(GeometryType.LINE);
+            var ready = new List<bool>();
+            IFeature completed = null;
+            builder.Layer = layer;
+            builder.ActiveStateChanged += (s, a) => ready.Add(a.Ready);
+            builder.GeometryCompleted += (s, a) => completed = a.Feature;
+            ((ICoordinateProviderObserver)builder).CoordinateProvider = new RealWorldMousePointerProvider(pose, pose, new Screen(), mouse);
+
+            mouse.Down(0, 45);
+            mouse.Move(90, 45);
+            var preview = layer.Features.Single().Geometry.Coordinates.ToList();
+            Assert.True(preview[1].Y < 52 && System.Math.Abs(preview[1].X - 5) < 1e-9, "the preview follows the pointer to the south");
+            mouse.Down(180, 45);
+            // Above the horizon there is no ground, so this click adds nothing.
+            mouse.Down(0, -10);
+
+            Assert.Same(layer.Features.Single(), completed);
+            var ends = completed.Geometry.Coordinates.ToList();
+            Assert.Equal(2, ends.Count);
+            Assert.True(ends[0].X > 5 && ends[1].X < 5);
+            Assert.Equal(2.4, CalculationsDistance.Distance(52, 5, ends[0].Y, ends[0].X), 6);
+            Assert.Equal(4.8, CalculationsDistance.Distance(ends[0].Y, ends[0].X, ends[1].Y, ends[1].X), 6);
+            Assert.Equal(10, ends[1].Z);
+            Assert.Equal(new[] { false, true }, ready);
+        }
+
+        /// <summary>
+        /// A view's mouse.
+        /// </summary>
+        private class Mouse : IHasMouseEvents
+        {
+            public event MouseEventHandler MouseDown;
+            public event MouseEventHandler MouseMove;
+            public void Down(int x, int y) => MouseDown(this, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+            public void Move(int x, int y) => MouseMove(this, new MouseEventArgs(MouseButtons.None, 0, x, y, 0));
+        }
+
+        /// <summary>
+        /// A screen on which x is the yaw from the camera's heading and y the pitch below the
+        /// horizon, in degrees.
+        /// </summary>
+        private class Screen : ICanProvideYawPitch
+        {
+            public IPair<double, double> GetYawPitchFromScreenXY(int x, int y) => new Pair<double, double>(x, -y);
         }
 
         [Fact]
