@@ -1,5 +1,4 @@
 using Telviren.SDK;
-using Telviren.SDK.Models;
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -12,7 +12,6 @@ using Telviren.Recorder.Frontend.Tabs.Messages;
 using Telviren.SDK.Data.Types;
 using Telviren.SDK.Interfaces.Messages.Commands;
 using Telviren.SDK.Interfaces.Messages.Coordinates;
-using Telviren.SDK.Interfaces.Messages.Statuses;
 using Telviren.SDK.Math.Camera;
 using System.Globalization;
 using Telviren.SDK.Recorder.Interfaces;

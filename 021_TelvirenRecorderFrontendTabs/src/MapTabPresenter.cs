@@ -13,7 +13,6 @@ using System.Drawing;
 using System.Collections.Generic;
 using System.Collections.Specialized;
 using Telviren.SDK.GIS.GPS;
-using Telviren.SDK.Interfaces.Messages.Metadata;
 using System.Windows.Forms;
 using Telviren.Frontend.Tabs.Messages;
 using Telviren.SDK.Interfaces.Enumerations;

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using System.Threading;
-using Telviren.SDK.Generic;
 using Telviren.SDK.Interfaces.Enumerations;
 using System.Drawing;
 

@@ -11,7 +11,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Windows.Forms;
 using Telviren.Recorder.Frontend.Core.Controls;
-using Telviren.SDK.Generic;
 
 namespace Telviren.Recorder.Frontend.Tabs.PTZ
 {

@@ -20,7 +20,6 @@ using Telviren.SDK;
 using Telviren.Recorder.PipelineBuilder.Data.Experiments;
 using Telviren.SDK.Recorder.JSonPipelineImporter;
 using Telviren.SDK.Recorder.Data;
-using Telviren.SDK.JSonImporter;
 using System.Windows.Threading;
 using System.Windows.Data;
 using Telviren.SDK.Recorder;

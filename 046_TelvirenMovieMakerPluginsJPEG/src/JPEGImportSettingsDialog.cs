@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using Telviren.SDK.Extensions.Helpers;
 using Telviren.SDK.GUI.Controls;
 using Telviren.MovieMaker.Plugins.JPEG.Properties;
 using System.IO;

@@ -18,12 +18,10 @@ using Telviren.SDK.Decoding.Interfaces.Media;
 using Telviren.SDK.Interfaces.Messages;
 using Telviren.SDK.Interfaces.Messages.Coordinates;
 using Telviren.SDK.Interfaces.Messages.Data;
-using Telviren.SDK.Interfaces.Messages.Time;
 using Telviren.SDK.Interfaces.Messages.Types;
 using Telviren.SDK.Math.Camera;
 using Telviren.SDK.Messages;
 using Telviren.SDK.Messages.Coordinates;
-using Telviren.SDK.Messages.Time;
 
 namespace Telviren.MovieMaker.Plugins.JPEG
 {

@@ -11,12 +11,8 @@ using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Camera;
 using Telviren.SDK.Interfaces.Enumerations;
 using Telviren.SDK.Interfaces.Events;
-using Telviren.SDK.Interfaces.Serverconfigs;
-using Telviren.SDK.Utilities.Enumeration;
 using Telviren.SDK.Window;
 using System.Threading;
-using Telviren.SDK.Utilities;
-using Telviren.SDK.Utilities.IoC;
 using Telviren.SDK.Views.RenderStrategies;
 using Constants = Telviren.SDK.Interfaces.Constants;
 
