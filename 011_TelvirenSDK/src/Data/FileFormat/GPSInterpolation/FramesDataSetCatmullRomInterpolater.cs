@@ -107,7 +107,7 @@ namespace Telviren.SDK.Data.FileFormat.GPSInterpolation
                 // second and third remaining points.
                 var interpolations = indicesQueue.ElementAt(2) - indicesQueue.ElementAt(1) - 1;
 
-                var result = InterpolateLinear(matrixQueue, interpolations);
+                var result = InterpolateLinear(new Queue<GeneralMatrix>(matrixQueue.Skip(1)), interpolations);
                 dataset.Update(indicesQueue.ElementAt(1) + 1, result);
             }
         }
