@@ -82,6 +82,7 @@ namespace GeoAPI.Geometries
         public bool IsNull { get { return MaxX < MinX; } }
         public double Width { get { return IsNull ? 0 : MaxX - MinX; } }
         public double Height { get { return IsNull ? 0 : MaxY - MinY; } }
+        public Coordinate Centre { get { return IsNull ? null : new Coordinate((MinX + MaxX) / 2, (MinY + MaxY) / 2); } }
 
         public void SetToNull() { MinX = 0; MaxX = -1; MinY = 0; MaxY = -1; }
 

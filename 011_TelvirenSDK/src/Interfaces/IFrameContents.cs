@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Telviren.SDK.Decoding.Interfaces;
 using Telviren.SDK.Interfaces.Messages;
 
 namespace Telviren.SDK.Interfaces
@@ -11,7 +10,7 @@ namespace Telviren.SDK.Interfaces
     {
         IEnumerable<IFrameImage> Images { get; }
 
-        IEnumerable<IEncodedAudio> Audio { get; }
+        IAudioClip Audio { get; }
 
         IEnumerable<IMessage> Messages { get; }
     }

@@ -13,7 +13,7 @@ namespace Telviren.SDK.Data.Entities
     {
         public IEnumerable<IFrameImage> Images { get; private set; }
 
-        public IEnumerable<IEncodedAudio> Audio { get; private set; }
+        public IAudioClip Audio { get; private set; }
 
         public IEnumerable<IMessage> Messages { get; private set; }
 
@@ -21,8 +21,13 @@ namespace Telviren.SDK.Data.Entities
         {
             // Taken as lists, so that the decoding behind a lazy sequence runs once.
             Images = images.ToList();
-            Audio = audio.ToList();
+            Audio = new AudioClip(audio);
             Messages = messages.ToList();
+        }
+
+        private class AudioClip : List<IEncodedAudio>, IAudioClip
+        {
+            public AudioClip(IEnumerable<IEncodedAudio> audio) : base(audio) { }
         }
     }
 }

@@ -9,7 +9,6 @@ using Telviren.SDK.Data.Types;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Math.Interpolation;
 using SharpKml.Dom;
-using SharpKml.Dom.GX;
 using SharpKml.Engine;
 using IGeometry = GeoAPI.Geometries.IGeometry;
 using Point = SharpKml.Dom.Point;

@@ -5,7 +5,6 @@ using Telviren.SDK.Data.Entities;
 using Telviren.SDK.Interfaces;
 using SharpKml.Base;
 using SharpKml.Dom;
-using SharpKml.Dom.GX;
 using SharpKml.Engine;
 using Geometry = SharpKml.Dom.Geometry;
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using Telviren.SDK.Data.Entities;
 using Telviren.SDK.Math.Graph.PointReduction;
-using Telviren.SDK.ComputerVision.OrthoNormalization.Model;
 using SharpKml.Base;
 using SharpKml.Dom;
 using SharpKml.Engine;

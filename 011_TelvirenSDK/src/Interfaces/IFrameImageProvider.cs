@@ -1,0 +1,10 @@
+namespace Telviren.SDK.Interfaces
+{
+    /// <summary>
+    /// Hands out frame images as they come in.
+    /// </summary>
+    public interface IFrameImageProvider
+    {
+        event NewFrameImagesEventHandler NewFrameImages;
+    }
+}
