@@ -1,3 +1,4 @@
+using Telviren.SDK.Interfaces.Events;
 using Telviren.SDK.Recorder.Interfaces;
 
 namespace Telviren.Recorder.Frontend.Interfaces.EventArgs

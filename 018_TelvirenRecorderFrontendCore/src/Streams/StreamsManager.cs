@@ -5,7 +5,7 @@ using System.ComponentModel.Composition;
 using System.Linq;
 using Telviren.Recorder.Frontend.Interfaces;
 using Telviren.SDK.Recorder.Interfaces;
-using Telviren.SDK.Recorder.Networking.EventArgs;
+using Telviren.SDK.Recorder.Interfaces.EventArgs;
 using Telviren.Recorder.Frontend.Core.Utilities;
 using Telviren.Recorder.Frontend.Interfaces.EventArgs;
 
@@ -177,7 +177,7 @@ namespace Telviren.Recorder.Frontend.Core.Streams
         /// </summary>
         public IOutgoingStreamSubscription Connect(ICatalogEntry entry)
         {
-            if(entry.Direction != CatalogEntryDirection.Output){
+            if(entry.Direction != CatalogEntryDirection.Incoming){
                 return null;
             }
 
@@ -189,7 +189,7 @@ namespace Telviren.Recorder.Frontend.Core.Streams
         /// </summary>
         private SubscribedStream GetSubscribedStream(ICatalogEntry entry)
         {
-            if (entry.Direction == CatalogEntryDirection.Output)
+            if (entry.Direction == CatalogEntryDirection.Incoming)
             {
                 return null;
             }

@@ -3,7 +3,7 @@ using Telviren.SDK.Interfaces.Networking;
 
 namespace Telviren.SDK.Networking.ZeroMQ
 {
-    public class NetworkImageProvider : BaseNetworkImageProvider
+    public class NetworkImageProvider : BaseNetworkImageProvider, INetworkImageProvider
     {
         public NetworkImageProvider()
         {

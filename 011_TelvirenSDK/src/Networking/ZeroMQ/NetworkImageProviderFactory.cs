@@ -65,7 +65,7 @@ namespace Telviren.SDK.Networking.ZeroMQ
 
             if (name.Contains("REQUEST") && name.Contains("REPLY"))
             {
-                strategy = TransportStrategy.PublishSubscribe;
+                strategy = TransportStrategy.RequestReply;
                 return true;
             }
 

@@ -82,7 +82,11 @@ namespace Telviren.SDK.Networking.ZeroMQ.Transports
                         if (_networkSourceIdQueues.TryGetValue(type.SourceId, out queue))
                             queue.AddPacket(type);
                         else
-                            _networkSourceIdQueues.Add(type.SourceId, new MessageQueue(type.SourceId, _newMessageEvent));
+                        {
+                            queue = new MessageQueue(type.SourceId, _newMessageEvent);
+                            _networkSourceIdQueues.Add(type.SourceId, queue);
+                            queue.AddPacket(type);
+                        }
                     }
                     finally
                     {
