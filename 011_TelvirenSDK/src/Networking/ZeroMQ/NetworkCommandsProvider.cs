@@ -59,8 +59,8 @@ namespace Telviren.SDK.Networking.ZeroMQ
         public override void Dispose()
         {
             this.Close();
-            this.Close();
             this.Stop();
+            base.Dispose();
         }
 
     }
