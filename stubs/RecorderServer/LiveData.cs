@@ -70,7 +70,7 @@ namespace Telviren.Stubs.RecorderServer
                 var seconds = tick * TickMilliseconds / 1000.0;
                 if (tick % 2 == 0)
                 {
-                    Send(0, Media(_catalog.Entries[0].Name, CameraImage(tick), 2));
+                    Send(0, Media(_catalog.Entries[0].Name, CameraImage(tick), 2, new LiveMediaProperties { CodecId = 7, Video = new LiveVideoProperties() }));
                 }
                 if (tick % 10 == 0)
                 {
@@ -80,7 +80,7 @@ namespace Telviren.Stubs.RecorderServer
                     Interlocked.Exchange(ref _bytesPerSecond, Interlocked.Exchange(ref _bytes, 0));
                 }
                 Send(2, Text(_catalog.Entries[2].Name, string.Format(CultureInfo.InvariantCulture, "IMU,{0:0.000},{1:0.000},{2:0.000},{3:0.00},{4:0.00},{5:0.00}", 0.1 * Math.Sin(seconds), 0.1 * Math.Cos(seconds), 9.81, Math.Sin(seconds), Math.Cos(seconds), (seconds * 10) % 360)));
-                Send(3, Media(_catalog.Entries[3].Name, Tone(tick), 3));
+                Send(3, Media(_catalog.Entries[3].Name, Tone(tick), 3, new LiveMediaProperties { CodecId = 0x10000, Audio = new LiveAudioProperties() }));
                 Thread.Sleep(TickMilliseconds);
             }
         }
@@ -136,9 +136,9 @@ namespace Telviren.Stubs.RecorderServer
             return string.Format(CultureInfo.InvariantCulture, "${0}*{1:X2}", body, checksum);
         }
 
-        private static LiveMessage Media(string source, byte[] bytes, int mediaCodec)
+        private static LiveMessage Media(string source, byte[] bytes, int mediaCodec, LiveMediaProperties properties)
         {
-            return new LiveMessage(source, bytes, new LiveCodec { MajorType = 3, MediaCodec = mediaCodec });
+            return new LiveMessage(source, bytes, new LiveCodec { MajorType = 3, MediaCodec = mediaCodec, Properties = new LiveCodecProperties { Media = properties } });
         }
 
         private static LiveMessage Text(string source, string text)
@@ -159,10 +159,14 @@ namespace Telviren.Stubs.RecorderServer
 
     // The live encoding: the fields of the SDK's protobuf BaseType (011, ProtocolBuffers) that the
     // stand-in fills, with BaseType's field numbers, so that BaseType reads them:
-    //   BaseType { 1 SourceId: string; 60 Data: [Data] }
-    //   Data     { 1 DataId: string; 2 Buffer: bytes; 10 Metadata }
-    //   Metadata { 1 Codec }
-    //   Codec    { 1 MajorType (2 TEXT, 3 MEDIA); 21 MediaCodec (2 VIDEO, 3 AUDIO); 22 TextEncoding (2 ASCII) }
+    //   BaseType   { 1 SourceId: string; 50 Coordinates: [Coordinate]; 60 Data: [Data] }
+    //   Coordinate { 1 MyType (101 Time); 101 Time { 1 Source (1 Grabber); 2 Stamp: µs since 1970; 30 Format (1 UtcEpoch) } }
+    //   Data       { 1 DataId: string; 2 Buffer: bytes; 10 Metadata }
+    //   Metadata   { 1 Codec }
+    //   Codec      { 1 MajorType (2 TEXT, 3 MEDIA); 21 MediaCodec (2 VIDEO, 3 AUDIO); 22 TextEncoding (2 ASCII); 30 Properties }
+    //   Properties { 1 MyType (200 MEDIA); 200 Media { 201 CodecId (FFmpeg's: 7 MJPEG, 0x10000 PCM S16LE);
+    //                300 Video { 301 PixelFormat (12 YUVJ420P); 302/305 Width; 303/306 Height; 304 IsKeyFrame };
+    //                400 Audio { 401 SampleRate; 402 Channels } } }
     // Buffer holds a JPEG (camera), an NMEA sentence, "IMU,ax,ay,az,gx,gy,gz", 16-bit mono PCM at
     // 8000 Hz (audio) or "PTZ,pan,tilt,zoom".
     [ProtoContract(Name = "BaseType")]
@@ -175,14 +179,42 @@ namespace Telviren.Stubs.RecorderServer
         public LiveMessage(string source, byte[] buffer, LiveCodec codec)
         {
             SourceId = source;
+            Coordinates.Add(new LiveCoordinate { Time = new LiveTime { Stamp = (ulong)((DateTime.UtcNow - new DateTime(1970, 1, 1)).Ticks / 10) } });
             Data.Add(new LiveItem { DataId = source, Buffer = buffer, Metadata = new LiveMetadata { Codec = codec } });
         }
 
         [ProtoMember(1, IsRequired = true)]
         public string SourceId { get; set; }
 
+        [ProtoMember(50)]
+        public List<LiveCoordinate> Coordinates { get; } = new List<LiveCoordinate>();
+
         [ProtoMember(60)]
         public List<LiveItem> Data { get; } = new List<LiveItem>();
+    }
+
+    /// <summary>The time at which the stand-in grabbed the message.</summary>
+    [ProtoContract(Name = "Coordinate")]
+    internal class LiveCoordinate
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public int MyType { get; set; } = 101;
+
+        [ProtoMember(101)]
+        public LiveTime Time { get; set; }
+    }
+
+    [ProtoContract(Name = "Time")]
+    internal class LiveTime
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public int Source { get; set; } = 1;
+
+        [ProtoMember(2, IsRequired = true)]
+        public ulong Stamp { get; set; }
+
+        [ProtoMember(30, IsRequired = true)]
+        public int Format { get; set; } = 1;
     }
 
     [ProtoContract(Name = "Data")]
@@ -216,5 +248,65 @@ namespace Telviren.Stubs.RecorderServer
 
         [ProtoMember(22)]
         public int? TextEncoding { get; set; }
+
+        [ProtoMember(30)]
+        public LiveCodecProperties Properties { get; set; }
+    }
+
+    [ProtoContract(Name = "CodecProperties")]
+    internal class LiveCodecProperties
+    {
+        [ProtoMember(1)]
+        public int MyType { get; set; } = 200;
+
+        [ProtoMember(200)]
+        public LiveMediaProperties Media { get; set; }
+    }
+
+    [ProtoContract(Name = "MediaCodecProperties")]
+    internal class LiveMediaProperties
+    {
+        [ProtoMember(201)]
+        public int CodecId { get; set; }
+
+        [ProtoMember(300)]
+        public LiveVideoProperties Video { get; set; }
+
+        [ProtoMember(400)]
+        public LiveAudioProperties Audio { get; set; }
+    }
+
+    /// <summary>The camera's 320 x 240 JPEG frames, each a key frame.</summary>
+    [ProtoContract(Name = "VideoCodecProperties")]
+    internal class LiveVideoProperties
+    {
+        [ProtoMember(301)]
+        public int PixelFormat { get; set; } = 12;
+
+        [ProtoMember(302)]
+        public int Width { get; set; } = 320;
+
+        [ProtoMember(303)]
+        public int Height { get; set; } = 240;
+
+        [ProtoMember(304)]
+        public bool IsKeyFrame { get; set; } = true;
+
+        [ProtoMember(305)]
+        public int CodedWidth { get; set; } = 320;
+
+        [ProtoMember(306)]
+        public int CodedHeight { get; set; } = 240;
+    }
+
+    /// <summary>The tone's 16-bit mono PCM at 8000 Hz.</summary>
+    [ProtoContract(Name = "AudioCodecProperties")]
+    internal class LiveAudioProperties
+    {
+        [ProtoMember(401)]
+        public int SampleRate { get; set; } = 8000;
+
+        [ProtoMember(402)]
+        public int Channels { get; set; } = 1;
     }
 }

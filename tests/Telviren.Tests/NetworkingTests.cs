@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -22,6 +23,11 @@ using Telviren.SDK.Networking.Messages;
 using Telviren.SDK.Networking.ZeroMQ;
 using Telviren.SDK.ProtocolBuffers;
 using Telviren.SDK.ProtocolBuffers.Commands;
+using Telviren.SDK.Recorder.Interfaces;
+using Telviren.SDK.Recorder.Networking;
+using Telviren.Recorder.Frontend.Core.Streams;
+using Telviren.Recorder.Frontend.Interfaces;
+using RecorderServer = Telviren.Stubs.RecorderServer.RecorderServer;
 using Xunit;
 
 namespace Telviren.Tests
@@ -237,6 +243,50 @@ namespace Telviren.Tests
                 provider.Dispose();
                 Assert.False(provider.IsConnected);
             });
+        }
+
+        /// <summary>Settings without values: the streams manager only looks for its exclude filter.</summary>
+        class NoSettings : ISettings
+        {
+            public string this[string name] { get { return null; } set { } }
+            public bool TryGet<T>(string key, out T result) { result = default(T); return false; }
+            public T GetOrDefault<T>(string key, T defaultValue) { return defaultValue; }
+            public IUserSettings UserSettings { get { return null; } }
+            public IEnumerable<ISettingsComponent> Components { get { return new ISettingsComponent[0]; } }
+            public TPage GetPage<TPage>() where TPage : ISettingsPage { return default(TPage); }
+            public DirectoryInfo DataDirectory { get { return null; } }
+            public void Save() { }
+        }
+
+        [Fact]
+        public void TheFrontendsStreamsManagerShowsTheLiveImagesOfTheRecordersCamera()
+        {
+            var port = RecorderClientTests.FreePorts();
+            var folder = Path.Combine(Path.GetTempPath(), "live-" + Guid.NewGuid().ToString("N"));
+            using (var server = new RecorderServer(port, folder))
+            using (var client = new RecorderClient())
+            {
+                server.Start();
+                var manager = new StreamsManager(client, new NoSettings());
+                var camera = new TaskCompletionSource<ICatalogEntry>();
+                manager.CatalogEntryAdded += (s, e) =>
+                {
+                    if (e.Entry.Name == "Camera 1")
+                        camera.TrySetResult(e.Entry);
+                };
+                client.Connect("127.0.0.1", port);
+
+                var subscription = manager.SubscribeToImages(this, Result(camera));
+                var images = new TaskCompletionSource<IFrameImage[]>();
+                subscription.ImageReceived += (s, e) => images.TrySetResult(e.FrameImages.ToArray());
+                var image = Result(images).Single();
+                Assert.Equal("Camera 1", image.Device);
+                Assert.Equal(320, image.Width);
+                Assert.Equal(240, image.Height);
+                image.Dispose();
+                manager.Dispose();
+            }
+            Directory.Delete(folder, true);
         }
     }
 }

@@ -283,7 +283,7 @@ namespace Telviren.Tests
         }
 
         /// <summary>A loopback port whose next six ports are free too (events and live streams).</summary>
-        private static int FreePorts()
+        internal static int FreePorts()
         {
             var random = new Random();
             while (true)
