@@ -5,8 +5,6 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
 using NetMQ;
@@ -14,7 +12,6 @@ using ProtoBuf;
 using Telviren.SDK.Decoding.Interfaces.Media;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Commands;
-using Telviren.SDK.Interfaces.Messages;
 using Telviren.SDK.Interfaces.Messages.Coordinates;
 using Telviren.SDK.Interfaces.Networking;
 using Telviren.SDK.Messages;
@@ -38,17 +35,8 @@ namespace Telviren.Tests
         const string Gga = "$GPGGA,123519,2254.400,S,04310.200,W,1,08,0.9,21.4,M,-5.6,M,,*69";
         static readonly TimeSpan Wait = TimeSpan.FromSeconds(10);
 
-        readonly string _url = "tcp://127.0.0.1:" + FreePort();
+        readonly string _url = "tcp://127.0.0.1:" + RecorderClientTests.FreePorts();
         readonly MessageFactory _factory = new MessageFactory();
-
-        static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            var port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
 
         /// <summary>A 64 x 48 MJPEG frame from camera "cam1", grabbed now.</summary>
         BaseType Image()
