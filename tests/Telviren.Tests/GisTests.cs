@@ -1,3 +1,4 @@
+extern alias NTS2;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -24,6 +25,46 @@ namespace Telviren.Tests
         public void Dispose()
         {
             _dir.Delete(true);
+        }
+
+        [Fact]
+        public void ShapefileLoadsIntoALayerWithItsFeaturesAndAttributes()
+        {
+            var path = Path.Combine(_dir.FullName, "poi.shp");
+            var factory = new NTS2::NetTopologySuite.Geometries.GeometryFactory();
+            var features = new[] { new[] { 5.1, 52.1 }, new[] { 4.9, 52.4 } }.Select((xy, i) =>
+                new NTS2::NetTopologySuite.Features.Feature(factory.CreatePoint(new NTS2::NetTopologySuite.Geometries.Coordinate(xy[0], xy[1])),
+                    new NTS2::NetTopologySuite.Features.AttributesTable { { "name", "poi" + i }, { "rank", i + 1 } }));
+            NTS2::NetTopologySuite.IO.Esri.Shapefile.WriteAllFeatures(features, path);
+
+            var layer = Telviren.SDK.Data.IO.SHPFileLoader.ReadShape(path);
+
+            Assert.Equal(2, layer.Features.Count);
+            var second = layer.Features.ElementAt(1);
+            Assert.Equal("poi1", second.Attributes["name"].Value);
+            Assert.Equal(2, Convert.ToInt32(second.Attributes["rank"].Value));
+            Assert.Equal("POINT (4.9 52.4)", second.Geometry.ToWkt());
+        }
+
+        [Fact]
+        public void PosePathWrittenAsKmlIsReadBackWithItsAngles()
+        {
+            var path = new Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath();
+            path.Add(0, 10f, 20f, 270f, 60f, 52.1, 5.1, 3, true);
+            path.Add(1, 0f, -5f, 30f, 90f, 52.2, 5.2, 4, false);
+            var writer = new Telviren.SDK.Data.IO.CameraPosePath.CameraPosePathWriter();
+            Telviren.SDK.Data.IO.CameraPosePath.CameraPosePathWriter.Write(_dir, writer.Create(path));
+
+            var read = new Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath(
+                new FileInfo(Path.Combine(_dir.FullName, Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath.FILENAME_KML)));
+
+            var features = read.Layer.Features.ToList();
+            Assert.Equal(2, features.Count);
+            Assert.Equal(-90f, Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath.GetAtt<float>(features[0], "yaw"));
+            Assert.Equal(60f, Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath.GetAtt<float>(features[0], "fov"));
+            Assert.True(Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath.GetAtt<bool>(features[0], "keyframe"));
+            Assert.Equal(-5f, Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath.GetAtt<float>(features[1], "pitch"));
+            Assert.Equal(1, Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath.GetAtt<int>(features[1], "index"));
         }
 
         [Fact]
