@@ -124,10 +124,7 @@ namespace StreamTools
 
         private string GetDatFileName(string path)
         {
-            // Lower-casing the whole path can point to a file that does not exist on
-            // case-sensitive file systems, and any ".idx" appearing inside a directory name is
-            // replaced too.
-            return path.ToLowerInvariant().Replace(".idx", ".dat");
+            return Path.ChangeExtension(path, ".dat");
         }
     }
 }

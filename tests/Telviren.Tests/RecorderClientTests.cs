@@ -169,20 +169,22 @@ namespace Telviren.Tests
         }
 
         [Fact]
-        public void ReceivesTheNewPipelineStateAndThenTheBackendLog()
+        public void ReceivesABackendLogRightAfterConnectingAndTheNewPipelineState()
         {
-            Thread.Sleep(500); // the "main" subscription reaches the server
+            // No event has come before: the log subscriptions must not wait for one.
+            var log = new TaskCompletionSource<string>();
+            _client.BackendLogMessageReceived += (s, e) => log.TrySetResult(e.Message);
+            for (int i = 0; i < 10 && !log.Task.IsCompleted; i++)
+            {
+                _client.StartRecordingAsync();
+                log.Task.Wait(TimeSpan.FromSeconds(1));
+            }
+            Assert.Contains("not running", Result(log));
+
             var state = new TaskCompletionSource<PipelineState>();
             _client.NewPipelineState += (s, e) => state.TrySetResult(e.State);
             SetPipeline();
             Assert.Equal(PipelineState.Initialized, Result(state));
-
-            // The log subscriptions are applied after the first event (see ZeroMQPubSubClient).
-            Thread.Sleep(500);
-            var log = new TaskCompletionSource<string>();
-            _client.BackendLogMessageReceived += (s, e) => log.TrySetResult(e.Message);
-            _client.StartRecordingAsync();
-            Assert.Contains("not running", Result(log));
         }
 
         [Fact]

@@ -136,9 +136,10 @@ namespace Telviren.Tests
         [Fact]
         public void MergeJoinsTheStreamOfEverySubfolderInTimeOrderWithAnIndexThatPointsAtIt()
         {
-            WriteRecording("b", Start.AddSeconds(3), 3);
-            WriteRecording("a", Start, 3);
-            var output = Directory.CreateDirectory(Path.Combine(_parent, "out")).FullName;
+            // Capital letters, as in the SDK's default recording names.
+            WriteRecording("Recording2020-05-04_12-35-24", Start.AddSeconds(3), 3);
+            WriteRecording("Recording2020-05-04_12-35-19", Start, 3);
+            var output = Directory.CreateDirectory(Path.Combine(_parent, "Out")).FullName;
             Directory.CreateDirectory(Path.Combine(_parent, "empty"));
 
             var (code, _) = Run("Merge", "gps", _parent, output);

@@ -166,10 +166,10 @@ namespace Telviren.SDK.Recorder.Networking
             // port 5555 means events come from 5556.
             _eventClient.Connect(string.Format(CultureInfo.InvariantCulture, "tcp://{0}:{1}", Resolve(_host), _port + 1));
             _eventClient.Subscribe("main");
-            _eventClient.Receive();
-            // This must come after Connect. Subscriptions made earlier on a fresh connection are
-            // reapplied here.
+            // This must come after Connect and before the receive. Subscriptions made earlier on a
+            // fresh connection are reapplied here.
             AdjustLogSubscriptions();
+            _eventClient.Receive();
         }
 
         /// <summary>

@@ -43,14 +43,15 @@ namespace Telviren.SDK.Recorder.Networking
         }
      
         /// <summary>
-        /// On a timeout the same command is retried; on data, the handler runs and a fresh receive
-        /// is queued, so receiving continues until the client is disposed or aborted.
+        /// On a timeout the same command is queued again behind the commands waiting (such as
+        /// subscriptions); on data, the handler runs and a fresh receive is queued, so receiving
+        /// continues until the client is disposed or aborted.
         /// </summary>
         void OnReceive(Command<ZeroMQPubSubClient> command, byte[] data)
         {
             if (data == null)
             {
-                RetryCommand(command);
+                EnqueueCommands(command);
                 return;
             }
             if (MessageReceived != null)
