@@ -610,7 +610,7 @@ namespace MovieMaker
             RequestState(ProgramState.ImportBusy);
 			ImportJob job = (ImportJob)e.Argument;
 
-			var context = new Import.ImportMethodContext();
+			var context = new ImportMethodContext();
 			
 			context.ProgressChanged += (s, a) => job.ProgressWindow.Progress(a.ProgressPercentage);
 			job.Method.Run(context);

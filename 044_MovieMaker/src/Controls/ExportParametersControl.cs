@@ -59,13 +59,13 @@ namespace MovieMaker.Controls
                 // Unknown parameter types get only a label and no value entry.
                 switch (parameter.Type)
                 {
-                    case ExportMethodParameterType.Boolean:
+                    case ExportMethodParameterType.Bool:
                         AddCheckboxControl(parameter, row, label.Width, label.Top);
                         break;
-                    case ExportMethodParameterType.FilePath:
+                    case ExportMethodParameterType.File:
                         AddFileBrowseControl(parameter, row, label.Width, label.Top, 30);
                         break;
-                    case ExportMethodParameterType.FilePaths:
+                    case ExportMethodParameterType.Files:
                         AddFilesBrowseControl(parameter, row, label.Width, label.Top, 120);
                         break;
                     case ExportMethodParameterType.TimeSpan:
