@@ -23,6 +23,7 @@ using Telviren.SDK.Math.Camera;
 using Telviren.SDK.Messages;
 using Telviren.SDK.Messages.Coordinates;
 using Telviren.SDK.Views.Window;
+using PixelFormat = System.Drawing.Imaging.PixelFormat;
 
 namespace Telviren.MovieMaker.Core
 {
@@ -179,7 +180,7 @@ namespace Telviren.MovieMaker.Core
                         frame.Longitude, frame.Altitude, frame.Roll, frame.Pitch, frame.Heading);
                     var utcTimeCoordinate = messageFactory.GetUTCTimeCoordinate(frame.Stamp);
 
-                    foreach (var m in contents.RawMessages)
+                    foreach (var m in contents.Messages)
                     {
                         // Existing coordinates are dropped so each message carries only the
                         // exported frame's position and time.

@@ -737,7 +737,7 @@ namespace MovieMaker
                 for (int j = 0; j < _recordings[k].Frames.Count; j++)
                 {
                     var fc = _contentsProvider.GetFrameContents(_recordings[k].Frames[j]);//not every stream should be requested here
-                    var rawMessages = fc.RawMessages;
+                    var rawMessages = fc.Messages;
                     for (int l = 0; l < rawMessages.Count(); l++)
                     {
                         newRecording.Write(rawMessages.ElementAt(l).SourceId, rawMessages.ElementAt(l));
