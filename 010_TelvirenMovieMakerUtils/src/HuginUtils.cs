@@ -192,12 +192,13 @@ namespace Telviren.MovieMaker.Utils
         [STAThread]
         private static void work(string program, string options)
         {
-            // The path is quoted so install folders with spaces still work. No console window is
-            // shown.
+            // The path is passed as it is: without the shell, ProcessStartInfo takes a path with
+            // spaces as one file, and Mono finds no file whose name starts with a quote. No console
+            // window is shown.
             ProcessStartInfo startInfo = new ProcessStartInfo {
                 CreateNoWindow = true,
                 UseShellExecute = false,
-                FileName = '"' + program + '"',
+                FileName = program,
                 WindowStyle = ProcessWindowStyle.Hidden,
                 Arguments = options
             };
