@@ -914,7 +914,7 @@ namespace MovieMaker
 		private void editHuginOutputToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			String pto = _recording.RecordingInfo.Path + "\\stitch";
-			HuginUtils.editHuginProjectFile(pto + "\\project.pto");
+			HuginUtils.editHuginProjectFile(pto + "\\setup.pto");
 		}
 
         private void enableButtons(bool fileIsOpen)
@@ -1395,7 +1395,7 @@ namespace MovieMaker
             
             if (this._export == null)
             {
-                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, 1000 / this._fps, this.mem);
+                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, Math.Max(1, 1000 / Math.Max(1, this._fps)), this.mem);
                 this._export.ExportDone += this._export_exportDone;
                 this._export.ExportProgress += this._export_exportProgress;
                 
@@ -1633,6 +1633,10 @@ namespace MovieMaker
                 } 
                         
             }
+            else
+            {
+                return;
+            }
 
 
             //just write the PTO file using projection 4 and view as sv, svn(inverted depth), pv, or pvn(inverted depth)
@@ -1669,7 +1673,7 @@ namespace MovieMaker
 
 
                
-               HuginUtils.ImageLine imageLine = new HuginUtils.ImageLine(HuginUtils.ImageProjection.SPHERICAL,360,panoramaSize, panoramaFileName);
+               HuginUtils.ImageLine imageLine = new HuginUtils.ImageLine(HuginUtils.ImageProjection.EQUIRECTANGULAR,360,panoramaSize, panoramaFileName);
                pto.image_lines.Add(streamIndex, imageLine);
 
                frameViewerControl1.SetRenderMode(old_mode);
@@ -2028,7 +2032,7 @@ namespace MovieMaker
         {
             if (this._export == null)
             {
-                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, 1000 / this._fps, this.mem);
+                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, Math.Max(1, 1000 / Math.Max(1, this._fps)), this.mem);
                 this._export.ExportDone += this._export_exportDone;
                 this._export.ExportProgress += this._export_exportProgress;
             }
