@@ -610,7 +610,7 @@ namespace MovieMaker
             RequestState(ProgramState.ImportBusy);
 			ImportJob job = (ImportJob)e.Argument;
 
-			var context = new Import.ImportMethodContext();
+			var context = new ImportMethodContext();
 			
 			context.ProgressChanged += (s, a) => job.ProgressWindow.Progress(a.ProgressPercentage);
 			job.Method.Run(context);
@@ -737,7 +737,7 @@ namespace MovieMaker
                 for (int j = 0; j < _recordings[k].Frames.Count; j++)
                 {
                     var fc = _contentsProvider.GetFrameContents(_recordings[k].Frames[j]);//not every stream should be requested here
-                    var rawMessages = fc.RawMessages;
+                    var rawMessages = fc.Messages;
                     for (int l = 0; l < rawMessages.Count(); l++)
                     {
                         newRecording.Write(rawMessages.ElementAt(l).SourceId, rawMessages.ElementAt(l));
@@ -914,7 +914,7 @@ namespace MovieMaker
 		private void editHuginOutputToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			String pto = _recording.RecordingInfo.Path + "\\stitch";
-			HuginUtils.editHuginProjectFile(pto + "\\project.pto");
+			HuginUtils.editHuginProjectFile(pto + "\\setup.pto");
 		}
 
         private void enableButtons(bool fileIsOpen)
@@ -1395,7 +1395,7 @@ namespace MovieMaker
             
             if (this._export == null)
             {
-                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, 1000 / this._fps, this.mem);
+                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, Math.Max(1, 1000 / Math.Max(1, this._fps)), this.mem);
                 this._export.ExportDone += this._export_exportDone;
                 this._export.ExportProgress += this._export_exportProgress;
                 
@@ -1633,6 +1633,10 @@ namespace MovieMaker
                 } 
                         
             }
+            else
+            {
+                return;
+            }
 
 
             //just write the PTO file using projection 4 and view as sv, svn(inverted depth), pv, or pvn(inverted depth)
@@ -1669,7 +1673,7 @@ namespace MovieMaker
 
 
                
-               HuginUtils.ImageLine imageLine = new HuginUtils.ImageLine(HuginUtils.ImageProjection.SPHERICAL,360,panoramaSize, panoramaFileName);
+               HuginUtils.ImageLine imageLine = new HuginUtils.ImageLine(HuginUtils.ImageProjection.EQUIRECTANGULAR,360,panoramaSize, panoramaFileName);
                pto.image_lines.Add(streamIndex, imageLine);
 
                frameViewerControl1.SetRenderMode(old_mode);
@@ -2028,7 +2032,7 @@ namespace MovieMaker
         {
             if (this._export == null)
             {
-                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, 1000 / this._fps, this.mem);
+                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, Math.Max(1, 1000 / Math.Max(1, this._fps)), this.mem);
                 this._export.ExportDone += this._export_exportDone;
                 this._export.ExportProgress += this._export_exportProgress;
             }
