@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Linq;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Runtime.Serialization;
 using System.Text;
@@ -137,7 +138,112 @@ namespace Telviren.MovieMaker.Utils
             p.Type = (short) (UInt16) type;
             p.Value = value;
             p.Len = value.Length;
-            image.SetPropertyItem(p);
+            try
+            {
+                image.SetPropertyItem(p);
+            }
+            catch (NotSupportedException)
+            {
+                var items = Unsaved.GetOrCreateValue(image);
+                items.RemoveAll(x => x.Id == p.Id);
+                items.Add(p);
+            }
+        }
+
+        /// <summary>
+        /// libgdiplus (Mono's GDI+) keeps no property items on a bitmap that it did not read from a
+        /// file, and its JPEG encoder writes none: those items wait here for Save.
+        /// </summary>
+        private static readonly ConditionalWeakTable<Image, List<PropertyItem>> Unsaved = new ConditionalWeakTable<Image, List<PropertyItem>>();
+
+        /// <summary>
+        /// Saves the image; when the encoder wrote a JPEG without an Exif segment, the image's
+        /// property items are inserted after its start marker as an APP1 segment in machine byte
+        /// order: DateTime in IFD0, tags from 0x9000 in the Exif IFD, GPS tags in the GPS IFD.
+        /// </summary>
+        public static void Save(Image image, string path, ImageCodecInfo codec, EncoderParameters parameters)
+        {
+            image.Save(path, codec, parameters);
+            List<PropertyItem> unsaved;
+            var items = image.PropertyItems.Concat(Unsaved.TryGetValue(image, out unsaved) ? unsaved : new List<PropertyItem>()).ToList();
+            byte[] jpeg = System.IO.File.ReadAllBytes(path);
+            bool hasExif = false;
+            for (int at = 2; at + 10 < jpeg.Length && jpeg[at] == 0xFF && jpeg[at + 1] != 0xDA; at += MARKERSIZE + (jpeg[at + 2] << 8 | jpeg[at + 3]))
+            {
+                hasExif |= (jpeg[at] << 8 | jpeg[at + 1]) == APP1MARKER && Encoding.ASCII.GetString(jpeg, at + 4, 4) == EXIFID;
+            }
+            if (codec.MimeType != "image/jpeg" || hasExif || items.Count == 0)
+            {
+                return;
+            }
+            var ifds = new[] { items.Where(x => x.Id >= 0x100 && x.Id < 0x9000).ToList(), items.Where(x => x.Id >= 0x9000).ToList(), items.Where(x => x.Id < 0x100).ToList() };
+            var tiff = new System.IO.MemoryStream();
+            var w = new System.IO.BinaryWriter(tiff);
+            w.Write((UInt16) (BitConverter.IsLittleEndian ? Endianness.Intel : Endianness.Motorola));
+            w.Write((UInt16) 42);
+            w.Write((UInt32) 8);
+            // IFD0 points to the Exif (0x8769) and GPS (0x8825) IFDs that have entries.
+            int pointers = (ifds[1].Count > 0 ? 1 : 0) + (ifds[2].Count > 0 ? 1 : 0);
+            long next = 8;
+            var pointerPositions = new Dictionary<int, long>();
+            for (int i = 0; i < 3; i++)
+            {
+                if (i > 0 && ifds[i].Count == 0)
+                {
+                    continue;
+                }
+                if (i > 0)
+                {
+                    pointerPositions[i] = next;
+                }
+                var entries = ifds[i].OrderBy(x => x.Id).ToList();
+                int count = entries.Count + (i == 0 ? pointers : 0);
+                long data = next + 2 + 12 * count + 4;
+                var values = new System.IO.MemoryStream();
+                tiff.Position = next;
+                w.Write((UInt16) count);
+                foreach (var item in entries)
+                {
+                    w.Write((UInt16) item.Id);
+                    w.Write((UInt16) item.Type);
+                    w.Write((UInt32) (item.Len / ExifTypeSize[(ExifType) (UInt16) item.Type]));
+                    if (item.Len <= 4)
+                    {
+                        w.Write(item.Value.Concat(new byte[4 - item.Len]).ToArray());
+                    }
+                    else
+                    {
+                        w.Write((UInt32) (data + values.Length));
+                        values.Write(item.Value, 0, item.Len);
+                        values.SetLength(values.Length + values.Length % 2);
+                        values.Position = values.Length;
+                    }
+                }
+                if (i == 0)
+                {
+                    foreach (int sub in new[] { 1, 2 }.Where(x => ifds[x].Count > 0))
+                    {
+                        w.Write((UInt16) (sub == 1 ? 0x8769 : 0x8825));
+                        w.Write((UInt16) ExifType.Long);
+                        w.Write((UInt32) 1);
+                        pointerPositions[-sub] = tiff.Position;
+                        w.Write((UInt32) 0);
+                    }
+                }
+                w.Write((UInt32) 0);
+                w.Write(values.ToArray());
+                next = tiff.Position;
+            }
+            foreach (int sub in new[] { 1, 2 }.Where(x => ifds[x].Count > 0))
+            {
+                tiff.Position = pointerPositions[-sub];
+                w.Write((UInt32) pointerPositions[sub]);
+            }
+            byte[] body = tiff.ToArray();
+            var segment = new List<byte> { 0xFF, 0xE1, (byte) ((body.Length + 8) >> 8), (byte) (body.Length + 8) };
+            segment.AddRange(Encoding.ASCII.GetBytes(EXIFID + "\0\0"));
+            segment.AddRange(body);
+            System.IO.File.WriteAllBytes(path, jpeg.Take(2).Concat(segment).Concat(jpeg.Skip(2)).ToArray());
         }
 
         /// <summary>

@@ -944,7 +944,7 @@ namespace Telviren.MovieMaker.Core
 
                                 Exif.SetDateTime(img, frame);
                                 Exif.SetGps(img, frame);
-                                img.Save(resultPath, encoderInfo, encParameters);
+                                Exif.Save(img, resultPath, encoderInfo, encParameters);
                             }
                             else
                             {

@@ -253,7 +253,7 @@ namespace Telviren.MovieMaker.Core
             EncoderParameters encoderParameters = new EncoderParameters(1);
             encoderParameters.Param[0] = qualityEncoderParameter;
 
-            string sourcePath = context.Recordings.First().RecordingInfo.Path;
+            string sourcePath = context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path;
 
             string folder = Path.Combine(context.FileName, Path.GetFileName(sourcePath), streamName);
             if (!Directory.Exists(folder))
@@ -290,7 +290,7 @@ namespace Telviren.MovieMaker.Core
                             Exif.SetDateTime(bitmap, desiredFrame);
                             Exif.SetGps(bitmap, desiredFrame);
 
-                            bitmap.Save(exportFilePath, jpegCodec, encoderParameters);
+                            Exif.Save(bitmap, exportFilePath, jpegCodec, encoderParameters);
 
                             if(context.WriteMetadata)
                             {
@@ -314,7 +314,7 @@ namespace Telviren.MovieMaker.Core
 
             FramesDataSetCreator creator = context.Creator;
 
-            string sourcePath = context.Recordings.First().RecordingInfo.Path;
+            string sourcePath = context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path;
 
             string folder = Path.Combine(context.FileName, Path.GetFileName(sourcePath), streamName);
             if (!Directory.Exists(folder))
