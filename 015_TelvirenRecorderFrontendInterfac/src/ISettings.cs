@@ -50,6 +50,20 @@ namespace Telviren.Recorder.Frontend.Interfaces
 	}
 
 	/// <summary>
+	/// A settings component whose page is a TPage.
+	/// </summary>
+	public interface ISettingsComponent<TPage> : ISettingsComponent where TPage : ISettingsPage
+	{
+	}
+
+	/// <summary>
+	/// A settings editor for pages of type TPage.
+	/// </summary>
+	public interface ISettingsEditor<TPage> : ISettingsEditor where TPage : ISettingsPage
+	{
+	}
+
+	/// <summary>
 	/// Lets an editor supply extra buttons beside it.
 	/// </summary>
 	public interface ISettingsEditorButtonProvider

@@ -81,7 +81,7 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
         /// Measures from each screen's top-left corner, not its nearest edge. Returns null only if
         /// no screens are reported.
         /// </summary>
-        public static Screen NearPoint(Point targetPoint)
+        public static Screen NearPoint(this Point targetPoint)
         {
             return
                 Screen.AllScreens.OrderBy(x => Distance(x.Bounds, targetPoint))

@@ -7,7 +7,7 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
         /// <summary>
         /// Case-insensitive substring match on NMEA, GPS or IMU. Null or empty input returns false.
         /// </summary>
-        public static bool IsGpsSourceId(string sourceId)
+        public static bool IsGpsSourceId(this string sourceId)
         {
             return !string.IsNullOrEmpty(sourceId) &&
                    (sourceId.ToUpperInvariant().Contains("NMEA") ||
@@ -18,7 +18,7 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
         /// <summary>
         /// Unlike the source id check, "GPS" is not matched here.
         /// </summary>
-        public static bool IsGpsGrabberType(string grabberType)
+        public static bool IsGpsGrabberType(this string grabberType)
         {
             return !string.IsNullOrEmpty(grabberType) &&
                    (grabberType.ToUpperInvariant().Contains("NMEA") ||
@@ -29,7 +29,7 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
         /// Exact, case-sensitive match. A grabber of type "IMU" is not treated as a GPS source
         /// here.
         /// </summary>
-        public static bool IsGpsSource(ICatalogEntryGrabber grabber)
+        public static bool IsGpsSource(this ICatalogEntryGrabber grabber)
         {
             return grabber.GrabberType == "NMEA";
         }
@@ -37,7 +37,7 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
         /// <summary>
         /// Exact, case-sensitive names, except that any type containing FFmpeg also counts.
         /// </summary>
-        public static bool IsNmeaGrabber(string grabberType)
+        public static bool IsNmeaGrabber(this string grabberType)
         {
             return !string.IsNullOrEmpty(grabberType) &&
                    (grabberType.Equals("NMEA") ||
@@ -47,29 +47,29 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
                     grabberType.Contains("FFmpeg"));
         }
 
-        public static bool IsSensorGrabber(string grabberType)
+        public static bool IsSensorGrabber(this string grabberType)
         {
             return !string.IsNullOrEmpty(grabberType) &&
                    grabberType.Equals("Serial-Sensor");
         }
 
-        public static bool IsAudioGrabber(string grabberType)
+        public static bool IsAudioGrabber(this string grabberType)
         {
             return !string.IsNullOrEmpty(grabberType) &&
                    grabberType.Equals("Audio");
         }
 
-        public static bool IsDelayComponent(IPipelineComponentInstance componentInstance)
+        public static bool IsDelayComponent(this IPipelineComponentInstance componentInstance)
         {
             return componentInstance.ComponentPluginName == "Delay";
         }
 
-        public static bool IsTransformsComponent(IPipelineComponentInstance componentInstance)
+        public static bool IsTransformsComponent(this IPipelineComponentInstance componentInstance)
         {
             return componentInstance.ComponentPluginName.StartsWith("Transform");
         }
 
-        public static bool IsPTZGrabber(string grabberType)
+        public static bool IsPTZGrabber(this string grabberType)
         {
             return !string.IsNullOrEmpty(grabberType) &&
                    grabberType.Equals("PTZ");
