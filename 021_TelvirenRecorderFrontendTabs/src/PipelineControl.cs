@@ -13,6 +13,9 @@ using Telviren.SDK.Recorder.Interfaces;
 using Telviren.SDK.Recorder.Interfaces.EventArgs;
 using EventArgs = System.EventArgs;
 using Pen = System.Drawing.Pen;
+using Point = System.Drawing.Point;
+using Size = System.Drawing.Size;
+using ConnectionStatistics = Telviren.SDK.Recorder.Interfaces.EventArgs.ConnectionStatistics;
 
 namespace Telviren.Recorder.Frontend.Tabs
 {

@@ -24,6 +24,8 @@ namespace Telviren.SDK.Recorder.Data
 
 		public List<IProperty> Properties { get; private set; }
 
+		public byte[] ImageData { get { return _image; } }
+
 		/// <summary>The plug-in's icon (for WPF), or null when the recorder sent none.</summary>
 		public BitmapImage Image
 		{

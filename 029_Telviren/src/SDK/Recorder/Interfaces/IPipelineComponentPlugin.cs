@@ -17,5 +17,8 @@ namespace Telviren.SDK.Recorder.Interfaces
 		bool IsSending { get; }
 
 		List<IProperty> Properties { get; }
+
+		/// <summary>The plug-in's icon, a PNG, or null.</summary>
+		byte[] ImageData { get; }
 	}
 }

@@ -109,6 +109,10 @@ namespace Telviren.SDK.Recorder.Interfaces
 		void CreateDirectoryAsync(string path);
 		void CreateDirectoryAsync(string path, object userState);
 
+		void DeletePathAsync(string path);
+
+		void ToggleDayNightAsync(bool nightMode);
+
 		void DiscoverDevicesAsync();
 		void DiscoverDevicesAsync(object userState);
 
