@@ -23,7 +23,7 @@ namespace Telviren.Recorder.Frontend.Tabs
     /// to it. Two constructors exist: one for the docked tab and one for a full-screen copy tied to
     /// a docked presenter.
     /// </summary>
-    public class CameraStreamsTab : UserControlView, IView
+    public class CameraStreamsTab : UserControlView, Interfaces.IView
     {
         #region Fields
 
@@ -190,6 +190,11 @@ namespace Telviren.Recorder.Frontend.Tabs
         internal IUploaderImage UploaderImage
         {
             set { frameViewerControl1.UploaderImage = value; }
+        }
+
+        internal void UploadImages(System.Collections.Generic.IEnumerable<IFrameImage> images)
+        {
+            frameViewerControl1.UploadImages(images);
         }
 
         internal void SetRotation(Quaterniond q)

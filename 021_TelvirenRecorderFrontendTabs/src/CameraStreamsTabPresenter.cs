@@ -23,6 +23,9 @@ using Telviren.SDK.Interfaces.Camera;
 using Telviren.SDK.Interfaces.Messages.Coordinates;
 using Telviren.Recorder.Frontend.Tabs.Messages;
 using System.IO;
+using CameraControl = Telviren.Recorder.Frontend.Tabs.Messages.CameraControl;
+using CameraOrientation = Telviren.Recorder.Frontend.Tabs.Messages.CameraOrientation;
+using CameraLens = Telviren.Recorder.Frontend.Tabs.Messages.CameraLens;
 
 
 namespace Telviren.Recorder.Frontend.Tabs
@@ -157,6 +160,7 @@ namespace Telviren.Recorder.Frontend.Tabs
                 };
 
                 subscription.MessageReceived += subscription_MessageReceived;
+                subscription.ImageReceived += (sender, args) => View.UploadImages(args.FrameImages);
             }
 
             // Runs once for every catalog entry, with reloadFromFile false, so a layout file is
@@ -353,9 +357,9 @@ namespace Telviren.Recorder.Frontend.Tabs
             }
             foreach (ISensor item in e.Message.Sensors)
             {
-                // Only a one-dimensional array of 4 values with Units.__ is treated as an
+                // Only a one-dimensional vector of 4 values in Quaternion units is treated as an
                 // orientation quaternion.
-                if (item.Structure == StructureTypes.Array && item.Dimension.Count() == 1 && item.Dimension.ElementAt(0) == 4 && item.Units == Units.__)
+                if (item.Structure == StructureTypes.VECTOR && item.Dimension.Count() == 1 && item.Dimension.ElementAt(0) == 4 && item.Units == Units.Quaternion)
                 {
                     List<double> value = item.DoubleValue.ToList();
                     // Sensor order is W,X,Y,Z, while the OpenTK constructor takes X,Y,Z,W, so

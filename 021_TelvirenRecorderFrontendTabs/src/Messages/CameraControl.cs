@@ -64,7 +64,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Messages
         /// </summary>
         public static CameraLens ZoomSensitivity(double val)
         {
-            return new CameraLens(LensActions.Sensitivity, OffsetTypes.Relative, Units.Value, val);
+            return new CameraLens(LensActions.ZOOM_SENSITIVITY, OffsetTypes.RELATIVE, Units.Normalized, val);
         }
 
         public LensActions LensAction
@@ -104,31 +104,31 @@ namespace Telviren.Recorder.Frontend.Tabs.Messages
 
         public static CameraOrientation SensitivityX(double val)
         {
-            return new CameraOrientation(OrientationActions.SensitivityX, OffsetTypes.Relative, Units.Value, val);
+            return new CameraOrientation(OrientationActions.SENSITIVITY_X, OffsetTypes.RELATIVE, Units.Normalized, val);
         }
 
         public static CameraOrientation SensitivityY(double val)
         {
-            return new CameraOrientation(OrientationActions.SensitivityY, OffsetTypes.Relative, Units.Value, val);
+            return new CameraOrientation(OrientationActions.SENSITIVITY_Y, OffsetTypes.RELATIVE, Units.Normalized, val);
         }
 
         /// <summary>
         /// Boolean flags are carried in Quantity as 1 for true and 0 for false. All factory methods
-        /// use Relative offset and Value units.
+        /// use RELATIVE offset and Normalized units, which the render strategies read.
         /// </summary>
         public static CameraOrientation InvertedX(bool flip)
         {
-            return new CameraOrientation(OrientationActions.InvertedX, OffsetTypes.Relative, Units.Value, flip ? 1 : 0);
+            return new CameraOrientation(OrientationActions.INVERTED_X, OffsetTypes.RELATIVE, Units.Normalized, flip ? 1 : 0);
         }
 
         public static CameraOrientation InvertedY(bool flip)
         {
-            return new CameraOrientation(OrientationActions.InvertedY, OffsetTypes.Relative, Units.Value, flip ? 1 : 0);
+            return new CameraOrientation(OrientationActions.INVERTED_Y, OffsetTypes.RELATIVE, Units.Normalized, flip ? 1 : 0);
         }
 
         public static CameraOrientation Flip(bool flip)
         {
-            return new CameraOrientation(OrientationActions.Flip, OffsetTypes.Relative, Units.Value, flip ? 1 : 0);
+            return new CameraOrientation(OrientationActions.FLIP_Y, OffsetTypes.RELATIVE, Units.Normalized, flip ? 1 : 0);
         }
 
         public OffsetTypes Offset
