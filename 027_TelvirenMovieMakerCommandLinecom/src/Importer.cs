@@ -55,7 +55,7 @@ namespace Telviren.MovieMaker.CommandLine.commands
         {
             await Task.Run(() =>
             {
-                System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(2));
+                System.Threading.Tasks.Task.Delay(TimeSpan.FromSeconds(2)).Wait();
                 cl.RunImportMethod(m);
                 if (m is ICommandLineImportMethod)
                 {

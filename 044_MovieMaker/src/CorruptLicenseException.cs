@@ -1,6 +1,6 @@
 using System;
 
-namespace MovieMaker
+namespace Telviren.MovieMaker.Utils
 {
     /// <summary>
     /// license of the key has been manipulated

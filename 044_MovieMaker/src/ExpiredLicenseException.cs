@@ -1,6 +1,6 @@
 using System;
 
-namespace MovieMaker
+namespace Telviren.MovieMaker.Utils
 {
     /// <summary>
     /// Carries the license expiration date.

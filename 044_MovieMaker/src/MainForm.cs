@@ -38,7 +38,8 @@ using MovieMaker.Properties;
 using OpenTK;
 using Telviren.SDK.Views.Window;
 
-using StreamInfo = Telviren.MovieMaker.Streams.StreamInfo;
+using StreamInfo = MovieMaker.StreamInfo;
+using Recording = Telviren.SDK.Data.Entities.Recording;
 
 namespace MovieMaker
 {
@@ -207,7 +208,7 @@ namespace MovieMaker
 
         public void Exit()
         {
-            RequestState(ProgramState.Dispose);
+            RequestState(ProgramState.DISPOSING);
         }
 
         public CameraServerConfiguration getCameraConfiguration()
@@ -368,7 +369,7 @@ namespace MovieMaker
                     // Add this recording to _recordingInfos and set the state to OpenRecordings
                     // this tells the program to open up all the recordings in _recordingInfos
                     _recordingInfos.Add(directory);
-                    RequestState(ProgramState.OpenRecordings);
+                    RequestState(ProgramState.OPEN_RECORDINGS);
                 }
                 else
                 {
@@ -443,32 +444,32 @@ namespace MovieMaker
                         desiredState = _state;
                         switch (_state)
                         {
-                            case ProgramState.Ready:
+                            case ProgramState.READY:
                                 desiredState = StateReady();
                                 break;
-                            case ProgramState.OpenRecording:
+                            case ProgramState.OPENING_RECORDING:
                                 desiredState = StateOpeningRecording();
                                 break;
-                            case ProgramState.OpenRecordings:
+                            case ProgramState.OPEN_RECORDINGS:
                                 desiredState = StateOpenRecordings();
                                 break;
-                            case ProgramState.OpenRecordingsReady:
+                            case ProgramState.OPEN_RECORDINGS_READY:
                                 desiredState = StateOpenRecordingsReady();
                                 break;
-                            case ProgramState.WorkerIsOpeningRecording:
+                            case ProgramState.WORKER_IS_OPENING_RECORDING:
                                 desiredState = StateWorkerIsOpeningRecording();
                                 break;
-                            case ProgramState.WorkerIsClosingRecording:
+                            case ProgramState.WORKER_IS_CLOSING_RECORDING:
                                 desiredState = StateWorkerIsClosingRecording();
                                 break;
-                            case ProgramState.Dispose:
+                            case ProgramState.DISPOSING:
                                 desiredState = StateDisposing();
                                 break;
-                            case ProgramState.ImportBusy:
-                                desiredState = ProgramState.ImportDone;
+                            case ProgramState.WORKER_IMPORT:
+                                desiredState = ProgramState.WORKER_IS_IMPORTING;
                                 break;
-                            case ProgramState.ImportReady:
-                                desiredState = ProgramState.Ready;
+                            case ProgramState.WORKER_IMPORT_READY:
+                                desiredState = ProgramState.READY;
                                 break;
                             default:
                                 break;
@@ -607,7 +608,7 @@ namespace MovieMaker
 
         private void _importWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            RequestState(ProgramState.ImportBusy);
+            RequestState(ProgramState.WORKER_IMPORT);
 			ImportJob job = (ImportJob)e.Argument;
 
 			var context = new ImportMethodContext();
@@ -623,7 +624,7 @@ namespace MovieMaker
 
         private void _importWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            RequestState(ProgramState.ImportReady);
+            RequestState(ProgramState.WORKER_IMPORT_READY);
             progressWindow.CloseWindow();
             progressWindow = null;
 
@@ -762,7 +763,7 @@ namespace MovieMaker
             toolStripSaveRecording.Enabled = true;
             progressWindow.CloseWindow();
             progressWindow = null;
-            RequestState(ProgramState.Ready);
+            RequestState(ProgramState.READY);
         }
 
 
@@ -783,7 +784,7 @@ namespace MovieMaker
 
             mem.save();
 
-			if (_state != ProgramState.Dispose)
+			if (_state != ProgramState.DISPOSING)
 			{
 				// Set GUI's back to normal
 
@@ -1053,7 +1054,7 @@ namespace MovieMaker
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             e.Cancel = true;
-            RequestState(ProgramState.Dispose);
+            RequestState(ProgramState.DISPOSING);
         }
 
         private void MainForm_Load(object sender, EventArgs e)
@@ -1087,7 +1088,7 @@ namespace MovieMaker
 
         private void MainForm_ProgramStateChanged(object sender, IProgramStateChangedEventArgs args)
         {
-            if (args.State == ProgramState.Disposed)
+            if (args.State == ProgramState.DISPOSED)
             {
                 this._offScreenWindow.Dispose();
                 this._contentsWorker.Dispose();
@@ -1236,7 +1237,7 @@ namespace MovieMaker
 
         private void quitToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            RequestState(ProgramState.Dispose);
+            RequestState(ProgramState.DISPOSING);
         }
 
         private void removeKeyFrameToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1414,11 +1415,11 @@ namespace MovieMaker
                 _timer.Dispose();
                 _timer = null;
                 closeRecording();
-                return ProgramState.Disposed;
+                return ProgramState.DISPOSED;
             }
             else
             {
-                return ProgramState.Dispose;
+                return ProgramState.DISPOSING;
             }
         }
 
@@ -1432,13 +1433,13 @@ namespace MovieMaker
                     _openRecordingWorker.RunWorkerAsync();
                     progressWindow = new ProgressWindow(false);
                     progressWindow.ShowDialog();
-                    return ProgramState.WorkerIsOpeningRecording;
+                    return ProgramState.WORKER_IS_OPENING_RECORDING;
                 }
                 else
                 {
                     MessageBox.Show(this, "The selected folder is not a valid Telviren Recording (" + _recordingInfos[_recordingIndex].FullName + ")", "Not a Recording", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     _recordingInfos.RemoveAt(_recordingIndex);
-                    return ProgramState.OpenRecordings;
+                    return ProgramState.OPEN_RECORDINGS;
                 }
             }
             else
@@ -1449,11 +1450,11 @@ namespace MovieMaker
 
         private ProgramState StateOpenRecordings()
         {
-            //Open all recordings that are scheduled to be opened. Continue to ProgramState.OpenRecordingsReady when complete
+            //Open all recordings that are scheduled to be opened. Continue to ProgramState.OPEN_RECORDINGS_READY when complete
             if (++_recordingIndex >= _recordingInfos.Count)
             {
                 _recordingIndex = 0;
-                return ProgramState.OpenRecordingsReady;
+                return ProgramState.OPEN_RECORDINGS_READY;
             }
             else
             {
@@ -1462,7 +1463,7 @@ namespace MovieMaker
                     createForms();
 
                 }
-                return ProgramState.OpenRecording;
+                return ProgramState.OPENING_RECORDING;
             }
         }
 
@@ -1478,7 +1479,7 @@ namespace MovieMaker
                 _createStreamBarsWorker.RunWorkerAsync();
             }
 
-            return ProgramState.Ready;
+            return ProgramState.READY;
         }
 
         private ProgramState StateReady()
@@ -1496,11 +1497,11 @@ namespace MovieMaker
             if (!_contentsWorker.IsBusy)
             {
                 closeRecording();
-                return ProgramState.Ready;
+                return ProgramState.READY;
             }
             else
             {
-                return ProgramState.WorkerIsClosingRecording;
+                return ProgramState.WORKER_IS_CLOSING_RECORDING;
             }
         }
 
@@ -1511,7 +1512,7 @@ namespace MovieMaker
                 return _state;
             }
 
-            return ProgramState.OpenRecordings;
+            return ProgramState.OPEN_RECORDINGS;
         }
 
         private void createForms()
@@ -2079,7 +2080,7 @@ namespace MovieMaker
             _playing = false;
             toolStripPlay.Image = Resources.media_play_green;
 
-            if (_recordings.Count != 0 && _state != ProgramState.Dispose)
+            if (_recordings.Count != 0 && _state != ProgramState.DISPOSING)
             {
                 GotoFrame(0);
             }
