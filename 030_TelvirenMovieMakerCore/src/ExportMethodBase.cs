@@ -399,7 +399,7 @@ namespace Telviren.MovieMaker.Core
 
                         Rectangle rect = new Rectangle(0, 0, posImage.Width, posImage.Height);
                         BitmapData bitmapData = posImage.LockBits(rect, ImageLockMode.ReadOnly, posImage.PixelFormat);
-                        System.Windows.Media.PixelFormat pixelFormat = ConvertBmpPixelFormat(posImage.PixelFormat);
+                        System.Windows.Media.PixelFormat pixelFormat = (System.Windows.Media.PixelFormat)ConvertBmpPixelFormat(posImage.PixelFormat);
                         BitmapSource source = BitmapSource.Create(posImage.Width, posImage.Height, posImage.HorizontalResolution, posImage.VerticalResolution, pixelFormat, null, bitmapData.Scan0, bitmapData.Stride * posImage.Height, bitmapData.Stride);
                         posImage.UnlockBits(bitmapData);
 
@@ -426,7 +426,9 @@ namespace Telviren.MovieMaker.Core
             }
         }
 
-        private static System.Windows.Media.PixelFormat ConvertBmpPixelFormat(PixelFormat pixelformat)
+        // Returns a System.Windows.Media.PixelFormat, boxed: a WPF type in a signature stops the
+        // plug-in scan (MEF reflects every member) where WPF is missing, as under Mono.
+        private static object ConvertBmpPixelFormat(PixelFormat pixelformat)
         {
             System.Windows.Media.PixelFormat pixelFormats = System.Windows.Media.PixelFormats.Default;
 

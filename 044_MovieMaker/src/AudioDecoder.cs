@@ -28,7 +28,7 @@ namespace MovieMaker
         private readonly Queue<IEncodedAudio> _queue;
         private IStreamInfo _info;
         private FrameContentsProvider _provider;
-        private Recording _recording;
+        private List<Recording> _recordings;
         private AudioPlayer _audioplayer;
         private Telviren.SDK.Interfaces.Audio.ITelvirenWaveProvider _waveProvider;
         private bool _playAudio = true;
@@ -37,10 +37,10 @@ namespace MovieMaker
         private int _bufferLength = 1;
         private BackgroundWorker _worker;
 
-        public AudioDecoder(IStreamInfo info, Recording recording, FrameContentsProvider provider)
+        public AudioDecoder(IStreamInfo info, List<Recording> recordings, FrameContentsProvider provider)
         {
             this._info = info;
-            this._recording = recording;
+            this._recordings = recordings;
             this._provider = provider;
             // Must be true before the thread starts, or the worker loop exits at once.
             this._active = true;
@@ -177,7 +177,13 @@ namespace MovieMaker
         {
             // Only the audio of the selected stream name is requested for the frame at the current
             // index.
-            var contents = this._provider.GetFrameContents(this._recording.Frames[this._index], new List<string>() { this._info.Name }).Audio;
+            // The index runs over all open recordings, one after the other.
+            int recording = 0, local = this._index;
+            while (recording < this._recordings.Count - 1 && local >= this._recordings[recording].Frames.Count)
+            {
+                local -= this._recordings[recording++].Frames.Count;
+            }
+            var contents = this._provider.GetFrameContents(this._recordings[recording].Frames[local], new List<string>() { this._info.Name }).Audio;
             foreach (var ea in contents)
             {
                 lock (this)

@@ -782,7 +782,7 @@ namespace MovieMaker
             this.toolStripTextInterval.Name = "toolStripTextInterval";
             this.toolStripTextInterval.Size = new System.Drawing.Size(100, 23);
             this.toolStripTextInterval.Text = "0";
-            this.toolStripTextInterval.Click += new System.EventHandler(this.toolStripTextInterval_Click);
+            this.toolStripTextInterval.TextChanged += new System.EventHandler(this.toolStripTextInterval_Click);
             // 
             // playEveryFrameToolStripMenuItem
             // 

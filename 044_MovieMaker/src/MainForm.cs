@@ -313,28 +313,36 @@ namespace MovieMaker
         
         public void gotoNextFrame()
         {
-            Coordinate coordinateNew = new Coordinate(_recording.Frames[_frameIndex].Longitude, _recording.Frames[_frameIndex].Latitude);
+            // _frameIndex runs over all open recordings; GotoFrame moves it when it shows the frame.
+            var next = _frameIndex;
+            Func<int, Coordinate> coordinateAt = index =>
+            {
+                var recordingIndex = getRecordingIndex(index);
+                var frame = _recordings[recordingIndex].Frames[index - _recordings.Take(recordingIndex).Sum(x => x.Frames.Count)];
+                return new Coordinate(frame.Longitude, frame.Latitude);
+            };
+            Coordinate coordinateNew = coordinateAt(next);
 
             if (_skipEveryXMeter > 0)
             {
                 while (WGS84Utilities.DistanceBetweenPointsInMeters(coordinateNew, _previousCoordinate) < _skipEveryXMeter)
                 {
-                    _frameIndex++;
-                    if (_frameIndex >= _recording.Frames.Count)
+                    next++;
+                    if (next >= _totalFrames)
                     {
-                        _frameIndex = _recording.Frames.Count - 1;
+                        next = _totalFrames - 1;
                         break;
                     }
-                    coordinateNew = new Coordinate(_recording.Frames[_frameIndex].Longitude, _recording.Frames[_frameIndex].Latitude);
+                    coordinateNew = coordinateAt(next);
                 }
 
             }
             else
             {
-                _frameIndex++;
+                next++;
             }
 
-            GotoFrame(_frameIndex);
+            GotoFrame(next);
         }
 
         public void mapTab_clickedMarker(object sender, EventArgs e)
@@ -515,7 +523,14 @@ namespace MovieMaker
             base.CreateHandle();
 
 			// Create an offscreen window to make the program do OpenGL calls in...
-            _offScreenWindow.CreateHandle(Handle);
+            try
+            {
+                _offScreenWindow.CreateHandle(Handle);
+            }
+            catch (InvalidCastException)
+            {
+                // OpenTK makes the SDK's GL contexts for Win32 windows only; elsewhere the window has none.
+            }
         }
 
         protected override void DestroyHandle()
@@ -564,7 +579,7 @@ namespace MovieMaker
                 {
                     if (!_infos[i].IsImage)
                     {
-                        _audioDecoder = new AudioDecoder(_infos[i], _recording, _contentsProvider);
+                        _audioDecoder = new AudioDecoder(_infos[i], _recordings, _contentsProvider);
                         break; //only one audiodecoder per context
                     }
                 }
@@ -647,6 +662,9 @@ namespace MovieMaker
                 _recording = new Recording(_selectedPath);
             }
 
+           _recording.FrameGenerationProgress += _recording_FrameGenerationProgress;
+           _recording.FrameLoadingProgress += _recording_FrameLoadingProgress;
+
             if (_recording.Frames == null || _recording.Frames.Count <= 0)
             {
                 if (AllowPopup) {
@@ -654,8 +672,6 @@ namespace MovieMaker
                         MessageBoxIcon.Hand);
                 }
             }
-           _recording.FrameGenerationProgress += _recording_FrameGenerationProgress;
-           _recording.FrameLoadingProgress += _recording_FrameLoadingProgress;
         }
 
         private void _openRecordingWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -1486,7 +1502,7 @@ namespace MovieMaker
         {
             if (_playing && _recordings.Count != 0)
             {
-                GotoFrame(_frameIndex + 1);
+                gotoNextFrame();
             }
 
             return _state;
@@ -1529,7 +1545,14 @@ namespace MovieMaker
             frameViewerControl1.FieldOfViewChanged += OnFieldOfViewChanged;
             frameViewerControl1.ViewDirectionChanged += OnViewDirectionChanged;
 
-            this.splitContainer2.Panel2.Controls.Add(this.frameViewerControl1);
+            try
+            {
+                this.splitContainer2.Panel2.Controls.Add(this.frameViewerControl1);
+            }
+            catch (InvalidCastException)
+            {
+                // The viewer's GL context, too, is made for Win32 windows only.
+            }
 
             mapTab = new MapTab();
             mapTab.BackColor = Color.FromArgb(32, 48, 64);
@@ -1773,7 +1796,7 @@ namespace MovieMaker
                             {
                                 var tempAudioCollection = tempcollection.Audio;
                                 foreach(var audioImage in tempAudioCollection){
-                                    var info = new StreamInfo(r, i, streamName, tempFrameStamps.Count);
+                                    var info = new StreamInfo(r, i, streamName, length);
                                     info.Frames[f + j] = nrOfCamsOnFirstStream;
                                     _infos.Add(info);
 
