@@ -279,7 +279,7 @@ namespace MovieMaker
                 }
 
                 streamsTab.setTickValue(_frameIndex);
-                OnFrameChanged(new FrameChangedEventArgs(frameNr, frameIndex));
+                OnFrameChanged(new FrameChangedEventArgs(_frameIndex, frameIndex));
 
                 var gpsLatitude = _recordings[recordingIndex].Frames[frameIndex].Latitude;
                 var gpsLongitude = _recordings[recordingIndex].Frames[frameIndex].Longitude;

@@ -37,6 +37,7 @@ namespace MovieMaker
                     ClickedMarker(marker, e);
                 }
             };
+            _map.Paint += (sender, e) => FitBreadCrumbs();
             Controls.Add(_map);
         }
 
@@ -54,12 +55,11 @@ namespace MovieMaker
         }
 
         /// <summary>
-        /// The first time the map is shown, it zooms to show all breadcrumbs.
+        /// The first time the map is drawn, it zooms to show all breadcrumbs.
         /// </summary>
-        protected override void OnVisibleChanged(EventArgs e)
+        private void FitBreadCrumbs()
         {
-            base.OnVisibleChanged(e);
-            if (Visible && !_fitted && _breadCrumbs.Markers.Count > 1)
+            if (!_fitted && _breadCrumbs.Markers.Count > 1)
             {
                 var crumbs = _breadCrumbs.Markers.Select(x => x.Position).ToList();
                 _fitted = _map.SetZoomToFitRect(RectLatLng.FromLTRB(crumbs.Min(x => x.Lng), crumbs.Max(x => x.Lat), crumbs.Max(x => x.Lng), crumbs.Min(x => x.Lat)));
