@@ -10,7 +10,6 @@ using System.Xml.Serialization;
 using Telviren.Recorder.ControlMessages;
 using Telviren.Recorder.PipelineBuilder.Components;
 using Telviren.Recorder.PipelineBuilder.Data;
-using Telviren.Recorder.PipelineBuilder.Data.DynamicObjectFactory;
 using Telviren.Recorder.PipelineBuilder.Interfaces;
 using Telviren.Recorder.PipelineBuilder.Utility;
 using Telviren.SDK.Recorder;
@@ -20,6 +19,10 @@ using Telviren.SDK.Recorder.Interfaces.EventArgs;
 using Telviren.SDK.Recorder.Networking;
 using Telviren.SDK.Recorder.Networking.EventArgs;
 using ProtoBuf;
+using File = System.IO.File;
+using Point = System.Windows.Point;
+using GrabberPlugin = Telviren.SDK.Recorder.Data.GrabberPlugin;
+using PipelineComponentPlugin = Telviren.SDK.Recorder.Data.PipelineComponentPlugin;
 
 namespace Telviren.Recorder.PipelineBuilder
 {

@@ -12,6 +12,8 @@ using Telviren.SDK.Recorder.Interfaces;
 using Telviren.Recorder.PipelineBuilder.Components;
 
 using Telviren.Recorder.PipelineBuilder.Data;
+using Point = System.Windows.Point;
+using Size = System.Windows.Size;
 
 namespace Telviren.Recorder.PipelineBuilder
 {

@@ -5,7 +5,6 @@ namespace Telviren.Recorder.PipelineBuilder
     using System.Linq;
     using System.Text.RegularExpressions;
     using System.Windows;
-    using Telviren.Recorder.PipelineBuilder.Data.DynamicObjectFactory;
     using Telviren.Recorder.PipelineBuilder.Utility;
     using Telviren.SDK.Math.Camera;
     using Telviren.SDK.Recorder;

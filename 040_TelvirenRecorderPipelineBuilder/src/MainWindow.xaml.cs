@@ -17,8 +17,6 @@ using Telviren.Recorder.PipelineBuilder.Interfaces;
 using Telviren.Recorder.PipelineBuilder.Data;
 using Telviren.SDK.Recorder.Interfaces;
 using Telviren.SDK;
-using Telviren.Recorder.PipelineBuilder.Data.Experiments;
-using Telviren.SDK.Recorder.JSonPipelineImporter;
 using Telviren.SDK.Recorder.Data;
 using System.Windows.Threading;
 using System.Windows.Data;
@@ -27,7 +25,8 @@ using System.Windows.Media.Media3D;
 using System.ComponentModel;
 using Telviren.Recorder.ControlMessages;
 using Telviren.Recorder.PipelineBuilder.Upgrade;
-using Telviren.Recorder.PipelineBuilder.Data.Validation;
+using GrabberPlugin = Telviren.SDK.Recorder.Data.GrabberPlugin;
+using PipelineComponentPlugin = Telviren.SDK.Recorder.Data.PipelineComponentPlugin;
 
 namespace Telviren.Recorder.PipelineBuilder
 {

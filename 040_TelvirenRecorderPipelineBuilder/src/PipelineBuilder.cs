@@ -10,6 +10,7 @@ using Telviren.Recorder.PipelineBuilder.Utility;
 using Telviren.SDK.Recorder.Data;
 using Telviren.SDK.Recorder.Interfaces;
 using Point = System.Windows.Point;
+using Property = Telviren.Recorder.ControlMessages.Property;
 using DynamicObjectPropertyDescriptor = Telviren.Recorder.PipelineBuilder.Data.DynamicObjectFactory.PropertyDescriptor;
 
 namespace Telviren.Recorder.PipelineBuilder
@@ -126,11 +127,11 @@ namespace Telviren.Recorder.PipelineBuilder
             switch (threadingMode)
             {
                     case Connection.ThreadingMode.MultiThreaded:
-                    return PipelineComponentConnection.ThreadingMode.MultiThreaded;
+                    return PipelineComponentConnection.ThreadingMode.MULTI_THREADED;
                     case Connection.ThreadingMode.SingleThreaded:
-                    return PipelineComponentConnection.ThreadingMode.SingleThreaded;
+                    return PipelineComponentConnection.ThreadingMode.SINGLE_THREADED;
                 default:
-                    return PipelineComponentConnection.ThreadingMode.Undefined;
+                    return PipelineComponentConnection.ThreadingMode.UNKNOWN;
             }
         }
 

@@ -11,6 +11,8 @@ using ControlMessages = Telviren.Recorder.ControlMessages;
 using Telviren.SDK.Recorder.Interfaces;
 using System.Globalization;
 using Telviren.Recorder.PipelineBuilder.Upgrade;
+using Point = System.Windows.Point;
+using Size = System.Windows.Size;
 
 namespace Telviren.Recorder.PipelineBuilder
 {
@@ -108,7 +110,8 @@ namespace Telviren.Recorder.PipelineBuilder
                     {
                         Connection connection = new Connection(source, sink)
                         {
-                            ThreadMode = pcConnection.ThreadMode == ControlMessages.PipelineComponentConnection.ThreadingMode.ForceOwnThread ? Connection.ThreadingMode.ForceOwnThread : Connection.ThreadingMode.Normal,
+                            ThreadMode = pcConnection.ThreadMode == ControlMessages.PipelineComponentConnection.ThreadingMode.MULTI_THREADED ? Connection.ThreadingMode.MultiThreaded
+                                : pcConnection.ThreadMode == ControlMessages.PipelineComponentConnection.ThreadingMode.SINGLE_THREADED ? Connection.ThreadingMode.SingleThreaded : Connection.ThreadingMode.Undefined,
                             Order = pcConnection.Order,
                             InactiveWhenNotRecording = pcConnection.InActiveWhenNotRecording
                         };

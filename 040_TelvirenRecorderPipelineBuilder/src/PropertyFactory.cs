@@ -8,6 +8,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 using System.Linq;
 using System.Reflection;
+using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 
 namespace Telviren.Recorder.PipelineBuilder
 {

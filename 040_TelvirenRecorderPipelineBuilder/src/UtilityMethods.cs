@@ -15,7 +15,7 @@ namespace Telviren.Recorder.PipelineBuilder
 		/// <param name="obj">A direct or indirect child of the queried item.</param>
 		/// <returns>The first parent item that matches the submitted type parameter.
 		/// If not matching item can be found, a null reference is being returned.</returns>
-		public static T FindAncestor<T>( DependencyObject obj ) where T : DependencyObject
+		public static T FindAncestor<T>( this DependencyObject obj ) where T : DependencyObject
 		{
 			// Returns obj itself when it already matches; reaching the tree root returns null.
 			if ( obj == null || obj is T )
@@ -30,7 +30,7 @@ namespace Telviren.Recorder.PipelineBuilder
 		/// <typeparam name="T">The target object type</typeparam>
 		/// <param name="obj">The visual tree</param>
 		/// <returns>all elements</returns>
-		public static IEnumerable<T> FindDescendants<T>( DependencyObject obj ) where T : DependencyObject
+		public static IEnumerable<T> FindDescendants<T>( this DependencyObject obj ) where T : DependencyObject
 		{
 			var descendants = new List<T>();
 
@@ -53,7 +53,7 @@ namespace Telviren.Recorder.PipelineBuilder
 		/// <summary>
 		/// Returns the first match by Name, or null when none matches.
 		/// </summary>
-		internal static T FindDescendant<T>( DependencyObject obj, string name ) where T : FrameworkElement
+		internal static T FindDescendant<T>( this DependencyObject obj, string name ) where T : FrameworkElement
 		{
 			return FindDescendants<T>( obj ).FirstOrDefault( x => x.Name == name );
 		}

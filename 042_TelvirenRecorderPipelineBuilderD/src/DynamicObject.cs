@@ -163,14 +163,15 @@ namespace Telviren.Recorder.PipelineBuilder.Data
 				var prop = _registeredProperties[key];
 				
 				// A null or exact-type value is stored as is; anything else, such as text, goes
-				// through the type converter of the property's type.
+				// through the type converter of the property's type, in the invariant culture that
+				// the serializer writes.
 				if (value == null || prop.PropertyType == value.GetType())
 					prop.SetValue (this, value, null);
 				else
 				{
 					var converter = TypeDescriptor.GetConverter (prop.PropertyType);
 					// Throws when the converter cannot convert from the value's type.
-					var converted = converter.ConvertFrom (value);
+					var converted = converter.ConvertFrom (null, System.Globalization.CultureInfo.InvariantCulture, value);
 					prop.SetValue (this, converted, null);
 				}
 			}

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Dynamic;
 using Telviren.Recorder.ControlMessages;
-using Telviren.Recorder.ControlMessages.Definitions;
 using Telviren.Recorder.PipelineBuilder.Data;
 using Property = Telviren.Recorder.ControlMessages.Property;
 

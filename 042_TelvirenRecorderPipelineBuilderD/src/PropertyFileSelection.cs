@@ -33,9 +33,7 @@ namespace Telviren.Recorder.PipelineBuilder.Data
                     if (fi.Exists && (Filter != null ? fi.Extension.Equals(Filter, StringComparison.CurrentCultureIgnoreCase) : true))
                     {
                         _file = value;
-                        // The change is raised under "FileSelection", not under the property's own
-                        // name "File".
-                        NotifyPropertyChanged("FileSelection");
+                        NotifyPropertyChanged("File");
                     }
                 }
                 catch (Exception e) { }

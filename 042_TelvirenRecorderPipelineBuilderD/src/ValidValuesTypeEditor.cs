@@ -14,7 +14,7 @@ namespace Telviren.Recorder.PipelineBuilder.Data
         {
             // Only objects implementing IDynamicObject get this editor; returning null for any
             // other selection leaves the property grid to fall back to its default editor.
-            var dynamicObject = ((PropertyGrid)propertyItem.ParentElement).SelectedObject as IDynamicObject;
+            var dynamicObject = ((Xceed.Wpf.Toolkit.PropertyGrid.PropertyGrid)propertyItem.ParentElement).SelectedObject as IDynamicObject;
             if (dynamicObject == null)
                 return null;
 
