@@ -6,8 +6,9 @@ using System.Windows.Media;
 namespace Telviren.Recorder.PipelineBuilder
 {
     /// <summary>
-    /// Draws the line from a connector to the mouse while a connection is dragged. Released on a
-    /// connector of another item that accepts connections from the source's item, it hands the new
+    /// Draws the line from a connector to the mouse while a connection is dragged, and shows the
+    /// connectors of the item under the mouse (IsDragConnectionOver). Released on a connector of
+    /// another item that accepts connections from the source's item, it hands the new
     /// Connection to the canvas's Controller.
     /// </summary>
     public class ConnectorAdorner : Adorner
@@ -16,6 +17,7 @@ namespace Telviren.Recorder.PipelineBuilder
         private readonly Connector _source;
         private readonly Pen _pen = new Pen(Brushes.LightSlateGray, 1) { DashStyle = new DashStyle(new double[] { 2 }, 1) };
         private Point? _mouse;
+        private DesignerItem _itemUnderMouse;
 
         public ConnectorAdorner(DesignerCanvas canvas, Connector source) : base(canvas)
         {
@@ -29,6 +31,8 @@ namespace Telviren.Recorder.PipelineBuilder
             {
                 if (!IsMouseCaptured) CaptureMouse();
                 _mouse = e.GetPosition(this);
+                var hit = VisualTreeHelper.HitTest(_canvas, e.GetPosition(_canvas));
+                SetItemUnderMouse(hit != null ? hit.VisualHit.FindAncestor<DesignerItem>() : null);
                 InvalidateVisual();
             }
             else if (IsMouseCaptured)
@@ -47,9 +51,18 @@ namespace Telviren.Recorder.PipelineBuilder
             {
                 _canvas.Controller.AddConnection(new Connection(_source, sink), true);
             }
+            SetItemUnderMouse(null);
             var layer = AdornerLayer.GetAdornerLayer(_canvas);
             if (layer != null) layer.Remove(this);
             e.Handled = true;
+        }
+
+        private void SetItemUnderMouse(DesignerItem item)
+        {
+            if (item == _itemUnderMouse) return;
+            if (_itemUnderMouse != null) _itemUnderMouse.IsDragConnectionOver = false;
+            _itemUnderMouse = item;
+            if (item != null) item.IsDragConnectionOver = true;
         }
 
         protected override void OnRender(DrawingContext drawingContext)

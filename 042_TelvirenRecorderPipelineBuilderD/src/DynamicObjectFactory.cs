@@ -252,6 +252,14 @@ namespace Telviren.Recorder.PipelineBuilder.Data
 
             tb.AddInterfaceImplementation(typeof(IDynamicObject));
 
+            // The public constructor that Activator calls below, written out because Mono does not
+            // add it by itself over a parent built from tb.
+            var parent = typeof(DynamicObject<>).MakeGenericType(tb);
+            var baseConstructor = TypeBuilder.GetConstructor(parent, typeof(DynamicObject<>).GetConstructor(BindingFlags.NonPublic | BindingFlags.Instance, null, Type.EmptyTypes, null));
+            ILGenerator constructorGenerator = tb.DefineConstructor(MethodAttributes.Public, CallingConventions.Standard, Type.EmptyTypes).GetILGenerator();
+            constructorGenerator.Emit(OpCodes.Ldarg_0);
+            constructorGenerator.Emit(OpCodes.Call, baseConstructor);
+            constructorGenerator.Emit(OpCodes.Ret);
             CreateIndexer(tb);
 
             ILGenerator staticConstructorGenerator = CreateStaticConstructor(tb);

@@ -36,6 +36,7 @@ namespace Telviren.Stubs.RecorderServer
                 ComponentProperty("GrabberName", ComponentValueType.STRING, true, null)),
             Component("FileWriter", "File writer", true, false, Color.DimGray,
                 ComponentProperty("Directory", ComponentValueType.DIRECTORY, true, null),
+                ComponentProperty("Device", ComponentValueType.STRING, false, null),
                 ComponentProperty("MaximumFileSize", ComponentValueType.FILESIZE, false, "1073741824")),
             Component("Delay", "Delay", true, true, Color.Goldenrod,
                 ComponentProperty("Delay", ComponentValueType.INTEGER, false, "0")),
