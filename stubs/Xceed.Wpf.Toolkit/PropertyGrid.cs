@@ -1,6 +1,7 @@
 // Stand-in for the Xceed Extended WPF Toolkit: a property grid that lists the browsable
 // properties of its SelectedObject, a name and an editor a row, the editor taken from the
-// property's EditorAttribute (an ITypeEditor) or else a text box.
+// property's EditorAttribute (an ITypeEditor) or else a text box; an ExpandableObject property's
+// own properties follow it.
 using System;
 using System.ComponentModel;
 using System.Linq;
@@ -8,6 +9,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Data;
 using System.Windows.Markup;
+using Xceed.Wpf.Toolkit.PropertyGrid.Attributes;
 using Xceed.Wpf.Toolkit.PropertyGrid.Editors;
 
 [assembly: XmlnsDefinition("http://schemas.xceed.com/wpf/xaml/toolkit", "Xceed.Wpf.Toolkit.PropertyGrid")]
@@ -69,12 +71,27 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
                     AddRow(rows, new TextBlock { Text = group.Key, FontWeight = FontWeights.Bold }, null);
                     foreach (var property in group)
                     {
-                        var item = CreateItem(selected, property);
-                        AddRow(rows, new TextBlock { Text = item.DisplayName, ToolTip = property.Description, Margin = new Thickness(4, 1, 4, 1) }, item);
+                        AddRows(rows, selected, property, 4);
                     }
                 }
             }
             Content = new ScrollViewer { Content = rows, VerticalScrollBarVisibility = ScrollBarVisibility.Auto };
+        }
+
+        /// <summary>An ExpandableObject property is followed by its value's own properties, indented.</summary>
+        private void AddRows(Grid rows, object selected, PropertyDescriptor property, double indent)
+        {
+            var expandable = property.Attributes.OfType<ExpandableObjectAttribute>().Any();
+            var item = CreateItem(selected, property, expandable);
+            AddRow(rows, new TextBlock { Text = item.DisplayName, ToolTip = property.Description, Margin = new Thickness(indent, 1, 4, 1) }, item);
+            var value = expandable ? property.GetValue(selected) : null;
+            if (value != null)
+            {
+                foreach (var inner in TypeDescriptor.GetProperties(value).Cast<PropertyDescriptor>().Where(x => x.IsBrowsable))
+                {
+                    AddRows(rows, value, inner, indent + 12);
+                }
+            }
         }
 
         private static void AddRow(Grid rows, UIElement label, UIElement editor)
@@ -90,13 +107,13 @@ namespace Xceed.Wpf.Toolkit.PropertyGrid
             }
         }
 
-        private PropertyItem CreateItem(object selected, PropertyDescriptor property)
+        private PropertyItem CreateItem(object selected, PropertyDescriptor property, bool readOnly)
         {
-            var item = new PropertyItem { PropertyDescriptor = property, Instance = selected, ParentElement = this, IsReadOnly = property.IsReadOnly };
+            var item = new PropertyItem { PropertyDescriptor = property, Instance = selected, ParentElement = this, IsReadOnly = readOnly || property.IsReadOnly };
             item.SetBinding(CustomPropertyItem.ValueProperty, new Binding(property.Name)
             {
                 Source = selected,
-                Mode = property.IsReadOnly ? BindingMode.OneWay : BindingMode.TwoWay,
+                Mode = item.IsReadOnly ? BindingMode.OneWay : BindingMode.TwoWay,
                 ValidatesOnExceptions = true
             });
 

@@ -16,6 +16,7 @@ using Telviren.Recorder.PipelineBuilder.Data;
 using Telviren.SDK.Data.Types;
 using Telviren.SDK.Math.Camera;
 using Telviren.SDK.Recorder.Data;
+using Telviren.SDK.Recorder.Interfaces;
 using Telviren.SDK.Recorder.Networking;
 using Xunit;
 using Descriptor = Telviren.Recorder.PipelineBuilder.Data.DynamicObjectFactory.PropertyDescriptor;
@@ -220,6 +221,14 @@ namespace Telviren.Tests
                 client.Connected += (s, e) => connected.TrySetResult(true);
                 client.Connect("127.0.0.1", port);
                 Wait(connected);
+
+                // The Devices expander: the discovered devices come as an event, named by grabber type.
+                var devices = new TaskCompletionSource<IDiscoveredDevice[]>();
+                client.DiscoveredDevices += (s, e) => devices.TrySetResult(e.Devices.ToArray());
+                client.DiscoverDevicesAsync(this);
+                var camera = Wait(devices).First(x => x.GrabberType == "Camera");
+                Assert.Equal("Camera 2", camera.Name);
+                Assert.Equal("5", camera.Properties["FrameRate"].Single());
 
                 // Export serial pipeline writes the raw request.
                 var request = Serializer.Deserialize<MessageBase>(new MemoryStream(client.GeneratePipelineRequest(BuilderPipeline()))).Request;
