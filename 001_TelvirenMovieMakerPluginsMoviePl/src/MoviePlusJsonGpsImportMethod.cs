@@ -106,8 +106,8 @@ namespace Telviren.MovieMaker.Plugins.MoviePlusJsonGps
                 [JsonProperty("dimension")]
                 public Dimensions dimension { get; set; }
                 /// <summary>
-                /// Left null when absent; Run checks this for the orientation track, but not for
-                /// the position track.
+                /// Left null when absent; Run checks this for both the orientation and the
+                /// position track.
                 /// </summary>
                 [JsonProperty("times")]
                 public List<double> times { get; set; }
@@ -225,7 +225,7 @@ namespace Telviren.MovieMaker.Plugins.MoviePlusJsonGps
             DateTime lastRptTime, nextRptTime = rptTrack.times != null && rptTrack.times.Count != 0 ? rptTrack.startTime.AddSeconds(rptTrack.times[0]) : DateTime.MaxValue;
             lastRptTime = nextRptTime;
 
-            for (int i = 0; i < posTrack.times.Count; i++)
+            for (int i = 0; posTrack.times != null && i < posTrack.times.Count; i++)
             {
                 // Times are seconds offset from the track start, e.g. start 12:00:00 with 1.5
                 // gives 12:00:01.5.
@@ -290,8 +290,8 @@ namespace Telviren.MovieMaker.Plugins.MoviePlusJsonGps
 
                 // The video is anchored at the position track's start time so frames align with
                 // the GPS stamps.
-                var mediaConverter = new MediaConverter(_baseVideoFile, startTime, _messageFactory, recordingWriter, 0, false);
-                mediaConverter.Convert();
+                using (var mediaConverter = new MediaConverter(_baseVideoFile, startTime, _messageFactory, recordingWriter, 0, false))
+                    mediaConverter.Convert();
 
                 WriteCameraServerConfiguration(recordingWriter);
             }

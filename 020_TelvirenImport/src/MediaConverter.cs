@@ -8,6 +8,33 @@ using System.Runtime.InteropServices;
 
 namespace Telviren.Import
 {
+    /// <summary>
+    /// Called with each message before it is written; returning null drops it.
+    /// </summary>
+    public delegate Telviren.SDK.Interfaces.Messages.IMessage MessageCallback(Telviren.SDK.Interfaces.Messages.IMessage message);
+
+    /// <summary>
+    /// Called with each video frame before its message is built; returning null drops it.
+    /// </summary>
+    public delegate Telviren.SDK.Interfaces.Messages.Data.IVideo VideoCallback(Telviren.SDK.Interfaces.Messages.Data.IVideo video);
+
+    /// <summary>
+    /// Called with each audio packet before its message is built; returning null drops it.
+    /// </summary>
+    public delegate Telviren.SDK.Interfaces.Messages.Data.IAudio AudioCallback(Telviren.SDK.Interfaces.Messages.Data.IAudio audio);
+
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    internal delegate void MANAGED_VIDEO_CODEC_CALLBACK(int stream, int codecId, int pixelformat, uint width, uint height, uint coded_width, uint coded_height, int numerator, int denominator);
+
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    internal delegate void MANAGED_AUDIO_CODEC_CALLBACK(int stream, int codecId, int sample_fmt, int sample_rate, int channel_layout, int channels, int numerator, int denominator);
+
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    internal unsafe delegate void MANAGED_VIDEO_CALLBACK(int stream, long pts, byte* data, int size, [MarshalAs(UnmanagedType.U1)] bool keyFrame);
+
+    [UnmanagedFunctionPointer(CallingConvention.Cdecl)]
+    internal unsafe delegate void MANAGED_AUDIO_CALLBACK(int stream, long pts, byte* data, int size);
+
     internal class VideoInfo
     {
         public string id;
@@ -86,6 +113,91 @@ namespace Telviren.Import
 
                 _audioStreams.Add(stream, info);
             }
+        }
+
+        /// <summary>
+        /// Converts the file's first video stream, and its first audio stream when plusAudio is
+        /// set, into messages stamped from startTime (a DateTime) on, written to the stream
+        /// "cam&lt;streamIndex&gt;" and "audio".
+        /// </summary>
+        public unsafe MediaConverter(string filename, ValueType startTime, IMessageFactory factory, IRecordingWriter recordingWriter, int streamIndex, bool plusAudio)
+        {
+            _messageFactory = factory;
+            _recordingWriter = recordingWriter;
+            _startTime = startTime;
+            _streamIndex = streamIndex;
+            _streamId = "cam" + streamIndex;
+            _plusAudio = plusAudio;
+            _videoStreams = new Dictionary<int, VideoInfo>();
+            _audioStreams = new Dictionary<int, AudioInfo>();
+            _filename = (sbyte*)Marshal.StringToHGlobalAnsi(filename);
+
+            _videoCodecCallBack = UnManagedVideoCodecCallBack;
+            _videoCallBack = UnManagedVideoCallBack;
+            _audioCodecCallBack = UnManagedAudioCodecCallBack;
+            _audioCallBack = UnManagedAudioCallBack;
+            _internal = MediaConverterInternal.Create(_filename, plusAudio,
+                Marshal.GetFunctionPointerForDelegate(_videoCodecCallBack), Marshal.GetFunctionPointerForDelegate(_videoCallBack),
+                Marshal.GetFunctionPointerForDelegate(_audioCodecCallBack), Marshal.GetFunctionPointerForDelegate(_audioCallBack));
+        }
+
+        private DateTime Stamp(long pts, IRational timebase)
+        {
+            // The time base is kept inverted (see the codec callbacks), so pts * denominator /
+            // numerator is seconds from the start.
+            return ((DateTime)_startTime).AddTicks((long)((double)pts * timebase.Denominator / timebase.Numerator * TimeSpan.TicksPerSecond));
+        }
+
+        private unsafe void UnManagedVideoCallBack(int stream, long pts, byte* data, int size, bool keyFrame)
+        {
+            VideoInfo info;
+            if (!_videoStreams.TryGetValue(stream, out info))
+                return;
+            var buffer = new byte[size];
+            Marshal.Copy(new IntPtr(data), buffer, 0, size);
+            var time = _messageFactory.GetUTCTimeCoordinate(Stamp(pts, info.timebase));
+
+            var video = _messageFactory.GetVideo(info.id, buffer, info.timebase, keyFrame, info.codec);
+            _messageFactory.AddCoordinateToData(video, time);
+            _messageFactory.AddCoordinateToData(video, _messageFactory.GetPtsTimeCoordinate(false, (ulong)pts));
+            if (_iVideoCallback != null && (video = _iVideoCallback(video)) == null)
+                return;
+
+            Telviren.SDK.Interfaces.Messages.IMessage message = _messageFactory.GetMessage(_streamId);
+            message.Data.Add(video);
+            message.Coordinates.Add(time);
+            if (_iMessageCallback != null && (message = _iMessageCallback(message)) == null)
+                return;
+            _recordingWriter.Write(_streamId, message);
+        }
+
+        private unsafe void UnManagedAudioCallBack(int stream, long pts, byte* data, int size)
+        {
+            AudioInfo info;
+            if (!_audioStreams.TryGetValue(stream, out info))
+                return;
+            var buffer = new byte[size];
+            Marshal.Copy(new IntPtr(data), buffer, 0, size);
+            var time = _messageFactory.GetUTCTimeCoordinate(Stamp(pts, info.timebase));
+
+            var audio = _messageFactory.GetAudio(info.id, buffer, info.timebase, info.codec);
+            _messageFactory.AddCoordinateToData(audio, time);
+            _messageFactory.AddCoordinateToData(audio, _messageFactory.GetPtsTimeCoordinate(false, (ulong)pts));
+            if (_iAudioCallback != null && (audio = _iAudioCallback(audio)) == null)
+                return;
+
+            Telviren.SDK.Interfaces.Messages.IMessage message = _messageFactory.GetMessage("audio");
+            message.Data.Add(audio);
+            message.Coordinates.Add(time);
+            _recordingWriter.Write("audio", message);
+        }
+
+        /// <summary>
+        /// Releases the native converter's memory.
+        /// </summary>
+        private static unsafe void Destroy(MediaConverterInternal* converter)
+        {
+            Marshal.FreeHGlobal(new IntPtr(converter));
         }
 
         /// <summary>

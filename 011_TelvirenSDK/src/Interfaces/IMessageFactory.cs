@@ -20,6 +20,8 @@ namespace Telviren.SDK.Interfaces
 
         IAudioCodec GetAudioCodec(AudioCodecType codec, uint channels, uint samplerate);
 
+        IAudio GetAudio(string Id, byte[] data, IRational timebase, IAudioCodec codec);
+
         IVideoCodec GetVideoCodec(VideoCodecType codec, PixelFormatType pixelformat, uint width, uint height, uint codedWidth, uint codedHeight);
 
         ILadybugVideoCodec GetVideoCodec(int dataformat, bool stippled, int stippledFormat, int resolution, uint colums, uint rows, uint fullcols, uint fullrows, ILadybugImageBorder border, ILadybugImageInfo info);
