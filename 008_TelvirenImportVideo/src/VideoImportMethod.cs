@@ -4,7 +4,6 @@ using System.ComponentModel.Composition;
 using System.IO;
 using System.Linq;
 using System.Threading;
-using Telviren.Import.Video.Data.FileFormat;
 using Telviren.Interfaces;
 using Telviren.SDK.Data.Entities;
 using Telviren.SDK.Data.FileFormat;
@@ -180,11 +179,12 @@ namespace Telviren.Import.Video
             // MetadataFileSet when the path changes, so the wait relies on the connected importer
             // reading the file in response and raising MetadataRead.
             MetadataCompleted.WaitOne();
-            // A missing start is logged as an error, yet the method still reports success, so Run
-            // will dereference a null start.
+            // A missing start is logged as an error, and the method reports failure so that Run
+            // is not started without one.
             if (this.Start == null)
             {
                 _logging[ICommandLineImportMethodConstants.ERROR_MSG] = "Could not parse metadata!";
+                return false;
             }
             return true;
         }
@@ -326,9 +326,9 @@ namespace Telviren.Import.Video
                         dur = prop.FormatForDisplay(PropertyDescriptionFormatOptions.None);
                     }
                     // Only digits and separators are kept from the shell's display text, so a
-                    // string like "25.00 frames/second" becomes "25.00"; a comma is left in place
-                    // and is not a decimal point under the invariant culture.
-                    _fps = Double.Parse(new String(fr.Where(c => c.Equals('.') || c.Equals(',') || Char.IsDigit(c)).ToArray()), System.Globalization.CultureInfo.InvariantCulture);
+                    // string like "25.00 frames/second" becomes "25.00"; a decimal comma, as in
+                    // "25,00", is read as the point.
+                    _fps = Double.Parse(new String(fr.Where(c => c.Equals('.') || c.Equals(',') || Char.IsDigit(c)).Select(c => c == ',' ? '.' : c).ToArray()), System.Globalization.CultureInfo.InvariantCulture);
                     // The duration must be exactly hh:mm:ss, so a duration of a day or more, or
                     // any other layout, throws and ends up in the conversion-error handler below.
                     var span = TimeSpan.ParseExact(dur, @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);

@@ -192,6 +192,9 @@ namespace Telviren.Import.Video.Generic
         private void parent_MetadataFileSet(object sender, MetadataFileSetEventArgs e)
         {
             MetaDataFile = e.MetaDataFile;
+            // Nothing is read until the settings map the columns; the parent hears at once what
+            // there is, so that a wait for the metadata (as on the command line) ends.
+            OnMetadataRead();
         }
 
         private void PopulateVideoMetadata()

@@ -5,17 +5,17 @@ namespace Telviren.Import.Video.Generic
     public static class MetadataReaderFactory
     {
         /// <summary>
-        /// Matching is case sensitive, so "CSV", null or any unknown type falls back to the CSV
-        /// reader.
+        /// The type is a file extension with its dot, as Path.GetExtension gives it. Matching is
+        /// case sensitive, so ".CSV", null or any unknown type falls back to the CSV reader.
         /// </summary>
         public static IMetadataReader Create(string type)
         {
             switch (type)
             {
-                case "csv":
+                case ".csv":
                     return new CSVMetadataReader();
 
-                case "json":
+                case ".json":
                     return new JsonMetadataReader();
 
                 default:
