@@ -133,5 +133,158 @@ namespace Telviren.Tests
             Assert.Empty(Read(recording, "nmea"));
             Assert.Equal(10, Read(recording, "cam0").Count);
         }
+
+        // 008 Video with Metadata, through its command line
+
+        Import.Video.VideoImportMethod VideoWithMetadata(string type, string metadata, out bool configured, string video = null)
+        {
+            var method = new Import.Video.VideoImportMethod();
+            configured = method.ConfigureCommandLine(new Dictionary<string, string>
+            {
+                { "VideoType", type }, { "VideoFile", video ?? MakeVideo("video.mp4", 2) }, { "MetadataFile", metadata },
+                { "Interval", "0.45" }, { "Equirect", "false" }
+            });
+            return method;
+        }
+
+        string RunVideoImport(Import.Video.VideoImportMethod method)
+        {
+            string recording = null;
+            method.ImportCompleted += (s, e) => recording = e.Recordings.Single().FullName;
+            method.Run(new Context());
+            Assert.Empty(method.Logging.Where(x => x.Key == ICommandLineImportMethodConstants.EXCEPTION));
+            return recording;
+        }
+
+        [Fact]
+        public void TyphoonTelemetryGivesNmeaAfterTheStartAndFramesAtTheInterval()
+        {
+            File.WriteAllLines(Path_("typhoon.csv"), new[] { "time,a,b,c,alt,lat,lon,d,gps,e,sats,roll,azimuth,pitch" }
+                .Concat(Enumerable.Range(0, 3).Select(i => $"20210304 10:00:0{i}:500,0,0,0,{40 + i},52.{i},5.{i},0,True,0,7,1.5,90,3")));
+            var method = VideoWithMetadata("Typhoon", Path_("typhoon.csv"), out bool configured);
+            Assert.True(configured);
+            Assert.Equal(new DateTime(2021, 3, 4, 10, 0, 0, 500), method.Start.Stamp);
+
+            string recording = RunVideoImport(method);
+            Assert.Equal("Recording2021-03-04_10-00-00", Path.GetFileName(recording));
+            // the start entry, which has no NMEA sentence, is left out
+            var fixes = Read(recording, "NMEA");
+            Assert.Equal(2, fixes.Count);
+            Assert.Equal(52.2, Position(fixes[1]).Latitude.Value, 6);
+            Assert.Equal(42, Position(fixes[1]).Altitude.Value, 6);
+            // 20 frames at 10 a second, one kept every 0.45 s or more
+            Assert.Equal(4, Read(recording, "cam1").Count);
+            Assert.Equal("cam1", CameraServerConfiguration.CreateFromFile(Path.Combine(recording, "setup.hsf")).CameraServers.Single().CameraWindowConfiguration.CameraWindows.Single().ID);
+        }
+
+        static string Nmea(string sentence) => sentence + "*" + sentence.Skip(1).Aggregate(0, (sum, c) => sum ^ c).ToString("X2");
+
+        [Fact]
+        public void GoProNmeaLogIsStampedOnTheVideosEncodingDate()
+        {
+            string video = MakeVideo("gopro.mp4", 2, "-metadata creation_time=2021-03-04T10:00:00Z");
+            File.WriteAllLines(Path_("gopro.log"), new[]
+            {
+                Nmea("$GPGGA,100001.00,5223.400,N,00510.200,E,1,08,0.9,21.4,M,47.5,M,,"),
+                "garbage",
+                Nmea("$GPGGA,100002.50,5223.500,N,00510.300,E,1,08,0.9,21.4,M,47.5,M,,")
+            });
+            var method = VideoWithMetadata("GoPro", Path_("gopro.log"), out bool configured, video);
+            Assert.True(configured);
+            Assert.Equal(3, method.MetaDataList.Count);
+
+            var fixes = Read(RunVideoImport(method), "NMEA");
+            Assert.Equal(2, fixes.Count);
+            Assert.Equal(Start.AddSeconds(2.5), Utc(fixes[1]));
+            Assert.Equal(52 + 23.5 / 60, Position(fixes[1]).Latitude.Value, 6);
+        }
+
+        static byte[] FitRecord(byte header, params byte[][] parts) => new[] { header }.Concat(parts.SelectMany(x => x)).ToArray();
+
+        static byte[] FitFile(params byte[][] records)
+        {
+            var data = records.SelectMany(x => x).ToArray();
+            var header = new byte[] { 14, 0x10, 0x54, 0x08 }.Concat(BitConverter.GetBytes(data.Length)).Concat(System.Text.Encoding.ASCII.GetBytes(".FIT")).Concat(new byte[2]).ToArray();
+            var file = header.Concat(data).ToList();
+            file.AddRange(BitConverter.GetBytes(FitCrc(file)));
+            return file.ToArray();
+        }
+
+        static ushort FitCrc(IEnumerable<byte> bytes)
+        {
+            ushort crc = 0;
+            foreach (var b in bytes)
+                for (int bit = 0; bit < 8; bit++)
+                    crc = (ushort)((((crc ^ (b >> bit)) & 1) != 0) ? (crc >> 1) ^ 0xA001 : crc >> 1);
+            return crc;
+        }
+
+        [Fact]
+        public void GarminFitPositionsAreTimedByTheCorrelationAndStartAtTheVideo()
+        {
+            // a FIT file: a timestamp correlation (local time L, system time 1000 s), then three GPS
+            // fixes at system times 1000, 1001 and 1002 s
+            uint local = (uint)(Start - new DateTime(1989, 12, 31, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+            byte[] U32(uint v) => BitConverter.GetBytes(v);
+            byte[] U16(ushort v) => BitConverter.GetBytes(v);
+            byte[] S32(int v) => BitConverter.GetBytes(v);
+            var records = new List<byte[]>
+            {
+                FitRecord(0x40, new byte[] { 0, 0 }, U16(162), new byte[] { 4, 253, 4, 0x86, 1, 4, 0x86, 3, 4, 0x86, 5, 2, 0x84 }),
+                FitRecord(0x00, U32(local), U32(1000), U32(local), U16(0)),
+                FitRecord(0x41, new byte[] { 0, 0 }, U16(160), new byte[] { 5, 253, 4, 0x86, 0, 2, 0x84, 1, 4, 0x85, 2, 4, 0x85, 3, 4, 0x86 })
+            };
+            for (int i = 0; i < 3; i++)
+                records.Add(FitRecord(0x01, U32(1000u + (uint)i), U16(250), S32((int)((52 + i / 10.0) / 180 * Math.Pow(2, 31))), S32((int)(5.0 / 180 * Math.Pow(2, 31))), U32((uint)((30 + i + 500) * 5))));
+            File.WriteAllBytes(Path_("track.fit"), FitFile(records.ToArray()));
+            // the video ends (its last write) two seconds after the second fix
+            string video = MakeVideo("garmin.mp4", 2);
+            File.SetLastWriteTime(video, Start.AddSeconds(3));
+
+            var method = VideoWithMetadata("Garmin", Path_("track.fit"), out bool configured, video);
+            Assert.True(configured);
+            Assert.Equal(Start.AddSeconds(1.25), method.Start.Stamp);
+
+            // the start has no NMEA sentence, so the list's first entry is left out
+            var fixes = Read(RunVideoImport(method), "NMEA");
+            Assert.Equal(2, fixes.Count);
+            Assert.Equal(Start.AddSeconds(2.25), Utc(fixes[1]));
+            Assert.Equal(52.2, Position(fixes[1]).Latitude.Value, 6);
+            Assert.Equal(32, Position(fixes[1]).Altitude.Value, 6);
+        }
+
+        [Fact]
+        public void ConfigurableCsvIsReadThroughItsColumnMapping()
+        {
+            File.WriteAllLines(Path_("log.csv"), new[] { "when|lat|lon|alt" }
+                .Concat(Enumerable.Range(0, 3).Select(i => $"2021-03-04T10:00:0{i}Z|5223.{i}00|00510.200|{10 + i}")));
+            // on the command line nothing maps the columns yet: the importer answers at once, with
+            // no start, and the command line fails instead of waiting
+            var method = VideoWithMetadata("Configurable", Path_("log.csv"), out bool configured);
+            Assert.False(configured);
+            Assert.Equal("Could not parse metadata!", method.Logging[ICommandLineImportMethodConstants.ERROR_MSG]);
+
+            // what the settings form does on OK
+            var importer = (Import.Video.Generic.GenericVideoImporter)method.VideoImportMethods.Single(x => x.Name == "Configurable");
+            importer.Mappings = new Dictionary<string, string> { { "Time", "when" }, { "Latitude", "lat" }, { "Longitude", "lon" }, { "Altitude", "alt" } };
+            foreach (var setting in new Dictionary<string, object> { { "TimeFormat", "iso" }, { "TimeIsUTC", true }, { "Degrees", true }, { "West", true } })
+                importer.GetType().GetProperty(setting.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(importer, setting.Value);
+            importer.MetadataTable = importer.ReadMetaDataTable(true, "|");
+
+            Assert.Equal(3, method.MetaDataList.Count);
+            Assert.Equal(Start, method.Start.Stamp.ToUniversalTime());
+            var fixes = Read(RunVideoImport(method), "NMEA");
+            Assert.Equal(2, fixes.Count);
+            Assert.Equal(52 + 23.2 / 60, Position(fixes[1]).Latitude.Value, 6);
+            Assert.Equal(-(5 + 10.2 / 60), Position(fixes[1]).Longitude.Value, 6);
+        }
+
+        [Fact]
+        public void VideoWithMetadataRefusesAMissingMetadataFile()
+        {
+            var method = VideoWithMetadata("Typhoon", Path_("missing.csv"), out bool configured);
+            Assert.False(configured);
+            Assert.Equal("Invalid metadata file!", method.Logging[ICommandLineImportMethodConstants.ERROR_MSG]);
+        }
     }
 }
