@@ -169,7 +169,9 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 						byte[] fileData = File.ReadAllBytes(first);
 						using (MemoryStream ms = new MemoryStream(fileData))
 						{
-							using (Bitmap imgBmp = new Bitmap(ms))
+							// Read from the file: Mono's GDI+ keeps no EXIF properties of an image
+							// read from a stream.
+							using (Bitmap imgBmp = new Bitmap(first))
 							{
 								// The checks run in this order and each hit overwrites the last,
 								// so GPS time wins over modified time, which wins over original
@@ -264,7 +266,7 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 					// The first integer in the folder name becomes the camera number: "front-02"
 					// gives 2. A name with no digits, or "0", falls back to camera 1. Two folders
 					// with the same number share a channel.
-					int.TryParse(Regex.Match(parent_directory, @"-?[0-9]+").Value, out cam);
+					int.TryParse(Regex.Match(parent_directory, @"[0-9]+").Value, out cam);
 				}
 
 				if (cam == 0)
@@ -279,7 +281,7 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 				byte[] data = File.ReadAllBytes(imagePath);
 				using (MemoryStream memoryStream = new MemoryStream(data))
 				{
-					using (Bitmap imgBmp = new Bitmap(memoryStream))
+					using (Bitmap imgBmp = new Bitmap(imagePath))
 					{
 						IVideoCodec codec = _messageFactory.GetVideoCodec(VideoCodecType.MJPG, PixelFormatType.YUV422P, (uint)imgBmp.Width, (uint)imgBmp.Height, (uint)imgBmp.Width, (uint)imgBmp.Height);
 
@@ -391,7 +393,7 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 				PropertyItem propItem = targetImg.GetPropertyItem(EXIF_TAG_GPS_LATITUDE);
 				return ExifGpsToDouble(propItemRef, propItem);
 			}
-			catch (ArgumentException)
+			catch (Exception)
 			{
 				return null;
 			}
@@ -405,7 +407,7 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 				PropertyItem propItem = targetImg.GetPropertyItem(EXIF_TAG_GPS_LONGITUDE);
 				return ExifGpsToDouble(propItemRef, propItem);
 			}
-			catch (ArgumentException)
+			catch (Exception)
 			{
 				return null;
 			}
@@ -428,15 +430,15 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 				PropertyItem propItemBaseValue = targetImg.GetPropertyItem(EXIF_TAG_GPS_ALTITUDE);
 				return ExifAltToDouble(propItemRef, propItemBaseValue);
 			}
-			catch (ArgumentException)
+			catch (Exception)
 			{
 				return null;
 			}
 		}
 
 		/// <summary>
-		/// A missing sub-second tag throws ArgumentException, so an image with a date but no
-		/// sub-seconds yields null rather than a whole-second time.
+		/// A missing sub-second tag throws (ArgumentException, or Exception under Mono), so an
+		/// image with a date but no sub-seconds yields null rather than a whole-second time.
 		/// </summary>
 		public DateTime? GetTime(Image targetImg, int exifTagDateTime, int exifTagSubSec)
 		{
@@ -452,7 +454,7 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 
 				int milli = 0;
 				double parsedDouble;
-				if (double.TryParse(strings, out parsedDouble))
+				if (double.TryParse(strings, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedDouble))
 					milli = (int)parsedDouble;
 				if (milli == 0)
 					milli = (int)(parsedDouble * 1000);
@@ -470,7 +472,7 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 
 				return date.Add(span);
 			}
-			catch (ArgumentException)
+			catch (Exception)
 			{
 				return null;
 			}
@@ -485,7 +487,7 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 
 				return ExifToDateTime(propItemDate, propItemTime);
 			}
-			catch (ArgumentException)
+			catch (Exception)
 			{
 				return null;
 			}

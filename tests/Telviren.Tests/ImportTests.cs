@@ -286,5 +286,72 @@ namespace Telviren.Tests
             Assert.False(configured);
             Assert.Equal("Invalid metadata file!", method.Logging[ICommandLineImportMethodConstants.ERROR_MSG]);
         }
+
+        // 046 JPEG folders
+
+        static byte[] Rationals(params double[] values) =>
+            values.SelectMany(v => BitConverter.GetBytes((uint)Math.Round(v * 1000)).Concat(BitConverter.GetBytes(1000u))).ToArray();
+
+        static byte[] Ascii(string text) => System.Text.Encoding.ASCII.GetBytes(text + "\0");
+
+        /// <summary>
+        /// A 32x24 JPEG with EXIF DateTimeOriginal and SubSecTimeOriginal, and a GPS position.
+        /// </summary>
+        static void Jpeg(string file, DateTime time, string subSec, double lat, double lon, double alt)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            using (var bitmap = new System.Drawing.Bitmap(32, 24))
+            {
+                using (var g = System.Drawing.Graphics.FromImage(bitmap))
+                    g.Clear(System.Drawing.Color.Teal);
+                Action<ushort, MovieMaker.Utils.ExifType, byte[]> set = (tag, type, value) =>
+                    MovieMaker.Utils.Exif.SetPropertyItem(bitmap, (MovieMaker.Utils.ExifTag)tag, type, value);
+                set(0x9003, MovieMaker.Utils.ExifType.Ascii, Ascii(time.ToString("yyyy:MM:dd HH:mm:ss")));
+                set(0x9291, MovieMaker.Utils.ExifType.Ascii, Ascii(subSec));
+                set(0x0001, MovieMaker.Utils.ExifType.Ascii, Ascii(lat < 0 ? "S" : "N"));
+                set(0x0002, MovieMaker.Utils.ExifType.Rational, Rationals(Math.Abs(lat), 0, 0));
+                set(0x0003, MovieMaker.Utils.ExifType.Ascii, Ascii(lon < 0 ? "W" : "E"));
+                set(0x0004, MovieMaker.Utils.ExifType.Rational, Rationals(Math.Abs(lon), 0, 0));
+                set(0x0005, MovieMaker.Utils.ExifType.Byte, new byte[] { 0 });
+                set(0x0006, MovieMaker.Utils.ExifType.Rational, Rationals(alt));
+                var codec = System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders().First(x => x.MimeType == "image/jpeg");
+                MovieMaker.Utils.Exif.Save(bitmap, file, codec, new System.Drawing.Imaging.EncoderParameters(0));
+            }
+        }
+
+        [Fact]
+        public void JpegFoldersBecomeOneCameraStreamEachTimedAndPlacedByExif()
+        {
+            var local = new DateTime(2021, 3, 4, 10, 0, 0);
+            for (int i = 0; i < 2; i++)
+            {
+                Jpeg(Path_($"images/front-02/img{i + 1}.jpg"), local.AddSeconds(i), "25", 52.5 + i / 10.0, -4.25, 12);
+                Jpeg(Path_($"images/rear-5/img{i + 1}.jpg"), local.AddSeconds(i), "5", 52.5 + i / 10.0, -4.25, 12);
+            }
+            var method = new MovieMaker.Plugins.JPEG.JPEGImportMethod();
+            Set(method, "_baseImageDirectory", Path_("images"));
+            Set(method, "_outputDirectory", Directory.CreateDirectory(Path_("out")).FullName);
+            Set(method, "_checkOriginalDateTime", true);
+            string recording = null;
+            method.ImportCompleted += (s, e) => recording = e.Recordings.Single().FullName;
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try { method.Run(new Context()); }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+
+            Assert.Equal(OnlyRecording(Path_("out")), recording);
+            // "front-02" is camera 2, and SubSec "25" is 250 ms in any culture
+            var front = Read(recording, "cam2");
+            Assert.Equal(2, front.Count);
+            Assert.Equal(local.AddSeconds(1.25), Utc(front[1]).ToLocalTime());
+            Assert.Equal(52.6, Position(front[1]).Latitude.Value, 6);
+            Assert.Equal(-4.25, Position(front[1]).Longitude.Value, 6);
+            Assert.Equal(local.AddSeconds(0.5), Utc(Read(recording, "cam5")[0]).ToLocalTime());
+
+            var windows = CameraServerConfiguration.CreateFromFile(Path.Combine(recording, "setup.hsf")).CameraServers
+                .SelectMany(x => x.CameraWindowConfiguration.CameraWindows).Select(x => x.StreamIndex).OrderBy(x => x);
+            Assert.Equal(new[] { 2, 5 }, windows);
+            Assert.Contains("sequence-leading cam2", File.ReadAllLines(Path.Combine(recording, "build.txt")));
+        }
     }
 }
