@@ -33,10 +33,11 @@ namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
 				// gives 12.
 				FrameNr = (int)this.Altitude;
 				this.Url = url;
+				Valid = true;
 			}
 			catch (Exception ex)
 			{
-				Valid = true;
+				Valid = false;
 				Console.WriteLine(ex);
 			}
 		}

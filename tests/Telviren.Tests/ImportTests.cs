@@ -295,29 +295,36 @@ namespace Telviren.Tests
         static byte[] Ascii(string text) => System.Text.Encoding.ASCII.GetBytes(text + "\0");
 
         /// <summary>
-        /// A 32x24 JPEG with EXIF DateTimeOriginal and SubSecTimeOriginal, and a GPS position.
+        /// A 32x24 JPEG with the given EXIF tags.
         /// </summary>
-        static void Jpeg(string file, DateTime time, string subSec, double lat, double lon, double alt)
+        static void Jpeg(string file, params Tuple<ushort, MovieMaker.Utils.ExifType, byte[]>[] tags)
         {
             Directory.CreateDirectory(Path.GetDirectoryName(file));
             using (var bitmap = new System.Drawing.Bitmap(32, 24))
             {
                 using (var g = System.Drawing.Graphics.FromImage(bitmap))
                     g.Clear(System.Drawing.Color.Teal);
-                Action<ushort, MovieMaker.Utils.ExifType, byte[]> set = (tag, type, value) =>
-                    MovieMaker.Utils.Exif.SetPropertyItem(bitmap, (MovieMaker.Utils.ExifTag)tag, type, value);
-                set(0x9003, MovieMaker.Utils.ExifType.Ascii, Ascii(time.ToString("yyyy:MM:dd HH:mm:ss")));
-                set(0x9291, MovieMaker.Utils.ExifType.Ascii, Ascii(subSec));
-                set(0x0001, MovieMaker.Utils.ExifType.Ascii, Ascii(lat < 0 ? "S" : "N"));
-                set(0x0002, MovieMaker.Utils.ExifType.Rational, Rationals(Math.Abs(lat), 0, 0));
-                set(0x0003, MovieMaker.Utils.ExifType.Ascii, Ascii(lon < 0 ? "W" : "E"));
-                set(0x0004, MovieMaker.Utils.ExifType.Rational, Rationals(Math.Abs(lon), 0, 0));
-                set(0x0005, MovieMaker.Utils.ExifType.Byte, new byte[] { 0 });
-                set(0x0006, MovieMaker.Utils.ExifType.Rational, Rationals(alt));
+                foreach (var tag in tags)
+                    MovieMaker.Utils.Exif.SetPropertyItem(bitmap, (MovieMaker.Utils.ExifTag)tag.Item1, tag.Item2, tag.Item3);
                 var codec = System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders().First(x => x.MimeType == "image/jpeg");
                 MovieMaker.Utils.Exif.Save(bitmap, file, codec, new System.Drawing.Imaging.EncoderParameters(0));
             }
         }
+
+        static Tuple<ushort, MovieMaker.Utils.ExifType, byte[]> Tag(ushort tag, MovieMaker.Utils.ExifType type, byte[] value) => Tuple.Create(tag, type, value);
+
+        /// <summary>
+        /// EXIF DateTimeOriginal and SubSecTimeOriginal, and a GPS position.
+        /// </summary>
+        static void Jpeg(string file, DateTime time, string subSec, double lat, double lon, double alt) =>
+            Jpeg(file, Tag(0x9003, MovieMaker.Utils.ExifType.Ascii, Ascii(time.ToString("yyyy:MM:dd HH:mm:ss"))),
+                Tag(0x9291, MovieMaker.Utils.ExifType.Ascii, Ascii(subSec)),
+                Tag(0x0001, MovieMaker.Utils.ExifType.Ascii, Ascii(lat < 0 ? "S" : "N")),
+                Tag(0x0002, MovieMaker.Utils.ExifType.Rational, Rationals(Math.Abs(lat), 0, 0)),
+                Tag(0x0003, MovieMaker.Utils.ExifType.Ascii, Ascii(lon < 0 ? "W" : "E")),
+                Tag(0x0004, MovieMaker.Utils.ExifType.Rational, Rationals(Math.Abs(lon), 0, 0)),
+                Tag(0x0005, MovieMaker.Utils.ExifType.Byte, new byte[] { 0 }),
+                Tag(0x0006, MovieMaker.Utils.ExifType.Rational, Rationals(alt)));
 
         [Fact]
         public void JpegFoldersBecomeOneCameraStreamEachTimedAndPlacedByExif()
@@ -352,6 +359,40 @@ namespace Telviren.Tests
                 .SelectMany(x => x.CameraWindowConfiguration.CameraWindows).Select(x => x.StreamIndex).OrderBy(x => x);
             Assert.Equal(new[] { 2, 5 }, windows);
             Assert.Contains("sequence-leading cam2", File.ReadAllLines(Path.Combine(recording, "build.txt")));
+        }
+
+        // 033 Indoor mobile mapping
+
+        [Fact]
+        public void IndoorMobileMappingWritesEachCamerasFramesAndTheHrsPositions()
+        {
+            // project 36303 (GPS time 10:05:03), frames 1 and 2 (the GPS altitude) of cameras 1 and 2
+            foreach (var name in new[] { "001C0001", "001C0002", "002C0001", "002C0002" })
+                Jpeg(Path_($"base/{name}.jpg"), Tag(0x0132, MovieMaker.Utils.ExifType.Ascii, Ascii("2021:03:04 10:05:03")),
+                    Tag(0x0002, MovieMaker.Utils.ExifType.Rational, Rationals(52, 0, 0)), Tag(0x0004, MovieMaker.Utils.ExifType.Rational, Rationals(5, 0, 0)),
+                    Tag(0x0006, MovieMaker.Utils.ExifType.Rational, Rationals(int.Parse(name.Substring(4)))),
+                    Tag(0x0007, MovieMaker.Utils.ExifType.Rational, Rationals(10, 5, 3)));
+            File.WriteAllBytes(Path_("base/broken.jpg"), new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 });
+            File.WriteAllLines(Path_("base/HRS36303.TXT"), new[] { "1 100 0 52.1 5.1", "2 600 0 52.2 5.2" });
+            var worker = new System.ComponentModel.BackgroundWorker { WorkerReportsProgress = true };
+
+            var exif = new MovieMaker.Plugins.IndoorMobileMapping.ExifJob(new DirectoryInfo(Path_("base")), worker);
+            exif.DoWork(null, null);
+            Assert.Equal(4, exif.Data.Values.Count(x => x.Valid));
+            Assert.False(exif.Data[Path_("base/broken.jpg")].Valid);
+            var project = new MovieMaker.Plugins.IndoorMobileMapping.MobileMappingProject(36303);
+            project.exifs.AddRange(exif.Data.Values.Where(x => x.ProjectNr == 36303));
+            Assert.Equal(4, project.exifs.Count);
+
+            new MovieMaker.Plugins.IndoorMobileMapping.WriteJob(new DirectoryInfo(Path_("base")), new DirectoryInfo(Path_("base/output")), worker, project).DoWork(null, null);
+            string recording = OnlyRecording(Path_("base/output"));
+            Assert.Equal(2, Read(recording, "cam1").Count);
+            var frame = Read(recording, "cam2")[1];
+            Assert.Equal(new DateTime(2021, 3, 4, 10, 5, 3), Utc(frame));
+            Assert.Equal(52.2, Position(frame).Latitude.Value, 6);
+            var fixes = Read(recording, "gps");
+            Assert.Equal(2, fixes.Count);
+            Assert.Equal(5.1, Position(fixes[0]).Longitude.Value, 6);
         }
     }
 }
