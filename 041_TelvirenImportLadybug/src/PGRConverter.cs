@@ -205,9 +205,9 @@ namespace Telviren.Import.Ladybug
                     if (!checkError(error, "GetStreamHeader()"))
                         return;
 
-                    // The result of LoadConfig is overwritten by the next call before it is
-                    // checked, so a failure at this point goes unreported.
                     error = Ladybug.LoadConfig(_ladybugContext, configFile);
+                    if (!checkError(error, "LoadConfig()"))
+                        return;
                     error = Ladybug.SetColorProcessingMethod(_ladybugContext, colors);
                     if (!checkError(error, "SetColorProcessingMethod()"))
                         return;
@@ -220,7 +220,7 @@ namespace Telviren.Import.Ladybug
                         return;
 
                     // The first frame is read and stored before the loop. The loop below then
-                    // reads imageCount more times, each read continuing from the current stream
+                    // reads the other imageCount - 1, each read continuing from the current stream
                     // position.
                     error = Ladybug.ReadImageFromStream(_streamContext, out ladybugImage);
                     if (LadybugError.LADYBUG_PGR_OK != error)
@@ -247,7 +247,7 @@ namespace Telviren.Import.Ladybug
                     // same way Stop() does. The flag is never cleared in Convert, so once it is
                     // set, later files skip their frame loop.
                     _doStop |= !LadybugError.LADYBUG_PGR_OK.Equals(error);
-                    for (int i = 0; !_doStop && i < imageCount; i++)
+                    for (int i = 1; !_doStop && i < imageCount; i++)
                     {
                         error = Ladybug.ReadImageFromStream(_streamContext, out ladybugImage);
                         timeValue = FromUnixTime(ladybugImage.timeStamp.ulSeconds, ladybugImage.timeStamp.ulMicroSeconds / 1000);

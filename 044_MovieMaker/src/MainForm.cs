@@ -1001,6 +1001,10 @@ namespace MovieMaker
         {
 			
 			var core = PluginsManager.Instance.ImportPlugins.SelectMany(x => x.GetImportMethods()).ToList();
+			core.Add(new ConverterImportMethod("Ladybug PGR streams", "Ladybug streams (*.pgr)|*.pgr", (files, writer) =>
+				{ var converter = new PGRConverter(files, new Telviren.SDK.Messages.MessageFactory(), writer); converter.ProgressEvent += PgrConverterProgressEvent; converter.Convert(); }));
+			core.Add(new ConverterImportMethod("Cyclomedia delivery", "Cyclomedia data packages (*.xml)|*.xml", (files, writer) =>
+				{ var converter = new CyclomediaConverter(files, new Telviren.SDK.Messages.MessageFactory(), writer); converter.ProgressEvent += CycloMediaConverterProgressEvent; converter.Convert(); }));
 			
 			IImportMethod method = null;
 			if (core.Count >= 1)

@@ -394,5 +394,61 @@ namespace Telviren.Tests
             Assert.Equal(2, fixes.Count);
             Assert.Equal(5.1, Position(fixes[0]).Longitude.Value, 6);
         }
+
+        // 041 and 048, MovieMaker's own converters, as File → Import Data… runs them
+
+        [Fact]
+        public void CyclomediaDeliveryBecomesCameraAndNmeaStreamsBesideThePackage()
+        {
+            var recordings = Enumerable.Range(0, 3).Select(i => new Import.Cyclomedia.Recording
+            {
+                ImageId = "IMG" + i, Latitude = 52.1 + i / 100.0, Longitude = 5.1, Height = 40, GroundLevelOffset = 2 + i,
+                RecorderDirection = 10, RecordedAt = new Import.Cyclomedia.RecordedAt { DateTime = Start.AddSeconds(i) }
+            }).ToList();
+            var package = new Import.Cyclomedia.DataPackage { Datasets = new List<Import.Cyclomedia.Dataset> { new Import.Cyclomedia.Dataset { Recordings = recordings } } };
+            Directory.CreateDirectory(Path_("delivery"));
+            using (var file = File.Create(Path_("delivery/package.xml")))
+                new System.Xml.Serialization.XmlSerializer(typeof(Import.Cyclomedia.DataPackage)).Serialize(file, package);
+            // the second image is missing from the delivery
+            foreach (var i in new[] { 0, 2 })
+                Jpeg(Path_($"delivery/IMG{i}.jpg"));
+
+            var progress = new List<int>();
+            var method = new global::MovieMaker.ConverterImportMethod("Cyclomedia delivery", "*.xml", (files, writer) =>
+            {
+                var converter = new Import.Cyclomedia.CyclomediaConverter(files, new SDK.Messages.MessageFactory(), writer);
+                converter.ProgressEvent += (c, percent) => progress.Add(percent);
+                converter.Convert();
+            });
+            Set(method, "_files", new[] { Path_("delivery/package.xml") });
+            string recording = null;
+            method.ImportCompleted += (s, e) => recording = e.Recordings.Single().FullName;
+            method.Run(new Context());
+
+            Assert.Equal(OnlyRecording(Path_("delivery")), recording);
+            Assert.Equal(2, Read(recording, "cam1").Count);
+            var fixes = Read(recording, "nmea");
+            Assert.Equal(2, fixes.Count);
+            Assert.Equal(Start.AddSeconds(2), Utc(fixes[1]));
+            Assert.Equal(52.12, Position(fixes[1]).Latitude.Value, 6);
+            Assert.Equal(44, Position(fixes[1]).Altitude.Value, 6);
+            // the camera height is the mean ground level offset of all three recordings
+            Assert.Equal(3m, CameraServerConfiguration.CreateFromFile(Path.Combine(recording, "setup.hsf")).CameraHeight);
+            Assert.Equal(100, progress.Last());
+        }
+
+        [Fact]
+        public void PgrConverterSkipsAMissingStreamFile()
+        {
+            using (var writer = new RecordingWriter(_folder, "rec"))
+            {
+                var progress = new List<int>();
+                var converter = new Import.Ladybug.PGRConverter(new[] { Path_("missing.pgr") }, new SDK.Messages.MessageFactory(), writer);
+                converter.ProgressEvent += (c, percent) => progress.Add(percent);
+                converter.Convert();
+                Assert.Equal(new[] { 0, 100 }, progress);
+            }
+            Assert.Empty(Directory.GetFiles(Path_("rec")));
+        }
     }
 }
