@@ -174,9 +174,7 @@ namespace MovieMaker
                 RecordingIndex = getRecordingIndex(index, _recordings);
                 // The snapshot folder is the chosen folder plus the last path segment of the
                 // recording's path, so each recording gets its own subfolder.
-                _snapshotLocation = frm.SelectedPath + "\\" +
-                                    _recordings[RecordingIndex].RecordingInfo.Path.Substring(
-                                        _recordings[RecordingIndex].RecordingInfo.Path.LastIndexOf('\\') + 1);
+                _snapshotLocation = Path.Combine(frm.SelectedPath, Path.GetFileName(_recordings[RecordingIndex].RecordingInfo.Path));
                 if (!Directory.Exists(_snapshotLocation))
                 {
                     Directory.CreateDirectory(_snapshotLocation);

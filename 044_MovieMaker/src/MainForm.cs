@@ -723,8 +723,8 @@ namespace MovieMaker
 
         private void _saveRecordingWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            var folder = _saveRecordingAs.Substring(0, _saveRecordingAs.LastIndexOf("\\"));
-            var name = _saveRecordingAs.Substring(_saveRecordingAs.LastIndexOf("\\") + 1);
+            var folder = Path.GetDirectoryName(_saveRecordingAs);
+            var name = Path.GetFileName(_saveRecordingAs);
             var newRecording = new RecordingWriter(folder, name);
             var numberOfFrames = 0;
             var i = 0;
