@@ -399,7 +399,7 @@ namespace Telviren.MovieMaker.Core
 
                         Rectangle rect = new Rectangle(0, 0, posImage.Width, posImage.Height);
                         BitmapData bitmapData = posImage.LockBits(rect, ImageLockMode.ReadOnly, posImage.PixelFormat);
-                        System.Windows.Media.PixelFormat pixelFormat = ConvertBmpPixelFormat(posImage.PixelFormat);
+                        System.Windows.Media.PixelFormat pixelFormat = (System.Windows.Media.PixelFormat)ConvertBmpPixelFormat(posImage.PixelFormat);
                         BitmapSource source = BitmapSource.Create(posImage.Width, posImage.Height, posImage.HorizontalResolution, posImage.VerticalResolution, pixelFormat, null, bitmapData.Scan0, bitmapData.Stride * posImage.Height, bitmapData.Stride);
                         posImage.UnlockBits(bitmapData);
 
@@ -426,7 +426,11 @@ namespace Telviren.MovieMaker.Core
             }
         }
 
-        private static System.Windows.Media.PixelFormat ConvertBmpPixelFormat(PixelFormat pixelformat)
+        /// <summary>
+        /// Returns a System.Windows.Media.PixelFormat boxed, so that no member signature names WPF:
+        /// MEF reads every member of the assemblies in MovieMaker's folder, and Mono has no WPF.
+        /// </summary>
+        private static object ConvertBmpPixelFormat(PixelFormat pixelformat)
         {
             System.Windows.Media.PixelFormat pixelFormats = System.Windows.Media.PixelFormats.Default;
 
