@@ -426,10 +426,8 @@ namespace Telviren.MovieMaker.Core
             }
         }
 
-        /// <summary>
-        /// Returns a System.Windows.Media.PixelFormat boxed, so that no member signature names WPF:
-        /// MEF reads every member of the assemblies in MovieMaker's folder, and Mono has no WPF.
-        /// </summary>
+        // Returns a System.Windows.Media.PixelFormat, boxed: a WPF type in a signature stops the
+        // plug-in scan (MEF reflects every member) where WPF is missing, as under Mono.
         private static object ConvertBmpPixelFormat(PixelFormat pixelformat)
         {
             System.Windows.Media.PixelFormat pixelFormats = System.Windows.Media.PixelFormats.Default;
