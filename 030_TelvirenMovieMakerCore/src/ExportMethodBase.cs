@@ -195,7 +195,7 @@ namespace Telviren.MovieMaker.Core
 
         protected virtual void saveAsImage(IExportMethodContext context, int index, int frameNr, string choosenFileLocation, string streamName, List<string> selectedStreams, string format)
         {
-            string folder = choosenFileLocation + "\\" +  context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path.Substring(context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path.LastIndexOf('\\') + 1) + "\\" + streamName;
+            string folder = choosenFileLocation + "\\" +  Path.GetFileName(context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path) + "\\" + streamName;
             if (!Directory.Exists(folder))
                 Directory.CreateDirectory(folder);
 
@@ -380,7 +380,7 @@ namespace Telviren.MovieMaker.Core
         {
             FramesDataSetCreator creator = context.Creator;
 
-            string folder = choosenFileLocation + "\\" + context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path.Substring(context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path.LastIndexOf('\\') + 1) + "\\" + streamName;
+            string folder = choosenFileLocation + "\\" + Path.GetFileName(context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path) + "\\" + streamName;
             if (!Directory.Exists(folder))
                 Directory.CreateDirectory(folder);
 
@@ -481,7 +481,7 @@ namespace Telviren.MovieMaker.Core
 
             if (isMovie)
             {
-                dir = dir.Substring(0, dir.LastIndexOf("\\"));
+                dir = Path.GetDirectoryName(dir);
             }
 
             if (fromIndex < 0)
@@ -543,7 +543,7 @@ namespace Telviren.MovieMaker.Core
             bool utm = context.ExportUtm;
             if (isMovie)
             {
-                dir = dir.Substring(0, dir.LastIndexOf("\\"));
+                dir = Path.GetDirectoryName(dir);
             }
 
             List<IFrame> framesInRecording = context.Recordings[context.ExportWorker.RecordingIndex].Frames.ToList<IFrame>();
