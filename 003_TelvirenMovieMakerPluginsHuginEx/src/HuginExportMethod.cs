@@ -216,7 +216,7 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
                     {
                         Bitmap bm = images.ElementAt(fCounter).Bitmap;
                         // File numbering starts at 1, so the first image is image1.jpg.
-                        bm.Save(_recDir + "\\stitch\\image" + (fCounter + 1) + ".jpg", encoder , myEncoderParameters);
+                        bm.Save(Path.Combine(_recDir, "stitch", "image" + (fCounter + 1) + ".jpg"), encoder , myEncoderParameters);
                     }
 
                     string stitchPreview = HuginUtils.createStitchBasedOnHugin(_huginDir, _recDir + "\\stitch", huginFile, context.ImageSize);
@@ -402,7 +402,7 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
                     for (int fCounter = 0; fCounter < images.Count; ++fCounter)
                     {
                         Bitmap bm = images.ElementAt(fCounter).Bitmap;
-                        bm.Save(_recDir + "\\stitch\\image" + (fCounter + 1) + ".jpg", encoder , myEncoderParameters);
+                        bm.Save(Path.Combine(_recDir, "stitch", "image" + (fCounter + 1) + ".jpg"), encoder , myEncoderParameters);
                     }
 
                     if (context.ConversionMethod == "JPEG" || context.ConversionMethod == "PNG" || context.ConversionMethod == "BMP")

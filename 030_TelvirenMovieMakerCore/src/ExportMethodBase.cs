@@ -195,7 +195,7 @@ namespace Telviren.MovieMaker.Core
 
         protected virtual void saveAsImage(IExportMethodContext context, int index, int frameNr, string choosenFileLocation, string streamName, List<string> selectedStreams, string format)
         {
-            string folder = choosenFileLocation + "\\" +  Path.GetFileName(context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path) + "\\" + streamName;
+            string folder = Path.Combine(choosenFileLocation, Path.GetFileName(context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path), streamName);
             if (!Directory.Exists(folder))
                 Directory.CreateDirectory(folder);
 
@@ -225,11 +225,11 @@ namespace Telviren.MovieMaker.Core
                         string filename = "frame_" + frameNr + "_" + ladyId + "_" + frameImage.Device + "." + format.ToLower();
                         if (format == "BMP")
                         {
-                            bitmap.Save(folder + (subFolder ? "\\" + ladyId : "")  + "\\" + filename, ImageFormat.Bmp);
+                            bitmap.Save(Path.Combine(folder, subFolder ? ladyId.ToString() : "", filename), ImageFormat.Bmp);
                         }
                         else if (format == "PNG")
                         {
-                            bitmap.Save(folder + (subFolder ? "\\" + ladyId : "")  + "\\" + filename, ImageFormat.Png);
+                            bitmap.Save(Path.Combine(folder, subFolder ? ladyId.ToString() : "", filename), ImageFormat.Png);
                         }
 
                         ladyId++;
@@ -380,7 +380,7 @@ namespace Telviren.MovieMaker.Core
         {
             FramesDataSetCreator creator = context.Creator;
 
-            string folder = choosenFileLocation + "\\" + Path.GetFileName(context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path) + "\\" + streamName;
+            string folder = Path.Combine(choosenFileLocation, Path.GetFileName(context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path), streamName);
             if (!Directory.Exists(folder))
                 Directory.CreateDirectory(folder);
 

@@ -364,7 +364,7 @@ namespace MovieMaker
                 {
                     name = _snapshotName + i + ".jpg";
                 }
-                bitmap.Save(dirName + "\\" + name, jgpEncoder, lencoderParams);
+                bitmap.Save(Path.Combine(dirName, name), jgpEncoder, lencoderParams);
                 i++;
                 bitmap.Dispose();
                 image.Dispose();
@@ -452,7 +452,7 @@ namespace MovieMaker
                                     {
                                         name = _snapshotName + i + ".jpg";
                                     }
-                                    bitmap.Save(dirname + "\\" + name, jgpEncoder, lencoderParams);
+                                    bitmap.Save(Path.Combine(dirname, name), jgpEncoder, lencoderParams);
                                     bitmap.Dispose();
                                     i++;
                                 }
