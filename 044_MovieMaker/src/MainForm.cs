@@ -696,7 +696,7 @@ namespace MovieMaker
                 for (int i = 0; i < fileNames.Length; i++)
                 {
                     //only add files with the right extention
-                    string filename = fileNames[i].Substring(fileNames[i].LastIndexOf('\\') + 1);
+                    string filename = Path.GetFileName(fileNames[i]);
                     if (filename.EndsWith("hsf"))
                     {
                         SetupFileEntry entry = new SetupFileEntry(viewsDirectory, filename);
