@@ -696,7 +696,7 @@ namespace MovieMaker
                 for (int i = 0; i < fileNames.Length; i++)
                 {
                     //only add files with the right extention
-                    string filename = fileNames[i].Substring(fileNames[i].LastIndexOf('\\') + 1);
+                    string filename = Path.GetFileName(fileNames[i]);
                     if (filename.EndsWith("hsf"))
                     {
                         SetupFileEntry entry = new SetupFileEntry(viewsDirectory, filename);
@@ -740,8 +740,8 @@ namespace MovieMaker
 
         private void _saveRecordingWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            var folder = _saveRecordingAs.Substring(0, _saveRecordingAs.LastIndexOf("\\"));
-            var name = _saveRecordingAs.Substring(_saveRecordingAs.LastIndexOf("\\") + 1);
+            var folder = Path.GetDirectoryName(_saveRecordingAs);
+            var name = Path.GetFileName(_saveRecordingAs);
             var newRecording = new RecordingWriter(folder, name);
             var numberOfFrames = 0;
             var i = 0;
