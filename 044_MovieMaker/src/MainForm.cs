@@ -1856,6 +1856,8 @@ namespace MovieMaker
                 }
                 j += _recordings[r].Frames.Count;
             }
+            // The frames were flagged in place; setting the list again counts them for the Info tab.
+            _infos.ForEach(x => x.Frames = x.Frames);
 
             {
                 var dirInfo = new DirectoryInfo(_selectedPath);
