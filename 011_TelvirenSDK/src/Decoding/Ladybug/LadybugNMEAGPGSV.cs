@@ -33,7 +33,8 @@ namespace Telviren.SDK.Decoding.Ladybug
         [FieldOffset(3)]
         public byte ucNumberOfSatellitesInView;
 
-        [FieldOffset(4)]
+        // 8, not 4: a reference field must sit on a pointer-size boundary on 64-bit runtimes.
+        [FieldOffset(8)]
         public LadybugNMEAGPGSVSatelliteInfo_t[] satelliteInfo;
 
         [FieldOffset(364)]
