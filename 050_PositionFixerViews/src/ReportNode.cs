@@ -63,9 +63,9 @@ namespace PositionFixer.Views
                             // The first signal of the first key sets the reference count. Each
                             // signal with a different count adds one to warning.
                             var count = times.First().Value.First().Value.Count;
-                            foreach (var key in times)
+                            foreach (var media in times)
                             {
-                                foreach (var sig in key.Value)
+                                foreach (var sig in media.Value)
                                 {
                                     if (sig.Value.Count != count)
                                         warning++;

@@ -34,6 +34,11 @@ namespace DotSpatial.Projections
             get { return _categories.Select(c => c.Name).ToArray(); }
         }
 
+        public CoordinateSystemCategory World
+        {
+            get { return GetCategory("World"); }
+        }
+
         /// <summary>Null for a name that is not a category.</summary>
         public CoordinateSystemCategory GetCategory(string name)
         {
@@ -60,6 +65,12 @@ namespace DotSpatial.Projections
         public string[] Names
         {
             get { return _epsgCodes.Where(system => EpsgDefinitions.Contains(system.Value)).Select(system => system.Key).ToArray(); }
+        }
+
+        /// <summary>Null in a category without it.</summary>
+        public ProjectionInfo WGS1984
+        {
+            get { return GetProjection("WGS1984"); }
         }
 
         /// <summary>Null for a name that is not in the category; a system that the EPSG table lacks throws.</summary>

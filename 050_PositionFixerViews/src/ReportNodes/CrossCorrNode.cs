@@ -30,8 +30,7 @@ namespace PositionFixer.Views.ReportNodes
                 var sb = new StringBuilder();
                 var list = cc.Shift.Where(x => x.Key == Stream).ToList();
                 // if this is the base stream mentioned a line break
-                var res = cc.Shift.FirstOrDefault();
-                if (res.Key != null && res.Key.Equals(stream))
+                if (cc.Base != null && cc.Base.Equals(stream))
                 {
                     sb.AppendLine("Shift Confidence " + cc.MeanSquaredError_LinBeginEnd);
                     sb.AppendLine("");

@@ -26,9 +26,11 @@ namespace PositionFixer.Views.ReportNodes
             this.CC = cc;
             _summary = "";
             InspectFrequencies(stream);
-            // cc must not be null. If stream equals cc.Base, this second Add throws on the
-            // duplicate key.
-            InspectFrequencies(cc.Base);
+            // cc must not be null. The base stream is inspected once when it is the stream.
+            if (stream != cc.Base)
+            {
+                InspectFrequencies(cc.Base);
+            }
             GenerateSummary();
             ImageIndex = _violations ? 1 : 0;
         }

@@ -33,8 +33,9 @@ namespace PositionFixer.Views.myproject
             httpWebRequest.Method = "GET";
             string response = Webresponse(httpWebRequest);
 
-            // A body starting with "{status" raises no event, and neither does a failed request.
-            if (response != null && !response.StartsWith("{status"))
+            // A status body ({"status":…}, the task not done) raises no event, and neither does a
+            // failed request.
+            if (response != null && !response.StartsWith("{\"status\""))
             {
                 task.Response = response;
                 if (OnTaskCompleted != null)

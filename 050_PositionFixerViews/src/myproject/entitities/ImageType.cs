@@ -9,6 +9,11 @@ namespace PositionFixer.Views.myproject.entitities
 
         TEXT,
 
-        ACCEPT
+        ACCEPT,
+
+        // ProjectTreeNode's names: a folder that can store recordings, and one that cannot.
+        Directory = FOLDER,
+
+        HdDirectory = TEXT
     }
 }

@@ -60,11 +60,11 @@ namespace PositionFixer.Views.myproject.entitities
                     {
                         //replace path and create directories
                         var srcpath = new System.IO.FileInfo(System.IO.Path.Combine(recording.FullName, "frames.xml"));
-                        // The source prefix and its trailing backslash are swapped for the
+                        // The source prefix and its trailing separator are swapped for the
                         // destination. With source d:\store\p1 and destination /store/p1/,
                         // d:\store\p1\r1\frames.xml becomes /store/p1/r1/frames.xml after the
                         // slash swap below.
-                        var dstpath = srcpath.FullName.Replace(_sourcePath + "\\", _destinationPath);
+                        var dstpath = srcpath.FullName.Replace(_sourcePath + System.IO.Path.DirectorySeparatorChar, _destinationPath);
                         // Dropping the file name leaves the folder path with its trailing
                         // separator.
                         var dstdir = dstpath.Replace("frames.xml", "");
