@@ -38,7 +38,8 @@ namespace PositionFixer.Views
             var left = new SplitContainer { Dock = DockStyle.Fill, Orientation = Orientation.Horizontal };
             left.Panel1.Controls.Add(_projectTree);
             left.Panel2.Controls.Add(_uploadTree);
-            var split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 300 };
+            var split = new SplitContainer { Dock = DockStyle.Fill };
+            Load += (s, e) => split.SplitterDistance = 320;
             split.Panel1.Controls.Add(left);
             split.Panel2.Controls.Add(_map);
 

@@ -39,7 +39,11 @@ namespace PositionFixer.Views
                 _tree.Nodes.Add(CreateRecordingNode(new DirectoryInfo(folder)));
             }
 
-            _tree.AfterSelect += (s, e) => _summary.Text = Summary(e.Node);
+            _tree.AfterSelect += (s, e) =>
+            {
+                e.Node.SelectedImageIndex = e.Node.ImageIndex;
+                _summary.Text = Summary(e.Node);
+            };
             _tree.NodeMouseDoubleClick += (s, e) => (e.Node as IReportNode)?.show();
             Controls.Add(_summary);
             Controls.Add(_tree);
