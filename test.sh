@@ -23,7 +23,7 @@ runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.conso
 passed=0; failed=0; status=0
 for dll in tests/*/bin/Debug/*.Tests.dll; do
   xml=$(mktemp)
-  MONO_IOMAP=all xvfb-run -a mono "$runner" "$dll" -noappdomain -xml "$xml" || status=1
+  MONO_IOMAP=all xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none -xml "$xml" || status=1
   read -r p f < <(python3 -c "import sys,xml.etree.ElementTree as E;a=E.parse(sys.argv[1]).getroot().findall('assembly');print(sum(int(x.get('passed'))for x in a),sum(int(x.get('failed'))+int(x.get('errors',0))for x in a))" "$xml")
   passed=$((passed+p)); failed=$((failed+f)); rm -f "$xml"
 done
