@@ -416,8 +416,9 @@ namespace Telviren.Import.Video
             double timePerFrame = 1 / _fps; // e.g. 25 frames per second
             // A frame passes only when at least Interval seconds of video time have gone by since
             // the last frame that passed; e.g. at 25 fps (0.04 s per frame) and Interval 0.1,
-            // roughly every third frame is kept. Returning null drops the frame.
-            if ((_tick * timePerFrame) - _last_message_time < (double)this.Interval)
+            // roughly every third frame is kept. Returning null drops the frame. The margin keeps
+            // an interval equal to the frame time (0.1 s at 10 fps) from losing frames to rounding.
+            if ((_tick * timePerFrame) - _last_message_time < (double)this.Interval - 1e-9)
             {
                 return null;
             }

@@ -18,7 +18,7 @@ namespace Telviren.Import.Video
         private readonly TextBox _metadata = new TextBox { Width = 300 };
         private readonly NumericUpDown _interval = new NumericUpDown { DecimalPlaces = 2, Minimum = 0.01m, Maximum = 3600, Increment = 0.1m };
         private readonly CheckBox _equirect = new CheckBox { Text = "Equirectangular video", AutoSize = true };
-        private readonly ComboBox _start = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 300 };
+        private readonly ComboBox _start = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Width = 300, FormattingEnabled = true };
         private readonly Button _ok = new Button { Text = "OK", DialogResult = DialogResult.OK, Enabled = false };
         private VideoImportMethod _parent;
 

@@ -142,7 +142,7 @@ namespace Telviren.Tests
             configured = method.ConfigureCommandLine(new Dictionary<string, string>
             {
                 { "VideoType", type }, { "VideoFile", video ?? MakeVideo("video.mp4", 2) }, { "MetadataFile", metadata },
-                { "Interval", "0.45" }, { "Equirect", "false" }
+                { "Interval", "0.1" }, { "Equirect", "false" }
             });
             return method;
         }
@@ -172,8 +172,8 @@ namespace Telviren.Tests
             Assert.Equal(2, fixes.Count);
             Assert.Equal(52.2, Position(fixes[1]).Latitude.Value, 6);
             Assert.Equal(42, Position(fixes[1]).Altitude.Value, 6);
-            // 20 frames at 10 a second, one kept every 0.45 s or more
-            Assert.Equal(4, Read(recording, "cam1").Count);
+            // 20 frames at 10 a second, each kept at an interval of 0.1 s
+            Assert.Equal(20, Read(recording, "cam1").Count);
             Assert.Equal("cam1", CameraServerConfiguration.CreateFromFile(Path.Combine(recording, "setup.hsf")).CameraServers.Single().CameraWindowConfiguration.CameraWindows.Single().ID);
         }
 
