@@ -403,6 +403,9 @@ namespace Telviren.Import.Video
             /// 
             WriteGeographicCoordinates(_recParentDir, _recName);
 
+            // the command line's --import-open opens the recording named here
+            _result[ICommandLineImportMethodConstants.PARENT_DIRECTORY] = _recParentDir;
+            _result[ICommandLineImportMethodConstants.RECORDING_NAME] = _recName;
             this.OnImportCompleted(new List<DirectoryInfo> { new DirectoryInfo(Path.Combine(_recParentDir, _recName)) });
         }
 

@@ -153,6 +153,8 @@ namespace Telviren.Tests
             method.ImportCompleted += (s, e) => recording = e.Recordings.Single().FullName;
             method.Run(new Context());
             Assert.Empty(method.Logging.Where(x => x.Key == ICommandLineImportMethodConstants.EXCEPTION));
+            // what the command line's --import-open opens
+            Assert.Equal(recording, Path.Combine(method.Result()[ICommandLineImportMethodConstants.PARENT_DIRECTORY], method.Result()[ICommandLineImportMethodConstants.RECORDING_NAME]));
             return recording;
         }
 
