@@ -104,6 +104,16 @@ namespace Telviren.Recorder.Frontend.Application.Configuration
 			_configuration.Save(ConfigurationSaveMode.Modified);
 			foreach (var page in _components.Select(x => x.Page).Distinct())
 			{
+				// Mono writes a string setting that still holds its default value as an empty
+				// string; set each value again, so that it is written as it is.
+				var applicationSettings = page as ApplicationSettingsBase;
+				if (applicationSettings != null)
+				{
+					foreach (SettingsProperty property in applicationSettings.Properties)
+					{
+						applicationSettings[property.Name] = applicationSettings[property.Name];
+					}
+				}
 				page.Save();
 			}
 		}
