@@ -63,6 +63,18 @@ namespace Telviren.Recorder.Frontend.Application
 			}
 		}
 
+		/// <summary>
+		/// Called when the main screen has closed: the services and the streams stop their threads.
+		/// </summary>
+		internal void OnMainViewClosed()
+		{
+			foreach (var service in _services)
+			{
+				service.Dispose();
+			}
+			StreamsManager.Dispose();
+		}
+
 		public void Exit()
 		{
 			MainScreen.Close();

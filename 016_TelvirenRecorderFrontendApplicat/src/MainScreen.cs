@@ -91,6 +91,12 @@ namespace Telviren.Recorder.Frontend.Application
 			_application.OnAfterMainViewLoad();
 		}
 
+		protected override void OnFormClosed(FormClosedEventArgs e)
+		{
+			base.OnFormClosed(e);
+			_application.OnMainViewClosed();
+		}
+
 		public void ShowRecorderState(bool connected, PipelineState pipelineState, RecordingState recordingState)
 		{
 			if (InvokeRequired)

@@ -37,6 +37,9 @@ namespace Telviren.Recorder.Frontend.Application
 			var application = compositionManager.GetInstanceOf<Application>();
 			application.MainScreen = new MainScreen(application);
 			System.Windows.Forms.Application.Run(application.MainScreen);
+
+			// The client's worker threads keep the process alive until it is disposed.
+			((IDisposable)recorderClient).Dispose();
 		}
 
 		/// <summary>
