@@ -134,11 +134,13 @@ namespace Telviren.Recorder.Frontend.Core.Streams
 
             // Each frame is wrapped with a reference count equal to the number of receivers, e.g.
             // three image subscribers give a count of 3 on every frame.
-            var args = frameImages.Select(x => (IFrameImage)new Utilities.ReferenceCountedFrameImage(x, imageSubscriptions.Count)).ToList();
+            var frames = frameImages.Select(x => new Utilities.ReferenceCountedFrameImage(x, imageSubscriptions.Count)).ToList();
 
+            // Each receiver gets wrappers of its own, sharing one count per frame, so that each
+            // receiver's Dispose counts.
             foreach (var imageSubscription in imageSubscriptions)
             {
-                imageSubscription.OnImageReceived(sender, new ImageReceivedEventArgs(args));
+                imageSubscription.OnImageReceived(sender, new ImageReceivedEventArgs(frames.Select(x => (IFrameImage)x.Share()).ToList()));
             }
         }
 

@@ -12,7 +12,7 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
     /// </summary>
     internal class ReferenceCountedFrameImage : IFrameImage
     {
-        private int _count;
+        private readonly int[] _count;
         private bool _disposed;
         private IFrameImage _frameImage;
 
@@ -21,9 +21,22 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
         /// negative count the inner frame is never disposed.
         /// </summary>
         public ReferenceCountedFrameImage(IFrameImage frameImage, int count)
+            : this(frameImage, new[] { count })
+        {
+        }
+
+        private ReferenceCountedFrameImage(IFrameImage frameImage, int[] count)
         {
             _frameImage = frameImage;
             _count = count;
+        }
+
+        /// <summary>
+        /// A wrapper for one more holder of the same frame, sharing this wrapper's count.
+        /// </summary>
+        public ReferenceCountedFrameImage Share()
+        {
+            return new ReferenceCountedFrameImage(_frameImage, _count);
         }
 
         public Bitmap Bitmap
@@ -80,7 +93,7 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
                 return;
             }
 
-            if (disposing && Interlocked.Decrement(ref _count) == 0)
+            if (disposing && Interlocked.Decrement(ref _count[0]) == 0)
             {
                 _frameImage.Dispose();
             }
