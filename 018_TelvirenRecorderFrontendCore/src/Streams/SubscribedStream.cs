@@ -55,6 +55,8 @@ namespace Telviren.Recorder.Frontend.Core.Streams
 
         private bool _subscribedToImages;
         private INetworkImageProvider _provider;
+        private readonly object _disposeLock = new object();
+        private bool _disposed;
 
         public SubscribedStream(
             StreamsManager manager,
@@ -77,9 +79,22 @@ namespace Telviren.Recorder.Frontend.Core.Streams
 
                     try
                     {
-                        Provider = string.IsNullOrEmpty(transportStrategy)
+                        var provider = string.IsNullOrEmpty(transportStrategy)
                                        ? factory.Create(entry.Url)
                                        : factory.Create(entry.Url, transportStrategy);
+                        // A stream disposed while its provider was built disposes the provider at
+                        // once, so that the provider's thread does not outlive the stream.
+                        lock (_disposeLock)
+                        {
+                            if (_disposed)
+                            {
+                                provider.Dispose();
+                            }
+                            else
+                            {
+                                Provider = provider;
+                            }
+                        }
                     }
                     catch (Exception ex)
                     {
@@ -265,9 +280,13 @@ namespace Telviren.Recorder.Frontend.Core.Streams
 
         public void Dispose()
         {
-            if (Provider != null)
+            lock (_disposeLock)
             {
-                Provider.Dispose();
+                _disposed = true;
+                if (Provider != null)
+                {
+                    Provider.Dispose();
+                }
             }
         }
 
