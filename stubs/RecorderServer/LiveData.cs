@@ -74,10 +74,7 @@ namespace Telviren.Stubs.RecorderServer
                 }
                 if (tick % 10 == 0)
                 {
-                    foreach (var sentence in new[] { Gga(seconds) }.Concat(Satellites(seconds)))
-                    {
-                        Send(1, Nmea(_catalog.Entries[1].Name, sentence, seconds));
-                    }
+                    Send(1, Text(_catalog.Entries[1].Name, Gga(seconds)));
                     Send(4, Text(_catalog.Entries[4].Name, string.Format(CultureInfo.InvariantCulture, "PTZ,{0:0.0},{1:0.0},{2:0.0}", (seconds * 10) % 360, 10 * Math.Sin(seconds / 10), 1.0)));
                     Interlocked.Exchange(ref _packetsPerSecond, Interlocked.Exchange(ref _packets, 0));
                     Interlocked.Exchange(ref _bytesPerSecond, Interlocked.Exchange(ref _bytes, 0));
@@ -127,51 +124,16 @@ namespace Telviren.Stubs.RecorderServer
             return samples;
         }
 
-        private static double Latitude(double seconds) { return 52.0 + 0.001 * Math.Sin(seconds / 60); }
-
-        private static double Longitude(double seconds) { return 5.0 + 0.001 * Math.Cos(seconds / 60); }
-
         /// <summary>A GGA sentence of a position that goes round a small circle.</summary>
         private static string Gga(double seconds)
         {
-            var latitude = Latitude(seconds);
-            var longitude = Longitude(seconds);
+            var latitude = 52.0 + 0.001 * Math.Sin(seconds / 60);
+            var longitude = 5.0 + 0.001 * Math.Cos(seconds / 60);
             var time = DateTime.UtcNow;
-            return Sentence(string.Format(CultureInfo.InvariantCulture, "GPGGA,{0:HHmmss.ff},{1:00}{2:00.0000},N,{3:000}{4:00.0000},E,1,08,0.9,10.0,M,46.9,M,,",
-                time, Math.Floor(latitude), (latitude - Math.Floor(latitude)) * 60, Math.Floor(longitude), (longitude - Math.Floor(longitude)) * 60));
-        }
-
-        /// <summary>
-        /// A GSA sentence and two GSV sentences: eight satellites whose azimuths turn slowly, and
-        /// whose signal strengths vary.
-        /// </summary>
-        private static IEnumerable<string> Satellites(double seconds)
-        {
-            yield return Sentence("GPGSA,A,3,02,05,09,12,15,18,21,24,,,,,1.8,0.9,1.5");
-            for (int part = 0; part < 2; part++)
-            {
-                var body = string.Format(CultureInfo.InvariantCulture, "GPGSV,2,{0},08", part + 1);
-                for (int i = part * 4; i < part * 4 + 4; i++)
-                {
-                    body += string.Format(CultureInfo.InvariantCulture, ",{0:00},{1:00},{2:000},{3:00}",
-                        2 + 3 * i, 15 + 9 * i, (45 * i + (int)seconds) % 360, 25 + (int)(20 * Math.Abs(Math.Sin(seconds / 10 + i))));
-                }
-                yield return Sentence(body);
-            }
-        }
-
-        private static string Sentence(string body)
-        {
+            var body = string.Format(CultureInfo.InvariantCulture, "GPGGA,{0:HHmmss.ff},{1:00}{2:00.0000},N,{3:000}{4:00.0000},E,1,08,0.9,10.0,M,46.9,M,,",
+                time, Math.Floor(latitude), (latitude - Math.Floor(latitude)) * 60, Math.Floor(longitude), (longitude - Math.Floor(longitude)) * 60);
             var checksum = body.Aggregate(0, (sum, c) => sum ^ c);
             return string.Format(CultureInfo.InvariantCulture, "${0}*{1:X2}", body, checksum);
-        }
-
-        /// <summary>An NMEA sentence, as text and as the geographic coordinate that carries it.</summary>
-        private static LiveMessage Nmea(string source, string sentence, double seconds)
-        {
-            var message = Text(source, sentence);
-            message.Coordinates.Add(new LiveCoordinate { MyType = 100, Geographic = new LiveGeographic { Y = Latitude(seconds), X = Longitude(seconds), NMEA = sentence } });
-            return message;
         }
 
         private static LiveMessage Media(string source, byte[] bytes, int mediaCodec, LiveMediaProperties properties)
@@ -199,7 +161,6 @@ namespace Telviren.Stubs.RecorderServer
     // stand-in fills, with BaseType's field numbers, so that BaseType reads them:
     //   BaseType   { 1 SourceId: string; 50 Coordinates: [Coordinate]; 60 Data: [Data] }
     //   Coordinate { 1 MyType (101 Time); 101 Time { 1 Source (1 Grabber); 2 Stamp: µs since 1970; 30 Format (1 UtcEpoch) } }
-    //              { 1 MyType (100 Geographic); 100 Geographic { 2 Y: latitude; 3 X: longitude; 4 NMEA } } (NMEA messages)
     //   Data       { 1 DataId: string; 2 Buffer: bytes; 10 Metadata }
     //   Metadata   { 1 Codec }
     //   Codec      { 1 MajorType (2 TEXT, 3 MEDIA); 21 MediaCodec (2 VIDEO, 3 AUDIO); 22 TextEncoding (2 ASCII); 30 Properties }
@@ -241,23 +202,6 @@ namespace Telviren.Stubs.RecorderServer
 
         [ProtoMember(101)]
         public LiveTime Time { get; set; }
-
-        [ProtoMember(100)]
-        public LiveGeographic Geographic { get; set; }
-    }
-
-    /// <summary>A position (WGS 84 degrees) and the NMEA sentence it was read from.</summary>
-    [ProtoContract(Name = "Geographic")]
-    internal class LiveGeographic
-    {
-        [ProtoMember(2)]
-        public double Y { get; set; }
-
-        [ProtoMember(3)]
-        public double X { get; set; }
-
-        [ProtoMember(4)]
-        public string NMEA { get; set; }
     }
 
     [ProtoContract(Name = "Time")]
