@@ -36,8 +36,8 @@ namespace Telviren.Recorder.Frontend.Application
 			_dockPanel = new DockPanel { Dock = DockStyle.Fill, DocumentStyle = DocumentStyle.DockingWindow };
 			_dockPanel.Theme = new VS2005Theme();
 			_dockPanel.Theme.Extender.FloatWindowFactory = new PropertyCopyingFloatWindow(this);
-			_dockPanel.ActiveContentChanged += (s, e) => OnSelectedTabChanged();
-			_dockPanel.ActiveDocumentChanged += (s, e) => OnSelectedTabChanged();
+			_dockPanel.ActiveContentChanged += (s, e) => OnSelectedTabChanged(_dockPanel.ActiveContent);
+			_dockPanel.ActiveDocumentChanged += (s, e) => OnSelectedTabChanged(_dockPanel.ActiveDocument);
 
 			_buttonBarPanel = new Panel { Dock = DockStyle.Bottom, Height = 100 };
 
@@ -121,15 +121,18 @@ namespace Telviren.Recorder.Frontend.Application
 			var content = new TabContent { Text = tab.Header, TabText = tab.Header, Tag = tab, CloseButtonVisible = false, Font = Font };
 			tab.TabControl.Dock = DockStyle.Fill;
 			content.Controls.Add(tab.TabControl);
+			// A pane shows the content whose tab was clicked; under Mono the dock panel's active
+			// content does not follow the clicks.
+			content.VisibleChanged += (s, e) => { if (content.Visible) OnSelectedTabChanged(content); };
 			return content;
 		}
 
-		private void OnSelectedTabChanged()
+		private void OnSelectedTabChanged(IDockContent content)
 		{
-			var content = (_dockPanel.ActiveContent ?? _dockPanel.ActiveDocument) as DockContent;
-			if (content != null && content.Tag is ITab && SelectedTabChanged != null)
+			var tab = content is DockContent ? ((DockContent)content).Tag as ITab : null;
+			if (tab != null && SelectedTabChanged != null)
 			{
-				SelectedTabChanged(this, new TabEventArgs((ITab)content.Tag));
+				SelectedTabChanged(this, new TabEventArgs(tab));
 			}
 		}
 
