@@ -3,6 +3,7 @@
 // CommandLineParser 2.x (embedded, see CommandLineParser.csproj): a type with 2.x's attributes is
 // emitted for the options type, parsed by 2.x, and its values copied back.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -52,6 +53,13 @@ namespace CommandLine
             foreach (var property in properties)
             {
                 var value = type.GetProperty(property.Name).GetValue(parsed, null);
+                if (value != null && property.PropertyType.IsArray)
+                {
+                    var values = ((IEnumerable)value).Cast<object>().ToArray();
+                    var array = Array.CreateInstance(property.PropertyType.GetElementType(), values.Length);
+                    Array.Copy(values, array, values.Length);
+                    value = array;
+                }
                 if (value != null)
                 {
                     property.SetValue(options, value, null);
@@ -93,18 +101,22 @@ namespace CommandLine
                 var builder = Module.DefineType(optionsType.FullName + ".Options2", TypeAttributes.Public | TypeAttributes.Class);
                 foreach (var property in properties)
                 {
-                    var field = builder.DefineField("_" + property.Name, property.PropertyType, FieldAttributes.Private);
-                    var definition = builder.DefineProperty(property.Name, PropertyAttributes.None, property.PropertyType, null);
+                    // 2.x takes the values of an option array as an IEnumerable<T>.
+                    var propertyType = property.PropertyType.IsArray
+                        ? typeof(IEnumerable<>).MakeGenericType(property.PropertyType.GetElementType())
+                        : property.PropertyType;
+                    var field = builder.DefineField("_" + property.Name, propertyType, FieldAttributes.Private);
+                    var definition = builder.DefineProperty(property.Name, PropertyAttributes.None, propertyType, null);
                     const MethodAttributes accessor = MethodAttributes.Public | MethodAttributes.SpecialName | MethodAttributes.HideBySig;
 
-                    var getter = builder.DefineMethod("get_" + property.Name, accessor, property.PropertyType, Type.EmptyTypes);
+                    var getter = builder.DefineMethod("get_" + property.Name, accessor, propertyType, Type.EmptyTypes);
                     var il = getter.GetILGenerator();
                     il.Emit(OpCodes.Ldarg_0);
                     il.Emit(OpCodes.Ldfld, field);
                     il.Emit(OpCodes.Ret);
                     definition.SetGetMethod(getter);
 
-                    var setter = builder.DefineMethod("set_" + property.Name, accessor, null, new[] { property.PropertyType });
+                    var setter = builder.DefineMethod("set_" + property.Name, accessor, null, new[] { propertyType });
                     il = setter.GetILGenerator();
                     il.Emit(OpCodes.Ldarg_0);
                     il.Emit(OpCodes.Ldarg_1);
