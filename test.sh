@@ -21,11 +21,21 @@ fi
 dotnet build Telviren.sln -nologo -v:q -clp:NoSummary
 runner=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
 passed=0; failed=0; status=0
-for dll in tests/*/bin/Debug/*.Tests.dll; do
-  xml=$(mktemp)
-  MONO_IOMAP=all xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none -xml "$xml" || status=1
-  read -r p f < <(python3 -c "import sys,xml.etree.ElementTree as E;a=E.parse(sys.argv[1]).getroot().findall('assembly');print(sum(int(x.get('passed'))for x in a),sum(int(x.get('failed'))+int(x.get('errors',0))for x in a))" "$xml")
-  passed=$((passed+p)); failed=$((failed+f)); rm -f "$xml"
+# One runner process per test class: the programs' plug-in scans load assemblies from their own
+# folders, which under Mono must not meet another class's copies in one process.
+for dir in tests/*/; do
+  dll=$(ls "$dir"bin/Debug/*.Tests.dll)
+  ns=$(basename "$dll" .dll)
+  for class in $(grep -l '\[Fact\]\|\[Theory\]' "$dir"*.cs | xargs -n1 grep -m1 -oP '^    public (sealed )?class \K\w+'); do
+    xml=$(mktemp)
+    MONO_IOMAP=all xvfb-run -a mono "$runner" "$dll" -noappdomain -parallel none -class "$ns.$class" -xml "$xml" || status=1
+    if [ -s "$xml" ]; then
+      read -r p f < <(python3 -c "import sys,xml.etree.ElementTree as E;a=E.parse(sys.argv[1]).getroot().findall('assembly');print(sum(int(x.get('passed'))for x in a),sum(int(x.get('failed'))+int(x.get('errors',0))for x in a))" "$xml")
+    else
+      echo "$class: the runner ended without a result"; p=0; f=1
+    fi
+    passed=$((passed+p)); failed=$((failed+f)); rm -f "$xml"
+  done
 done
 [ "$failed" -eq 0 ] || status=1
 echo "$passed passed, $failed failed"
