@@ -18,6 +18,7 @@ namespace Telviren.Recorder.Frontend.Tabs
     {
         private readonly CameraWindow _cameraWindow = new CameraWindow();
         private CameraServerConfiguration _cameraServerConfiguration;
+        private bool _noContext;
 
         public CameraViewControl()
         {
@@ -69,10 +70,19 @@ namespace Telviren.Recorder.Frontend.Tabs
         }
 
         /// <summary>
-        /// Queues the frames for the window's next upload, which disposes them afterwards.
+        /// Queues the frames for the window's next upload, which disposes them afterwards. Without
+        /// an OpenGL context nothing would upload them, so they are disposed at once.
         /// </summary>
         public void UploadImages(IEnumerable<IFrameImage> images)
         {
+            if (_noContext)
+            {
+                foreach (var image in images)
+                {
+                    image.Dispose();
+                }
+                return;
+            }
             _cameraWindow.UploadImages(images, true);
         }
 
@@ -100,7 +110,17 @@ namespace Telviren.Recorder.Frontend.Tabs
         {
             // The window draws into this control's handle, so the handle must exist first.
             base.CreateHandle();
-            _cameraWindow.CreateHandle(Handle);
+            try
+            {
+                _cameraWindow.CreateHandle(Handle);
+            }
+            catch (Exception e)
+            {
+                // The window's context is a Win32 one; where the platform has none the control
+                // stays blank.
+                _noContext = true;
+                Console.Error.WriteLine("Live streams: no OpenGL context for the viewer ({0})", e.Message);
+            }
         }
 
         // The window draws the whole surface.
