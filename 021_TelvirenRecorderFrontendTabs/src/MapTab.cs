@@ -22,7 +22,7 @@ namespace Telviren.Recorder.Frontend.Tabs
     using System.IO;
     using Telviren.Recorder.Frontend.Core;
 
-    public class MapTab : Core.UserControlView, IView
+    public class MapTab : Core.UserControlView, Interfaces.IView
     {
         internal event EventHandler MapDragged;
         internal event EventHandler<ImportTilesDoneEventArgs> ImportTilesDone;

@@ -14,7 +14,7 @@ using System.Collections.Generic;
 using System.Collections.Specialized;
 using Telviren.SDK.GIS.GPS;
 using System.Windows.Forms;
-using Telviren.Frontend.Tabs.Messages;
+using Telviren.Recorder.Frontend.Tabs.Messages;
 using Telviren.SDK.Interfaces.Enumerations;
 using System.IO;
 using Telviren.SDK.Recorder.Interfaces;
@@ -461,14 +461,14 @@ namespace Telviren.Recorder.Frontend.Tabs
 
 		/// <summary>
 		/// Caller must ensure both coordinates have latitude and longitude. The longitude
-		/// difference is scaled by cos(latitude) to approximate east-west distance. Atan2(dLat,
-		/// dLon) gives degrees counterclockwise from east: due east gives 0, due north gives 90.
+		/// difference is scaled by cos(latitude) to approximate east-west distance. Atan2(dLon,
+		/// dLat) gives the heading in degrees clockwise from north: due north gives 0, due east 90.
 		/// </summary>
 		double EstimateHeadingFromPositions(IGeographicCoordinate coordinate)
 		{
 			var latDiff = coordinate.Latitude.Value - _previousCoordinate.Latitude.Value;
 			var lonDiff = Math.Cos(_previousCoordinate.Latitude.Value * Math.PI / 180) * (coordinate.Longitude.Value - _previousCoordinate.Longitude.Value);
-			return Math.Atan2(latDiff, lonDiff) * 180 / Math.PI;
+			return Math.Atan2(lonDiff, latDiff) * 180 / Math.PI;
 		}
 
 		/// <summary>

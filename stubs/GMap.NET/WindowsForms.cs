@@ -140,6 +140,26 @@ namespace GMap.NET.WindowsForms
             return true;
         }
 
+        /// <summary>Fits the map to the markers of the overlay with that id (all overlays for null).</summary>
+        public bool ZoomAndCenterMarkers(string overlayId)
+        {
+            return ZoomToFit(Overlays.Where(o => overlayId == null || o.Id == overlayId).SelectMany(o => o.Markers).Select(m => m.Position));
+        }
+
+        /// <summary>Fits the map to the routes of the overlay with that id (all overlays for null).</summary>
+        public bool ZoomAndCenterRoutes(string overlayId)
+        {
+            return ZoomToFit(Overlays.Where(o => overlayId == null || o.Id == overlayId).SelectMany(o => o.Routes).SelectMany(r => r.Points));
+        }
+
+        private bool ZoomToFit(IEnumerable<PointLatLng> points)
+        {
+            var list = points.ToList();
+            if (list.Count == 0)
+                return false;
+            return SetZoomToFitRect(RectLatLng.FromLTRB(list.Min(p => p.Lng), list.Max(p => p.Lat), list.Max(p => p.Lng), list.Min(p => p.Lat)));
+        }
+
         public void UpdatePolygonLocalPosition(GMapPolygon polygon) { Invalidate(); }
         public void UpdateRouteLocalPosition(GMapRoute route) { Invalidate(); }
         public void UpdateMarkerLocalPosition(GMapMarker marker) { PlaceMarker(marker); Invalidate(); }
