@@ -74,7 +74,7 @@ namespace Telviren.Stubs.RecorderServer
                 }
                 if (tick % 10 == 0)
                 {
-                    Send(1, Text(_catalog.Entries[1].Name, Gga(seconds)));
+                    Send(1, Position(Text(_catalog.Entries[1].Name, Gga(seconds)), seconds));
                     Send(4, Text(_catalog.Entries[4].Name, string.Format(CultureInfo.InvariantCulture, "PTZ,{0:0.0},{1:0.0},{2:0.0}", (seconds * 10) % 360, 10 * Math.Sin(seconds / 10), 1.0)));
                     Interlocked.Exchange(ref _packetsPerSecond, Interlocked.Exchange(ref _packets, 0));
                     Interlocked.Exchange(ref _bytesPerSecond, Interlocked.Exchange(ref _bytes, 0));
@@ -136,6 +136,14 @@ namespace Telviren.Stubs.RecorderServer
             return string.Format(CultureInfo.InvariantCulture, "${0}*{1:X2}", body, checksum);
         }
 
+        /// <summary>The receiver's position, as a geographic coordinate beside the sentence.</summary>
+        private static LiveMessage Position(LiveMessage message, double seconds)
+        {
+            var sentence = Encoding.ASCII.GetString(message.Data[0].Buffer);
+            message.Coordinates.Add(new LiveCoordinate { MyType = 100, Geographic = new LiveGeographic { Y = 52.0 + 0.001 * Math.Sin(seconds / 60), X = 5.0 + 0.001 * Math.Cos(seconds / 60), NMEA = sentence } });
+            return message;
+        }
+
         private static LiveMessage Media(string source, byte[] bytes, int mediaCodec, LiveMediaProperties properties)
         {
             return new LiveMessage(source, bytes, new LiveCodec { MajorType = 3, MediaCodec = mediaCodec, Properties = new LiveCodecProperties { Media = properties } });
@@ -161,6 +169,7 @@ namespace Telviren.Stubs.RecorderServer
     // stand-in fills, with BaseType's field numbers, so that BaseType reads them:
     //   BaseType   { 1 SourceId: string; 50 Coordinates: [Coordinate]; 60 Data: [Data] }
     //   Coordinate { 1 MyType (101 Time); 101 Time { 1 Source (1 Grabber); 2 Stamp: µs since 1970; 30 Format (1 UtcEpoch) } }
+    //              { 1 MyType (100 Geographic); 100 Geographic { 2 Y: latitude; 3 X: longitude; 4 NMEA } } (NMEA only)
     //   Data       { 1 DataId: string; 2 Buffer: bytes; 10 Metadata }
     //   Metadata   { 1 Codec }
     //   Codec      { 1 MajorType (2 TEXT, 3 MEDIA); 21 MediaCodec (2 VIDEO, 3 AUDIO); 22 TextEncoding (2 ASCII); 30 Properties }
@@ -193,7 +202,7 @@ namespace Telviren.Stubs.RecorderServer
         public List<LiveItem> Data { get; } = new List<LiveItem>();
     }
 
-    /// <summary>The time at which the stand-in grabbed the message.</summary>
+    /// <summary>The time at which the stand-in grabbed the message, or the receiver's position.</summary>
     [ProtoContract(Name = "Coordinate")]
     internal class LiveCoordinate
     {
@@ -202,6 +211,22 @@ namespace Telviren.Stubs.RecorderServer
 
         [ProtoMember(101)]
         public LiveTime Time { get; set; }
+
+        [ProtoMember(100)]
+        public LiveGeographic Geographic { get; set; }
+    }
+
+    [ProtoContract(Name = "Geographic")]
+    internal class LiveGeographic
+    {
+        [ProtoMember(2)]
+        public double Y { get; set; }
+
+        [ProtoMember(3)]
+        public double X { get; set; }
+
+        [ProtoMember(4)]
+        public string NMEA { get; set; }
     }
 
     [ProtoContract(Name = "Time")]
