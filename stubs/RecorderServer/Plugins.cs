@@ -36,6 +36,7 @@ namespace Telviren.Stubs.RecorderServer
                 ComponentProperty("GrabberName", ComponentValueType.STRING, true, null)),
             Component("FileWriter", "File writer", true, false, Color.DimGray,
                 ComponentProperty("Directory", ComponentValueType.DIRECTORY, true, null),
+                ComponentProperty("Device", ComponentValueType.STRING, false, null),
                 ComponentProperty("MaximumFileSize", ComponentValueType.FILESIZE, false, "1073741824"),
                 ComponentProperty("RecordingLocationId", ComponentValueType.STRING, false, null),
                 ComponentProperty("RecordingLocation", ComponentValueType.DIRECTORY, false, null)),
