@@ -60,7 +60,7 @@ namespace Telviren.Tests
 
                 var tabs = application.MainScreen.Controls.OfType<DockPanel>().Single().Contents
                     .Select(x => (ITab)((DockContent)x).Tag).ToList();
-                Assert.Equal(new[] { "Arduino", "Audio", "Satellites" }, tabs.Select(x => x.Header).OrderBy(x => x));
+                Assert.Equal(new[] { "Arduino", "Audio", "Live streams", "Map", "Pipeline", "Satellites", "Settings" }, tabs.Select(x => x.Header).OrderBy(x => x));
                 var orders = tabs.Select(x => ((OrderAttribute)Attribute.GetCustomAttribute(x.Factory.GetType(), typeof(OrderAttribute))).Order).ToList();
                 Assert.Equal(orders.OrderBy(x => x), orders);
 
