@@ -32,7 +32,7 @@ namespace Telviren.Recorder.Frontend.Tabs
 
         protected void AddField(string label, Control control)
         {
-            control.Dock = DockStyle.Fill;
+            control.Anchor = AnchorStyles.Left | AnchorStyles.Right;
             _fields.Controls.Add(new Label { Text = label, AutoSize = true, Anchor = AnchorStyles.Left });
             _fields.Controls.Add(control);
         }
