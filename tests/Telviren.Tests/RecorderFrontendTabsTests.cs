@@ -36,6 +36,7 @@ namespace Telviren.Tests
         private readonly Server _server;
         private readonly RecorderClient _client = new RecorderClient();
         private readonly TestApplication _application;
+        private readonly List<IDisposable> _disposables = new List<IDisposable>();
 
         public RecorderFrontendTabsTests()
         {
@@ -46,6 +47,7 @@ namespace Telviren.Tests
 
         public void Dispose()
         {
+            _disposables.ForEach(x => x.Dispose());
             _application.StreamsManager.Dispose();
             _client.Dispose();
             _server.Dispose();
@@ -57,6 +59,8 @@ namespace Telviren.Tests
         {
             SendPipeline(false);
             var tab = ((ITabFactory)new PipelineTabFactory()).CreateTab(_application);
+            // Its statistics timer would otherwise tick in later tests' message loops.
+            _disposables.Add((PipelineTabPresenter)((PipelineTab)tab.TabControl).Presenter);
             var control = Find<PipelineControl>(tab.TabControl);
             Connect();
 
