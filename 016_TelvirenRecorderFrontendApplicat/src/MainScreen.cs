@@ -94,6 +94,9 @@ namespace Telviren.Recorder.Frontend.Application
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
 			base.OnFormClosed(e);
+			// Hidden contents are not among the closed form's controls: their tabs' threads end here.
+			foreach (var content in _dockPanel.Contents.ToList())
+				content.DockHandler.Form.Dispose();
 			_application.OnMainViewClosed();
 		}
 

@@ -88,6 +88,7 @@ namespace Telviren.Tests
             // No GL context draws them here, so the decoded frames wait in the window's queue.
             Until(() => window[true].Count > 0);
             Assert.Equal(320, window[true][0].Width);
+            tab.TabControl.Dispose(); // ends the viewer's render thread
         }
 
         [Fact]

@@ -97,7 +97,8 @@ namespace Telviren.SDK.Utils.OpenGL
             {
                 // Sets quit, then wakes the loop so it leaves its wait and can be joined.
                 _quit = true;
-                _flip.Set();
+                // Nothing was created when the window never got a GL context.
+                _flip?.Set();
 
                 if (_uploadThread != null && _uploadThread.IsAlive)
                 {
@@ -113,12 +114,12 @@ namespace Telviren.SDK.Utils.OpenGL
                     texture.Dispose();
                 }
 
-                _flip.Dispose();
-                if (_graphicsContext.IsCurrent)
+                _flip?.Dispose();
+                if (_graphicsContext != null && _graphicsContext.IsCurrent)
                 {
                     _graphicsContext.MakeCurrent(null);
                 }
-                _graphicsContext.Dispose();
+                _graphicsContext?.Dispose();
             }
 
             _disposed = true;
