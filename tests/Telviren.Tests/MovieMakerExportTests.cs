@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using MovieMaker;
+using Telviren.Interfaces;
+using Telviren.MovieMaker.Core;
+using Telviren.MovieMaker.Utils;
+using Telviren.SDK.Data.Entities;
+using Telviren.SDK.Data.FileFormat;
+using Telviren.SDK.Data.Types;
+using Telviren.SDK.Decoding.Interfaces.Media;
+using Telviren.SDK.Interfaces.Messages;
+using Telviren.SDK.Math.Camera;
+using Telviren.SDK.Messages;
+using Telviren.SDK.Messages.Coordinates;
+using Xunit;
+using PixelFormat = System.Drawing.Imaging.PixelFormat;
+
+namespace Telviren.Tests
+{
+    /// <summary>
+    /// MovieMaker's export, snapshot, Save Recording As, views and Hugin export, from behind the
+    /// licence check: a MainForm created directly opens a recording written with the SDK.
+    /// </summary>
+    public class MovieMakerExportTests : IDisposable
+    {
+        static readonly DateTime Start = new DateTime(2021, 6, 1, 10, 0, 0, DateTimeKind.Utc);
+        const int Seconds = 3, PerSecond = 2, Frames = Seconds * PerSecond;
+
+        readonly string _parent = Path.Combine(Path.GetTempPath(), "mmexport-" + Guid.NewGuid().ToString("N"));
+        readonly MessageFactory _factory = new MessageFactory();
+
+        public MovieMakerExportTests()
+        {
+            Directory.CreateDirectory(_parent);
+            WriteRecording();
+        }
+
+        public void Dispose() { Directory.Delete(_parent, true); }
+
+        string Rec => Path.Combine(_parent, "rec");
+
+        static double Latitude(double second) => 52 + (23.400 + 0.001 * second) / 60;
+
+        static string Gga(int second)
+        {
+            var sentence = string.Format(CultureInfo.InvariantCulture, "$GPGGA,{0:HHmmss},{1:0000.000},N,00510.200,E,1,08,0.9,21.4,M,47.5,M,,",
+                Start.AddSeconds(second), 5223.400 + 0.001 * second);
+            return sentence + "*" + sentence.Skip(1).Aggregate(0, (sum, c) => sum ^ c).ToString("X2");
+        }
+
+        static byte[] Jpeg(Color colour)
+        {
+            using (var bitmap = new Bitmap(64, 48, PixelFormat.Format24bppRgb))
+            using (var ms = new MemoryStream())
+            {
+                using (var g = Graphics.FromImage(bitmap))
+                    g.Clear(colour);
+                bitmap.Save(ms, ImageFormat.Jpeg);
+                return ms.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// "gps" with a fix every second, "cam1" and "cam2" with two images a second each.
+        /// </summary>
+        void WriteRecording()
+        {
+            using (var writer = new RecordingWriter(_parent, "rec"))
+            {
+                for (int i = 0; i < Seconds; i++)
+                {
+                    IMessage fix = _factory.GetMessage("gps");
+                    fix.Coordinates.Add(_factory.GetUTCTimeCoordinate(Start.AddSeconds(i)));
+                    fix.Coordinates.Add(new GeographicCoordinate(Gga(i), false));
+                    Assert.True(writer.Write("gps", fix));
+                    for (int j = 0; j < PerSecond; j++)
+                    {
+                        var time = Start.AddSeconds(i + j / (double)PerSecond);
+                        for (int cam = 1; cam <= 2; cam++)
+                        {
+                            string name = "cam" + cam;
+                            var video = _factory.GetVideo(name, Jpeg(Color.FromArgb(40 * (i * PerSecond + j), 60 * cam, 90)), _factory.GetRational(1, 25), true,
+                                _factory.GetVideoCodec(VideoCodecType.MJPEG, PixelFormatType.YCbCr420, 64, 48, 64, 48));
+                            _factory.AddCoordinateToData(video, _factory.GetUTCTimeCoordinate(time));
+                            _factory.AddStreamIndicesToData(video, cam.ToString());
+                            IMessage message = _factory.GetMessage(name);
+                            message.Data.Add(video);
+                            message.Coordinates.Add(_factory.GetUTCTimeCoordinate(time));
+                            Assert.True(writer.Write(name, message));
+                        }
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Runs the MainForm part in a domain based in MovieMaker's own folder, out/MovieMaker, so
+        /// that its plug-in scan sees the program's folder (with the Hugin plug-in) and not the
+        /// tests'. The tests' assembly goes into a subfolder that the scan does not read: loaded
+        /// from the tests' folder, Mono would take MovieMaker.exe from there too.
+        /// </summary>
+        static T InMovieMaker<T>(Func<Scenarios, T> run)
+        {
+            var bin = Path.GetDirectoryName(typeof(MovieMakerExportTests).Assembly.Location);
+            var folder = Path.GetFullPath(Path.Combine(bin, "..", "..", "..", "..", "out", "MovieMaker"));
+            var tests = Directory.CreateDirectory(Path.Combine(folder, "tests")).FullName;
+            foreach (var file in Directory.GetFiles(bin, "xunit*.dll").Append(typeof(Scenarios).Assembly.Location))
+            {
+                File.Copy(file, Path.Combine(tests, Path.GetFileName(file)), true);
+            }
+            var domain = AppDomain.CreateDomain("MovieMakerExport", null, new AppDomainSetup { ApplicationBase = folder, PrivateBinPath = "tests" });
+            try
+            {
+                return run((Scenarios)domain.CreateInstanceAndUnwrap(typeof(Scenarios).Assembly.FullName, typeof(Scenarios).FullName));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        public class Scenarios : MarshalByRefObject
+        {
+            static void Pump(Func<bool> done, int seconds = 60)
+            {
+                var watch = Stopwatch.StartNew();
+                while (!done())
+                {
+                    if (watch.Elapsed.TotalSeconds > seconds)
+                        throw new TimeoutException();
+                    Application.DoEvents();
+                    Thread.Sleep(10);
+                }
+            }
+
+            static T Field<T>(MainForm form, string name) =>
+                (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+
+            static void Remember(MainForm form, string key, string folder)
+            {
+                var mem = Field<object>(form, "mem");
+                mem.GetType().GetMethod("add").Invoke(mem, new object[] { key, folder });
+            }
+
+            /// <summary>Opens the recording in a shown MainForm, runs the job, closes the form.</summary>
+            static T With<T>(string recording, Func<MainForm, T> job)
+            {
+                var form = new MainForm { AllowPopup = false };
+                var shown = false;
+                form.FrameChanged += (s, e) => shown = true;
+                form.Show();
+                // The folder dialogs open on the remembered folder and the message boxes only
+                // report: OK them as a user would, from within their modal loops.
+                var user = new System.Windows.Forms.Timer { Interval = 200 };
+                user.Tick += (s, e) =>
+                {
+                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(x => x is not MainForm && x.Modal).ToList())
+                    {
+                        dialog.DialogResult = DialogResult.OK;
+                    }
+                };
+                user.Start();
+                try
+                {
+                    form.OpenRecording(new DirectoryInfo(recording));
+                    Pump(() => shown);
+                    return job(form);
+                }
+                finally
+                {
+                    user.Dispose();
+                    form.Close();
+                    Pump(() => form.IsDisposed);
+                }
+            }
+
+            /// <summary>The command line's export: DoWork(ref) with a method named "default" or a plug-in's.</summary>
+            public bool Export(string recording, string method, string type, string quality, string target, string huginProject)
+            {
+                return With(recording, form =>
+                {
+                    form.initExport(false);
+                    IExportMethodContext context = new ExportMethodContext(new DefaultExportMethod { Name = method }, huginProject != null, null, null, null, null, type, false,
+                        quality, target, true, 0, null, new Size(400, 200), 0, false, new Dictionary<string, object> { { "Hugin Project file", huginProject } }, null, 0, true, false, true);
+                    form.startExport(ref context);
+                    return true;
+                });
+            }
+
+            public bool Snapshot(string recording, string folder)
+            {
+                return With(recording, form =>
+                {
+                    Remember(form, "lastSnapshotLocation", folder);
+                    Field<ToolStripItem>(form, "toolStripSnapshot").PerformClick();
+                    var saved = Path.Combine(folder, Path.GetFileName(recording));
+                    Pump(() => Directory.Exists(saved) && Directory.GetFiles(saved).Length == 2 && Application.OpenForms.Count == 1);
+                    return true;
+                });
+            }
+
+            public bool SaveRecordingAs(string recording, string copy)
+            {
+                return With(recording, form =>
+                {
+                    Remember(form, "lastSavedRecordingLocation", copy);
+                    Field<ToolStripItem>(form, "saveRecordingToolStripMenuItem").PerformClick();
+                    Pump(() => Field<ToolStripItem>(form, "toolStripSaveRecording").Enabled && Application.OpenForms.Count == 1);
+                    return true;
+                });
+            }
+
+            /// <summary>The Load View list, then the file and stream indices of the view loaded from its second entry.</summary>
+            public string[] LoadView(string recording)
+            {
+                return With(recording, form =>
+                {
+                    var views = Field<ToolStripComboBox>(form, "toolStripComboBoxView");
+                    var names = views.Items.Cast<object>().Select(x => x.ToString()).ToList();
+                    views.SelectedIndex = 1;
+                    var loaded = (CameraServerConfiguration)Field<Telviren.SDK.GUI.Controls.FrameViewerControl>(form, "frameViewerControl1").CameraServerConfiguration;
+                    names.Add(Path.GetFullPath(loaded.FileLocation.Replace('\\', '/')));
+                    names.Add(string.Join(" ", loaded.GetStreamIndices()));
+                    return names.ToArray();
+                });
+            }
+        }
+
+        [Fact]
+        public void ExportWritesJpegsWithExifTimeAndGpsAMetadataCsvAndOneMp4PerStream()
+        {
+            var target = Path.Combine(_parent, "out");
+            InMovieMaker(x => x.Export(Rec, "default", "JPEG", "85%", target, null));
+            var recording = new Recording(Rec);
+            foreach (var cam in new[] { "cam1", "cam2" })
+            {
+                Assert.Equal(Frames, Directory.GetFiles(Path.Combine(target, "rec", cam), "*.jpg").Length);
+            }
+            using (var image = Image.FromFile(Path.Combine(target, "rec", "cam2", "frame_3_0_cam2.jpg")))
+            {
+                var stamp = recording.Frames[3].Stamp;
+                Assert.Equal(stamp.ToString(Exif.DATETIMEFORMAT) + "\0", Exif.GetString(image, ExifTag.DateTime));
+                Assert.Equal(stamp.ToString("fff") + "\0", Exif.GetString(image, ExifTag.SubSecTime));
+                Assert.Equal(Latitude(1.5), Exif.GetCoordinate(image, ExifTag.GpsLatitude, ExifTag.GpsLatitudeRef).Value, 5);
+                Assert.Equal(5.17, Exif.GetCoordinate(image, ExifTag.GpsLongitude, ExifTag.GpsLongitudeRef).Value, 5);
+                Assert.Equal(68.9, Exif.GetAltitude(image, ExifTag.GpsAltitude, ExifTag.GpsAltitudeRef).Value, 3);
+            }
+            // A title line, a blank line, the header and one row a frame.
+            var csv = File.ReadAllLines(Path.Combine(target, "metadata", "MetaData_0-" + (Frames - 1) + ".csv"));
+            Assert.Equal(3 + Frames, csv.Length);
+            Assert.StartsWith("Frame,Altitude", csv[2]);
+            Assert.StartsWith("5,68.9,", csv[8]);
+            Assert.True(File.Exists(Path.Combine(target, "rec", "frames.xml")));
+
+            InMovieMaker(x => x.Export(Rec, "default", "MP4", "2000 kbit", Path.Combine(_parent, "video"), null));
+            foreach (var cam in new[] { "cam1", "cam2" })
+            {
+                var probe = Process.Start(new ProcessStartInfo("ffprobe", "-v error -count_frames -select_streams v:0 -show_entries stream=nb_read_frames,width -of csv=p=0 " +
+                    Path.Combine(_parent, "video." + cam + ".0-" + (Frames - 1) + ".mp4")) { UseShellExecute = false, RedirectStandardOutput = true });
+                Assert.Equal("64," + Frames, probe.StandardOutput.ReadToEnd().Trim());
+            }
+        }
+
+        [Fact]
+        public void ASnapshotSavesOneJpegPerCameraIntoTheChosenFolder()
+        {
+            var folder = Directory.CreateDirectory(Path.Combine(_parent, "snapshots")).FullName;
+            InMovieMaker(x => x.Snapshot(Rec, folder));
+            Assert.Equal(new[] { "frame_0_cam1.jpg", "frame_0_cam2.jpg" }, Directory.GetFiles(Path.Combine(folder, "rec")).Select(Path.GetFileName).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void SaveRecordingAsWritesTheOpenRecordingsImagesIntoANewRecording()
+        {
+            var copy = Path.Combine(_parent, "copy");
+            InMovieMaker(x => x.SaveRecordingAs(Rec, copy));
+            var frames = new Recording(copy).Frames;
+            Assert.Equal(new Recording(Rec).Frames.Select(x => x.Stamp), frames.Select(x => x.Stamp));
+            Assert.Equal(new[] { "cam1", "cam2" }, frames[4].ImageIndex.Select(x => x.File).OrderBy(x => x));
+        }
+
+        [Fact]
+        public void LoadViewListsSetupHsfAndTheViewsFolderAndLoadsTheChosenOne()
+        {
+            var config = CameraServerConfigurationFactory.CreateCameraServerConfiguration("two", new Dictionary<int, string> { { 1, "cam1" }, { 2, "cam2" } });
+            CameraServerConfiguration.Save(config, Rec, "setup.hsf");
+            CameraServerConfiguration.Save(config, Directory.CreateDirectory(Path.Combine(Rec, "Views")).FullName, "side.hsf");
+            Assert.Equal(new[] { "setup.hsf", "side.hsf", Path.Combine(Rec, "Views", "side.hsf"), "1 2" }, InMovieMaker(x => x.LoadView(Rec)));
+        }
+
+        [Fact]
+        public void TheHuginExportStitchesEachFrameThroughDebiansTools()
+        {
+            // The stand-in install folder, registered as an installed Hugin.
+            var hugin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(MovieMakerExportTests).Assembly.Location), "..", "..", "..", "..", "stubs", "Hugin"));
+            var key = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\TelvirenTest-" + Guid.NewGuid();
+            using (var entry = Registry.CurrentUser.CreateSubKey(key))
+            {
+                entry.SetValue("DisplayName", "Hugin test " + Guid.NewGuid());
+                entry.SetValue("InstallLocation", hugin);
+            }
+            try
+            {
+                var stitch = Directory.CreateDirectory(Path.Combine(Rec, "stitch")).FullName;
+                foreach (var n in new[] { 1, 2 })
+                {
+                    File.WriteAllBytes(Path.Combine(stitch, "image" + n + ".jpg"), Jpeg(Color.Gray));
+                }
+                var project = Path.Combine(stitch, "project.pto");
+                Process.Start(new ProcessStartInfo("pto_gen", "-o " + project + " -f 90 -p 0 " + stitch + "/image1.jpg " + stitch + "/image2.jpg") { UseShellExecute = false }).WaitForExit();
+                var target = Directory.CreateDirectory(Path.Combine(_parent, "stitched")).FullName;
+                InMovieMaker(x => x.Export(Rec, "Hugin", "JPEG", "100%", target, project));
+                // The frames from the in to the out marker, the last one left out.
+                var results = Enumerable.Range(0, Frames - 1).Select(i => Path.Combine(target, "result" + i + ".jpg")).ToList();
+                Assert.All(results, x => Assert.True(File.Exists(x), x));
+                using (var result = new Bitmap(results[2]))
+                {
+                    // Both 64x48 cameras at yaw 0 with 90 degrees each, on a 400 pixel wide 360 degree canvas.
+                    Assert.InRange(result.Width, 60, 140);
+                    var pixel = result.GetPixel(result.Width / 2, result.Height / 2);
+                    Assert.InRange(pixel.R, 40 * 2 - 12, 40 * 2 + 12);
+                }
+            }
+            finally
+            {
+                Registry.CurrentUser.DeleteSubKeyTree(key);
+            }
+        }
+    }
+}
