@@ -1450,8 +1450,9 @@ namespace MovieMaker
                 if (DirectoryUtil.ContainsRecording(_recordingInfos[_recordingIndex].FullName))
                 {
                     _selectedPath = _recordingInfos[_recordingIndex].FullName;
-                    _openRecordingWorker.RunWorkerAsync();
                     progressWindow = new ProgressWindow(false);
+                    // Started once the window shows: a worker done before ShowDialog left it open.
+                    progressWindow.Shown += (s, e) => _openRecordingWorker.RunWorkerAsync();
                     progressWindow.ShowDialog();
                     return ProgramState.WORKER_IS_OPENING_RECORDING;
                 }

@@ -23,6 +23,7 @@ using Telviren.SDK.Math.Camera;
 using Telviren.SDK.Messages;
 using Telviren.SDK.Messages.Coordinates;
 using Xunit;
+using System.ComponentModel.Composition.Hosting;
 using PixelFormat = System.Drawing.Imaging.PixelFormat;
 
 namespace Telviren.Tests
@@ -104,33 +105,32 @@ namespace Telviren.Tests
         }
 
         /// <summary>
-        /// Runs the MainForm part in a domain based in MovieMaker's own folder, out/MovieMaker, so
-        /// that its plug-in scan sees the program's folder (with the Hugin plug-in) and not the
-        /// tests'. The tests' assembly goes into a subfolder that the scan does not read: loaded
-        /// from the tests' folder, Mono would take MovieMaker.exe from there too.
+        /// Runs the MainForm part with the parts that MovieMaker's own folder offers, taken from
+        /// the tests' folder (where the assemblies that the tests load come from): the plug-in scan
+        /// of the tests' folder would stop at its WPF assemblies, which Mono lacks.
         /// </summary>
         static T InMovieMaker<T>(Func<Scenarios, T> run)
         {
-            var bin = Path.GetDirectoryName(typeof(MovieMakerExportTests).Assembly.Location);
-            var folder = Path.GetFullPath(Path.Combine(bin, "..", "..", "..", "..", "out", "MovieMaker"));
-            var tests = Directory.CreateDirectory(Path.Combine(folder, "tests")).FullName;
-            foreach (var file in Directory.GetFiles(bin, "xunit*.dll").Append(typeof(Scenarios).Assembly.Location))
-            {
-                File.Copy(file, Path.Combine(tests, Path.GetFileName(file)), true);
-            }
-            var domain = AppDomain.CreateDomain("MovieMakerExport", null, new AppDomainSetup { ApplicationBase = folder, PrivateBinPath = "tests" });
-            try
-            {
-                return run((Scenarios)domain.CreateInstanceAndUnwrap(typeof(Scenarios).Assembly.FullName, typeof(Scenarios).FullName));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
+            return run(new Scenarios());
         }
 
-        public class Scenarios : MarshalByRefObject
+        public class Scenarios
         {
+            static Scenarios()
+            {
+                var bin = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
+                var program = Path.GetFullPath(Path.Combine(bin, "..", "..", "..", "..", "out", "MovieMaker"));
+                var catalog = new AggregateCatalog(new AssemblyCatalog(typeof(MainForm).Assembly));
+                foreach (var name in Directory.GetFiles(program, "*.dll").Select(Path.GetFileName).Where(x => x.StartsWith("Telviren.") && File.Exists(Path.Combine(bin, x))))
+                {
+                    catalog.Catalogs.Add(new AssemblyCatalog(Assembly.Load(Path.GetFileNameWithoutExtension(name))));
+                }
+                var manager = typeof(MainForm).Assembly.GetType("MovieMaker.CompositionManager");
+                var instance = manager.GetProperty("Instance").GetValue(null);
+                manager.GetField("_compositionContainer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(instance, new CompositionContainer(catalog, true));
+                ((ICompositionManager)instance).ComposeParts(PluginsManager.Instance);
+            }
+
             static void Pump(Func<bool> done, int seconds = 60)
             {
                 var watch = Stopwatch.StartNew();
@@ -156,24 +156,23 @@ namespace Telviren.Tests
             static T With<T>(string recording, Func<MainForm, T> job)
             {
                 var form = new MainForm { AllowPopup = false };
-                var shown = false;
-                form.FrameChanged += (s, e) => shown = true;
-                form.Show();
                 // The folder dialogs open on the remembered folder and the message boxes only
                 // report: OK them as a user would, from within their modal loops.
                 var user = new System.Windows.Forms.Timer { Interval = 200 };
                 user.Tick += (s, e) =>
                 {
-                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(x => x is not MainForm && x.Modal).ToList())
+                    foreach (var dialog in Application.OpenForms.Cast<Form>().Where(x => x is not MainForm && x is not ProgressWindow && x.Modal).ToList())
                     {
+                        Console.WriteLine("MovieMakerExportTests: OK to " + dialog.Text + " " + string.Join(" ", dialog.Controls.Cast<Control>().Select(x => x.Text)));
                         dialog.DialogResult = DialogResult.OK;
                     }
                 };
                 user.Start();
+                form.Show();
                 try
                 {
                     form.OpenRecording(new DirectoryInfo(recording));
-                    Pump(() => shown);
+                    Pump(() => form.TotalFrames > 0 && Field<ToolStripItem>(form, "exportToolStripMenuItem1").Enabled);
                     return job(form);
                 }
                 finally
