@@ -23,7 +23,6 @@ using Telviren.SDK.Math.Camera;
 using Telviren.SDK.Messages;
 using Telviren.SDK.Messages.Coordinates;
 using Xunit;
-using System.ComponentModel.Composition.Hosting;
 using PixelFormat = System.Drawing.Imaging.PixelFormat;
 
 namespace Telviren.Tests
@@ -105,32 +104,33 @@ namespace Telviren.Tests
         }
 
         /// <summary>
-        /// Runs the MainForm part with the parts that MovieMaker's own folder offers, taken from
-        /// the tests' folder (where the assemblies that the tests load come from): the plug-in scan
-        /// of the tests' folder would stop at its WPF assemblies, which Mono lacks.
+        /// Runs the MainForm part in a domain based in MovieMaker's own folder, out/MovieMaker, so
+        /// that its plug-in scan sees the program's folder (with the Hugin plug-in) and not the
+        /// tests'. The tests' assembly goes into a subfolder that the scan does not read: loaded
+        /// from the tests' folder, Mono would take MovieMaker.exe from there too.
         /// </summary>
         static T InMovieMaker<T>(Func<Scenarios, T> run)
         {
-            return run(new Scenarios());
+            var bin = Path.GetDirectoryName(typeof(MovieMakerExportTests).Assembly.Location);
+            var folder = Path.GetFullPath(Path.Combine(bin, "..", "..", "..", "..", "out", "MovieMaker"));
+            var tests = Directory.CreateDirectory(Path.Combine(folder, "tests")).FullName;
+            foreach (var file in Directory.GetFiles(bin, "xunit*.dll").Append(typeof(Scenarios).Assembly.Location))
+            {
+                File.Copy(file, Path.Combine(tests, Path.GetFileName(file)), true);
+            }
+            var domain = AppDomain.CreateDomain("MovieMakerExport", null, new AppDomainSetup { ApplicationBase = folder, PrivateBinPath = "tests" });
+            try
+            {
+                return run((Scenarios)domain.CreateInstanceAndUnwrap(typeof(Scenarios).Assembly.FullName, typeof(Scenarios).FullName));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
         }
 
-        public class Scenarios
+        public class Scenarios : MarshalByRefObject
         {
-            static Scenarios()
-            {
-                var bin = Path.GetDirectoryName(typeof(MainForm).Assembly.Location);
-                var program = Path.GetFullPath(Path.Combine(bin, "..", "..", "..", "..", "out", "MovieMaker"));
-                var catalog = new AggregateCatalog(new AssemblyCatalog(typeof(MainForm).Assembly));
-                foreach (var name in Directory.GetFiles(program, "*.dll").Select(Path.GetFileName).Where(x => x.StartsWith("Telviren.") && File.Exists(Path.Combine(bin, x))))
-                {
-                    catalog.Catalogs.Add(new AssemblyCatalog(Assembly.Load(Path.GetFileNameWithoutExtension(name))));
-                }
-                var manager = typeof(MainForm).Assembly.GetType("MovieMaker.CompositionManager");
-                var instance = manager.GetProperty("Instance").GetValue(null);
-                manager.GetField("_compositionContainer", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(instance, new CompositionContainer(catalog, true));
-                ((ICompositionManager)instance).ComposeParts(PluginsManager.Instance);
-            }
-
             static void Pump(Func<bool> done, int seconds = 60)
             {
                 var watch = Stopwatch.StartNew();
