@@ -13,7 +13,7 @@ namespace Telviren.Recorder.Frontend.Tabs.TransformOrientation
     /// </summary>
     [Export(typeof(Telviren.Recorder.Frontend.Interfaces.ITabFactory))]
     [Order(2)]
-    public class SensorTabFactory : ITabFactory
+    public class SensorTabFactory : IFullScreenTabFactory
     {
         public string Header
         {

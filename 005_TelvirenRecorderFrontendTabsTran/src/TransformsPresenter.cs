@@ -39,6 +39,7 @@ namespace Telviren.Recorder.Frontend.Tabs.TransformOrientation
             
             //subscribe to some events
             Application.RecorderClient.NewPipelineState += RecorderClient_NewPipelineState;
+            Application.RecorderClient.Connected += (s, a) => ReloadComponents();
             Application.RecorderClient.ListComponentInstancesCompleted += RecorderClient_ListComponentInstancesCompleted;
             Application.RecorderClient.GetComponentPropertyValuesCompleted += RecorderClient_GetComponentPropertyValuesCompleted;
             View.ViewChanged += View_ViewChanged;
@@ -120,6 +121,7 @@ namespace Telviren.Recorder.Frontend.Tabs.TransformOrientation
 
         void ReloadComponents()
         {
+            Application.RecorderClient.ListComponentInstancesAsync(this);
         }
 
         void RecorderClient_ListComponentInstancesCompleted(object sender, IListComponentInstancesCompletedEventArgs e)

@@ -83,7 +83,7 @@ namespace Telviren.Recorder.Frontend.Tabs.TransformOrientation
             : this()
         {
             _application = application;
-            _transformsPresenter = new TransformsPresenter(this, application);
+            Presenter = _transformsPresenter = new TransformsPresenter(this, application);
             _transformsPresenter.TransformsChangedEvent += _transformsPresenter_TransformsChangedEvent;
         }
 

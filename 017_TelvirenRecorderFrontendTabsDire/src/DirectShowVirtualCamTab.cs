@@ -23,6 +23,8 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
     using ProtoBuf;
     using OffscreenImageDelegate = Telviren.SDK.Views.Window.OffscreenImageDelegate;
     using Telviren.SDK.Data.Types;
+    using IView = Telviren.Recorder.Frontend.Interfaces.IView;
+    using CameraWindow = Telviren.SDK.Window.CameraWindow;
 
     /// <summary>
     /// Direct show virtual cam tab.
@@ -47,6 +49,19 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
         /// <summary>
         /// Application window for the tab in the center of the application. 
         /// </summary>
+        /// <summary>
+        /// Builds the on-screen window and its off-screen twin, whose rendered frames go as raw
+        /// BGRA messages into the shared memory channel that the virtual camera reads.
+        /// </summary>
+        public DirectShowVirtualCamTab()
+        {
+            _cameraWindow = new CameraStreamerWindow();
+            _cameraOffScreenWindow = ((CameraStreamerWindow)_cameraWindow).CameraOffScreenWindow;
+            _sharedMemory = new Telviren.SDK.Recorder.Interprocess.SharedMemory("horusvcamstream1");
+            InitializeComponent();
+            _cameraOffScreenWindow.OffScreenImageDelegate = OffscreenImageCallback;
+        }
+
         public DirectShowVirtualCamTab(IApplication application, DirectShowVirtualCamTabButtonBar buttonBar)
             : this()
         {

@@ -41,16 +41,14 @@ namespace Telviren.Recorder.Frontend.Tabs.DelayControl
         {
 
         }
-        public DelayTab(Interfaces.IApplication application) : this()
+        public DelayTab(Interfaces.IApplication application) : this(application, null)
         {
-            Application = application;
-            // TabPresenter is still null here; the docked constructor sets it only after this
-            // runs.
-            _presenter = new DelayPresenter(this, application, TabPresenter);
         }
-        public DelayTab(Interfaces.IApplication application, Interfaces.ITabPresenter dockedPresenter) : this(application)
+        public DelayTab(Interfaces.IApplication application, Interfaces.ITabPresenter dockedPresenter) : this()
         {
             TabPresenter = dockedPresenter;
+            Application = application;
+            Presenter = _presenter = new DelayPresenter(this, application, TabPresenter);
         }
         internal void RebuildLayout()
         {

@@ -91,18 +91,18 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
             {
                 switch (cameraControl.Units)
                 {
-                    case Units.DEGREES:
+                    case Units.Degree:
                         switch (cameraControl.Orientation)
                         {     
-                            case OrientationActions.PAN_RIGHT:
+                            case OrientationActions.RIGHT:
                                 y = (90d - cameraControl.Quantity) / 180d;
                                 break;
-                            case OrientationActions.TILT_UP:
+                            case OrientationActions.UP:
                                 x = cameraControl.Quantity / 360d;
                                 break;
                         }
                         break;
-                    case Units.PERCENT:
+                    case Units.Percentage:
                         // Percent values are not placed on the map, so such a camera stays at (0,
                         // 0) unless degrees are also reported.
                         break;

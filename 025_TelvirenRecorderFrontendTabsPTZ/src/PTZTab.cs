@@ -37,19 +37,19 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         }
 
         /// <summary>
-        /// Chained through this(application), whose body runs before this one, so the presenter has
-        /// already been built while TabPresenter was still null.
+        /// TabPresenter is set before the presenter is built, so a full-screen presenter keeps the
+        /// docked one.
         /// </summary>
-        public PTZTab(IApplication application, ITabPresenter dockedPresenter) : this(application)
+        public PTZTab(IApplication application, ITabPresenter dockedPresenter) : this()
         {
             this.TabPresenter = dockedPresenter;
+            this.Application = application;
+            Presenter = _presenter = new PTZTabPresenter(this, application, this.TabPresenter);
+            _presenter.PTZModeChanged += new PTZTabPresenter.PTZModeChangedEventHandler(PTZModeChanged);
         }
 
-        public PTZTab(IApplication application) : this()
+        public PTZTab(IApplication application) : this(application, null)
         {
-            this.Application = application;
-            _presenter = new PTZTabPresenter(this, application, this.TabPresenter);
-            _presenter.PTZModeChanged += new PTZTabPresenter.PTZModeChangedEventHandler(PTZModeChanged);
         }
 
         void PTZModeChanged(object sender, PTZTabPresenter.PTZMode mode)
@@ -102,7 +102,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
             else
             {
                 // Only input catalog entries can be chosen as targets for PTZ commands.
-                this.comboBox1.DataSource = entries.Where(x => x.Direction == CatalogEntryDirection.IN).ToList();
+                this.comboBox1.DataSource = entries.Where(x => x.Direction == CatalogEntryDirection.Incoming).ToList();
             }
         }
 
@@ -156,7 +156,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
             string item = (string)this.comboBoxRelAbs.SelectedItem;
             // Only the first letter is checked, so the list items built in the constructor must
             // keep starting with "A" and "R".
-            _presenter.SetOffset(item.StartsWith("R")?OffsetTypes.RELATIVE_OFFSET : OffsetTypes.ABSOLUTE_OFFSET);
+            _presenter.SetOffset(item.StartsWith("R")?OffsetTypes.RELATIVE : OffsetTypes.ABSOLUTE);
         }
 
         /// <summary>
@@ -166,13 +166,13 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         internal void OnMessageReceived(string id, IPTZCommand msg)
         {
             this.ptzControl1.OnMessageRecieved(id, msg.CameraControl);
-            ILens zoomLens = msg.CameraControl.Lenses.Where(x => x.LensAction == LensActions.ZOOM_ABS).FirstOrDefault();
-            if(zoomLens != null && zoomLens.Units == Units.PERCENT)
+            ILens zoomLens = msg.CameraControl.Lenses.Where(x => x.LensAction == LensActions.ZOOM).FirstOrDefault();
+            if(zoomLens != null && zoomLens.Units == Units.Percentage)
             {
                 this.zoomTrackBar.value(zoomLens.Quantity);
             }
-            ILens focusLens = msg.CameraControl.Lenses.Where(x => x.LensAction == LensActions.FOCUS_ABS).FirstOrDefault();
-            if (focusLens != null && focusLens.Units == Units.PERCENT)
+            ILens focusLens = msg.CameraControl.Lenses.Where(x => x.LensAction == LensActions.FOCUS).FirstOrDefault();
+            if (focusLens != null && focusLens.Units == Units.Percentage)
             {
                 this.focusTrackBar.value(focusLens.Quantity);
             }

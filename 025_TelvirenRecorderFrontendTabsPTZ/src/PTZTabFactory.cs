@@ -10,7 +10,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
     /// </summary>
     [Export(typeof(ITabFactory))]
     [Order(1002)]
-    public class PTZTabFactory : ITabFactory
+    public class PTZTabFactory : IFullScreenTabFactory
     {
         public string Header
         {

@@ -56,7 +56,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         {
             // Pan, tilt and roll start as relative moves until SetOffset changes it; zoom and
             // focus do not use this setting.
-            _offsetType = OffsetTypes.Relative;
+            _offsetType = OffsetTypes.RELATIVE;
             
             // A catalog change rebinds the whole dropdown, while a single added entry only
             // triggers the PTZ subscription below, not a rebind.
@@ -157,8 +157,8 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
             // the normalized quantity is passed through without range checks.
             CameraLens zoom = new CameraLens()
             {
-                LensAction = LensActions.ZoomAbsolute,
-                Offset = OffsetTypes.Relative,
+                LensAction = LensActions.ZOOM,
+                Offset = OffsetTypes.RELATIVE,
                 Units = Units.Normalized,
                 Quantity = normalized,
             };
@@ -174,8 +174,8 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         {
             CameraLens zoom = new CameraLens()
             {
-                LensAction = LensActions.FocusAbsolute,
-                Offset = OffsetTypes.Relative,
+                LensAction = LensActions.FOCUS,
+                Offset = OffsetTypes.RELATIVE,
                 Units = Units.Normalized,
                 Quantity = normalized,
             };
@@ -201,8 +201,8 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
 
                 var cameraLens = new CameraLens()
                 {
-                    LensAction = zoom == Zoom.IN ? LensActions.ZoomIn : LensActions.ZoomOut,
-                    Offset = OffsetTypes.Absolute,
+                    LensAction = zoom == Zoom.IN ? LensActions.ZOOM_TELE : LensActions.ZOOM_WIDE,
+                    Offset = OffsetTypes.ABSOLUTE,
                     Units = Units.Normalized,
                 };
 
@@ -224,13 +224,13 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         {
                 var panOrientation = new CameraOrientation();
                 panOrientation.Offset = offset;
-                panOrientation.Orientation = OrientationActions.Pan;
+                panOrientation.Orientation = OrientationActions.YAW;
                 panOrientation.Quantity = relativeX;
                 panOrientation.Units = Units.Normalized;
 
                 var tiltOrientation = new CameraOrientation();
                 tiltOrientation.Offset = offset;
-                tiltOrientation.Orientation = OrientationActions.Tilt;
+                tiltOrientation.Orientation = OrientationActions.PITCH;
                 tiltOrientation.Quantity = relativeY;
                 tiltOrientation.Units = Units.Normalized;
 
@@ -248,7 +248,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         {
             var rollOrientation = new CameraOrientation();
             rollOrientation.Offset = offset;
-            rollOrientation.Orientation = OrientationActions.Roll;
+            rollOrientation.Orientation = OrientationActions.ROLL;
             rollOrientation.Quantity = relativeRoll;
             rollOrientation.Units = Units.Normalized;
 

@@ -52,24 +52,21 @@ namespace Telviren.Recorder.Frontend.Tabs.Arduino
         }
 
         /// <summary>
-        /// Application is set before the presenter is built, so the presenter receives the same
-        /// instance.
+        /// The docked tab: no docked presenter.
         /// </summary>
-        public ArduinoTab(IApplication application)
-            : this()
+        public ArduinoTab(IApplication application) : this(application, null)
         {
-            this.Application = application;
-
-            this._presenter = new ArduinoPresenter(this, application, this.TabPresenter);
         }
 
         /// <summary>
         /// Used for full-screen mode, where the docked presenter is kept in TabPresenter.
         /// </summary>
-        public ArduinoTab(IApplication application, ITabPresenter dockedPresenter)
-            : this(application)
+        public ArduinoTab(IApplication application, ITabPresenter dockedPresenter) : this()
         {
             this.TabPresenter = dockedPresenter;
+            this.Application = application;
+
+            Presenter = this._presenter = new ArduinoPresenter(this, application, this.TabPresenter);
         }
 
 

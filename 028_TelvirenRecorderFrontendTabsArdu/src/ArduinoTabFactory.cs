@@ -10,7 +10,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Arduino
     /// </summary>
     [Export(typeof(ITabFactory))]
     [Order(2)]
-    public class ArduinoTabFactory : ITabFactory
+    public class ArduinoTabFactory : IFullScreenTabFactory
     {
         /// <summary>
         /// Fixed tab caption; it matches the title passed to both created tabs.

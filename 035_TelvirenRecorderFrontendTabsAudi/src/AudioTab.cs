@@ -45,15 +45,15 @@ namespace Telviren.Recorder.Frontend.Tabs.Audio
             tableLayoutPanel1.Controls.Add(_rightChannel, 0, 1);
         }
 
-        public AudioTab(IApplication application) : this()
+        public AudioTab(IApplication application) : this(application, null)
         {
-            Application = application;
-            _presenter = new AudioPresenter(this, application, TabPresenter);
         }
 
-        public AudioTab(IApplication application, ITabPresenter dockedPresenter) : this(application)
+        public AudioTab(IApplication application, ITabPresenter dockedPresenter) : this()
         {
             TabPresenter = dockedPresenter;
+            Application = application;
+            Presenter = _presenter = new AudioPresenter(this, application, TabPresenter);
         }
 
         public void AddMessage(IMessage Message)

@@ -10,7 +10,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Audio
     /// </summary>
     [Order(2)]
     [Export(typeof(ITabFactory))]
-    public class AudioTabFactory : ITabFactory
+    public class AudioTabFactory : IFullScreenTabFactory
     {
         public string Header
         {

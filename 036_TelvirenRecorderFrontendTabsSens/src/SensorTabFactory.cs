@@ -10,7 +10,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors
     /// </summary>
     [Order(2)]
     [Export(typeof(ITabFactory))]
-    public class SensorTabFactory : ITabFactory
+    public class SensorTabFactory : IFullScreenTabFactory
     {
         #region ITabFactory Members
         public string Header

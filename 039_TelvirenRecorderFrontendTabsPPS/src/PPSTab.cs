@@ -83,18 +83,16 @@ namespace Telviren.Recorder.Frontend.Tabs.PPS
         private IContainer components;
         private TableLayoutPanel TableLayoutPanel;
 
-        public PPSTab(IApplication application, ITabPresenter dockedPresenter)
-            : this(application)
+        public PPSTab(IApplication application, ITabPresenter dockedPresenter) : this()
         {
             TabPresenter = dockedPresenter;          
+            Application = application;
+            Presenter = _presenter = new PPSTabPresenter(this, application, TabPresenter);
+
         }
 
-        public PPSTab(IApplication application)
-            : this()
+        public PPSTab(IApplication application) : this(application, null)
         {
-            Application = application;
-            _presenter = new PPSTabPresenter(this, application, TabPresenter);
-
         }
 
         public PPSTab()

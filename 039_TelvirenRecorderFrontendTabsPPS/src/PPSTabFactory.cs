@@ -10,7 +10,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PPS
     /// </summary>
     [Order(102)]
     [Export(typeof(ITabFactory))]
-    public class PPSTabFactory : ITabFactory
+    public class PPSTabFactory : IFullScreenTabFactory
     {
         /// <summary>
         /// Same text as the tab titles passed to Tab below.

@@ -139,9 +139,12 @@ namespace Telviren.Recorder.Frontend.Tabs.Grabbers
 		private void RefreshProperties(
 			ReadOnlyCollection<GrabberInstance> grabbers)
 		{
-			// Throws a NullReferenceException if the plugin list has not arrived yet; only the
-			// checked-change handler guards against that, while Apply and command clicks call this
-			// directly.
+			// Nothing to query until the plugin list has arrived.
+			if (this._propertiesManager == null)
+			{
+				return;
+			}
+
 			Task<GetPropertiesResult> task =
 				this._propertiesManager.GetProperties(grabbers);
 
@@ -228,13 +231,11 @@ namespace Telviren.Recorder.Frontend.Tabs.Grabbers
 				throw new ArgumentNullException("grabberValues");
 			}
 
-			// Thrown when no checked grabber reported a value for the property, such as when
-			// nothing is checked or the query result lacks it.
+			// No checked grabber reported a value for the property, such as when nothing is
+			// checked or the query result lacks it: the setting shows as indeterminate.
 			if (grabberValues.Count == 0)
 			{
-				throw new ArgumentException(
-					"Cannot be empty",
-					"grabberValues");
+				return new PropertyValue();
 			}
 
 			List<object> values = grabberValues.Values.ToList();

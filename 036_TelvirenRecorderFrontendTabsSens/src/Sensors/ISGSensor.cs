@@ -35,11 +35,11 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors.Sensors
         {
             switch (sensor.Structure)
             {
-                case Telviren.SDK.Interfaces.Enumerations.StructureTypes.Scaler:
+                case Telviren.SDK.Interfaces.Enumerations.StructureTypes.SCALAR:
                     // 3600 is the rolling buffer size; the oldest points are dropped once it
                     // fills.
                     return new SGScaler(3600, sensor, "(Scaler) X in " + Name(sensor), System.Drawing.Color.Red);
-                case Telviren.SDK.Interfaces.Enumerations.StructureTypes.Vector:
+                case Telviren.SDK.Interfaces.Enumerations.StructureTypes.VECTOR:
                     return new SGVector(3600,sensor, Name(sensor));
                 default:
                     return null;
@@ -198,27 +198,27 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors.Sensors
         {
             switch (value.Data)
             {
-                case Telviren.SDK.Interfaces.Enumerations.DataTypes.Unsigned:
+                case Telviren.SDK.Interfaces.Enumerations.DataTypes.UNSIGNED_INTEGER:
                     if (value.UnsignedIntValue.Any())
                         Add(time, value.UnsignedIntValue.ElementAt(0));
                     break;
-                case Telviren.SDK.Interfaces.Enumerations.DataTypes.Int:
+                case Telviren.SDK.Interfaces.Enumerations.DataTypes.INTEGER:
                     if (value.IntValue.Any())
                         Add(time, value.IntValue.ElementAt(0));
                     break;
-                case Telviren.SDK.Interfaces.Enumerations.DataTypes.UnsignedLong:
+                case Telviren.SDK.Interfaces.Enumerations.DataTypes.UNSIGNED_LONG:
                     if (value.UnsignedLongValue.Any())
                         Add(time, value.UnsignedLongValue.ElementAt(0));
                     break;
-                case Telviren.SDK.Interfaces.Enumerations.DataTypes.Long:
+                case Telviren.SDK.Interfaces.Enumerations.DataTypes.LONG:
                     if (value.LongValue.Any())
                         Add(time, value.LongValue.ElementAt(0));
                     break;
-                case Telviren.SDK.Interfaces.Enumerations.DataTypes.Float:
+                case Telviren.SDK.Interfaces.Enumerations.DataTypes.FLOAT:
                     if (value.FloatValue.Any())
                         Add(time, value.FloatValue.ElementAt(0));
                     break;
-                case Telviren.SDK.Interfaces.Enumerations.DataTypes.Double:
+                case Telviren.SDK.Interfaces.Enumerations.DataTypes.DOUBLE:
                     if (value.DoubleValue.Any())
                         Add(time, value.DoubleValue.ElementAt(0));
                     break;

@@ -1,4 +1,4 @@
-namespace Telviren.SDK.Views.Window
+namespace Telviren.SDK.Utils.OpenGL
 {
     /// <summary>
     /// Steps the render thread of a GL window works through, queued one after another.
@@ -18,6 +18,14 @@ namespace Telviren.SDK.Views.Window
         SCREEN_SHOTALPHA,
         IMAGES,
         OFFSCREEN_CALLBACK,
-        QUIT
+        QUIT,
+        /// <summary>
+        /// Marks that windows queue (some OR-ed together) and that the loop passes over: the
+        /// transformation changed, GL preparation, upload started, engine enabled and started.
+        /// </summary>
+        TransformationChanged = 0x100,
+        PrepareForOpenGL = 0x200,
+        UploadStarted = 0x400,
+        EngineEnabledAndStarted = 0x800
     }
 }

@@ -121,7 +121,7 @@ namespace Telviren.Recorder.Frontend.Tabs.IMU
                 {
                     // Only single-dimension vectors of exactly four values in quaternion units are
                     // taken as rotations.
-                    if (sensor.Structure == StructureTypes.Vector
+                    if (sensor.Structure == StructureTypes.VECTOR
                         && sensor.Dimension.Count() == 1
                         && sensor.Dimension.ElementAt(0) == 4
                         && sensor.Units == Units.Quaternion)

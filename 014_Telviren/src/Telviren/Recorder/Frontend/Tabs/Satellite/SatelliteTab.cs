@@ -31,9 +31,16 @@ namespace Telviren.Recorder.Frontend.Tabs.Satellite
         }
 
         public SatelliteTab(IApplication application)
+            : this(application, null)
+        {
+        }
+
+        public SatelliteTab(IApplication application, ITabPresenter dockedPresenter)
             : this()
         {
             this.Application = application;
+            this.TabPresenter = dockedPresenter;
+            Presenter = new SatellitePresenter(this, application, dockedPresenter);
 
             // Only the first IGPSService is used; with none registered the tab shows an empty sky.
             var gpsService = application.Services.OfType<IGPSService>().FirstOrDefault();
@@ -44,13 +51,6 @@ namespace Telviren.Recorder.Frontend.Tabs.Satellite
                 // it lives.
                 gpsService.GpsReading += new EventHandler<GpsReadingEventArgs>(gpsService_GpsReading);
             }
-        }
-
-        public SatelliteTab(IApplication application, ITabPresenter dockedPresenter)
-            : this(application)
-        {
-            this.Application = application;
-            this.TabPresenter = dockedPresenter;
         }
 
         private void skyControl1_Load(object sender, EventArgs e)

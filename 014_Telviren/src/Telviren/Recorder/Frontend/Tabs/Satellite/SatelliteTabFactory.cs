@@ -11,7 +11,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Satellite
   /// </summary>
   [Export(typeof(ITabFactory))]
   [Order(2)]
-  public class SatelliteTabFactory : ITabFactory
+  public class SatelliteTabFactory : IFullScreenTabFactory
   {
     public string Header
     {
