@@ -25,6 +25,7 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
     using Telviren.SDK.Data.Types;
     using IView = Telviren.Recorder.Frontend.Interfaces.IView;
     using CameraWindow = Telviren.SDK.Window.CameraWindow;
+    using Rational = Telviren.SDK.ProtocolBuffers.Data.Rational;
 
     /// <summary>
     /// Direct show virtual cam tab.
@@ -116,11 +117,11 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
             pb.SourceId = "horusvcamstream1";
 
             Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate coordinate = new Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate();
-            coordinate.MyType = Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate.Type.time;
+            coordinate.MyType = Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate.Type.Time;
             Time tmp = new Time
             {
-                Format = Telviren.SDK.ProtocolBuffers.Coordinates.Time.TimeFormat.usec,
-                Source = Telviren.SDK.ProtocolBuffers.Coordinates.Time.TimeSource.sysclock
+                Format = Telviren.SDK.ProtocolBuffers.Coordinates.Time.TimeFormat.UtcEpoch,
+                Source = Telviren.SDK.ProtocolBuffers.Coordinates.Time.TimeSource.Grabber
             };
 
             Time time = tmp;
@@ -153,9 +154,9 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
 
             // Create media codec information for protobuf message
             data.Metadata.Codec = new Telviren.SDK.ProtocolBuffers.Data.Codec();
-            data.Metadata.Codec.MajorType = Telviren.SDK.ProtocolBuffers.Data.Codec.CodecType.MEDIA_CODEC;
+            data.Metadata.Codec.MajorType = Telviren.SDK.ProtocolBuffers.Data.Codec.CodecType.MEDIA;
             // Set video codec for standard frame types
-            data.Metadata.Codec.MediaCodec = Telviren.SDK.ProtocolBuffers.Data.Codec.MediaCodecType.VIDEO_CODEC;
+            data.Metadata.Codec.MediaCodec = Telviren.SDK.ProtocolBuffers.Data.Codec.MediaCodecType.VIDEO;
 
             // Media codec info
             var codecProperties = new CodecProperties();
@@ -175,7 +176,7 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
                 CodedWidth = (uint)image.Width,
                 CodedHeight = (uint)image.Height,
                 IsKeyFrame = true,
-                PixelFormat = VideoCodecProperties.PixelFormatType.AV_PIX_FMT_BGRA
+                PixelFormat = VideoCodecProperties.PixelFormatType.PIX_FMT_BGRA
             };
             // Extension nesting runs inside out: video properties at field 300 in media
             // properties, those at 200 in codec properties, those at 30 in the codec. A reader
