@@ -46,6 +46,8 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
             this.Application = application;
             Presenter = _presenter = new PTZTabPresenter(this, application, this.TabPresenter);
             _presenter.PTZModeChanged += new PTZTabPresenter.PTZModeChangedEventHandler(PTZModeChanged);
+            comboBoxRelAbs_SelectedIndexChanged(this, EventArgs.Empty);
+            comboBox1_SelectedIndexChanged(this, EventArgs.Empty);
         }
 
         public PTZTab(IApplication application) : this(application, null)
@@ -111,7 +113,10 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         {
             // Both control groups start disabled and unlock only once a camera is selected.
             this.groupBox1.Enabled = this.groupBox2.Enabled = comboBox1.SelectedIndex >= 0;
-            _presenter.OutgoingCatalogEntry = (ICatalogEntry)this.comboBox1.SelectedItem;
+            // The lists are bound before the presenter exists; the constructor passes the
+            // selections on once it does.
+            if (_presenter != null)
+                _presenter.OutgoingCatalogEntry = (ICatalogEntry)this.comboBox1.SelectedItem;
         }
 
         private void zoomInButton_Click(object sender, EventArgs e)
@@ -153,6 +158,8 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
 
         private void comboBoxRelAbs_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (_presenter == null)
+                return;
             string item = (string)this.comboBoxRelAbs.SelectedItem;
             // Only the first letter is checked, so the list items built in the constructor must
             // keep starting with "A" and "R".

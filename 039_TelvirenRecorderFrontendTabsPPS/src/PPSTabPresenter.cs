@@ -43,12 +43,11 @@ namespace Telviren.Recorder.Frontend.Tabs.PPS
             // their bars appear.
             var subscription = Application.StreamsManager.Subscribe(this, entry);
             if (subscription != null)
-                subscription.MessageReceived += MessageReceived;
+                subscription.MessageReceived += (s, e) => MessageReceived(entry, e);
 
             foreach (var grabber in entry.Grabbers)
             {
-                // Bars are keyed by grabber name, while MessageReceived stores rates under the
-                // message SourceId.
+                // Bars are keyed by grabber name, as MessageReceived stores the rates.
                 View[grabber.Name] = 0;
             }
         }
@@ -57,18 +56,20 @@ namespace Telviren.Recorder.Frontend.Tabs.PPS
         /// Runs on whatever thread raises the subscription event; the view indexer does its own
         /// locking.
         /// </summary>
-        private void MessageReceived(object sender, IMessageReceivedEventArgs e)
+        private void MessageReceived(ICatalogEntry entry, IMessageReceivedEventArgs e)
         {
             if (e != null && e.Message != null && e.Message.Data != null)
             {
                 if (e.Message.Data.Any(x => x.TimeBase != null))
                 {
                     var withTimeBases = e.Message.Data.Where(x => x.TimeBase != null).Select(x => x).ToList();
-                    // Rate is Numerator divided by Denominator, e.g. 1/25 gives 0.04; a zero
-                    // Denominator gives 0 instead of infinity. With several data items only the
-                    // last one's value remains for that source.
+                    // The time base is seconds per packet, so the rate is Denominator divided by
+                    // Numerator, e.g. 1/25 gives 25; a zero Numerator gives 0 instead of infinity.
+                    // With several data items only the last one's value remains for that source,
+                    // kept under its grabber (the entry's first when none has the source's name).
+                    var name = entry.Grabbers.Any(x => x.Name == e.Message.SourceId) ? e.Message.SourceId : entry.Grabbers.Select(x => x.Name).FirstOrDefault() ?? e.Message.SourceId;
                     foreach (var data in withTimeBases)
-                        View[e.Message.SourceId] = data.TimeBase.Denominator != 0 ? (double)data.TimeBase.Numerator/(double)data.TimeBase.Denominator :0d;
+                        View[name] = data.TimeBase.Numerator != 0 ? (double)data.TimeBase.Denominator/(double)data.TimeBase.Numerator :0d;
                 }
             }
         }

@@ -29,7 +29,18 @@ namespace NetMQ
 
         public NetMQSocket CreatePublisherSocket() { return Add("PublisherSocket"); }
 
-        public NetMQSocket CreatePushSocket() { return Add("PushSocket"); }
+        /// <summary>
+        /// NetMQ 4 drops what a socket has not sent when it closes; 3.x let it go. A PUSH socket
+        /// here lingers up to a second, so that a message pushed just before Dispose still leaves.
+        /// </summary>
+        public NetMQSocket CreatePushSocket()
+        {
+            var socket = Add("PushSocket");
+            socket.Options.Linger = TimeSpan.FromSeconds(1);
+            return socket;
+        }
+
+        public NetMQSocket CreatePullSocket() { return Add("PullSocket"); }
 
         private NetMQSocket Add(string kind)
         {

@@ -1,6 +1,7 @@
 // Stand-in recorder server: the output catalog and its live streams. Each entry publishes on its
 // own loopback port, with the SDK's BaseType encoding as far as it goes (see LiveMessage below):
-// JPEG images from a camera, NMEA sentences, IMU readings, audio and PTZ positions.
+// JPEG images from a camera, NMEA sentences, IMU readings, audio, PTZ positions, Arduino triggers
+// and serial sensor readings; a PTZ head takes the frontend's commands on an incoming entry.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -25,11 +26,16 @@ namespace Telviren.Stubs.RecorderServer
         private readonly Thread _thread;
         private volatile bool _stop;
         private long _packets, _bytes, _packetsPerSecond, _bytesPerSecond;
+        /// <summary>Messages per second of each outgoing stream, sent as its time base 1/rate.</summary>
+        private static readonly uint[] Rates = { 5, 2, 10, 10, 1, 1, 10 };
+        private readonly NetMQSocket _ptzControl;
+        /// <summary>The head's pan (0 to 360) and tilt (-90 to 90) in degrees, zoom and focus in percent.</summary>
+        private double _pan, _tilt, _zoom, _focus;
 
         /// <summary>Binds the streams on the ports from firstPort on.</summary>
         public LiveData(NetMQContext context, int firstPort)
         {
-            var streams = new[] { "Camera", "NMEA", "IMU", "Audio", "PTZ" };
+            var streams = new[] { "Camera", "NMEA", "IMU", "Audio", "PTZ", "Arduino", "Serial-Sensor" };
             for (int i = 0; i < streams.Length; i++)
             {
                 var url = string.Format(CultureInfo.InvariantCulture, "tcp://127.0.0.1:{0}", firstPort + i);
@@ -48,6 +54,14 @@ namespace Telviren.Stubs.RecorderServer
                 entry.Grabbers.Add(grabber);
                 _catalog.Entries.Add(entry);
             }
+            // The PTZ head's commands come in on the port after the streams (PUSH to PULL).
+            var controlUrl = string.Format(CultureInfo.InvariantCulture, "tcp://127.0.0.1:{0}", firstPort + streams.Length);
+            _ptzControl = context.CreatePullSocket();
+            _ptzControl.Options.Linger = TimeSpan.Zero;
+            _ptzControl.Bind(controlUrl);
+            var control = new OutputCatalogEntry { Url = controlUrl, Name = "PTZ control 1", Direction = OutputCatalogEntry.DirectionEnum.INCOMING };
+            control.Grabbers.Add(new OutputCatalogEntryGrabber { Name = "PTZ 1", Type = "PTZ" });
+            _catalog.Entries.Add(control);
             _thread = new Thread(Publish) { IsBackground = true, Name = "live data" };
             _thread.Start();
         }
@@ -72,14 +86,24 @@ namespace Telviren.Stubs.RecorderServer
                 {
                     Send(0, Media(_catalog.Entries[0].Name, CameraImage(tick), 2, new LiveMediaProperties { CodecId = 7, Video = new LiveVideoProperties() }));
                 }
+                while (_ptzControl.Poll(TimeSpan.Zero))
+                {
+                    Steer(_ptzControl.Receive());
+                }
                 if (tick % 10 == 0)
                 {
-                    Send(1, Text(_catalog.Entries[1].Name, Gga(seconds)));
-                    Send(4, Text(_catalog.Entries[4].Name, string.Format(CultureInfo.InvariantCulture, "PTZ,{0:0.0},{1:0.0},{2:0.0}", (seconds * 10) % 360, 10 * Math.Sin(seconds / 10), 1.0)));
+                    Send(1, Nmea(_catalog.Entries[1].Name, Gga(seconds)));
+                    Send(4, Head(_catalog.Entries[4].Name));
+                    Send(5, Text(_catalog.Entries[5].Name, string.Format(CultureInfo.InvariantCulture, "TRIGGER,{0}", tick / 10)));
                     Interlocked.Exchange(ref _packetsPerSecond, Interlocked.Exchange(ref _packets, 0));
                     Interlocked.Exchange(ref _bytesPerSecond, Interlocked.Exchange(ref _bytes, 0));
                 }
                 Send(2, Text(_catalog.Entries[2].Name, string.Format(CultureInfo.InvariantCulture, "IMU,{0:0.000},{1:0.000},{2:0.000},{3:0.00},{4:0.00},{5:0.00}", 0.1 * Math.Sin(seconds), 0.1 * Math.Cos(seconds), 9.81, Math.Sin(seconds), Math.Cos(seconds), (seconds * 10) % 360)));
+                if (tick % 10 == 5)
+                {
+                    Send(1, Nmea(_catalog.Entries[1].Name, Gsv(seconds)));
+                }
+                Send(6, Reading(_catalog.Entries[6].Name, Math.Sin(seconds), Math.Cos(seconds), 9.81 + 0.1 * Math.Sin(3 * seconds)));
                 Send(3, Media(_catalog.Entries[3].Name, Tone(tick), 3, new LiveMediaProperties { CodecId = 0x10000, Audio = new LiveAudioProperties() }));
                 Thread.Sleep(TickMilliseconds);
             }
@@ -87,6 +111,10 @@ namespace Telviren.Stubs.RecorderServer
 
         private void Send(int stream, LiveMessage message)
         {
+            foreach (var item in message.Data)
+            {
+                item.Metadata.TimeBase = new LiveRational { Numerator = 1, Denominator = Rates[stream] };
+            }
             using (var buffer = new MemoryStream())
             {
                 Serializer.Serialize(buffer, message);
@@ -136,6 +164,88 @@ namespace Telviren.Stubs.RecorderServer
             return string.Format(CultureInfo.InvariantCulture, "${0}*{1:X2}", body, checksum);
         }
 
+        /// <summary>
+        /// Applies a PTZ command of the frontend: pan and tilt (yaw and pitch, normalized: the place
+        /// clicked, or its offset from the centre when relative), zoom and focus (normalized) or a
+        /// zoom step. Other messages are dropped.
+        /// </summary>
+        private void Steer(byte[] bytes)
+        {
+            LiveMessage message;
+            try
+            {
+                message = Serializer.Deserialize<LiveMessage>(new MemoryStream(bytes));
+            }
+            catch (ProtoException)
+            {
+                return;
+            }
+            foreach (var ptz in message.Commands.Where(x => x.MyType == 100).Select(x => Extensible.GetValue<LivePtz>(x, 100)).Where(x => x != null))
+            {
+                foreach (var o in ptz.Orientation)
+                {
+                    var relative = o.Offset == 2;
+                    if (o.MyOrientation == 8)
+                        _pan = relative ? (_pan + (o.Quantity - 0.5) * 360 + 360) % 360 : o.Quantity * 360;
+                    else if (o.MyOrientation == 7)
+                        _tilt = Math.Max(-90, Math.Min(90, relative ? _tilt + (0.5 - o.Quantity) * 180 : 90 - o.Quantity * 180));
+                }
+                foreach (var lens in ptz.Lens)
+                {
+                    if (lens.Action == 14) _zoom = lens.Quantity * 100;
+                    else if (lens.Action == 11) _focus = lens.Quantity * 100;
+                    else if (lens.Action == 5) _zoom = Math.Min(100, _zoom + 10);
+                    else if (lens.Action == 4) _zoom = Math.Max(0, _zoom - 10);
+                }
+            }
+        }
+
+        /// <summary>The head's position as a PTZ command: pan as UP and tilt as RIGHT in degrees, zoom and focus in percent.</summary>
+        private LiveMessage Head(string source)
+        {
+            var ptz = new LivePtz();
+            ptz.Orientation.Add(new LiveOrientation { MyOrientation = 4, Units = new LiveUnit { Value = 2 }, Quantity = _pan, Offset = 3 });
+            ptz.Orientation.Add(new LiveOrientation { MyOrientation = 3, Units = new LiveUnit { Value = 2 }, Quantity = _tilt, Offset = 3 });
+            ptz.Lens.Add(new LiveLens { Action = 14, Units = new LiveUnit { Value = 26 }, Quantity = _zoom, Offset = 3 });
+            ptz.Lens.Add(new LiveLens { Action = 11, Units = new LiveUnit { Value = 26 }, Quantity = _focus, Offset = 3 });
+            var command = new LiveCommand();
+            Extensible.AppendValue(command, 100, ptz);
+            var message = Text(source, Encoding.ASCII.GetBytes(string.Format(CultureInfo.InvariantCulture, "PTZ,{0:0.0},{1:0.0},{2:0.0}", _pan, _tilt, _zoom)));
+            message.Commands.Add(command);
+            return message;
+        }
+
+        /// <summary>An NMEA sentence, as text and as the NMEA of a geographic coordinate.</summary>
+        private static LiveMessage Nmea(string source, string sentence)
+        {
+            var message = Text(source, sentence);
+            message.Coordinates.Add(new LiveCoordinate { MyType = 100, Geographic = new LiveGeographic { Nmea = sentence } });
+            return message;
+        }
+
+        /// <summary>A three-axis reading (g) of the serial sensor, as a vector of doubles.</summary>
+        private static LiveMessage Reading(string source, double x, double y, double z)
+        {
+            var message = new LiveMessage(source, new byte[0], new LiveCodec { MajorType = 4 });
+            var sensor = new LiveSensor { Name = "Acceleration" };
+            sensor.Values.AddRange(new[] { x, y, z });
+            message.Sensors.Add(sensor);
+            return message;
+        }
+
+        /// <summary>A GSV sentence of four satellites in view, which move slowly across the sky.</summary>
+        private static string Gsv(double seconds)
+        {
+            var body = new StringBuilder("GPGSV,1,1,04");
+            int[] prn = { 3, 11, 19, 27 };
+            for (int i = 0; i < 4; i++)
+            {
+                body.AppendFormat(CultureInfo.InvariantCulture, ",{0:00},{1:00},{2:000},{3:00}", prn[i], 20 + 15 * i, (int)(90 * i + seconds) % 360, 25 + 6 * i);
+            }
+            var checksum = body.ToString().Aggregate(0, (sum, c) => sum ^ c);
+            return string.Format(CultureInfo.InvariantCulture, "${0}*{1:X2}", body, checksum);
+        }
+
         private static LiveMessage Media(string source, byte[] bytes, int mediaCodec, LiveMediaProperties properties)
         {
             return new LiveMessage(source, bytes, new LiveCodec { MajorType = 3, MediaCodec = mediaCodec, Properties = new LiveCodecProperties { Media = properties } });
@@ -143,13 +253,19 @@ namespace Telviren.Stubs.RecorderServer
 
         private static LiveMessage Text(string source, string text)
         {
-            return new LiveMessage(source, Encoding.ASCII.GetBytes(text), new LiveCodec { MajorType = 2, TextEncoding = 2 });
+            return Text(source, Encoding.ASCII.GetBytes(text));
+        }
+
+        private static LiveMessage Text(string source, byte[] text)
+        {
+            return new LiveMessage(source, text, new LiveCodec { MajorType = 2, TextEncoding = 2 });
         }
 
         public void Dispose()
         {
             _stop = true;
             _thread.Join();
+            _ptzControl.Dispose();
             foreach (var socket in _sockets)
             {
                 socket.Dispose();
@@ -160,15 +276,16 @@ namespace Telviren.Stubs.RecorderServer
     // The live encoding: the fields of the SDK's protobuf BaseType (011, ProtocolBuffers) that the
     // stand-in fills, with BaseType's field numbers, so that BaseType reads them:
     //   BaseType   { 1 SourceId: string; 50 Coordinates: [Coordinate]; 60 Data: [Data] }
-    //   Coordinate { 1 MyType (101 Time); 101 Time { 1 Source (1 Grabber); 2 Stamp: µs since 1970; 30 Format (1 UtcEpoch) } }
+    //   Coordinate { 1 MyType (100 Geographic, 101 Time); 100 Geographic { 4 NMEA }; 101 Time { 1 Source (1 Grabber); 2 Stamp: µs since 1970; 30 Format (1 UtcEpoch) } }
     //   Data       { 1 DataId: string; 2 Buffer: bytes; 10 Metadata }
-    //   Metadata   { 1 Codec }
+    //   Metadata   { 1 Codec; 100 TimeBase }
     //   Codec      { 1 MajorType (2 TEXT, 3 MEDIA); 21 MediaCodec (2 VIDEO, 3 AUDIO); 22 TextEncoding (2 ASCII); 30 Properties }
     //   Properties { 1 MyType (200 MEDIA); 200 Media { 201 CodecId (FFmpeg's: 7 MJPEG, 0x10000 PCM S16LE);
     //                300 Video { 301 PixelFormat (12 YUVJ420P); 302/305 Width; 303/306 Height; 304 IsKeyFrame };
     //                400 Audio { 401 SampleRate; 402 Channels } } }
-    // Buffer holds a JPEG (camera), an NMEA sentence, "IMU,ax,ay,az,gx,gy,gz", 16-bit mono PCM at
-    // 8000 Hz (audio) or "PTZ,pan,tilt,zoom".
+    // Buffer holds a JPEG (camera), an NMEA sentence (GGA or GSV), "IMU,ax,ay,az,gx,gy,gz", 16-bit
+    // mono PCM at 8000 Hz (audio), "PTZ,pan,tilt,zoom" (with the head's position as a PTZ command,
+    // 70 Commands) or "TRIGGER,n" (Arduino); the serial sensor's readings are 100 Sensors.
     [ProtoContract(Name = "BaseType")]
     internal class LiveMessage
     {
@@ -191,6 +308,107 @@ namespace Telviren.Stubs.RecorderServer
 
         [ProtoMember(60)]
         public List<LiveItem> Data { get; } = new List<LiveItem>();
+
+        [ProtoMember(70)]
+        public List<LiveCommand> Commands { get; } = new List<LiveCommand>();
+
+        [ProtoMember(100)]
+        public List<LiveSensor> Sensors { get; } = new List<LiveSensor>();
+    }
+
+    /// <summary>Command { 2 MyType (100 PTZ); extension 100: PTZ }.</summary>
+    [ProtoContract(Name = "Command")]
+    internal class LiveCommand : Extensible
+    {
+        [ProtoMember(2, IsRequired = true)]
+        public int MyType { get; set; } = 100;
+    }
+
+    /// <summary>PTZ { 2 Orientation; 3 Lens }.</summary>
+    [ProtoContract(Name = "PTZ")]
+    internal class LivePtz
+    {
+        [ProtoMember(2)]
+        public List<LiveOrientation> Orientation { get; } = new List<LiveOrientation>();
+
+        [ProtoMember(3)]
+        public List<LiveLens> Lens { get; } = new List<LiveLens>();
+    }
+
+    /// <summary>Orientation { 1 MyOrientation (3 RIGHT, 4 UP, 7 PITCH, 8 YAW); 2 Units; 3 Quantity; 4 Offset (2 relative, 3 absolute) }.</summary>
+    [ProtoContract(Name = "Orientation")]
+    internal class LiveOrientation
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public int MyOrientation { get; set; }
+
+        [ProtoMember(2)]
+        public LiveUnit Units { get; set; }
+
+        [ProtoMember(3)]
+        public double Quantity { get; set; }
+
+        [ProtoMember(4)]
+        public int Offset { get; set; }
+    }
+
+    /// <summary>Lens { 1 Action (4 ZOOM_WIDE, 5 ZOOM_TELE, 11 FOCUS, 14 ZOOM); 2 Units; 3 Quantity; 4 Offset }.</summary>
+    [ProtoContract(Name = "Lens")]
+    internal class LiveLens
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public int Action { get; set; }
+
+        [ProtoMember(2)]
+        public LiveUnit Units { get; set; }
+
+        [ProtoMember(3)]
+        public double Quantity { get; set; }
+
+        [ProtoMember(4)]
+        public int Offset { get; set; }
+    }
+
+    /// <summary>Unit { 1 UnitValue (2 Degree, 24 g, 26 Percentage) }.</summary>
+    [ProtoContract(Name = "Unit")]
+    internal class LiveUnit
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public int Value { get; set; }
+    }
+
+    /// <summary>Sensor { 1 Name; 2 Data (3 DOUBLE); 3 Units; 4 Structure (2 VECTOR); 5 Dimension; 8 DoubleValue }.</summary>
+    [ProtoContract(Name = "Sensor")]
+    internal class LiveSensor
+    {
+        [ProtoMember(1)]
+        public string Name { get; set; }
+
+        [ProtoMember(2)]
+        public int Data { get; set; } = 3;
+
+        [ProtoMember(3)]
+        public LiveUnit Units { get; set; } = new LiveUnit { Value = 24 };
+
+        [ProtoMember(4)]
+        public int Structure { get; set; } = 2;
+
+        [ProtoMember(5)]
+        public List<int> Dimension { get; } = new List<int> { 3 };
+
+        [ProtoMember(8)]
+        public List<double> Values { get; } = new List<double>();
+    }
+
+    /// <summary>Rational { 1 numerator; 2 denominator }: the time base, seconds per message.</summary>
+    [ProtoContract(Name = "Rational")]
+    internal class LiveRational
+    {
+        [ProtoMember(1, IsRequired = true)]
+        public uint Numerator { get; set; }
+
+        [ProtoMember(2, IsRequired = true)]
+        public uint Denominator { get; set; }
     }
 
     /// <summary>The time at which the stand-in grabbed the message.</summary>
@@ -200,8 +418,19 @@ namespace Telviren.Stubs.RecorderServer
         [ProtoMember(1, IsRequired = true)]
         public int MyType { get; set; } = 101;
 
+        [ProtoMember(100)]
+        public LiveGeographic Geographic { get; set; }
+
         [ProtoMember(101)]
         public LiveTime Time { get; set; }
+    }
+
+    /// <summary>Geographic { 4 NMEA }: the sentence that a GPS receiver gave.</summary>
+    [ProtoContract(Name = "Geographic")]
+    internal class LiveGeographic
+    {
+        [ProtoMember(4)]
+        public string Nmea { get; set; }
     }
 
     [ProtoContract(Name = "Time")]
@@ -235,6 +464,9 @@ namespace Telviren.Stubs.RecorderServer
     {
         [ProtoMember(1, IsRequired = true)]
         public LiveCodec Codec { get; set; }
+
+        [ProtoMember(100)]
+        public LiveRational TimeBase { get; set; }
     }
 
     [ProtoContract(Name = "Codec")]

@@ -28,6 +28,17 @@ namespace Telviren.Stubs.RecorderServer
                 Property("SampleRate", GrabberValueType.INTEGER, PropertyAvailability.Normal, "8000")),
             Grabber("PTZ", "Pan-tilt-zoom head", GrabberPlugin.GrabberType.PTZ, Color.IndianRed, 0,
                 Property("Address", GrabberValueType.STRING, PropertyAvailability.Normal, "1")),
+            Grabber("Action", "Action (marks the recording)", GrabberPlugin.GrabberType.SENSOR, Color.Crimson, 0,
+                Property("Trigger", GrabberValueType.COMMAND, PropertyAvailability.Runtime, "1")),
+            Grabber("Arduino", "Arduino trigger board", GrabberPlugin.GrabberType.SENSOR, Color.Teal, 0,
+                Property("Type", GrabberValueType.STRING, PropertyAvailability.Normal, "Trigger_1"),
+                Property("Mode", GrabberValueType.INTEGER, PropertyAvailability.ReadWrite, "1"),
+                Property("Frequency", GrabberValueType.INTEGER, PropertyAvailability.ReadWrite, "10"),
+                Property("SerialNmeaOutput", GrabberValueType.BOOLEAN, PropertyAvailability.ReadWrite, "0"),
+                Property("TriggerCountThreshold", GrabberValueType.INTEGER, PropertyAvailability.ReadWrite, "0"),
+                Property("SystemCoordinate", GrabberValueType.BOOLEAN, PropertyAvailability.ReadWrite, "0")),
+            Grabber("Serial-Sensor", "Serial sensor", GrabberPlugin.GrabberType.SENSOR, Color.Olive, 0,
+                Property("Rate", GrabberValueType.INTEGER, PropertyAvailability.ReadWrite, "10")),
         };
 
         public static readonly List<PipelineComponentPlugin> Components = new List<PipelineComponentPlugin>
@@ -38,7 +49,8 @@ namespace Telviren.Stubs.RecorderServer
                 ComponentProperty("Directory", ComponentValueType.DIRECTORY, true, null),
                 ComponentProperty("MaximumFileSize", ComponentValueType.FILESIZE, false, "1073741824")),
             Component("Delay", "Delay", true, true, Color.Goldenrod,
-                ComponentProperty("Delay", ComponentValueType.INTEGER, false, "0")),
+                ComponentProperty("Delay", ComponentValueType.INTEGER, false, "0"),
+                ComponentProperty("Group", ComponentValueType.INTEGER, false, "0")),
             Component("TransformOrientation", "Orientation transform", true, true, Color.Teal,
                 ComponentProperty("Rotate-X", ComponentValueType.DOUBLE, false, "0"),
                 ComponentProperty("Rotate-Y", ComponentValueType.DOUBLE, false, "0"),
@@ -69,6 +81,18 @@ namespace Telviren.Stubs.RecorderServer
             }
             var component = Components.FirstOrDefault(x => x.Name == plugin);
             return component == null ? null : component.SupportedProperties.Select(x => x.Name).ToList();
+        }
+
+        /// <summary>The default value of each property of a grabber or component plug-in that has one.</summary>
+        public static Dictionary<string, string> Defaults(string plugin)
+        {
+            var grabber = Grabbers.FirstOrDefault(x => x.Name == plugin);
+            if (grabber != null)
+            {
+                return grabber.SupportedProperties.Where(x => x.DefaultValueSpecified).ToDictionary(x => x.Name, x => x.DefaultValue);
+            }
+            var component = Components.FirstOrDefault(x => x.Name == plugin);
+            return component == null ? new Dictionary<string, string>() : component.SupportedProperties.Where(x => x.DefaultValueSpecified).ToDictionary(x => x.Name, x => x.DefaultValue);
         }
 
         private static GrabberPlugin Grabber(string name, string displayName, GrabberPlugin.GrabberType type, Color color, int streamIndices, params GrabberPropertyDefinition[] properties)

@@ -247,18 +247,29 @@ namespace Telviren.Stubs.RecorderServer
             foreach (var grabber in Grabbers())
             {
                 _plugins[grabber.Name] = grabber.GrabberType;
-                _values[grabber.Name] = grabber.Properties.ToDictionary(x => x.Key, x => x.Values.ToList());
+                _values[grabber.Name] = WithDefaults(grabber.GrabberType, grabber.Properties);
             }
             foreach (var component in Components())
             {
                 _plugins[ComponentName(component)] = component.ComponentType;
-                _values[ComponentName(component)] = component.Properties.ToDictionary(x => x.Key, x => x.Values.ToList());
+                _values[ComponentName(component)] = WithDefaults(component.ComponentType, component.Properties);
             }
             if (pipeline.RecordingSettings != null && !string.IsNullOrEmpty(pipeline.RecordingSettings.Name))
             {
                 _recordingName = pipeline.RecordingSettings.Name;
             }
             SetState(RunningState.RUNNINGSTATE_INITIALIZED, RecordingState.RECORDINGSTATE_STOPPED);
+        }
+
+        /// <summary>The pipeline's values, and the plug-in's defaults for the properties that it leaves out.</summary>
+        private static Dictionary<string, List<PropertyValue>> WithDefaults(string plugin, IEnumerable<Property> properties)
+        {
+            var values = Plugins.Defaults(plugin).ToDictionary(x => x.Key, x => new List<PropertyValue> { new PropertyValue { StringValue = x.Value } });
+            foreach (var property in properties)
+            {
+                values[property.Key] = property.Values.ToList();
+            }
+            return values;
         }
 
         private IEnumerable<GrabberDefinition> Grabbers()
