@@ -28,7 +28,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Grabbers
             }
         }
 
-        private readonly CheckedListBox _grabbers = new CheckedListBox { Dock = DockStyle.Fill, CheckOnClick = true, IntegralHeight = false };
+        private readonly CheckedListBox _grabbers = new CheckedListBox { Dock = DockStyle.Left, Width = 250, CheckOnClick = true, IntegralHeight = false };
         private readonly TableLayoutPanel _properties = new TableLayoutPanel { Dock = DockStyle.Fill, ColumnCount = 2, AutoScroll = true };
         private readonly Dictionary<string, PropertyValue> _dirtyValues = new Dictionary<string, PropertyValue>();
         private List<GrabberInstance> _checked = new List<GrabberInstance>();
@@ -39,15 +39,15 @@ namespace Telviren.Recorder.Frontend.Tabs.Grabbers
 
         public GrabbersTab()
         {
-            var split = new SplitContainer { Dock = DockStyle.Fill, SplitterDistance = 200 };
+            var right = new Panel { Dock = DockStyle.Fill };
             var apply = new Button { Text = "Apply", Dock = DockStyle.Bottom, Height = 40 };
             apply.Click += (s, e) => ApplyClicked?.Invoke(this, EventArgs.Empty);
             _properties.ColumnStyles.Add(new ColumnStyle(SizeType.AutoSize));
             _properties.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100f));
-            split.Panel1.Controls.Add(_grabbers);
-            split.Panel2.Controls.Add(_properties);
-            split.Panel2.Controls.Add(apply);
-            Controls.Add(split);
+            right.Controls.Add(_properties);
+            right.Controls.Add(apply);
+            Controls.Add(right);
+            Controls.Add(_grabbers);
 
             // ItemCheck is raised before the check state changes, so the list is read once the
             // change has landed.
@@ -103,12 +103,13 @@ namespace Telviren.Recorder.Frontend.Tabs.Grabbers
                 _properties.Controls.Clear();
                 _properties.RowStyles.Clear();
                 _properties.RowCount = values.Count + 1;
+                _properties.RowStyles.Add(new RowStyle(SizeType.Percent, 100f));
                 int row = 0;
                 foreach (var pair in values.OrderBy(x => x.Key.Name))
                 {
                     _properties.Controls.Add(new Label { Text = pair.Key.Name, AutoSize = true, Anchor = AnchorStyles.Left }, 0, row);
                     _properties.Controls.Add(CreateEditor(pair.Key, pair.Value), 1, row);
-                    _properties.RowStyles.Add(new RowStyle(SizeType.AutoSize));
+                    _properties.RowStyles.Insert(row, new RowStyle(SizeType.AutoSize));
                     row++;
                 }
                 _properties.ResumeLayout();

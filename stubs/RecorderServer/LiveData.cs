@@ -98,7 +98,9 @@ namespace Telviren.Stubs.RecorderServer
                     Interlocked.Exchange(ref _packetsPerSecond, Interlocked.Exchange(ref _packets, 0));
                     Interlocked.Exchange(ref _bytesPerSecond, Interlocked.Exchange(ref _bytes, 0));
                 }
-                Send(2, Text(_catalog.Entries[2].Name, string.Format(CultureInfo.InvariantCulture, "IMU,{0:0.000},{1:0.000},{2:0.000},{3:0.00},{4:0.00},{5:0.00}", 0.1 * Math.Sin(seconds), 0.1 * Math.Cos(seconds), 9.81, Math.Sin(seconds), Math.Cos(seconds), (seconds * 10) % 360)));
+                var imu = Text(_catalog.Entries[2].Name, string.Format(CultureInfo.InvariantCulture, "IMU,{0:0.000},{1:0.000},{2:0.000},{3:0.00},{4:0.00},{5:0.00}", 0.1 * Math.Sin(seconds), 0.1 * Math.Cos(seconds), 9.81, Math.Sin(seconds), Math.Cos(seconds), (seconds * 10) % 360));
+                imu.Coordinates.Add(new LiveCoordinate { MyType = 100, Geographic = new LiveGeographic { Roll = 10 * Math.Sin(seconds), Pitch = 5 * Math.Cos(seconds), Yaw = (seconds * 10) % 360 } });
+                Send(2, imu);
                 if (tick % 10 == 5)
                 {
                     Send(1, Nmea(_catalog.Entries[1].Name, Gsv(seconds)));
@@ -276,7 +278,7 @@ namespace Telviren.Stubs.RecorderServer
     // The live encoding: the fields of the SDK's protobuf BaseType (011, ProtocolBuffers) that the
     // stand-in fills, with BaseType's field numbers, so that BaseType reads them:
     //   BaseType   { 1 SourceId: string; 50 Coordinates: [Coordinate]; 60 Data: [Data] }
-    //   Coordinate { 1 MyType (100 Geographic, 101 Time); 100 Geographic { 4 NMEA }; 101 Time { 1 Source (1 Grabber); 2 Stamp: µs since 1970; 30 Format (1 UtcEpoch) } }
+    //   Coordinate { 1 MyType (100 Geographic, 101 Time); 100 Geographic { 4 NMEA; 6/7/8 Roll/Pitch/Yaw }; 101 Time { 1 Source (1 Grabber); 2 Stamp: µs since 1970; 30 Format (1 UtcEpoch) } }
     //   Data       { 1 DataId: string; 2 Buffer: bytes; 10 Metadata }
     //   Metadata   { 1 Codec; 100 TimeBase }
     //   Codec      { 1 MajorType (2 TEXT, 3 MEDIA); 21 MediaCodec (2 VIDEO, 3 AUDIO); 22 TextEncoding (2 ASCII); 30 Properties }
@@ -425,12 +427,21 @@ namespace Telviren.Stubs.RecorderServer
         public LiveTime Time { get; set; }
     }
 
-    /// <summary>Geographic { 4 NMEA }: the sentence that a GPS receiver gave.</summary>
+    /// <summary>Geographic { 4 NMEA; 6 Roll; 7 Pitch; 8 Yaw }: a GPS receiver's sentence or the IMU's attitude in degrees.</summary>
     [ProtoContract(Name = "Geographic")]
     internal class LiveGeographic
     {
         [ProtoMember(4)]
         public string Nmea { get; set; }
+
+        [ProtoMember(6)]
+        public double? Roll { get; set; }
+
+        [ProtoMember(7)]
+        public double? Pitch { get; set; }
+
+        [ProtoMember(8)]
+        public double? Yaw { get; set; }
     }
 
     [ProtoContract(Name = "Time")]
