@@ -27,7 +27,7 @@ namespace Telviren.Stubs.RecorderServer
         private volatile bool _stop;
         private long _packets, _bytes, _packetsPerSecond, _bytesPerSecond;
         /// <summary>Messages per second of each outgoing stream, sent as its time base 1/rate.</summary>
-        private static readonly uint[] Rates = { 5, 2, 10, 10, 1, 1, 10 };
+        private static readonly uint[] Rates = { 5, 4, 10, 10, 1, 1, 10 };
         private readonly NetMQSocket _ptzControl;
         /// <summary>The head's pan (0 to 360) and tilt (-90 to 90) in degrees, zoom and focus in percent.</summary>
         private double _pan, _tilt, _zoom, _focus;
@@ -74,8 +74,9 @@ namespace Telviren.Stubs.RecorderServer
         public long BytesPerSecond { get { return Interlocked.Read(ref _bytesPerSecond); } }
 
         /// <summary>
-        /// Every tick: IMU and 100 ms of audio; every second tick a camera image; every ten ticks a
-        /// GGA sentence and a PTZ position.
+        /// Every tick: IMU, a serial sensor reading and 100 ms of audio, and the PTZ commands that
+        /// came in; every second tick a camera image; every ten ticks GGA, GSA and GSV sentences,
+        /// the PTZ head's position and an Arduino trigger count.
         /// </summary>
         private void Publish()
         {
@@ -92,7 +93,10 @@ namespace Telviren.Stubs.RecorderServer
                 }
                 if (tick % 10 == 0)
                 {
-                    Send(1, Nmea(_catalog.Entries[1].Name, Gga(seconds)));
+                    foreach (var sentence in new[] { Gga(seconds) }.Concat(Satellites(seconds)))
+                    {
+                        Send(1, Nmea(_catalog.Entries[1].Name, sentence, seconds));
+                    }
                     Send(4, Head(_catalog.Entries[4].Name));
                     Send(5, Text(_catalog.Entries[5].Name, string.Format(CultureInfo.InvariantCulture, "TRIGGER,{0}", tick / 10)));
                     Interlocked.Exchange(ref _packetsPerSecond, Interlocked.Exchange(ref _packets, 0));
@@ -101,10 +105,6 @@ namespace Telviren.Stubs.RecorderServer
                 var imu = Text(_catalog.Entries[2].Name, string.Format(CultureInfo.InvariantCulture, "IMU,{0:0.000},{1:0.000},{2:0.000},{3:0.00},{4:0.00},{5:0.00}", 0.1 * Math.Sin(seconds), 0.1 * Math.Cos(seconds), 9.81, Math.Sin(seconds), Math.Cos(seconds), (seconds * 10) % 360));
                 imu.Coordinates.Add(new LiveCoordinate { MyType = 100, Geographic = new LiveGeographic { Roll = 10 * Math.Sin(seconds), Pitch = 5 * Math.Cos(seconds), Yaw = (seconds * 10) % 360 } });
                 Send(2, imu);
-                if (tick % 10 == 5)
-                {
-                    Send(1, Nmea(_catalog.Entries[1].Name, Gsv(seconds)));
-                }
                 Send(6, Reading(_catalog.Entries[6].Name, Math.Sin(seconds), Math.Cos(seconds), 9.81 + 0.1 * Math.Sin(3 * seconds)));
                 Send(3, Media(_catalog.Entries[3].Name, Tone(tick), 3, new LiveMediaProperties { CodecId = 0x10000, Audio = new LiveAudioProperties() }));
                 Thread.Sleep(TickMilliseconds);
@@ -154,16 +154,51 @@ namespace Telviren.Stubs.RecorderServer
             return samples;
         }
 
+        private static double Latitude(double seconds) { return 52.0 + 0.001 * Math.Sin(seconds / 60); }
+
+        private static double Longitude(double seconds) { return 5.0 + 0.001 * Math.Cos(seconds / 60); }
+
         /// <summary>A GGA sentence of a position that goes round a small circle.</summary>
         private static string Gga(double seconds)
         {
-            var latitude = 52.0 + 0.001 * Math.Sin(seconds / 60);
-            var longitude = 5.0 + 0.001 * Math.Cos(seconds / 60);
+            var latitude = Latitude(seconds);
+            var longitude = Longitude(seconds);
             var time = DateTime.UtcNow;
-            var body = string.Format(CultureInfo.InvariantCulture, "GPGGA,{0:HHmmss.ff},{1:00}{2:00.0000},N,{3:000}{4:00.0000},E,1,08,0.9,10.0,M,46.9,M,,",
-                time, Math.Floor(latitude), (latitude - Math.Floor(latitude)) * 60, Math.Floor(longitude), (longitude - Math.Floor(longitude)) * 60);
+            return Sentence(string.Format(CultureInfo.InvariantCulture, "GPGGA,{0:HHmmss.ff},{1:00}{2:00.0000},N,{3:000}{4:00.0000},E,1,08,0.9,10.0,M,46.9,M,,",
+                time, Math.Floor(latitude), (latitude - Math.Floor(latitude)) * 60, Math.Floor(longitude), (longitude - Math.Floor(longitude)) * 60));
+        }
+
+        /// <summary>
+        /// A GSA sentence and two GSV sentences: eight satellites whose azimuths turn slowly, and
+        /// whose signal strengths vary.
+        /// </summary>
+        private static IEnumerable<string> Satellites(double seconds)
+        {
+            yield return Sentence("GPGSA,A,3,02,05,09,12,15,18,21,24,,,,,1.8,0.9,1.5");
+            for (int part = 0; part < 2; part++)
+            {
+                var body = string.Format(CultureInfo.InvariantCulture, "GPGSV,2,{0},08", part + 1);
+                for (int i = part * 4; i < part * 4 + 4; i++)
+                {
+                    body += string.Format(CultureInfo.InvariantCulture, ",{0:00},{1:00},{2:000},{3:00}",
+                        2 + 3 * i, 15 + 9 * i, (45 * i + (int)seconds) % 360, 25 + (int)(20 * Math.Abs(Math.Sin(seconds / 10 + i))));
+                }
+                yield return Sentence(body);
+            }
+        }
+
+        private static string Sentence(string body)
+        {
             var checksum = body.Aggregate(0, (sum, c) => sum ^ c);
             return string.Format(CultureInfo.InvariantCulture, "${0}*{1:X2}", body, checksum);
+        }
+
+        /// <summary>An NMEA sentence, as text and as the geographic coordinate that carries it.</summary>
+        private static LiveMessage Nmea(string source, string sentence, double seconds)
+        {
+            var message = Text(source, sentence);
+            message.Coordinates.Add(new LiveCoordinate { MyType = 100, Geographic = new LiveGeographic { Y = Latitude(seconds), X = Longitude(seconds), NMEA = sentence } });
+            return message;
         }
 
         /// <summary>
@@ -217,14 +252,6 @@ namespace Telviren.Stubs.RecorderServer
             return message;
         }
 
-        /// <summary>An NMEA sentence, as text and as the NMEA of a geographic coordinate.</summary>
-        private static LiveMessage Nmea(string source, string sentence)
-        {
-            var message = Text(source, sentence);
-            message.Coordinates.Add(new LiveCoordinate { MyType = 100, Geographic = new LiveGeographic { Nmea = sentence } });
-            return message;
-        }
-
         /// <summary>A three-axis reading (g) of the serial sensor, as a vector of doubles.</summary>
         private static LiveMessage Reading(string source, double x, double y, double z)
         {
@@ -233,19 +260,6 @@ namespace Telviren.Stubs.RecorderServer
             sensor.Values.AddRange(new[] { x, y, z });
             message.Sensors.Add(sensor);
             return message;
-        }
-
-        /// <summary>A GSV sentence of four satellites in view, which move slowly across the sky.</summary>
-        private static string Gsv(double seconds)
-        {
-            var body = new StringBuilder("GPGSV,1,1,04");
-            int[] prn = { 3, 11, 19, 27 };
-            for (int i = 0; i < 4; i++)
-            {
-                body.AppendFormat(CultureInfo.InvariantCulture, ",{0:00},{1:00},{2:000},{3:00}", prn[i], 20 + 15 * i, (int)(90 * i + seconds) % 360, 25 + 6 * i);
-            }
-            var checksum = body.ToString().Aggregate(0, (sum, c) => sum ^ c);
-            return string.Format(CultureInfo.InvariantCulture, "${0}*{1:X2}", body, checksum);
         }
 
         private static LiveMessage Media(string source, byte[] bytes, int mediaCodec, LiveMediaProperties properties)
@@ -278,14 +292,16 @@ namespace Telviren.Stubs.RecorderServer
     // The live encoding: the fields of the SDK's protobuf BaseType (011, ProtocolBuffers) that the
     // stand-in fills, with BaseType's field numbers, so that BaseType reads them:
     //   BaseType   { 1 SourceId: string; 50 Coordinates: [Coordinate]; 60 Data: [Data] }
-    //   Coordinate { 1 MyType (100 Geographic, 101 Time); 100 Geographic { 4 NMEA; 6/7/8 Roll/Pitch/Yaw }; 101 Time { 1 Source (1 Grabber); 2 Stamp: µs since 1970; 30 Format (1 UtcEpoch) } }
+    //   Coordinate { 1 MyType (101 Time); 101 Time { 1 Source (1 Grabber); 2 Stamp: µs since 1970; 30 Format (1 UtcEpoch) } }
+    //              { 1 MyType (100 Geographic); 100 Geographic { 2 Y: latitude; 3 X: longitude; 4 NMEA } } (NMEA messages)
+    //              { 1 MyType (100 Geographic); 100 Geographic { 6 Roll; 7 Pitch; 8 Yaw } } (IMU messages)
     //   Data       { 1 DataId: string; 2 Buffer: bytes; 10 Metadata }
     //   Metadata   { 1 Codec; 100 TimeBase }
     //   Codec      { 1 MajorType (2 TEXT, 3 MEDIA); 21 MediaCodec (2 VIDEO, 3 AUDIO); 22 TextEncoding (2 ASCII); 30 Properties }
     //   Properties { 1 MyType (200 MEDIA); 200 Media { 201 CodecId (FFmpeg's: 7 MJPEG, 0x10000 PCM S16LE);
     //                300 Video { 301 PixelFormat (12 YUVJ420P); 302/305 Width; 303/306 Height; 304 IsKeyFrame };
     //                400 Audio { 401 SampleRate; 402 Channels } } }
-    // Buffer holds a JPEG (camera), an NMEA sentence (GGA or GSV), "IMU,ax,ay,az,gx,gy,gz", 16-bit
+    // Buffer holds a JPEG (camera), an NMEA sentence (GGA, GSA or GSV), "IMU,ax,ay,az,gx,gy,gz", 16-bit
     // mono PCM at 8000 Hz (audio), "PTZ,pan,tilt,zoom" (with the head's position as a PTZ command,
     // 70 Commands) or "TRIGGER,n" (Arduino); the serial sensor's readings are 100 Sensors.
     [ProtoContract(Name = "BaseType")]
@@ -427,12 +443,18 @@ namespace Telviren.Stubs.RecorderServer
         public LiveTime Time { get; set; }
     }
 
-    /// <summary>Geographic { 4 NMEA; 6 Roll; 7 Pitch; 8 Yaw }: a GPS receiver's sentence or the IMU's attitude in degrees.</summary>
+    /// <summary>A position (WGS 84 degrees) and the NMEA sentence it was read from, or the IMU's attitude in degrees.</summary>
     [ProtoContract(Name = "Geographic")]
     internal class LiveGeographic
     {
+        [ProtoMember(2)]
+        public double Y { get; set; }
+
+        [ProtoMember(3)]
+        public double X { get; set; }
+
         [ProtoMember(4)]
-        public string Nmea { get; set; }
+        public string NMEA { get; set; }
 
         [ProtoMember(6)]
         public double? Roll { get; set; }
