@@ -195,7 +195,7 @@ namespace Telviren.MovieMaker.Core
 
         protected virtual void saveAsImage(IExportMethodContext context, int index, int frameNr, string choosenFileLocation, string streamName, List<string> selectedStreams, string format)
         {
-            string folder = choosenFileLocation + "\\" +  context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path.Substring(context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path.LastIndexOf('\\') + 1) + "\\" + streamName;
+            string folder = Path.Combine(choosenFileLocation, Path.GetFileName(context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path), streamName);
             if (!Directory.Exists(folder))
                 Directory.CreateDirectory(folder);
 
@@ -225,11 +225,11 @@ namespace Telviren.MovieMaker.Core
                         string filename = "frame_" + frameNr + "_" + ladyId + "_" + frameImage.Device + "." + format.ToLower();
                         if (format == "BMP")
                         {
-                            bitmap.Save(folder + (subFolder ? "\\" + ladyId : "")  + "\\" + filename, ImageFormat.Bmp);
+                            bitmap.Save(Path.Combine(folder, subFolder ? ladyId.ToString() : "", filename), ImageFormat.Bmp);
                         }
                         else if (format == "PNG")
                         {
-                            bitmap.Save(folder + (subFolder ? "\\" + ladyId : "")  + "\\" + filename, ImageFormat.Png);
+                            bitmap.Save(Path.Combine(folder, subFolder ? ladyId.ToString() : "", filename), ImageFormat.Png);
                         }
 
                         ladyId++;
@@ -380,7 +380,7 @@ namespace Telviren.MovieMaker.Core
         {
             FramesDataSetCreator creator = context.Creator;
 
-            string folder = choosenFileLocation + "\\" + context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path.Substring(context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path.LastIndexOf('\\') + 1) + "\\" + streamName;
+            string folder = Path.Combine(choosenFileLocation, Path.GetFileName(context.Recordings[context.ExportWorker.RecordingIndex].RecordingInfo.Path), streamName);
             if (!Directory.Exists(folder))
                 Directory.CreateDirectory(folder);
 
@@ -399,7 +399,7 @@ namespace Telviren.MovieMaker.Core
 
                         Rectangle rect = new Rectangle(0, 0, posImage.Width, posImage.Height);
                         BitmapData bitmapData = posImage.LockBits(rect, ImageLockMode.ReadOnly, posImage.PixelFormat);
-                        System.Windows.Media.PixelFormat pixelFormat = ConvertBmpPixelFormat(posImage.PixelFormat);
+                        System.Windows.Media.PixelFormat pixelFormat = (System.Windows.Media.PixelFormat)ConvertBmpPixelFormat(posImage.PixelFormat);
                         BitmapSource source = BitmapSource.Create(posImage.Width, posImage.Height, posImage.HorizontalResolution, posImage.VerticalResolution, pixelFormat, null, bitmapData.Scan0, bitmapData.Stride * posImage.Height, bitmapData.Stride);
                         posImage.UnlockBits(bitmapData);
 
@@ -426,7 +426,9 @@ namespace Telviren.MovieMaker.Core
             }
         }
 
-        private static System.Windows.Media.PixelFormat ConvertBmpPixelFormat(PixelFormat pixelformat)
+        // Returns a System.Windows.Media.PixelFormat, boxed: a WPF type in a signature stops the
+        // plug-in scan (MEF reflects every member) where WPF is missing, as under Mono.
+        private static object ConvertBmpPixelFormat(PixelFormat pixelformat)
         {
             System.Windows.Media.PixelFormat pixelFormats = System.Windows.Media.PixelFormats.Default;
 
@@ -479,7 +481,7 @@ namespace Telviren.MovieMaker.Core
 
             if (isMovie)
             {
-                dir = dir.Substring(0, dir.LastIndexOf("\\"));
+                dir = Path.GetDirectoryName(dir);
             }
 
             if (fromIndex < 0)
@@ -541,7 +543,7 @@ namespace Telviren.MovieMaker.Core
             bool utm = context.ExportUtm;
             if (isMovie)
             {
-                dir = dir.Substring(0, dir.LastIndexOf("\\"));
+                dir = Path.GetDirectoryName(dir);
             }
 
             List<IFrame> framesInRecording = context.Recordings[context.ExportWorker.RecordingIndex].Frames.ToList<IFrame>();

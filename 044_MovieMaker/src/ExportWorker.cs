@@ -174,9 +174,7 @@ namespace MovieMaker
                 RecordingIndex = getRecordingIndex(index, _recordings);
                 // The snapshot folder is the chosen folder plus the last path segment of the
                 // recording's path, so each recording gets its own subfolder.
-                _snapshotLocation = frm.SelectedPath + "\\" +
-                                    _recordings[RecordingIndex].RecordingInfo.Path.Substring(
-                                        _recordings[RecordingIndex].RecordingInfo.Path.LastIndexOf('\\') + 1);
+                _snapshotLocation = Path.Combine(frm.SelectedPath, Path.GetFileName(_recordings[RecordingIndex].RecordingInfo.Path));
                 if (!Directory.Exists(_snapshotLocation))
                 {
                     Directory.CreateDirectory(_snapshotLocation);
@@ -366,7 +364,7 @@ namespace MovieMaker
                 {
                     name = _snapshotName + i + ".jpg";
                 }
-                bitmap.Save(dirName + "\\" + name, jgpEncoder, lencoderParams);
+                bitmap.Save(Path.Combine(dirName, name), jgpEncoder, lencoderParams);
                 i++;
                 bitmap.Dispose();
                 image.Dispose();
@@ -454,7 +452,7 @@ namespace MovieMaker
                                     {
                                         name = _snapshotName + i + ".jpg";
                                     }
-                                    bitmap.Save(dirname + "\\" + name, jgpEncoder, lencoderParams);
+                                    bitmap.Save(Path.Combine(dirname, name), jgpEncoder, lencoderParams);
                                     bitmap.Dispose();
                                     i++;
                                 }

@@ -38,7 +38,8 @@ using MovieMaker.Properties;
 using OpenTK;
 using Telviren.SDK.Views.Window;
 
-using StreamInfo = Telviren.MovieMaker.Streams.StreamInfo;
+using StreamInfo = MovieMaker.StreamInfo;
+using Recording = Telviren.SDK.Data.Entities.Recording;
 
 namespace MovieMaker
 {
@@ -207,7 +208,7 @@ namespace MovieMaker
 
         public void Exit()
         {
-            RequestState(ProgramState.Dispose);
+            RequestState(ProgramState.DISPOSING);
         }
 
         public CameraServerConfiguration getCameraConfiguration()
@@ -278,7 +279,7 @@ namespace MovieMaker
                 }
 
                 streamsTab.setTickValue(_frameIndex);
-                OnFrameChanged(new FrameChangedEventArgs(frameNr, frameIndex));
+                OnFrameChanged(new FrameChangedEventArgs(_frameIndex, frameIndex));
 
                 var gpsLatitude = _recordings[recordingIndex].Frames[frameIndex].Latitude;
                 var gpsLongitude = _recordings[recordingIndex].Frames[frameIndex].Longitude;
@@ -312,28 +313,36 @@ namespace MovieMaker
         
         public void gotoNextFrame()
         {
-            Coordinate coordinateNew = new Coordinate(_recording.Frames[_frameIndex].Longitude, _recording.Frames[_frameIndex].Latitude);
+            // _frameIndex runs over all open recordings; GotoFrame moves it when it shows the frame.
+            var next = _frameIndex;
+            Func<int, Coordinate> coordinateAt = index =>
+            {
+                var recordingIndex = getRecordingIndex(index);
+                var frame = _recordings[recordingIndex].Frames[index - _recordings.Take(recordingIndex).Sum(x => x.Frames.Count)];
+                return new Coordinate(frame.Longitude, frame.Latitude);
+            };
+            Coordinate coordinateNew = coordinateAt(next);
 
             if (_skipEveryXMeter > 0)
             {
                 while (WGS84Utilities.DistanceBetweenPointsInMeters(coordinateNew, _previousCoordinate) < _skipEveryXMeter)
                 {
-                    _frameIndex++;
-                    if (_frameIndex >= _recording.Frames.Count)
+                    next++;
+                    if (next >= _totalFrames)
                     {
-                        _frameIndex = _recording.Frames.Count - 1;
+                        next = _totalFrames - 1;
                         break;
                     }
-                    coordinateNew = new Coordinate(_recording.Frames[_frameIndex].Longitude, _recording.Frames[_frameIndex].Latitude);
+                    coordinateNew = coordinateAt(next);
                 }
 
             }
             else
             {
-                _frameIndex++;
+                next++;
             }
 
-            GotoFrame(_frameIndex);
+            GotoFrame(next);
         }
 
         public void mapTab_clickedMarker(object sender, EventArgs e)
@@ -368,7 +377,7 @@ namespace MovieMaker
                     // Add this recording to _recordingInfos and set the state to OpenRecordings
                     // this tells the program to open up all the recordings in _recordingInfos
                     _recordingInfos.Add(directory);
-                    RequestState(ProgramState.OpenRecordings);
+                    RequestState(ProgramState.OPEN_RECORDINGS);
                 }
                 else
                 {
@@ -443,32 +452,32 @@ namespace MovieMaker
                         desiredState = _state;
                         switch (_state)
                         {
-                            case ProgramState.Ready:
+                            case ProgramState.READY:
                                 desiredState = StateReady();
                                 break;
-                            case ProgramState.OpenRecording:
+                            case ProgramState.OPENING_RECORDING:
                                 desiredState = StateOpeningRecording();
                                 break;
-                            case ProgramState.OpenRecordings:
+                            case ProgramState.OPEN_RECORDINGS:
                                 desiredState = StateOpenRecordings();
                                 break;
-                            case ProgramState.OpenRecordingsReady:
+                            case ProgramState.OPEN_RECORDINGS_READY:
                                 desiredState = StateOpenRecordingsReady();
                                 break;
-                            case ProgramState.WorkerIsOpeningRecording:
+                            case ProgramState.WORKER_IS_OPENING_RECORDING:
                                 desiredState = StateWorkerIsOpeningRecording();
                                 break;
-                            case ProgramState.WorkerIsClosingRecording:
+                            case ProgramState.WORKER_IS_CLOSING_RECORDING:
                                 desiredState = StateWorkerIsClosingRecording();
                                 break;
-                            case ProgramState.Dispose:
+                            case ProgramState.DISPOSING:
                                 desiredState = StateDisposing();
                                 break;
-                            case ProgramState.ImportBusy:
-                                desiredState = ProgramState.ImportDone;
+                            case ProgramState.WORKER_IMPORT:
+                                desiredState = ProgramState.WORKER_IS_IMPORTING;
                                 break;
-                            case ProgramState.ImportReady:
-                                desiredState = ProgramState.Ready;
+                            case ProgramState.WORKER_IMPORT_READY:
+                                desiredState = ProgramState.READY;
                                 break;
                             default:
                                 break;
@@ -514,7 +523,14 @@ namespace MovieMaker
             base.CreateHandle();
 
 			// Create an offscreen window to make the program do OpenGL calls in...
-            _offScreenWindow.CreateHandle(Handle);
+            try
+            {
+                _offScreenWindow.CreateHandle(Handle);
+            }
+            catch (InvalidCastException)
+            {
+                // OpenTK makes the SDK's GL contexts for Win32 windows only; elsewhere the window has none.
+            }
         }
 
         protected override void DestroyHandle()
@@ -563,7 +579,7 @@ namespace MovieMaker
                 {
                     if (!_infos[i].IsImage)
                     {
-                        _audioDecoder = new AudioDecoder(_infos[i], _recording, _contentsProvider);
+                        _audioDecoder = new AudioDecoder(_infos[i], _recordings, _contentsProvider);
                         break; //only one audiodecoder per context
                     }
                 }
@@ -607,7 +623,7 @@ namespace MovieMaker
 
         private void _importWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            RequestState(ProgramState.ImportBusy);
+            RequestState(ProgramState.WORKER_IMPORT);
 			ImportJob job = (ImportJob)e.Argument;
 
 			var context = new ImportMethodContext();
@@ -623,7 +639,7 @@ namespace MovieMaker
 
         private void _importWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            RequestState(ProgramState.ImportReady);
+            RequestState(ProgramState.WORKER_IMPORT_READY);
             progressWindow.CloseWindow();
             progressWindow = null;
 
@@ -646,6 +662,9 @@ namespace MovieMaker
                 _recording = new Recording(_selectedPath);
             }
 
+           _recording.FrameGenerationProgress += _recording_FrameGenerationProgress;
+           _recording.FrameLoadingProgress += _recording_FrameLoadingProgress;
+
             if (_recording.Frames == null || _recording.Frames.Count <= 0)
             {
                 if (AllowPopup) {
@@ -653,8 +672,6 @@ namespace MovieMaker
                         MessageBoxIcon.Hand);
                 }
             }
-           _recording.FrameGenerationProgress += _recording_FrameGenerationProgress;
-           _recording.FrameLoadingProgress += _recording_FrameLoadingProgress;
         }
 
         private void _openRecordingWorker_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
@@ -679,7 +696,7 @@ namespace MovieMaker
                 for (int i = 0; i < fileNames.Length; i++)
                 {
                     //only add files with the right extention
-                    string filename = fileNames[i].Substring(fileNames[i].LastIndexOf('\\') + 1);
+                    string filename = Path.GetFileName(fileNames[i]);
                     if (filename.EndsWith("hsf"))
                     {
                         SetupFileEntry entry = new SetupFileEntry(viewsDirectory, filename);
@@ -723,8 +740,8 @@ namespace MovieMaker
 
         private void _saveRecordingWorker_DoWork(object sender, DoWorkEventArgs e)
         {
-            var folder = _saveRecordingAs.Substring(0, _saveRecordingAs.LastIndexOf("\\"));
-            var name = _saveRecordingAs.Substring(_saveRecordingAs.LastIndexOf("\\") + 1);
+            var folder = Path.GetDirectoryName(_saveRecordingAs);
+            var name = Path.GetFileName(_saveRecordingAs);
             var newRecording = new RecordingWriter(folder, name);
             var numberOfFrames = 0;
             var i = 0;
@@ -762,7 +779,7 @@ namespace MovieMaker
             toolStripSaveRecording.Enabled = true;
             progressWindow.CloseWindow();
             progressWindow = null;
-            RequestState(ProgramState.Ready);
+            RequestState(ProgramState.READY);
         }
 
 
@@ -783,7 +800,7 @@ namespace MovieMaker
 
             mem.save();
 
-			if (_state != ProgramState.Dispose)
+			if (_state != ProgramState.DISPOSING)
 			{
 				// Set GUI's back to normal
 
@@ -1057,7 +1074,7 @@ namespace MovieMaker
         private void MainForm_FormClosing(object sender, FormClosingEventArgs e)
         {
             e.Cancel = true;
-            RequestState(ProgramState.Dispose);
+            RequestState(ProgramState.DISPOSING);
         }
 
         private void MainForm_Load(object sender, EventArgs e)
@@ -1091,7 +1108,7 @@ namespace MovieMaker
 
         private void MainForm_ProgramStateChanged(object sender, IProgramStateChangedEventArgs args)
         {
-            if (args.State == ProgramState.Disposed)
+            if (args.State == ProgramState.DISPOSED)
             {
                 this._offScreenWindow.Dispose();
                 this._contentsWorker.Dispose();
@@ -1240,7 +1257,7 @@ namespace MovieMaker
 
         private void quitToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            RequestState(ProgramState.Dispose);
+            RequestState(ProgramState.DISPOSING);
         }
 
         private void removeKeyFrameToolStripMenuItem_Click(object sender, EventArgs e)
@@ -1418,11 +1435,11 @@ namespace MovieMaker
                 _timer.Dispose();
                 _timer = null;
                 closeRecording();
-                return ProgramState.Disposed;
+                return ProgramState.DISPOSED;
             }
             else
             {
-                return ProgramState.Dispose;
+                return ProgramState.DISPOSING;
             }
         }
 
@@ -1436,13 +1453,13 @@ namespace MovieMaker
                     _openRecordingWorker.RunWorkerAsync();
                     progressWindow = new ProgressWindow(false);
                     progressWindow.ShowDialog();
-                    return ProgramState.WorkerIsOpeningRecording;
+                    return ProgramState.WORKER_IS_OPENING_RECORDING;
                 }
                 else
                 {
                     MessageBox.Show(this, "The selected folder is not a valid Telviren Recording (" + _recordingInfos[_recordingIndex].FullName + ")", "Not a Recording", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                     _recordingInfos.RemoveAt(_recordingIndex);
-                    return ProgramState.OpenRecordings;
+                    return ProgramState.OPEN_RECORDINGS;
                 }
             }
             else
@@ -1453,11 +1470,11 @@ namespace MovieMaker
 
         private ProgramState StateOpenRecordings()
         {
-            //Open all recordings that are scheduled to be opened. Continue to ProgramState.OpenRecordingsReady when complete
+            //Open all recordings that are scheduled to be opened. Continue to ProgramState.OPEN_RECORDINGS_READY when complete
             if (++_recordingIndex >= _recordingInfos.Count)
             {
                 _recordingIndex = 0;
-                return ProgramState.OpenRecordingsReady;
+                return ProgramState.OPEN_RECORDINGS_READY;
             }
             else
             {
@@ -1466,7 +1483,7 @@ namespace MovieMaker
                     createForms();
 
                 }
-                return ProgramState.OpenRecording;
+                return ProgramState.OPENING_RECORDING;
             }
         }
 
@@ -1482,14 +1499,14 @@ namespace MovieMaker
                 _createStreamBarsWorker.RunWorkerAsync();
             }
 
-            return ProgramState.Ready;
+            return ProgramState.READY;
         }
 
         private ProgramState StateReady()
         {
             if (_playing && _recordings.Count != 0)
             {
-                GotoFrame(_frameIndex + 1);
+                gotoNextFrame();
             }
 
             return _state;
@@ -1500,11 +1517,11 @@ namespace MovieMaker
             if (!_contentsWorker.IsBusy)
             {
                 closeRecording();
-                return ProgramState.Ready;
+                return ProgramState.READY;
             }
             else
             {
-                return ProgramState.WorkerIsClosingRecording;
+                return ProgramState.WORKER_IS_CLOSING_RECORDING;
             }
         }
 
@@ -1515,7 +1532,7 @@ namespace MovieMaker
                 return _state;
             }
 
-            return ProgramState.OpenRecordings;
+            return ProgramState.OPEN_RECORDINGS;
         }
 
         private void createForms()
@@ -1532,7 +1549,14 @@ namespace MovieMaker
             frameViewerControl1.FieldOfViewChanged += OnFieldOfViewChanged;
             frameViewerControl1.ViewDirectionChanged += OnViewDirectionChanged;
 
-            this.splitContainer2.Panel2.Controls.Add(this.frameViewerControl1);
+            try
+            {
+                this.splitContainer2.Panel2.Controls.Add(this.frameViewerControl1);
+            }
+            catch (InvalidCastException)
+            {
+                // The viewer's GL context, too, is made for Win32 windows only.
+            }
 
             mapTab = new MapTab();
             mapTab.BackColor = Color.FromArgb(32, 48, 64);
@@ -1776,7 +1800,7 @@ namespace MovieMaker
                             {
                                 var tempAudioCollection = tempcollection.Audio;
                                 foreach(var audioImage in tempAudioCollection){
-                                    var info = new StreamInfo(r, i, streamName, tempFrameStamps.Count);
+                                    var info = new StreamInfo(r, i, streamName, length);
                                     info.Frames[f + j] = nrOfCamsOnFirstStream;
                                     _infos.Add(info);
 
@@ -1832,6 +1856,8 @@ namespace MovieMaker
                 }
                 j += _recordings[r].Frames.Count;
             }
+            // The frames were flagged in place; setting the list again counts them for the Info tab.
+            _infos.ForEach(x => x.Frames = x.Frames);
 
             {
                 var dirInfo = new DirectoryInfo(_selectedPath);
@@ -2083,7 +2109,7 @@ namespace MovieMaker
             _playing = false;
             toolStripPlay.Image = Resources.media_play_green;
 
-            if (_recordings.Count != 0 && _state != ProgramState.Dispose)
+            if (_recordings.Count != 0 && _state != ProgramState.DISPOSING)
             {
                 GotoFrame(0);
             }
