@@ -1,372 +1,287 @@
 using System;
 using System.Collections.Generic;
-using System.Diagnostics;
+using System.Drawing;
 using System.IO;
-using System.IO.MemoryMappedFiles;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
-using CommandLine;
-using ProtoBuf;
 using Telviren.Recorder.ControlMessages;
-using Telviren.Recorder.Frontend.Application;
-using Telviren.Recorder.Frontend.Core;
-using Telviren.Recorder.Frontend.Core.Controls;
+using Telviren.Recorder.Frontend.Core.Streams;
 using Telviren.Recorder.Frontend.Interfaces;
+using Telviren.Recorder.Frontend.Interfaces.Configuration;
+using Telviren.Recorder.Frontend.Tabs;
+using Telviren.Recorder.Frontend.Tabs.Configuration;
 using Telviren.SDK.Recorder.Interfaces;
+using Telviren.SDK.Recorder.Interfaces.Enumerations;
+using Telviren.SDK.Recorder.Interfaces.EventArgs;
 using Telviren.SDK.Recorder.Networking;
+using Telviren.SDK.Utils.OpenGL;
 using Xunit;
-using Application = Telviren.Recorder.Frontend.Application.Application;
 using Server = Telviren.Stubs.RecorderServer.RecorderServer;
+using Size = System.Drawing.Size;
+using Point = System.Drawing.Point;
 
 namespace Telviren.Tests
 {
     /// <summary>
-    /// The Recorder Frontend's tab plug-ins, each made by its factory for the application that the
-    /// frontend composes, against the stand-in recorder with a pipeline of every kind of grabber
-    /// and component. The plug-ins are loaded from the frontend's folder (out/RecorderFrontend),
-    /// not copied here, so that the frontend tests' catalog keeps its own tabs.
+    /// The Recorder Frontend's Pipeline, Live streams, Map and Settings tabs (021) against the
+    /// stand-in recorder, each made by its factory or composed as the program composes it.
     /// </summary>
     public class RecorderFrontendTabsTests : IDisposable
     {
-        private static readonly string PluginFolder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(RecorderFrontendTabsTests).Assembly.Location), "../../../../out/RecorderFrontend"));
-
-        static RecorderFrontendTabsTests()
-        {
-            AppDomain.CurrentDomain.AssemblyResolve += (s, e) =>
-            {
-                var path = Path.Combine(PluginFolder, new AssemblyName(e.Name).Name + ".dll");
-                return File.Exists(path) ? Assembly.LoadFrom(path) : null;
-            };
-        }
-
-        private readonly string _folder = Path.Combine(Path.GetTempPath(), "frontend-tabs-" + Guid.NewGuid().ToString("N"));
+        private readonly string _folder = Path.Combine(Path.GetTempPath(), "frontend-" + Guid.NewGuid().ToString("N"), "Data");
+        private readonly int _port = RecorderClientTests.FreePorts();
         private readonly Server _server;
         private readonly RecorderClient _client = new RecorderClient();
-        private Application _application;
-        private ITab _tab;
-        private readonly int _port = RecorderClientTests.FreePorts();
-        private readonly Form _form = new Form { Width = 1000, Height = 700 };
+        private readonly TestApplication _application;
 
         public RecorderFrontendTabsTests()
         {
             _server = new Server(_port, _folder);
             _server.Start();
+            _application = new TestApplication(_client);
         }
 
         public void Dispose()
         {
-            // What the frontend stops when its window closes, then the tab.
-            foreach (var service in _application?.Services ?? new IService[0])
-            {
-                service.Dispose();
-            }
-            _application?.StreamsManager.Dispose();
-            _tab?.TabControl.Dispose();
-            _tab?.BottomBarControl?.Dispose();
-            _form.Dispose();
+            _application.StreamsManager.Dispose();
             _client.Dispose();
             _server.Dispose();
-            Directory.Delete(_folder, true);
+            Directory.Delete(Path.GetDirectoryName(_folder), true);
+        }
+
+        [Fact]
+        public void PipelineTabLaysOutTheRecordersPipelineAndDrawsItsConnections()
+        {
+            SendPipeline(false);
+            var tab = ((ITabFactory)new PipelineTabFactory()).CreateTab(_application);
+            var control = Find<PipelineControl>(tab.TabControl);
+            Connect();
+
+            // The camera's reader draws no box of its own: its arrow starts at the camera's box.
+            Until(() => control.Controls.Count == 2);
+            Assert.Equal(new[] { new Rectangle(40, 60, 90, 90), new Rectangle(260, 60, 90, 90) }, control.Controls.Cast<Control>().Select(x => x.Bounds));
+
+            using (var bitmap = new Bitmap(control.Width, control.Height))
+            {
+                control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, control.Size));
+                // The arrow runs from the camera's right side (130, 105) to the delay's left side.
+                Assert.Equal(Color.LightGray.ToArgb(), bitmap.GetPixel(190, 105).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(190, 130).ToArgb());
+            }
+        }
+
+        [Fact]
+        public void LiveStreamsTabHandsTheStandInCamerasFramesToItsViewer()
+        {
+            var tab = ((ITabFactory)new CameraStreamsTabFactory()).CreateTab(_application);
+            var viewer = Find<CameraViewControl>(tab.TabControl);
+            var window = (Telviren.SDK.Window.CameraWindow)typeof(CameraViewControl).GetField("_cameraWindow", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(viewer);
+            Connect();
+
+            // No GL context draws them here, so the decoded frames wait in the window's queue.
+            Until(() => window[true].Count > 0);
+            Assert.Equal(320, window[true][0].Width);
+        }
+
+        [Fact]
+        public void MapServiceStartsRecordingInAnAreaAndStopsWhenThePositionLeavesIt()
+        {
+            SendPipeline(true);
+            var service = new MapService(_application.Settings, _client, _application.StreamsManager);
+            service.Initialize();
+            var areas = (System.Collections.ObjectModel.ObservableCollection<MapPolygon>)typeof(MapService).GetProperty("RecordingAreas", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(service);
+            // The stand-in's receiver goes round 52.0 N 5.0 E within 0.001°.
+            var area = new MapPolygon(new List<GMap.NET.PointLatLng> { new GMap.NET.PointLatLng(51.99, 4.99), new GMap.NET.PointLatLng(52.01, 4.99), new GMap.NET.PointLatLng(52.01, 5.01), new GMap.NET.PointLatLng(51.99, 5.01) }, "area");
+            typeof(MapPolygon.PolygonData).GetProperty("RecordingName").SetValue(area.Data, "Inside");
+            typeof(MapPolygon.PolygonData).GetProperty("Behaviour").SetValue(area.Data, RecordingBehaviour.IncludeArea);
+            areas.Add(area);
+            Connect();
+
+            Until(() => State().RecordingState == RecordingState.Recording);
+            Assert.Equal("Inside", RecordingName());
+
+            areas.Clear();
+            Until(() => State().RecordingState == RecordingState.Stopped);
+            Assert.Equal("Survey", RecordingName());
+        }
+
+        [Fact]
+        public void SettingsTabWalksToTheRecordingLocationAndCreatesAFolderThere()
+        {
+            Directory.CreateDirectory(Path.Combine(_folder, "Day 1"));
+            SendPipeline(false);
+            var tab = ((ITabFactory)new SettingsTabFactory()).CreateTab(_application);
+            using (var form = new Form())
+            {
+                form.Controls.Add(tab.TabControl);
+                form.Show();
+                var tree = Find<TreeView>(tab.TabControl);
+                Connect();
+
+                // The writer records at Data/Day 1: the tree is listed level by level down to it.
+                Until(() => tree.SelectedNode != null && tree.SelectedNode.Text == "Day 1");
+                Assert.Equal("Survey", ((SettingsTab)tab.TabControl).RecordingName);
+
+                // A new folder is named in the tree's label editor under the selected folder.
+                ((SettingsTab)tab.TabControl).ShowCreateNewFolderInterface();
+                Until(() => tree.SelectedNode.Nodes.Count == 1);
+                typeof(SettingsTab).GetMethod("treeView1_AfterLabelEdit", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .Invoke(tab.TabControl, new object[] { tree, new NodeLabelEditEventArgs(tree.SelectedNode.Nodes[0], "Run 2") });
+                Until(() => tree.SelectedNode != null && tree.SelectedNode.Text == "Run 2");
+                Assert.True(Directory.Exists(Path.Combine(_folder, "Day 1", "Run 2")));
+            }
         }
 
         /// <summary>
-        /// Starts the recorder's pipeline, composes the frontend with the tab's plug-in (as its "-p"
-        /// option), makes the tab, shows it (or only its button bar), then connects, as the
-        /// frontend does.
+        /// A camera and its reader, a delay and a file writer recording at Data/Day 1, laid out
+        /// as the Pipeline Builder saves them; started when asked.
         /// </summary>
-        private ITab Show(Func<ITabFactory> create, bool showView = true)
-        {
-            using (var recorder = new RecorderClient())
-            {
-                recorder.Connect("127.0.0.1", _port);
-                var running = false;
-                recorder.StartCompleted += (s, e) => running = true;
-                recorder.SendPipelineToRecorder(Pipeline(), null);
-                recorder.StartPipelineAsync();
-                WaitFor(() => running);
-            }
-            var factory = create();
-            var options = new Options();
-            new Parser().ParseArguments(new string[0], options);
-            var plugin = factory.GetType().Assembly.Location;
-            options.PluginAssemblies = plugin.StartsWith(PluginFolder) ? new[] { plugin } : new string[0];
-            var compositionManager = new CompositionManager(options);
-            IRecorderClient client = _client;
-            compositionManager.InjectInstance(client);
-            _application = compositionManager.GetInstanceOf<Application>();
-            var tab = _tab = factory.CreateTab(_application);
-            tab.Factory = factory;
-            var shown = showView ? tab.TabControl : tab.BottomBarControl;
-            shown.Dock = DockStyle.Fill;
-            _form.Controls.Add(shown);
-            _form.Tag = tab;
-            _form.Show();
-            var connected = false;
-            _client.Connected += (s, e) => connected = true;
-            _client.Connect("127.0.0.1", _port);
-            WaitFor(() => connected);
-            return tab;
-        }
-
-        /// <summary>A pipeline of every kind of grabber, three delays in two groups and a rotation.</summary>
-        private static Pipeline Pipeline()
+        private void SendPipeline(bool start)
         {
             var pipeline = new Pipeline { RecordingSettings = new RecordingSettings { Name = "Survey" } };
-            foreach (var type in new[] { "Camera", "NMEA", "IMU", "Audio", "PTZ", "Arduino", "Serial-Sensor" })
-                pipeline.Grabbers.Add(new GrabberDefinition { Name = type + " 1", GrabberType = type });
-            foreach (var action in new[] { "Start of road", "Obstacle" })
+            pipeline.Grabbers.Add(new GrabberDefinition { Name = "Camera 1", GrabberType = "Camera", Layout = Layout(40, 60) });
+            pipeline.RecordingSettings.PipelineComponents.Add(Component(1, "GrabberReader", Layout(40, 60), "GrabberName", "Camera 1"));
+            pipeline.RecordingSettings.PipelineComponents.Add(Component(2, "Delay", Layout(260, 60), "Delay", "0"));
+            var writer = Component(3, "FileWriter", null, "RecordingLocationId", "disk");
+            writer.Properties.Add(Component(0, "", null, "RecordingLocation", "Data/Day 1").Properties[0]);
+            pipeline.RecordingSettings.PipelineComponents.Add(writer);
+            pipeline.RecordingSettings.PipelineComponentConnections.Add(new PipelineComponentConnection { FromId = 1, ToId = 2, ConnectionLayoutInformation = new ConnectionLayoutInformation { SourceConnector = "2", SinkConnector = "0" } });
+
+            using (var client = new RecorderClient())
             {
-                var grabber = new GrabberDefinition { Name = action, GrabberType = "Action" };
-                grabber.Properties.Add(Component(0, "", "", "Trigger", "0").Properties[0]);
-                pipeline.Grabbers.Add(grabber);
+                var done = new TaskCompletionSource<Exception>();
+                client.Connected += (s, e) => client.SendPipelineToRecorder(pipeline, null);
+                client.SendPipelineToRecorderCompleted += (s, e) =>
+                {
+                    if (start && e.Error == null)
+                        client.StartPipelineAsync();
+                    else
+                        done.TrySetResult(e.Error);
+                };
+                client.StartCompleted += (s, e) => done.TrySetResult(e.Error);
+                client.Connect("127.0.0.1", _port);
+                Assert.True(done.Task.Wait(TimeSpan.FromSeconds(10)), "no reply in time");
+                Assert.Null(done.Task.Result);
             }
-            var id = 1;
-            foreach (var delay in new[] { "A 1 500", "B 1 500", "C 2 1500" }.Select(x => x.Split(' ')))
-                pipeline.RecordingSettings.PipelineComponents.Add(Component(id++, "Delay", "Delay " + delay[0], "Group", delay[1], "Delay", delay[2]));
-            pipeline.RecordingSettings.PipelineComponents.Add(Component(id, "TransformOrientation", "Transform IMU", "Rotate-Z", "90", "Invert-X", "1"));
-            return pipeline;
         }
 
-        private static PipelineComponentDefinition Component(int id, string type, string name, params string[] values)
+        private static LayoutInformation Layout(int x, int y)
         {
-            var component = new PipelineComponentDefinition { Id = id, ComponentType = type, Name = name };
-            for (int i = 0; i < values.Length; i += 2)
-            {
-                var property = new Property { Key = values[i] };
-                property.Values.Add(new Telviren.Recorder.ControlMessages.PropertyValue { StringValue = values[i + 1] });
-                component.Properties.Add(property);
-            }
+            return new LayoutInformation { Location = new Telviren.Recorder.ControlMessages.Point { X = x, Y = y }, Size = new Telviren.Recorder.ControlMessages.Size { Width = 90, Height = 90 } };
+        }
+
+        private static PipelineComponentDefinition Component(int id, string type, LayoutInformation layout, string key, string value)
+        {
+            var component = new PipelineComponentDefinition { Id = id, ComponentType = type, Name = type + " " + id, Layout = layout };
+            var property = new Property { Key = key };
+            property.Values.Add(new PropertyValue { StringValue = value });
+            component.Properties.Add(property);
             return component;
         }
 
-        /// <summary>The value that the recorder holds for a grabber's or component's property.</summary>
-        private string Value(string name, string property, bool component)
+        private void Connect()
         {
-            string value = null;
-            if (component)
-            {
-                _client.GetComponentPropertyValuesCompleted += (s, e) => { if (e.ComponentName == name) value = (string)e.PropertyValues[property][0]; };
-                _client.GetComponentPropertyValuesAsync(name);
-            }
-            else
-            {
-                _client.GetGrabberPropertyValuesCompleted += (s, e) => { if (e.GrabberName == name) value = (string)e.PropertyValues[property][0]; };
-                _client.GetGrabberPropertyValuesAsync(name);
-            }
-            WaitFor(() => value != null);
-            return value;
+            _client.Connect("127.0.0.1", _port);
         }
 
-        private static IEnumerable<T> All<T>(Control root)
+        private IGetPipelineStateCompletedEventArgs State()
         {
-            foreach (Control child in root.Controls)
-            {
-                if (child is T) yield return (T)(object)child;
-                foreach (var item in All<T>(child)) yield return item;
-            }
+            var state = new TaskCompletionSource<IGetPipelineStateCompletedEventArgs>();
+            GenericEventHandler<IGetPipelineStateCompletedEventArgs> handler = (s, e) => state.TrySetResult(e);
+            _client.GetPipelineStateCompleted += handler;
+            _client.GetPipelineStateAsync();
+            state.Task.Wait(TimeSpan.FromSeconds(5));
+            _client.GetPipelineStateCompleted -= handler;
+            return state.Task.Result;
         }
 
-        private static object Field(object owner, string name)
+        private string RecordingName()
         {
-            return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(owner);
+            var name = new TaskCompletionSource<string>();
+            GenericEventHandler<IGetRecordingNameCompletedEventArgs> handler = (s, e) => name.TrySetResult(e.RecordingName);
+            _client.GetRecordingNameCompleted += handler;
+            _client.GetRecordingNameAsync();
+            name.Task.Wait(TimeSpan.FromSeconds(5));
+            _client.GetRecordingNameCompleted -= handler;
+            return name.Task.Result;
         }
 
-        /// <summary>Runs the window's messages until the condition holds.</summary>
-        private static void WaitFor(Func<bool> condition, int seconds = 15)
+        /// <summary>Waits up to 20 s for the condition, handling the window messages meanwhile.</summary>
+        private static void Until(Func<bool> condition)
         {
-            var watch = Stopwatch.StartNew();
+            var end = DateTime.UtcNow.AddSeconds(20);
             while (!condition())
             {
-                Assert.True(watch.Elapsed < TimeSpan.FromSeconds(seconds), "not in time");
+                Assert.True(DateTime.UtcNow < end, "condition not met in time");
                 System.Windows.Forms.Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
+                Thread.Sleep(50);
             }
         }
 
-        [Fact]
-        public void TransformsShowsTheComponentsRotationAndAppliesAnEdit()
+        private static T Find<T>(Control parent) where T : Control
         {
-            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.TransformOrientation.SensorTabFactory());
-            WaitFor(() => All<NumericUpDown>(tab.TabControl).Count() == 3 && All<NumericUpDown>(tab.TabControl).Last().Value == 90);
-            Assert.Equal("Transform IMU", All<ComboBox>(tab.TabControl).Single().SelectedItem);
-            Assert.True(All<CheckBox>(tab.TabControl).First().Checked);
-
-            All<NumericUpDown>(tab.TabControl).First().Value = 12.5m;
-            All<Button>(tab.TabControl).Single(x => x.Text == "Apply").PerformClick();
-            WaitFor(() => Value("Transform IMU", "Rotate-X", true) == "12.5");
+            return parent as T ?? parent.Controls.Cast<Control>().Select(Find<T>).FirstOrDefault(x => x != null);
         }
 
-        [Fact]
-        public void ActionsShowsAButtonPerActionGrabberThatTriggersIt()
+        /// <summary>What the program's composition hands the tabs: the recorder client, the streams
+        /// manager and the settings pages of the tabs' components.</summary>
+        private class TestApplication : IApplication, ISettings, ICompositionManager
         {
-            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.Actions.ActionsTabFactory());
-            WaitFor(() => All<Button>(tab.TabControl).Count() == 2);
-            Assert.Equal(new[] { "Start of road", "Obstacle" }, All<Button>(tab.TabControl).Select(x => x.Text));
+            private readonly List<ISettingsPage> _pages;
 
-            // The plug-ins' list comes in after the connection; until then a click does nothing.
-            WaitFor(() => Field(tab.View.Presenter, "_plugins") != null);
-            All<Button>(tab.TabControl).First(x => x.Text == "Obstacle").PerformClick();
-            WaitFor(() => Value("Obstacle", "Trigger", false) == "1");
-            Assert.Equal("0", Value("Start of road", "Trigger", false));
-        }
-
-        [Fact]
-        public void SatellitesDrawsTheSatellitesInView()
-        {
-            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.Satellite.SatelliteTabFactory());
-            var sky = All<SkyView.SkyControl>(tab.TabControl).Single();
-            WaitFor(() => ((System.Collections.ICollection)Field(sky, "_satellites")).Count == 8);
-        }
-
-        [Fact]
-        public void VirtualCameraPushesARawFrameIntoTheSharedMemory()
-        {
-            // The tab's windows render through a Win32 GL context, which Mono lacks: the tab's
-            // callback for a rendered frame is run on a tab whose windows were never made.
-            var view = System.Runtime.Serialization.FormatterServices.GetUninitializedObject(typeof(Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam.DirectShowVirtualCamTab));
-            GC.SuppressFinalize(view);
-            var channel = new Telviren.SDK.Recorder.Interprocess.SharedMemory("vcam-" + Guid.NewGuid().ToString("N"));
-            foreach (var field in new Dictionary<string, object> { { "_enableEncode", true }, { "_frameRate", 25u }, { "_sharedMemory", channel } })
-                view.GetType().GetField(field.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(view, field.Value);
-            var pixels = Enumerable.Range(0, 4 * 2 * 4).Select(x => (byte)x).ToArray();
-            view.GetType().GetMethod("OffscreenImageCallback", BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(view, new object[] { 4, 2, pixels, Telviren.SDK.Decoding.Interfaces.Media.PixelFormatType.None });
-
-            try
+            public TestApplication(IRecorderClient client)
             {
-                using (var file = MemoryMappedFile.CreateFromFile(File.Open(channel.Path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), null, 0, MemoryMappedFileAccess.Read, HandleInheritability.None, false))
-                using (var reader = file.CreateViewAccessor(0, 0, MemoryMappedFileAccess.Read))
+                RecorderClient = client;
+                _pages = new List<ISettingsPage>
                 {
-                    Assert.Equal(1, reader.ReadInt32(0));
-                    var bytes = new byte[reader.ReadInt32(4)];
-                    reader.ReadArray(8, bytes, 0, bytes.Length);
-                    var message = Serializer.Deserialize<Telviren.SDK.ProtocolBuffers.BaseType>(new MemoryStream(bytes));
-                    Assert.Equal("raw-4x2", message.Data[0].DataId);
-                    Assert.Equal(pixels, message.Data[0].Buffer);
-                    Assert.Equal(25u, message.Data[0].Metadata.TimeBase.denominator);
-                }
+                    new LiveStreamsSettingsComponentControl.LiveStreamsSettingsComponent().Page,
+                    new MapSettingsComponentControl.MapSettingsComponent().Page,
+                    new LayoutPage()
+                };
+                StreamsManager = new StreamsManager(client, this);
             }
-            finally
-            {
-                channel.Dispose();
-                File.Delete(channel.Path);
-            }
+
+            public event EventHandler AfterMainViewLoad;
+            public IRecorderClient RecorderClient { get; private set; }
+            public IStreamsManager StreamsManager { get; private set; }
+            public ISettings Settings { get { return this; } }
+            public ICompositionManager CompositionManager { get { return this; } }
+            public IPersistentStorage PersistentStorage { get { return null; } }
+            public IEnumerable<IService> Services { get { return new IService[0]; } }
+            public IUploaderImage ImageUploader { get { return new UploaderImageDummy(); } }
+            public void Exit() { }
+            public void SaveLayout(string path) { }
+            public void LoadLayout(string path) { }
+
+            public string this[string name] { get { return null; } set { } }
+            public bool TryGet<T>(string key, out T result) { result = default(T); return false; }
+            public T GetOrDefault<T>(string key, T defaultValue) { return defaultValue; }
+            public IUserSettings UserSettings { get { return null; } }
+            public IEnumerable<ISettingsComponent> Components { get { return new ISettingsComponent[0]; } }
+            public TPage GetPage<TPage>() where TPage : ISettingsPage { return _pages.OfType<TPage>().First(); }
+            public DirectoryInfo DataDirectory { get { return new DirectoryInfo(Path.GetTempPath()); } }
+            public void Save() { }
+
+            public void ComposeParts(params object[] parts) { }
+            public T GetInstanceOf<T>() where T : class { return null; }
+            public void InjectInstance<T>(T instance) where T : class { }
         }
 
-        [Fact]
-        public void ImuShowsTheLatestSentenceOfEachKind()
+        private class LayoutPage : ILayoutSettingsPage
         {
-            // The 3-D attitude view needs a Win32 GL context (its window waits for one before it
-            // takes an attitude): the tab is made and fed, not shown, and its sentences checked.
-            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.IMU.StreamsDebugTabFactory(), false);
-            Assert.NotEqual(IntPtr.Zero, tab.TabControl.Handle);
-            var sentences = All<TextBox>(tab.TabControl).Single();
-            // What the bar's GPS button does when it is switched on.
-            tab.View.Presenter.GetType().GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tab.View.Presenter, null);
-            WaitFor(() => sentences.Text.Contains("$GPGGA") && sentences.Text.Contains("$GPGSV"));
-        }
-
-        [Fact]
-        public void DelayGroupsTheComponentsAndSetsAGroupsDelay()
-        {
-            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.DelayControl.DelayTabFactory());
-            Assert.Equal("Delay Control", tab.Header);
-            WaitFor(() => All<NumericUpDown>(tab.TabControl).Select(x => x.Value).SequenceEqual(new[] { 500m, 1500m }));
-            Assert.Contains(All<Label>(tab.TabControl), x => x.Text == "Delay A, Delay B");
-
-            All<NumericUpDown>(tab.TabControl).First().Value = 2500;
-            WaitFor(() => Value("Delay B", "Delay", true) == "2500");
-        }
-
-        [Fact]
-        public void PtzSendsAClickToTheHeadAndShowsWhereItPoints()
-        {
-            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.PTZ.PTZTabFactory());
-            ICatalogEntry control = null;
-            WaitFor(() => (control = _application.StreamsManager.Catalog.FirstOrDefault(x => x.Direction == CatalogEntryDirection.Incoming)) != null);
-            Assert.Equal("PTZ control 1", control.Name);
-
-            // A click a quarter across the map, half way down: pan 90°, tilt 0°.
-            var map = All<Control>(tab.TabControl).Single(x => x.GetType().Name == "PTZControl");
-            tab.View.Presenter.GetType().GetMethod("SendPosition", BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { typeof(ICatalogEntry), typeof(double), typeof(double) }, null)
-                .Invoke(tab.View.Presenter, new object[] { control, 0.25, 0.5 });
-            var positions = (System.Collections.IDictionary)Field(map, "_cameraControls");
-            WaitFor(() =>
-            {
-                lock (Field(map, "_lock"))
-                {
-                    var head = positions.Values.Cast<Telviren.SDK.Interfaces.Camera.ICameraControl>().FirstOrDefault();
-                    return head != null && head.Orienations.Any(x => x.Orientation == Telviren.SDK.Interfaces.Enumerations.OrientationActions.UP && Math.Abs(x.Quantity - 90) < 1);
-                }
-            });
-        }
-
-        [Fact]
-        public void ArduinoShowsTheTriggerModelAndChangesItsMode()
-        {
-            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.Arduino.ArduinoTabFactory());
-            WaitFor(() => All<RadioButton>(tab.TabControl).Any(x => x.Name == "radioButtonPps" && x.Checked));
-            Assert.Equal("Arduino 1", All<TabPage>(tab.TabControl).Single().Text);
-
-            All<RadioButton>(tab.TabControl).Single(x => x.Name == "radioButtonFree").PerformClick();
-            WaitFor(() => All<RadioButton>(tab.TabControl).Single(x => x.Name == "radioButtonFree").Checked);
-            Assert.Equal("2", Value("Arduino 1", "Mode", false));
-        }
-
-        [Fact]
-        public void AudioPlotsTheStreamsWaveform()
-        {
-            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.Audio.AudioTabFactory());
-            var plot = (ZedGraph.ZedGraphControl)Field(tab.TabControl, "_leftChannel");
-            WaitFor(() => plot.GraphPane.CurveList[0].Points.Count > 0);
-        }
-
-        [Fact]
-        public void SensorsGraphsEachSourcesReadings()
-        {
-            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.Sensors.SensorTabFactory());
-            WaitFor(() => All<TabPage>(tab.TabControl).Any(x => x.Text == "Serial-Sensor 1"));
-            var graph = All<ZedGraph.ZedGraphControl>(tab.TabControl).Single();
-            WaitFor(() => graph.GraphPane.CurveList.Count == 3 && graph.GraphPane.CurveList[2].Points.Count > 0);
-        }
-
-        [Fact]
-        public void PacketsPerSecondShowsEachGrabbersRate()
-        {
-            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.PPS.PPSTabFactory());
-            WaitFor(() => All<UsageControl>(tab.TabControl).Any(x => x.ValueText == "IMU 1 10"), 20);
-            Assert.Contains(All<UsageControl>(tab.TabControl), x => x.ValueText == "Camera 1 5");
-        }
-
-        [Fact]
-        public void GrabbersShowsTheSettingsThatTheCheckedGrabbersShareAndAppliesThem()
-        {
-            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.Grabbers.GrabbersTabFactory());
-            var list = All<CheckedListBox>(tab.TabControl).Single();
-            WaitFor(() => list.Items.Count == 9 && Field(tab.View.Presenter, "_plugins") != null);
-            list.SetItemChecked(list.Items.Cast<object>().ToList().FindIndex(x => x.ToString().Contains("IMU 1")), true);
-            list.SetItemChecked(list.Items.Cast<object>().ToList().FindIndex(x => x.ToString().Contains("Serial-Sensor 1")), true);
-            WaitFor(() => All<TextBox>(tab.TabControl).Count() == 1 && All<TextBox>(tab.TabControl).Single().Text == "10");
-
-            All<TextBox>(tab.TabControl).Single().Text = "20";
-            All<Button>(tab.TabControl).Single(x => x.Text == "Apply").PerformClick();
-            WaitFor(() => Value("Serial-Sensor 1", "Rate", false) == "20" && Value("IMU 1", "Rate", false) == "20");
-        }
-
-        [Fact]
-        public void FullScreenOpensTheFactorysFullScreenTabAndComesBack()
-        {
-            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.Audio.AudioTabFactory());
-            var docked = (ITabPresenter)tab.View.Presenter;
-            docked.ToggleFullScreen();
-            var fullScreen = System.Windows.Forms.Application.OpenForms.OfType<FullScreenForm>().Single();
-            var presenter = (TabPresenter<Telviren.Recorder.Frontend.Tabs.Audio.AudioTab>)((ITab)Field(fullScreen, "_tab")).View.Presenter;
-            Assert.True(presenter.IsFullScreenPresenter);
-
-            ((ITabPresenter)presenter).ToggleFullScreen();
-            WaitFor(() => !System.Windows.Forms.Application.OpenForms.OfType<FullScreenForm>().Any());
-            Assert.False((bool)typeof(TabPresenter<Telviren.Recorder.Frontend.Tabs.Audio.AudioTab>).GetProperty("FullScreen", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(docked));
+            public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+            public event System.Configuration.SettingsSavingEventHandler SettingsSaving;
+            public int LayoutButtonHeight { get; set; } = 95;
+            public int LayoutButtonWidth { get; set; } = 95;
+            public bool ShowButtonBar { get; set; }
+            public Point LayoutInitialScreenPosition { get; set; }
+            public Screen InitialScreen { get { return Screen.PrimaryScreen; } }
+            public WindowState LayoutInitialWindowState { get; set; }
+            public string InitialLayoutConfigurationPath { get; set; }
+            public void Save() { }
         }
     }
 }
