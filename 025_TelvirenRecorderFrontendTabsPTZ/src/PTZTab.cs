@@ -37,19 +37,21 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         }
 
         /// <summary>
-        /// Chained through this(application), whose body runs before this one, so the presenter has
-        /// already been built while TabPresenter was still null.
+        /// TabPresenter is set before the presenter is built, so a full-screen presenter keeps the
+        /// docked one.
         /// </summary>
-        public PTZTab(IApplication application, ITabPresenter dockedPresenter) : this(application)
+        public PTZTab(IApplication application, ITabPresenter dockedPresenter) : this()
         {
             this.TabPresenter = dockedPresenter;
+            this.Application = application;
+            Presenter = _presenter = new PTZTabPresenter(this, application, this.TabPresenter);
+            _presenter.PTZModeChanged += new PTZTabPresenter.PTZModeChangedEventHandler(PTZModeChanged);
+            comboBoxRelAbs_SelectedIndexChanged(this, EventArgs.Empty);
+            comboBox1_SelectedIndexChanged(this, EventArgs.Empty);
         }
 
-        public PTZTab(IApplication application) : this()
+        public PTZTab(IApplication application) : this(application, null)
         {
-            this.Application = application;
-            _presenter = new PTZTabPresenter(this, application, this.TabPresenter);
-            _presenter.PTZModeChanged += new PTZTabPresenter.PTZModeChangedEventHandler(PTZModeChanged);
         }
 
         void PTZModeChanged(object sender, PTZTabPresenter.PTZMode mode)
@@ -102,7 +104,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
             else
             {
                 // Only input catalog entries can be chosen as targets for PTZ commands.
-                this.comboBox1.DataSource = entries.Where(x => x.Direction == CatalogEntryDirection.IN).ToList();
+                this.comboBox1.DataSource = entries.Where(x => x.Direction == CatalogEntryDirection.Incoming).ToList();
             }
         }
 
@@ -111,7 +113,10 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         {
             // Both control groups start disabled and unlock only once a camera is selected.
             this.groupBox1.Enabled = this.groupBox2.Enabled = comboBox1.SelectedIndex >= 0;
-            _presenter.OutgoingCatalogEntry = (ICatalogEntry)this.comboBox1.SelectedItem;
+            // The lists are bound before the presenter exists; the constructor passes the
+            // selections on once it does.
+            if (_presenter != null)
+                _presenter.OutgoingCatalogEntry = (ICatalogEntry)this.comboBox1.SelectedItem;
         }
 
         private void zoomInButton_Click(object sender, EventArgs e)
@@ -153,10 +158,12 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
 
         private void comboBoxRelAbs_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (_presenter == null)
+                return;
             string item = (string)this.comboBoxRelAbs.SelectedItem;
             // Only the first letter is checked, so the list items built in the constructor must
             // keep starting with "A" and "R".
-            _presenter.SetOffset(item.StartsWith("R")?OffsetTypes.RELATIVE_OFFSET : OffsetTypes.ABSOLUTE_OFFSET);
+            _presenter.SetOffset(item.StartsWith("R")?OffsetTypes.RELATIVE : OffsetTypes.ABSOLUTE);
         }
 
         /// <summary>
@@ -166,13 +173,13 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         internal void OnMessageReceived(string id, IPTZCommand msg)
         {
             this.ptzControl1.OnMessageRecieved(id, msg.CameraControl);
-            ILens zoomLens = msg.CameraControl.Lenses.Where(x => x.LensAction == LensActions.ZOOM_ABS).FirstOrDefault();
-            if(zoomLens != null && zoomLens.Units == Units.PERCENT)
+            ILens zoomLens = msg.CameraControl.Lenses.Where(x => x.LensAction == LensActions.ZOOM).FirstOrDefault();
+            if(zoomLens != null && zoomLens.Units == Units.Percentage)
             {
                 this.zoomTrackBar.value(zoomLens.Quantity);
             }
-            ILens focusLens = msg.CameraControl.Lenses.Where(x => x.LensAction == LensActions.FOCUS_ABS).FirstOrDefault();
-            if (focusLens != null && focusLens.Units == Units.PERCENT)
+            ILens focusLens = msg.CameraControl.Lenses.Where(x => x.LensAction == LensActions.FOCUS).FirstOrDefault();
+            if (focusLens != null && focusLens.Units == Units.Percentage)
             {
                 this.focusTrackBar.value(focusLens.Quantity);
             }
