@@ -254,9 +254,7 @@ namespace Telviren.Tests
             }
         }
 
-        // Passes alone; in a run with the other tests the 3-D view's GL render thread, which has no
-        // Win32 GL context here, keeps the runner from ending.
-        [Fact(Skip = "the IMU view's GL render thread keeps the runner alive under Mono")]
+        [Fact]
         public void ImuShowsTheLatestSentenceOfEachKind()
         {
             // The 3-D attitude view needs a Win32 GL context (its window waits for one before it
@@ -268,6 +266,7 @@ namespace Telviren.Tests
             // What the bar's GPS button does when it is switched on.
             tab.View.Presenter.GetType().GetMethod("Start", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(tab.View.Presenter, null);
             WaitFor(() => sentences.Text.Contains("$GPGGA") && sentences.Text.Contains("$GPGSV"));
+            tab.TabControl.Dispose(); // ends the 3-D view's render thread
         }
 
         [Fact]
