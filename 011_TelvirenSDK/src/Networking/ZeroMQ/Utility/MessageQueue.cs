@@ -68,6 +68,8 @@ namespace Telviren.SDK.Networking.ZeroMQ.Utility
                     if (NewMessageEvent != null) NewMessageEvent(this, nextBaseType);
                 }
             }
+            // Disposed here, once this thread no longer waits on or resets it.
+            _resetEvent.Dispose();
         }
 
         public void AddPacket(BaseType type)
@@ -89,7 +91,6 @@ namespace Telviren.SDK.Networking.ZeroMQ.Utility
             {
                 _quit = true;
                 _resetEvent.Set();
-                _resetEvent.Dispose();
             }
         }
 
