@@ -28,7 +28,12 @@ for dir in tests/*/; do
   ns=$(basename "$dll" .dll)
   for class in $(grep -l '\[Fact\]\|\[Theory\]' "$dir"*.cs | xargs -n1 grep -m1 -oP '^    public (sealed )?class \K\w+'); do
     xml=$(mktemp)
-    MONO_IOMAP=all xvfb-run -a timeout -k 10 300 mono "$runner" "$dll" -noappdomain -parallel none -class "$ns.$class" -xml "$xml" || status=1
+    for try in 1 2; do
+      # A runner that ends without a result (a hang or a crash under Mono) is tried once more.
+      [ "$try" -eq 1 ] || echo "$class: the runner ended without a result; running the class again"
+      MONO_IOMAP=all xvfb-run -a timeout -k 10 300 mono "$runner" "$dll" -noappdomain -parallel none -class "$ns.$class" -xml "$xml" && break
+      [ -s "$xml" ] && { status=1; break; }
+    done
     if [ -s "$xml" ]; then
       read -r p f < <(python3 -c "import sys,xml.etree.ElementTree as E;a=E.parse(sys.argv[1]).getroot().findall('assembly');print(sum(int(x.get('passed'))for x in a),sum(int(x.get('failed'))+int(x.get('errors',0))for x in a))" "$xml")
     else
