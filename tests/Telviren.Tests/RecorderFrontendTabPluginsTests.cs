@@ -65,7 +65,13 @@ namespace Telviren.Tests
             _tab?.TabControl.Dispose();
             _tab?.BottomBarControl?.Dispose();
             _form.Dispose();
-            _client.Dispose();
+            // A reply handler may still be invoking onto this thread: keep its messages going.
+            var disposed = System.Threading.Tasks.Task.Run(() => _client.Dispose());
+            while (!disposed.IsCompleted)
+            {
+                System.Windows.Forms.Application.DoEvents();
+                System.Threading.Thread.Sleep(10);
+            }
             _server.Dispose();
             Directory.Delete(_folder, true);
         }
