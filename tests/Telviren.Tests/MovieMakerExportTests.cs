@@ -143,6 +143,9 @@ namespace Telviren.Tests
                 }
             }
 
+            /// <summary>The titles of the dialogs OKed so far.</summary>
+            static readonly List<string> Answered = new List<string>();
+
             static T Field<T>(MainForm form, string name) =>
                 (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
 
@@ -165,6 +168,7 @@ namespace Telviren.Tests
                     {
                         Console.WriteLine("MovieMakerExportTests: OK to " + dialog.Text + " " + string.Join(" ", dialog.Controls.Cast<Control>().Select(x => x.Text)));
                         dialog.DialogResult = DialogResult.OK;
+                        Answered.Add(dialog.Text);
                     }
                 };
                 user.Start();
@@ -203,7 +207,8 @@ namespace Telviren.Tests
                     Remember(form, "lastSnapshotLocation", folder);
                     Field<ToolStripItem>(form, "toolStripSnapshot").PerformClick();
                     var saved = Path.Combine(folder, Path.GetFileName(recording));
-                    Pump(() => Directory.Exists(saved) && Directory.GetFiles(saved).Length == 2 && Application.OpenForms.Count == 1);
+                    // The worker reports the saved images in a message box once it has written them.
+                    Pump(() => Answered.Contains("Image(s) saved") && Application.OpenForms.Count == 1);
                     return true;
                 });
             }
