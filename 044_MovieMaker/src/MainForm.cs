@@ -1474,7 +1474,7 @@ namespace MovieMaker
             //Open all recordings that are scheduled to be opened. Continue to ProgramState.OPEN_RECORDINGS_READY when complete
             if (++_recordingIndex >= _recordingInfos.Count)
             {
-                _recordingIndex = 0;
+                _recordingIndex = _recordingInfos.Count - 1;
                 return ProgramState.OPEN_RECORDINGS_READY;
             }
             else

@@ -8,6 +8,7 @@ using System.Threading;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using MovieMaker;
+using Telviren.Interfaces.Events;
 using Telviren.MovieMaker.Utils;
 using Telviren.SDK.Data.FileFormat;
 using Telviren.SDK.Data.Types;
@@ -36,10 +37,10 @@ namespace Telviren.Tests
         /// Ten seconds of "gps" fixes heading north by 0.05 minute of latitude (92.6 m) a second
         /// and "cam1" JPEGs at two a second: 20 frames, 46.3 m apart.
         /// </summary>
-        string WriteRecording()
+        string WriteRecording(string name = "rec")
         {
             var factory = new MessageFactory();
-            using (var writer = new RecordingWriter(_parent, "rec"))
+            using (var writer = new RecordingWriter(_parent, name))
             {
                 for (int i = 0; i < 10; i++)
                 {
@@ -62,7 +63,7 @@ namespace Telviren.Tests
                     }
                 }
             }
-            return Path.Combine(_parent, "rec");
+            return Path.Combine(_parent, name);
         }
 
         static byte[] Jpeg()
@@ -148,6 +149,27 @@ namespace Telviren.Tests
                 }
             }
 
+            /// <summary>Opens, then adds, each recording once the one before is open; returns the names of those open.</summary>
+            public string OpenOneByOne(string[] recordings)
+            {
+                var form = new MainForm { AllowPopup = false };
+                form.Show();
+                try
+                {
+                    foreach (var recording in recordings)
+                    {
+                        form.OpenRecording(new DirectoryInfo(recording));
+                        Pump(() => form.RecordingInfo.Any(x => x.Path == recording) &&
+                            (ProgramState)typeof(MainForm).GetField("_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form) == ProgramState.READY);
+                    }
+                    return string.Join(",", form.RecordingInfo.Select(x => Path.GetFileName(x.Path)));
+                }
+                finally
+                {
+                    Close(form);
+                }
+            }
+
             /// <summary>
             /// Runs the command line's commands in a MainForm; returns their names in order, the
             /// number of frames opened and the log.
@@ -208,6 +230,13 @@ namespace Telviren.Tests
             var recording = WriteRecording();
             // Play with interval: 100 m, so every third frame (46.3 m apart).
             Assert.Equal("0,1,11,10,13,16 20 " + recording, InMovieMaker(x => x.OpenStepAndPlay(recording)));
+        }
+
+        [Fact]
+        public void EachAddedRecordingIsOpenedOnce()
+        {
+            var recordings = new[] { WriteRecording("a"), WriteRecording("b"), WriteRecording("c") };
+            Assert.Equal("a,b,c", InMovieMaker(x => x.OpenOneByOne(recordings)));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Telviren.SDK.GIS.GPS;
+using Telviren.SDK.Messages.Coordinates;
 using Xunit;
 
 namespace Telviren.Tests
@@ -43,6 +44,21 @@ namespace Telviren.Tests
             Assert.Equal(84.4, reading.Summary.Heading);
             Assert.Equal(new[] { GPSReading.TalkerID.GPGGA, GPSReading.TalkerID.GPGSA, GPSReading.TalkerID.GPRMC, GPSReading.TalkerID.GPGSV },
                 reading.Sentences.OrderBy(x => x).ToArray());
+        }
+
+        [Fact]
+        public void ReadsTheHrsSentencesThatTheSdkWritesBack()
+        {
+            foreach (var coordinate in new[] {
+                new GeoGraphicCoordinateSimple(false, 52.1, 5.2, 10.5, 1.5, 2.5, 3.5),
+                new GeoGraphicCoordinateSimple(false, new DateTime(2020, 3, 23, 12, 35, 19, DateTimeKind.Utc), 52.1, 5.2, 10.5, 1.5, 2.5, 3.5) })
+            {
+                var reading = GPSReading.Parse(coordinate.NMEA);
+                Assert.Equal(52.1, reading.FixedGpsData.Position.Latitude.ToDouble(), 6);
+                Assert.Equal(5.2, reading.FixedGpsData.Position.Longitude.ToDouble(), 6);
+                Assert.Equal(10.5m, reading.FixedGpsData.Elevation.Value);
+                Assert.Equal(new decimal?[] { 3.5m, 2.5m, 1.5m }, new[] { reading.CrescentVector.Heading, reading.CrescentVector.Pitch, reading.CrescentVector.Roll });
+            }
         }
 
         [Fact]

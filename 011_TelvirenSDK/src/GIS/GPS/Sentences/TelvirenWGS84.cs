@@ -7,16 +7,15 @@ namespace Telviren.SDK.GIS.GPS.Sentences
     public static class TelvirenWGS84
     {
         /// <summary>
-        /// Reads HRS01/HRS02 fields by position. For HRS01 the offset makes the first data field
-        /// latitude, so it carries no time; HRS02 starts with time. Empty fields still advance the
-        /// index so later positions stay aligned.
+        /// Reads HRS01/HRS02 fields by position. HRS01 has its (empty) quality field where HRS02
+        /// has its time; both go on with latitude. Empty fields still advance the index so later
+        /// positions stay aligned.
         /// </summary>
         public static void Update(GPSReading.TalkerID id, GPSReading gpsReading, string p)
         {
             var pashrData = new PashrData();
             var fixedGps = new GgaData();
             fixedGps.Position = new Position();
-            int offset = id == GPSReading.TalkerID.HRS01 ? 1 : 0;
             int fieldIdx = 0;
 
             // trim off CRC if it exists
@@ -26,7 +25,7 @@ namespace Telviren.SDK.GIS.GPS.Sentences
                 p = p.Substring(0, crcIndex);
             }
 
-            // Fields are numbered from the header, which for HRS01 lands on case 1.
+            // Fields are numbered from the header, which is field 0.
             foreach (var field in p.Split(','))
             {
                 var value = field.Trim();
@@ -37,7 +36,7 @@ namespace Telviren.SDK.GIS.GPS.Sentences
                 }
                 else
                 {
-                    switch (fieldIdx + offset)
+                    switch (fieldIdx)
                     {
                         case 1:
                             DateTime? utcTime = DateTime.MinValue;
