@@ -61,7 +61,7 @@ namespace Telviren.Tests
         /// "gps" with an NMEA fix every second and "cam1" with images in between, all stamped by
         /// the grabber; the fixes are no system coordinates, so the frames follow the images.
         /// </summary>
-        void WriteRecording(int seconds, int imagesPerSecond, Func<int, byte[]> image)
+        void WriteRecording(int seconds, int imagesPerSecond, Func<int, byte[]> image, bool systemFixes = false)
         {
             using (var writer = new RecordingWriter(_parent, "rec"))
             {
@@ -69,7 +69,7 @@ namespace Telviren.Tests
                 {
                     IMessage fix = _factory.GetMessage("gps");
                     fix.Coordinates.Add(_factory.GetUTCTimeCoordinate(Start.AddSeconds(i)));
-                    fix.Coordinates.Add(new GeographicCoordinate(Gga(i), false));
+                    fix.Coordinates.Add(new GeographicCoordinate(Gga(i), systemFixes));
                     Assert.True(writer.Write("gps", fix));
                     for (int j = 0; j < imagesPerSecond; j++)
                     {
@@ -124,6 +124,20 @@ namespace Telviren.Tests
             Assert.Equal(recording.Frames.Select(x => x.Id), set.Location.Select(x => x.GUID));
             Assert.True(File.Exists(Path.Combine(Recording, "matlab", "overview.m")));
             Assert.Equal(10, File.ReadAllLines(Path.Combine(Recording, "matlab", "cam1.dat")).Count(x => !x.StartsWith("#")));
+        }
+
+        [Fact]
+        public void TwoFixesAreEnoughToPlaceEachImage()
+        {
+            // Frames follow the images: the one after the last fix stands at that fix.
+            WriteRecording(2, 2, Jpeg);
+            var frames = new Recording(Recording).Frames;
+            Assert.Equal(new[] { 0, 0.5, 1, 1 }.Select(x => Math.Round(Latitude(x), 9)), frames.Select(x => Math.Round(x.Latitude, 9)));
+
+            // Frames follow system fixes: each image goes to the nearest fix (0, 1/3 | 2/3, 1, 4/3, 5/3).
+            Directory.Delete(Recording, true);
+            WriteRecording(2, 3, Jpeg, true);
+            Assert.Equal(new[] { 2, 4 }, new Recording(Recording).Frames.Select(x => x.ImageIndex.Count()));
         }
 
         [Fact]

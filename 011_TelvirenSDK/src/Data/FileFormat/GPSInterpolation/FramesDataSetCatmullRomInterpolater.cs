@@ -92,11 +92,11 @@ namespace Telviren.SDK.Data.FileFormat.GPSInterpolation
             }
 
             //The elements at the end are constant, there are not more elements to use for borders.
-            if (indicesQueue.Count == 3)
+            if (indicesQueue.Count > 0)
             {
-                for (var i = indicesQueue.ElementAt(2) + 1; i != dataset.Count; i++)
+                for (var i = indicesQueue.Last() + 1; i != dataset.Count; i++)
                 {
-                    dataset.Update(i, matrixQueue.ElementAt(2));
+                    dataset.Update(i, matrixQueue.Last());
                 }
             }
 

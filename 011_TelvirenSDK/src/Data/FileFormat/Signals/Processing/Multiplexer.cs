@@ -144,10 +144,10 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
             ICompareableFrame cur = null;
 
             imin = System.Math.Max(imin, 0);
-            // Capped at Count - 2 so that i + 1 is always a valid index.
-            imax = System.Math.Min(list.Count - 2, imax);
+            // Capped at Count - 1: the bound is exclusive, so i + 1 is always a valid index.
+            imax = System.Math.Min(list.Count - 1, imax);
 
-            // The bound is exclusive, so only imin and imin+1 are checked at most; the last match
+            // Only imin and imin+1 are checked at most; the last match
             // where cmp is not below the item wins.
             for (int i = imin; i < imax; i++)
             {
