@@ -175,7 +175,7 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
                 { 
                     SaveMetaData(context, outFile, from, to, false);
                 }
-                for (var i = from; i < to; i++)
+                for (var i = from; i <= to; i++)
                 {
                     // A cancelled export reports progress 0 and leaves any recording writer opened
                     // for this fragment undisposed.
@@ -378,7 +378,7 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
                         SaveMetaData(context, context.FileName, from, to, isVideo);
                     }
                 }
-                for (var i = from; i < to; i++)
+                for (var i = from; i <= to; i++)
                 {
                     if (context.CancellationPending)
                     {

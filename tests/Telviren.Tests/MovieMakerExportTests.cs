@@ -324,8 +324,8 @@ namespace Telviren.Tests
                 Process.Start(new ProcessStartInfo("pto_gen", "-o " + project + " -f 90 -p 0 " + stitch + "/image1.jpg " + stitch + "/image2.jpg") { UseShellExecute = false }).WaitForExit();
                 var target = Directory.CreateDirectory(Path.Combine(_parent, "stitched")).FullName;
                 InMovieMaker(x => x.Export(Rec, "Hugin", "JPEG", "100%", target, project));
-                // The frames from the in to the out marker, the last one left out.
-                var results = Enumerable.Range(0, Frames - 1).Select(i => Path.Combine(target, "result" + i + ".jpg")).ToList();
+                // The frames from the in to the out marker, both included.
+                var results = Enumerable.Range(0, Frames).Select(i => Path.Combine(target, "result" + i + ".jpg")).ToList();
                 Assert.All(results, x => Assert.True(File.Exists(x), x));
                 using (var result = new Bitmap(results[2]))
                 {
