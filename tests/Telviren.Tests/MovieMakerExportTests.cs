@@ -23,6 +23,7 @@ using Telviren.SDK.Math.Camera;
 using Telviren.SDK.Messages;
 using Telviren.SDK.Messages.Coordinates;
 using Xunit;
+using static Telviren.Tests.MovieMakerDomain;
 using PixelFormat = System.Drawing.Imaging.PixelFormat;
 
 namespace Telviren.Tests
@@ -103,46 +104,10 @@ namespace Telviren.Tests
             }
         }
 
-        /// <summary>
-        /// Runs the MainForm part in a domain based in MovieMaker's own folder, out/MovieMaker, so
-        /// that its plug-in scan sees the program's folder (with the Hugin plug-in) and not the
-        /// tests'. The tests' assembly goes into a subfolder that the scan does not read: loaded
-        /// from the tests' folder, Mono would take MovieMaker.exe from there too.
-        /// </summary>
-        static T InMovieMaker<T>(Func<Scenarios, T> run)
-        {
-            var bin = Path.GetDirectoryName(typeof(MovieMakerExportTests).Assembly.Location);
-            var folder = Path.GetFullPath(Path.Combine(bin, "..", "..", "..", "..", "out", "MovieMaker"));
-            var tests = Directory.CreateDirectory(Path.Combine(folder, "tests")).FullName;
-            foreach (var file in Directory.GetFiles(bin, "xunit*.dll").Append(typeof(Scenarios).Assembly.Location))
-            {
-                File.Copy(file, Path.Combine(tests, Path.GetFileName(file)), true);
-            }
-            var domain = AppDomain.CreateDomain("MovieMakerExport", null, new AppDomainSetup { ApplicationBase = folder, PrivateBinPath = "tests" });
-            try
-            {
-                return run((Scenarios)domain.CreateInstanceAndUnwrap(typeof(Scenarios).Assembly.FullName, typeof(Scenarios).FullName));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
-        }
+        static T InMovieMaker<T>(Func<Scenarios, T> run) => MovieMakerDomain.Run(run);
 
         public class Scenarios : MarshalByRefObject
         {
-            static void Pump(Func<bool> done, int seconds = 60)
-            {
-                var watch = Stopwatch.StartNew();
-                while (!done())
-                {
-                    if (watch.Elapsed.TotalSeconds > seconds)
-                        throw new TimeoutException();
-                    Application.DoEvents();
-                    Thread.Sleep(10);
-                }
-            }
-
             /// <summary>The titles of the dialogs OKed so far.</summary>
             static readonly List<string> Answered = new List<string>();
 

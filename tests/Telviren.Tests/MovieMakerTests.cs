@@ -17,6 +17,7 @@ using Telviren.SDK.Interfaces.Messages;
 using Telviren.SDK.Messages;
 using Telviren.SDK.Messages.Coordinates;
 using Xunit;
+using static Telviren.Tests.MovieMakerDomain;
 
 namespace Telviren.Tests
 {
@@ -76,38 +77,10 @@ namespace Telviren.Tests
             }
         }
 
-        /// <summary>
-        /// Runs MovieMaker's windows in a domain based in its own folder, out/MovieMaker, so that
-        /// its plug-in scan sees the program's folder and not the tests'.
-        /// </summary>
-        static T InMovieMaker<T>(Func<Scenarios, T> run)
-        {
-            var folder = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(MovieMakerTests).Assembly.Location), "..", "..", "..", "..", "out", "MovieMaker"));
-            var domain = AppDomain.CreateDomain("MovieMaker", null, new AppDomainSetup { ApplicationBase = folder });
-            try
-            {
-                return run((Scenarios)domain.CreateInstanceFromAndUnwrap(typeof(Scenarios).Assembly.Location, typeof(Scenarios).FullName));
-            }
-            finally
-            {
-                AppDomain.Unload(domain);
-            }
-        }
+        static T InMovieMaker<T>(Func<Scenarios, T> run) => MovieMakerDomain.Run(run);
 
         public class Scenarios : MarshalByRefObject
         {
-            static void Pump(Func<bool> done, int seconds = 60)
-            {
-                var watch = Stopwatch.StartNew();
-                while (!done())
-                {
-                    if (watch.Elapsed.TotalSeconds > seconds)
-                        throw new TimeoutException();
-                    Application.DoEvents();
-                    Thread.Sleep(10);
-                }
-            }
-
             static void Click(MainForm form, string item)
             {
                 ((ToolStripItem)typeof(MainForm).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).PerformClick();
@@ -249,6 +222,49 @@ namespace Telviren.Tests
             Assert.Equal("20", result[1]);
             Assert.True(result[2].IndexOf("Seeping (msec)300") >= 0);
             Assert.True(result[2].IndexOf("Seeping (msec)300") < result[2].IndexOf("Opening Recording " + recording));
+        }
+    }
+
+    /// <summary>MovieMaker's windows in a test: the domain they run in, and the wait for them.</summary>
+    static class MovieMakerDomain
+    {
+        /// <summary>
+        /// Runs the scenarios in a domain based in MovieMaker's own folder, out/MovieMaker, so
+        /// that its plug-in scan sees the program's folder (with the Hugin plug-in) and not the
+        /// tests'. The tests' assembly goes into a subfolder that the scan does not read: loaded
+        /// from the tests' folder, Mono would take MovieMaker.exe from there too.
+        /// </summary>
+        public static T Run<TScenarios, T>(Func<TScenarios, T> run) where TScenarios : MarshalByRefObject
+        {
+            var bin = Path.GetDirectoryName(typeof(TScenarios).Assembly.Location);
+            var folder = Path.GetFullPath(Path.Combine(bin, "..", "..", "..", "..", "out", "MovieMaker"));
+            var tests = Directory.CreateDirectory(Path.Combine(folder, "tests")).FullName;
+            foreach (var file in Directory.GetFiles(bin, "xunit*.dll").Append(typeof(TScenarios).Assembly.Location))
+            {
+                File.Copy(file, Path.Combine(tests, Path.GetFileName(file)), true);
+            }
+            var domain = AppDomain.CreateDomain("MovieMaker", null, new AppDomainSetup { ApplicationBase = folder, PrivateBinPath = "tests" });
+            try
+            {
+                return run((TScenarios)domain.CreateInstanceAndUnwrap(typeof(TScenarios).Assembly.FullName, typeof(TScenarios).FullName));
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>Handles the window messages until done, for a minute at the most.</summary>
+        public static void Pump(Func<bool> done, int seconds = 60)
+        {
+            var watch = Stopwatch.StartNew();
+            while (!done())
+            {
+                if (watch.Elapsed.TotalSeconds > seconds)
+                    throw new TimeoutException();
+                Application.DoEvents();
+                Thread.Sleep(10);
+            }
         }
     }
 }
