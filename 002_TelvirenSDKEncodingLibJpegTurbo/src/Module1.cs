@@ -11,16 +11,6 @@ namespace Telviren.SDK.Encoding.LibJpegTurbo
     {
         private const string TurboJpeg = "turbojpeg";
 
-        /// <summary>
-        /// Pixel order of System.Drawing's 24-bit bitmaps (TJPF_BGR).
-        /// </summary>
-        internal const int TJPF_BGR = 1;
-
-        /// <summary>
-        /// 4:2:0 chroma subsampling (TJSAMP_420).
-        /// </summary>
-        internal const int TJSAMP_420 = 2;
-
         [DllImport(TurboJpeg)]
         internal static extern void* tjInitCompress();
 
@@ -29,17 +19,6 @@ namespace Telviren.SDK.Encoding.LibJpegTurbo
 
         [DllImport(TurboJpeg)]
         internal static extern byte* tjAlloc(int bytes);
-
-        /// <summary>
-        /// Compresses into *jpegBuf, which the library grows (with tjAlloc) when *jpegSize bytes
-        /// are too few; jpegSize is a C unsigned long.
-        /// </summary>
-        [DllImport(TurboJpeg)]
-        internal static extern int tjCompress2(void* handle, byte* srcBuf, int width, int pitch, int height, int pixelFormat,
-            ref byte* jpegBuf, ref UIntPtr jpegSize, int jpegSubsamp, int jpegQual, int flags);
-
-        [DllImport(TurboJpeg)]
-        internal static extern IntPtr tjGetErrorStr();
 
         /// <summary>
         /// Allocates size bytes, as the C++ operator new that the mixed-mode assembly called.

@@ -326,9 +326,9 @@ namespace Telviren.Import.Video
                         dur = prop.FormatForDisplay(PropertyDescriptionFormatOptions.None);
                     }
                     // Only digits and separators are kept from the shell's display text, so a
-                    // string like "25.00 frames/second" becomes "25.00"; a decimal comma, as in
-                    // "25,00", is read as the point.
-                    _fps = Double.Parse(new String(fr.Where(c => c.Equals('.') || c.Equals(',') || Char.IsDigit(c)).Select(c => c == ',' ? '.' : c).ToArray()), System.Globalization.CultureInfo.InvariantCulture);
+                    // string like "25.00 frames/second" becomes "25.00"; a comma is left in place
+                    // and is not a decimal point under the invariant culture.
+                    _fps = Double.Parse(new String(fr.Where(c => c.Equals('.') || c.Equals(',') || Char.IsDigit(c)).ToArray()), System.Globalization.CultureInfo.InvariantCulture);
                     // The duration must be exactly hh:mm:ss, so a duration of a day or more, or
                     // any other layout, throws and ends up in the conversion-error handler below.
                     var span = TimeSpan.ParseExact(dur, @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);

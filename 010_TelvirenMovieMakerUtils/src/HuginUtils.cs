@@ -73,7 +73,7 @@ namespace Telviren.MovieMaker.Utils
             {
                 if (File.Exists(file))
                 {
-                    startProgram(str + @"\bin\hugin.exe", file);
+                    startProgram(str + @"\bin\hugin.exe", $"\"{file}\"");
                 }
                 else
                 {

@@ -42,6 +42,7 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
 
         private uint _frameRate;
         private Telviren.SDK.Recorder.Interprocess.SharedMemory _sharedMemory;
+        private const string SourceId = "horusvcamstream1";
 
         private Size CallbackSize = new Size();
 
@@ -58,7 +59,7 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
         {
             _cameraWindow = new CameraStreamerWindow();
             _cameraOffScreenWindow = ((CameraStreamerWindow)_cameraWindow).CameraOffScreenWindow;
-            _sharedMemory = new Telviren.SDK.Recorder.Interprocess.SharedMemory("horusvcamstream1");
+            _sharedMemory = new Telviren.SDK.Recorder.Interprocess.SharedMemory(SourceId);
             InitializeComponent();
             _cameraOffScreenWindow.OffScreenImageDelegate = OffscreenImageCallback;
         }
@@ -114,7 +115,7 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
         {
             // Create protobuf message for pixel info
             Telviren.SDK.ProtocolBuffers.BaseType pb = new Telviren.SDK.ProtocolBuffers.BaseType();
-            pb.SourceId = "horusvcamstream1";
+            pb.SourceId = SourceId;
 
             Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate coordinate = new Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate();
             coordinate.MyType = Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate.Type.Time;

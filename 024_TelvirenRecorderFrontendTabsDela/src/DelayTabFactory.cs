@@ -14,14 +14,14 @@ namespace Telviren.Recorder.Frontend.Tabs.DelayControl
 
         Interfaces.ITab Interfaces.ITabFactory.CreateTab(Interfaces.IApplication application)
         {
-            return new Core.Tab<DelayTab>(Header, new DelayTab(application));
+            return new Core.Tab<DelayTab>("Delays", new DelayTab(application));
         }
 
         public Interfaces.ITab CreateTabForFullScreen(Interfaces.IApplication application, Interfaces.ITabPresenter dockedPresenter)
         {
             // The docked presenter is handed on so the full-screen tab can refer back to the
             // docked one.
-            return new Core.Tab<DelayTab>(Header, new DelayTab(application, dockedPresenter));
+            return new Core.Tab<DelayTab>("Delays", new DelayTab(application, dockedPresenter));
         }
     }
 }

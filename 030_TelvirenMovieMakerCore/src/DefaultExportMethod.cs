@@ -180,7 +180,7 @@ namespace Telviren.MovieMaker.Core
                         frame.Longitude, frame.Altitude, frame.Roll, frame.Pitch, frame.Heading);
                     var utcTimeCoordinate = messageFactory.GetUTCTimeCoordinate(frame.Stamp);
 
-                    foreach (var m in contents.Messages)
+                    foreach (var m in contents.RawMessages)
                     {
                         // Existing coordinates are dropped so each message carries only the
                         // exported frame's position and time.

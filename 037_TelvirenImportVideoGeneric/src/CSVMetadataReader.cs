@@ -71,7 +71,7 @@ namespace Telviren.Import.Video.Generic
 
             using (TextReader textReader = new StreamReader(MetadataFile))
             {
-                var csvReader = new CsvReader(textReader) { Delimiter = new System.Text.RegularExpressions.Regex(System.Text.RegularExpressions.Regex.Escape(delimiter)) };
+                var csvReader = new CsvReader(textReader) { Delimiter = new System.Text.RegularExpressions.Regex(delimiter) };
 
                 while (csvReader.Read())
                 {
@@ -113,8 +113,8 @@ namespace Telviren.Import.Video.Generic
             {
                 // Before the first Read, or after Read has returned false, the record is empty.
                 if (_line == null) return new string[0];
-                // The delimiter is a regular expression; the reader above escapes the text it is
-                // given, so that text is matched literally.
+                // The delimiter is a regular expression, so the string passed in is treated as a
+                // pattern, not literal text.
                 return Delimiter.Split(_line);
             }
         }

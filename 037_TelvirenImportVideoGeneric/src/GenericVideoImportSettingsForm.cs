@@ -37,8 +37,7 @@ namespace Telviren.Import.Video.Generic
                 new GenericImportDelimiter { Delim = ",", Name = "Comma" },
                 new GenericImportDelimiter { Delim = ";", Name = "Semicolon" },
                 new GenericImportDelimiter { Delim = "\t", Name = "Tab" },
-                new GenericImportDelimiter { Delim = " ", Name = "Space" },
-                new GenericImportDelimiter { Delim = "|", Name = "Bar" }
+                new GenericImportDelimiter { Delim = " ", Name = "Space" }
             });
             _delimiter.SelectedIndex = 0;
             var read = new Button { Text = "Read", AutoSize = true };

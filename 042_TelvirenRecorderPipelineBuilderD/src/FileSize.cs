@@ -25,10 +25,10 @@ namespace Telviren.Recorder.PipelineBuilder.Data
             };
 
         /// <summary>
-        /// The whole text must be a number with an optional known suffix, e.g. "5kb"; anything
-        /// else, such as "1.5gb" or "5xb", cannot be converted.
+        /// The match is not anchored, so the first run of digits anywhere in the text is taken, and
+        /// an unknown suffix is ignored, e.g. "5xb" gives 5 bytes.
         /// </summary>
-        private static readonly Regex Pattern = new Regex(@"^\s*([0-9]+)\s*(" + string.Join("|", Suffixes.Keys.ToArray()) + @")?\s*$",
+        private static readonly Regex Pattern = new Regex(@"([0-9]+)(" + string.Join("|", Suffixes.Keys.ToArray()) + @")?",
                                                           RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
         public static FileSize FromString(string str)

@@ -83,10 +83,6 @@ namespace MovieMaker
             if (requestedMethod != "default")
             {
                 _method = _exportWindow.ExportMethods.FirstOrDefault(x => x.Name.ToLower() == requestedMethod);
-                if (_method == null)
-                {
-                    throw new ArgumentException("Unknown export method: " + cntxt.Method.Name);
-                }
             }
             else
             {

@@ -39,6 +39,7 @@ using OpenTK;
 using Telviren.SDK.Views.Window;
 
 using StreamInfo = MovieMaker.StreamInfo;
+using Import = Telviren.MovieMaker.Core.Import;
 using Recording = Telviren.SDK.Data.Entities.Recording;
 
 namespace MovieMaker
@@ -626,7 +627,7 @@ namespace MovieMaker
             RequestState(ProgramState.WORKER_IMPORT);
 			ImportJob job = (ImportJob)e.Argument;
 
-			var context = new ImportMethodContext();
+			var context = new Import.ImportMethodContext();
 			
 			context.ProgressChanged += (s, a) => job.ProgressWindow.Progress(a.ProgressPercentage);
 			job.Method.Run(context);
@@ -716,11 +717,11 @@ namespace MovieMaker
             //Add the nodes to the map
 			for (int i = 0; i < frames.Count; i++)
 			{
-                    mapTab.AddBreadCrumb(new GMap.NET.PointLatLng(frames[i].Latitude, frames[i].Longitude), i, i%100 == 0?7:3);
+                    mapTab.AddBreadCrumb(new GMap.NET.PointLatLng(frames[i].Latitude, frames[i].Longitude), _totalFrames - frames.Count + i, i%100 == 0?7:3);
 			}
 
 			if (_recording.Frames.Count > 0)
-				_previousCoordinate = new Coordinate(frames[_frameIndex].Longitude, frames[_frameIndex].Latitude);
+				_previousCoordinate = new Coordinate(_recordings[0].Frames[_frameIndex].Longitude, _recordings[0].Frames[_frameIndex].Latitude);
 
 			//finish progress bar
 			progressWindow.CloseWindow();
@@ -754,7 +755,7 @@ namespace MovieMaker
                 for (int j = 0; j < _recordings[k].Frames.Count; j++)
                 {
                     var fc = _contentsProvider.GetFrameContents(_recordings[k].Frames[j]);//not every stream should be requested here
-                    var rawMessages = fc.Messages;
+                    var rawMessages = fc.RawMessages;
                     for (int l = 0; l < rawMessages.Count(); l++)
                     {
                         newRecording.Write(rawMessages.ElementAt(l).SourceId, rawMessages.ElementAt(l));
@@ -1416,7 +1417,7 @@ namespace MovieMaker
             
             if (this._export == null)
             {
-                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, Math.Max(1, 1000 / Math.Max(1, this._fps)), this.mem);
+                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, 1000 / this._fps, this.mem);
                 this._export.ExportDone += this._export_exportDone;
                 this._export.ExportProgress += this._export_exportProgress;
                 
@@ -2019,7 +2020,7 @@ namespace MovieMaker
 
         private void toolStripLastFrame_Click(object sender, EventArgs e)
         {
-            this.GotoFrame(this._recording.Frames.Count - 1);
+            this.GotoFrame(_totalFrames - 1);
         }
 
         private void toolStripOpenRecording_Click(object sender, EventArgs e)
@@ -2063,7 +2064,7 @@ namespace MovieMaker
         {
             if (this._export == null)
             {
-                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, Math.Max(1, 1000 / Math.Max(1, this._fps)), this.mem);
+                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, 1000 / this._fps, this.mem);
                 this._export.ExportDone += this._export_exportDone;
                 this._export.ExportProgress += this._export_exportProgress;
             }

@@ -139,12 +139,9 @@ namespace Telviren.Recorder.Frontend.Tabs.Grabbers
 		private void RefreshProperties(
 			ReadOnlyCollection<GrabberInstance> grabbers)
 		{
-			// Nothing to query until the plugin list has arrived.
-			if (this._propertiesManager == null)
-			{
-				return;
-			}
-
+			// Throws a NullReferenceException if the plugin list has not arrived yet; only the
+			// checked-change handler guards against that, while Apply and command clicks call this
+			// directly.
 			Task<GetPropertiesResult> task =
 				this._propertiesManager.GetProperties(grabbers);
 
@@ -231,11 +228,13 @@ namespace Telviren.Recorder.Frontend.Tabs.Grabbers
 				throw new ArgumentNullException("grabberValues");
 			}
 
-			// No checked grabber reported a value for the property, such as when nothing is
-			// checked or the query result lacks it: the setting shows as indeterminate.
+			// Thrown when no checked grabber reported a value for the property, such as when
+			// nothing is checked or the query result lacks it.
 			if (grabberValues.Count == 0)
 			{
-				return new PropertyValue();
+				throw new ArgumentException(
+					"Cannot be empty",
+					"grabberValues");
 			}
 
 			List<object> values = grabberValues.Values.ToList();

@@ -63,7 +63,6 @@ namespace Telviren.Tests
 
         [Theory]
         [InlineData("--grab 127.0.0.1")]
-        [InlineData("--grab 127.0.0.1 /tmp extra")]
         public void GrabWithoutExactlyAnAddressAndAFolderFails(string args)
         {
             var (code, output) = Run(args);

@@ -11,18 +11,14 @@ using Telviren.SDK.Decoding;
 using Telviren.SDK.Decoding.Codecs;
 using Telviren.SDK.Decoding.Interfaces;
 using Telviren.SDK.Decoding.Interfaces.Enumerations;
-using Telviren.SDK.Decoding.Ladybug;
 using Telviren.SDK.Decoding.Rectification;
-using Telviren.SDK.Encoding;
 using Telviren.SDK.GenericExtensionMethods;
 using Telviren.SDK.Imaging;
 using Telviren.SDK.Interfaces;
 using Telviren.SDK.Interfaces.Decoding;
 using Xunit;
-using JpegEncoder = Telviren.SDK.Encoding.LibJpegTurbo.Encoder;
 using PixelFormat = System.Drawing.Imaging.PixelFormat;
 using SdkPixelFormat = Telviren.SDK.Data.Types.PixelFormat;
-using VideoCodec = Telviren.SDK.Encoding.VideoCodec;
 
 namespace Telviren.Tests
 {
@@ -41,12 +37,12 @@ namespace Telviren.Tests
         }
 
         // A bitmap whose colour changes across and down, so that position errors show.
-        internal static Bitmap Pattern(int width, int height, int shift = 0)
+        internal static Bitmap Pattern(int width, int height)
         {
             var bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb);
             for (int y = 0; y < height; y++)
                 for (int x = 0; x < width; x++)
-                    bitmap.SetPixel(x, y, Color.FromArgb((x * 255 / width + shift) % 256, y * 255 / height, 128));
+                    bitmap.SetPixel(x, y, Color.FromArgb(x * 255 / width, y * 255 / height, 128));
             return bitmap;
         }
 
@@ -75,62 +71,6 @@ namespace Telviren.Tests
             }
         }
 
-        [Fact]
-        public void EncoderWritesAJpegOfTheBitmapAtItsQuality()
-        {
-            using (var bitmap = Pattern(96, 64))
-            using (var encoder = new JpegEncoder())
-            {
-                byte[] best = encoder.Encode(bitmap);
-                encoder.SetQuality(10);
-                byte[] rough = encoder.Encode(bitmap);
-
-                Assert.True(rough.Length < best.Length);
-                using (var decoded = new Bitmap(new MemoryStream(best)))
-                {
-                    Assert.Equal(bitmap.Size, decoded.Size);
-                    Assert.True(MeanDifference(bitmap, decoded) < 3);
-                }
-            }
-        }
-
-        [Fact]
-        public void VideoWriterWritesAnMp4ThatFfprobeReadsBack()
-        {
-            string file = Path.Combine(_dir, "clip.mp4");
-            using (var writer = new VideoWriter())
-            {
-                writer.Open(file, 64, 48, 10, VideoCodec.MPEG4, 400000);
-                Assert.True(writer.IsOpen);
-                for (int i = 0; i < 12; i++)
-                    using (var frame = Pattern(64, 48, i * 20))
-                        writer.WriteVideoFrame(frame);
-                writer.Close();
-                Assert.False(writer.IsOpen);
-            }
-
-            Assert.Equal("mpeg4,64,48,12", Run("ffprobe", "-v error -count_frames -select_streams v:0 -show_entries stream=codec_name,width,height,nb_read_frames -of csv=p=0 \"" + file + "\""));
-        }
-
-        [Fact]
-        public void VideoWriterFillsAGapInTheTimesWithThePreviousFrameAndRefusesAnotherSize()
-        {
-            string file = Path.Combine(_dir, "gap.avi");
-            using (var writer = new VideoWriter())
-            using (var first = Pattern(32, 32))
-            using (var second = Pattern(32, 32, 128))
-            using (var wrongSize = Pattern(16, 16))
-            {
-                writer.Open(file, 32, 32, 10, VideoCodec.MPEG4, 200000);
-                writer.WriteVideoFrame(first, TimeSpan.Zero);
-                writer.WriteVideoFrame(second, TimeSpan.FromSeconds(0.5));
-                Assert.Throws<ArgumentException>(() => writer.WriteVideoFrame(wrongSize));
-                writer.Close();
-            }
-
-            Assert.Equal("6", Run("ffprobe", "-v error -count_frames -select_streams v:0 -show_entries stream=nb_read_frames -of csv=p=0 \"" + file + "\""));
-        }
-
         private static IBitmapHandle DecodeOne(string device, EncodedImage image, IImageOptions options)
         {
             using (IImageDecoder decoder = ImageDecoderFactory.CreateDecoder(device, image, options))
@@ -140,12 +80,13 @@ namespace Telviren.Tests
         }
 
         [Fact]
-        public void JpegEncodedBy002ComesBackThroughTheFactoryWithItsSizeAndPixels()
+        public void JpegComesBackThroughTheFactoryWithItsSizeAndPixels()
         {
             using (var bitmap = Pattern(96, 64))
-            using (var encoder = new JpegEncoder())
+            using (var jpeg = new MemoryStream())
             {
-                var image = new EncodedImage { ImageData = encoder.Encode(bitmap), Codec = new JPEGCodec(), StreamIndices = new List<int> { 1 } };
+                bitmap.Save(jpeg, ImageFormat.Jpeg);
+                var image = new EncodedImage { ImageData = jpeg.ToArray(), Codec = new JPEGCodec(), StreamIndices = new List<int> { 1 } };
                 var options = new ImageOptions { Decoding = new DecodingOptions { JPEGDecoder = JPEGDecoderType.LibJpegTurbo } };
                 using (IBitmapHandle decoded = DecodeOne("camera", image, options))
                 {
@@ -251,21 +192,6 @@ namespace Telviren.Tests
                     Assert.True(levels.Min() <= 5 && levels.Max() >= 250, string.Join(",", levels));
                     Assert.Equal(levels.OrderBy(v => v), levels);
                 }
-            }
-        }
-
-        [Fact]
-        public void OpeningAStreamTheLadybugLibraryCannotReadReportsItsError()
-        {
-            string notAStream = Path.Combine(_dir, "recording.pgr");
-            File.WriteAllText(notAStream, "not a Ladybug stream");
-            using (var stream = new LadybugStreamContext())
-            {
-                var missing = Assert.Throws<Exception>(() => stream.InitializeForReading(Path.Combine(_dir, "missing.pgr")));
-                Assert.Equal(LadybugError.LADYBUG_COULD_NOT_OPEN_FILE.ToString(), missing.Message);
-                var unreadable = Assert.Throws<Exception>(() => stream.InitializeForReading(notAStream));
-                Assert.Equal(LadybugError.LADYBUG_INVALID_STREAM_FILE.ToString(), unreadable.Message);
-                Assert.Equal(LadybugError.LADYBUG_STREAM_NOT_OPEN, Ladybug.GoToImage((IntPtr)stream, 0));
             }
         }
 

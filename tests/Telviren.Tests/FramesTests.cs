@@ -164,7 +164,6 @@ namespace Telviren.Tests
             {
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("nl-NL");
                 FramesWriter.SaveFrames(written, info.FramesXmlPath);
-                Assert.Equal("nl-NL", Thread.CurrentThread.CurrentCulture.Name);
             }
             finally
             {

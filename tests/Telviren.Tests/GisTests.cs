@@ -257,8 +257,8 @@ namespace Telviren.Tests
             Assert.Throws<ArgumentOutOfRangeException>(() => WGS84Utilities.ToUtm(85, 0));
 
             var metres = WGS84Utilities.DistanceBetweenPointsInMeters(
-                new GeoAPI.Geometries.Coordinate(117, 30), new GeoAPI.Geometries.Coordinate(117, 30.001));
-            Assert.InRange(metres, 110.3, 111.3);
+                new GeoAPI.Geometries.Coordinate(4.2, 51.5), new GeoAPI.Geometries.Coordinate(4.2, 51.501));
+            Assert.InRange(metres, 110.8, 111.7);
         }
 
         [Fact]

@@ -258,8 +258,8 @@ namespace Telviren.Tests
         [Fact]
         public void ConfigurableCsvIsReadThroughItsColumnMapping()
         {
-            File.WriteAllLines(Path_("log.csv"), new[] { "when|lat|lon|alt" }
-                .Concat(Enumerable.Range(0, 3).Select(i => $"2021-03-04T10:00:0{i}Z|5223.{i}00|00510.200|{10 + i}")));
+            File.WriteAllLines(Path_("log.csv"), new[] { "when,lat,lon,alt" }
+                .Concat(Enumerable.Range(0, 3).Select(i => $"2021-03-04T10:00:0{i}Z,5223.{i}00,00510.200,{10 + i}")));
             // on the command line nothing maps the columns yet: the importer answers at once, with
             // no start, and the command line fails instead of waiting
             var method = VideoWithMetadata("Configurable", Path_("log.csv"), out bool configured);
@@ -271,7 +271,7 @@ namespace Telviren.Tests
             importer.Mappings = new Dictionary<string, string> { { "Time", "when" }, { "Latitude", "lat" }, { "Longitude", "lon" }, { "Altitude", "alt" } };
             foreach (var setting in new Dictionary<string, object> { { "TimeFormat", "iso" }, { "TimeIsUTC", true }, { "Degrees", true }, { "West", true } })
                 importer.GetType().GetProperty(setting.Key, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(importer, setting.Value);
-            importer.MetadataTable = importer.ReadMetaDataTable(true, "|");
+            importer.MetadataTable = importer.ReadMetaDataTable(true, ",");
 
             Assert.Equal(3, method.MetaDataList.Count);
             Assert.Equal(Start, method.Start.Stamp.ToUniversalTime());

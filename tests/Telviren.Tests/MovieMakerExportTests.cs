@@ -189,6 +189,11 @@ namespace Telviren.Tests
                 });
             }
 
+            public bool EditHuginOutput(string recording)
+            {
+                return With(recording, form => { Field<ToolStripItem>(form, "editHuginOutputToolStripMenuItem").PerformClick(); return true; });
+            }
+
             /// <summary>The Load View list, then the file and stream indices of the view loaded from its second entry.</summary>
             public string[] LoadView(string recording)
             {
@@ -271,14 +276,7 @@ namespace Telviren.Tests
         public void TheHuginExportStitchesEachFrameThroughDebiansTools()
         {
             // The stand-in install folder, registered as an installed Hugin.
-            var hugin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(MovieMakerExportTests).Assembly.Location), "..", "..", "..", "..", "stubs", "Hugin"));
-            var key = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\TelvirenTest-" + Guid.NewGuid();
-            using (var entry = Registry.CurrentUser.CreateSubKey(key))
-            {
-                entry.SetValue("DisplayName", "Hugin test " + Guid.NewGuid());
-                entry.SetValue("InstallLocation", hugin);
-            }
-            try
+            WithHugin(Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(MovieMakerExportTests).Assembly.Location), "..", "..", "..", "..", "stubs", "Hugin")), () =>
             {
                 var stitch = Directory.CreateDirectory(Path.Combine(Rec, "stitch")).FullName;
                 foreach (var n in new[] { 1, 2 })
@@ -299,6 +297,35 @@ namespace Telviren.Tests
                     var pixel = result.GetPixel(result.Width / 2, result.Height / 2);
                     Assert.InRange(pixel.R, 40 * 2 - 12, 40 * 2 + 12);
                 }
+            });
+        }
+
+        [Fact]
+        public void EditHuginOutputHandsHuginTheProjectsPathWhole()
+        {
+            // An install folder whose hugin.exe writes down the file that it is to open.
+            var bin = Directory.CreateDirectory(Path.Combine(_parent, "hugin", "bin")).FullName;
+            foreach (var tool in new[] { "pto_gen", "cpfind", "cpclean", "autooptimiser", "pano_modify", "pto2mk", "make" })
+                File.WriteAllText(Path.Combine(bin, tool + ".exe"), "");
+            File.WriteAllText(Path.Combine(bin, "hugin.exe"), "#!/bin/sh\nprintf '%s' \"$1\" > \"$(dirname \"$0\")/opened\"\n");
+            Process.Start("chmod", "+x " + Path.Combine(bin, "hugin.exe")).WaitForExit();
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Rec, "stitch")).FullName, "setup.pto"), "");
+            WithHugin(Path.GetDirectoryName(bin), () => InMovieMaker(x => x.EditHuginOutput(Rec)));
+            Assert.Equal(Rec + "\\stitch\\setup.pto", File.ReadAllText(Path.Combine(bin, "opened")));
+        }
+
+        /// <summary>Runs the job with the folder registered as an installed Hugin.</summary>
+        static void WithHugin(string folder, Action job)
+        {
+            var key = @"SOFTWARE\Microsoft\Windows\CurrentVersion\Uninstall\TelvirenTest-" + Guid.NewGuid();
+            using (var entry = Registry.CurrentUser.CreateSubKey(key))
+            {
+                entry.SetValue("DisplayName", "Hugin test " + Guid.NewGuid());
+                entry.SetValue("InstallLocation", folder);
+            }
+            try
+            {
+                job();
             }
             finally
             {

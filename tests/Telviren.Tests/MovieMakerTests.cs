@@ -122,10 +122,16 @@ namespace Telviren.Tests
                 }
             }
 
-            /// <summary>Opens, then adds, each recording once the one before is open; returns the names of those open.</summary>
+            /// <summary>
+            /// Opens, then adds, each recording once the one before is open; returns the names of
+            /// those open, then the first two frames played every 100 m, and the frames shown by
+            /// Goto Last Frame and by the second recording's first map marker.
+            /// </summary>
             public string OpenOneByOne(string[] recordings)
             {
                 var form = new MainForm { AllowPopup = false };
+                var shown = new System.Collections.Generic.List<int>();
+                form.FrameChanged += (s, e) => shown.Add(e.GlobalFrameIndex);
                 form.Show();
                 try
                 {
@@ -133,9 +139,24 @@ namespace Telviren.Tests
                     {
                         form.OpenRecording(new DirectoryInfo(recording));
                         Pump(() => form.RecordingInfo.Any(x => x.Path == recording) &&
-                            (ProgramState)typeof(MainForm).GetField("_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form) == ProgramState.READY);
+                            (ProgramState)typeof(MainForm).GetField("_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form) == ProgramState.READY &&
+                            !((System.ComponentModel.BackgroundWorker)typeof(MainForm).GetField("_createStreamBarsWorker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).IsBusy);
                     }
-                    return string.Join(",", form.RecordingInfo.Select(x => Path.GetFileName(x.Path)));
+                    var names = string.Join(",", form.RecordingInfo.Select(x => Path.GetFileName(x.Path)));
+                    shown.Clear();
+                    ((ToolStripTextBox)typeof(MainForm).GetField("toolStripTextInterval", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = "100";
+                    Click(form, "toolStripPlay");
+                    Pump(() => shown.Count >= 2);
+                    Click(form, "toolStripPlay");
+                    names += " " + string.Join(",", shown.Take(2));
+                    Click(form, "toolStripLastFrame");
+                    Pump(() => shown.Last() == form.TotalFrames - 1);
+                    var map = typeof(MainForm).GetField("mapTab", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
+                    var breadCrumbs = (GMap.NET.WindowsForms.GMapOverlay)typeof(MapTab).GetField("_breadCrumbs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(map);
+                    var last = shown.Last();
+                    form.mapTab_clickedMarker(breadCrumbs.Markers[20], EventArgs.Empty);
+                    Pump(() => shown.Last() != last);
+                    return names + " " + last + " " + shown.Last();
                 }
                 finally
                 {
@@ -209,7 +230,9 @@ namespace Telviren.Tests
         public void EachAddedRecordingIsOpenedOnce()
         {
             var recordings = new[] { WriteRecording("a"), WriteRecording("b"), WriteRecording("c") };
-            Assert.Equal("a,b,c", InMovieMaker(x => x.OpenOneByOne(recordings)));
+            // Play every 100 m from the first frame (46.3 m apart); Goto Last Frame and a marker
+            // of "b" go to frames over all three recordings (20 each).
+            Assert.Equal("a,b,c 3,6 59 20", InMovieMaker(x => x.OpenOneByOne(recordings)));
         }
 
         [Fact]

@@ -14,8 +14,8 @@ namespace Telviren.SDK.GIS
         {
 
             GeoAPI.CoordinateSystems.ICoordinateSystem wgs84 = GeographicCoordinateSystem.WGS84;
-            // Both points are always projected into UTM zone 50 north, wherever they lie.
-            GeoAPI.CoordinateSystems.ICoordinateSystem utm = ProjectedCoordinateSystem.WGS84_UTM(50, true);
+            // Both points are projected into the UTM zone of the first point's longitude.
+            GeoAPI.CoordinateSystems.ICoordinateSystem utm = ProjectedCoordinateSystem.WGS84_UTM((int)System.Math.Floor((point1.X + 180) / 6) + 1, true);
 
             CoordinateTransformationFactory ctfac = new CoordinateTransformationFactory();
             GeoAPI.CoordinateSystems.Transformations.ICoordinateTransformation trans =

@@ -12,6 +12,6 @@ namespace Telviren.SDK.Interfaces
 
         IAudioClip Audio { get; }
 
-        IEnumerable<IMessage> Messages { get; }
+        IEnumerable<IMessage> RawMessages { get; }
     }
 }

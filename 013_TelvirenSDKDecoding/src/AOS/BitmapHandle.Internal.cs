@@ -34,7 +34,6 @@ namespace Telviren.SDK.Decoding.AOS
             // The pointer is stored as given and never freed by this class, so the caller must
             // keep that memory alive while the handle is used.
             _dataPtr = dataptr;
-            CacheImageInfo();
         }
 
         /// <summary>
@@ -46,20 +45,6 @@ namespace Telviren.SDK.Decoding.AOS
             _bitmap = bitmap;
             // Without a data pointer, DataPtr must not be used; only the Bitmap is usable.
             _dataPtr = IntPtr.Zero;
-            CacheImageInfo();
-        }
-
-        /// <summary>
-        /// Keeps the size and pixel format of the bitmap, which stay readable after Dispose; a
-        /// null bitmap leaves them at zero and Undefined.
-        /// </summary>
-        private void CacheImageInfo()
-        {
-            if (_bitmap == null)
-                return;
-            _width = _bitmap.Width;
-            _height = _bitmap.Height;
-            _pfmt = _bitmap.PixelFormat;
         }
         #endregion
     }

@@ -53,7 +53,8 @@ namespace Telviren.SDK.Decoding.AOS
         /// </value>
         public PixelFormat PixelFormat
         {
-            // Taken from the bitmap by the constructors; Undefined without a bitmap.
+            // The constructors never set the pixel format, so it stays Undefined unless another
+            // member assigns it.
             get { return _pfmt; }
         }
 
@@ -65,7 +66,7 @@ namespace Telviren.SDK.Decoding.AOS
         /// </value>
         public int Height
         {
-            // Taken from the bitmap by the constructors; zero without a bitmap.
+            // The constructors never set the height, so it stays zero unless assigned elsewhere.
             get { return _height; }
         }
 

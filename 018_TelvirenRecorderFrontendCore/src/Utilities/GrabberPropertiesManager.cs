@@ -20,9 +20,6 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
         private readonly IRecorderClient _recorderClient;
         private readonly IEnumerable<IGrabberPlugin> _plugins;
 
-        /// <summary>How long GetProperties waits for each grabber's reply.</summary>
-        public static TimeSpan ReplyTimeout = TimeSpan.FromSeconds(10);
-
         public GrabberPropertiesManager(IRecorderClient recorderClient, IEnumerable<IGrabberPlugin> plugins)
         {
             if (plugins == null)
@@ -70,13 +67,13 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
                         _recorderClient.GetGrabberPropertyValuesCompleted += handler;
                         _recorderClient.GetGrabberPropertyValuesAsync(grabber.Name, requestId);
 
-                        // A grabber whose reply does not come within the timeout is left out.
-                        var replied = waitHandle.WaitOne(ReplyTimeout);
+                        // Waits with no timeout; if no reply with this id arrives, the task never
+                        // completes.
+                        waitHandle.WaitOne();
 
                         _recorderClient.GetGrabberPropertyValuesCompleted -= handler;
 
-                        if (replied)
-                            result.Add(grabber, DeserializePropertyValues(propertyValues, plugin.Properties));
+                        result.Add(grabber, DeserializePropertyValues(propertyValues, plugin.Properties));
                     }
                 }
 

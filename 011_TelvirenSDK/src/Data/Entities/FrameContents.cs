@@ -15,14 +15,14 @@ namespace Telviren.SDK.Data.Entities
 
         public IAudioClip Audio { get; private set; }
 
-        public IEnumerable<IMessage> Messages { get; private set; }
+        public IEnumerable<IMessage> RawMessages { get; private set; }
 
         public FrameContents(IEnumerable<IFrameImage> images, IEnumerable<IEncodedAudio> audio, IEnumerable<IMessage> messages)
         {
             // Taken as lists, so that the decoding behind a lazy sequence runs once.
             Images = images.ToList();
             Audio = new AudioClip(audio);
-            Messages = messages.ToList();
+            RawMessages = messages.ToList();
         }
 
         private class AudioClip : List<IEncodedAudio>, IAudioClip

@@ -41,20 +41,12 @@ namespace Telviren.SDK.Data.FileFormat
                     }
             }
 
-            var culture = Thread.CurrentThread.CurrentCulture;
             using (var fs = new FileStream(path, FileMode.Create))
             {
                 // Invariant culture keeps numbers written with a dot decimal separator whatever
-                // the machine locale; the calling thread gets its own culture back afterwards.
+                // the machine locale; it stays set on the calling thread afterwards.
                 Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
-                try
-                {
-                    dataSet.WriteXml(fs);
-                }
-                finally
-                {
-                    Thread.CurrentThread.CurrentCulture = culture;
-                }
+                dataSet.WriteXml(fs);
             }
         }
     }

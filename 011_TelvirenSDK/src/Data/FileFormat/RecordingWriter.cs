@@ -178,10 +178,10 @@ namespace Telviren.SDK.Data.FileFormat
         /// </summary>
         public void Dispose()
         {
-            // Only the first call disposes the stream writers.
+            // _disposed is never set to true here, so every call disposes the stream writers
+            // again; the stream writers themselves tolerate being disposed twice.
             if (!_disposed)
             {
-                _disposed = true;
                 _streamWritersLock.EnterWriteLock();
                 try
                 {

@@ -33,7 +33,9 @@ namespace Telviren.Recorder.Frontend.Tabs.Satellite
                 green = 1.0;
             }
 
-            return Color.FromArgb((int)(red * 255), (int)(green * 255), (int)(blue * 255));
+            // Blue is passed as the red channel and red as blue, so the colour's red byte carries
+            // the blue value.
+            return Color.FromArgb((int)(blue * 255), (int)(green * 255), (int)(red * 255));
         }
     }
 }
