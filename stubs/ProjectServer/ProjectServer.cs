@@ -26,6 +26,8 @@ namespace Telviren.Stubs.ProjectServer
         private readonly HttpListener _listener = new HttpListener();
         private readonly string _folder;
         private readonly ConcurrentDictionary<string, string> _tasks = new ConcurrentDictionary<string, string>();
+        private readonly ConcurrentDictionary<string, int> _ids = new ConcurrentDictionary<string, int>();
+        private int _lastId;
         private Thread _thread;
 
         public ProjectServer(int port, string folder)
@@ -114,14 +116,13 @@ namespace Telviren.Stubs.ProjectServer
             }
         }
 
-        /// <summary>Every folder below the project's, numbered in the order of their paths.</summary>
+        /// <summary>Every folder below the project's, numbered in the order of their paths when first seen, and keeping its number while the server runs.</summary>
         private Dictionary<int, string> Folders()
         {
-            var i = 0;
             return Directory.GetDirectories(_folder, "*", SearchOption.AllDirectories)
                             .Select(x => x.Substring(_folder.Length).Replace('/', '\\'))
                             .OrderBy(x => x, StringComparer.Ordinal)
-                            .ToDictionary(x => ++i, x => x);
+                            .ToDictionary(x => _ids.GetOrAdd(x, _ => Interlocked.Increment(ref _lastId)), x => x);
         }
 
         private string Frames(string viewparams, string bbox)

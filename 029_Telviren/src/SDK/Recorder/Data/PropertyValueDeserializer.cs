@@ -65,8 +65,8 @@ namespace Telviren.SDK.Recorder.Data
 				var target = TypeDescriptor.GetConverter(targetType); 
 				if ((target != null) && target.CanConvertFrom(typeof(string))) 
 				{ 
-					//Convert directly to an instance of the output type 
-					return target.ConvertFromString(value); 
+					//Convert directly to an instance of the output type, in the invariant culture that the serializer writes 
+					return target.ConvertFromInvariantString(value); 
 				} 
  
 				var sourceType = TypeDescriptor.GetConverter(typeof(string)); 
