@@ -48,6 +48,8 @@ namespace Telviren.Recorder.Frontend.Core
         protected TabPresenter(TView view, IApplication application)
             : base(view, application)
         {
+            // A disposed tab drops its streams: their threads no longer deliver to its controls.
+            view.Disposed += (s, e) => Close();
         }
 
         public void ToggleFullScreen()

@@ -92,7 +92,8 @@ namespace Telviren.Recorder.Frontend.Tabs
 
         void RecorderClient_NewPipelineState(object sender, SDK.Recorder.Interfaces.EventArgs.INewPipelineStateEventArgs e)
         {
-
+            // A pipeline sent or started changes the state: the recorder's pipeline is drawn again.
+            Application.RecorderClient.GetPipelineAsync(this);
         }
 
         void RecorderClient_Connected(object sender, EventArgs e)

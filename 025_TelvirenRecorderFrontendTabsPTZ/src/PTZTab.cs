@@ -30,10 +30,11 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         {
             InitializeComponent();
             this.comboBoxRelAbs.DataSource = new List<string>{"Absolute","Relative"};
+            // Only the user's moves raise Scroll; the head's reports move the sliders through value().
             this.zoomTrackBar.DisplayName("Zoom");
-            this.zoomTrackBar.Observe.ValueChanged +=Zoom_ValueChanged;
+            this.zoomTrackBar.Observe.Scroll +=Zoom_ValueChanged;
             this.focusTrackBar.DisplayName("Focus");
-            this.focusTrackBar.Observe.ValueChanged += Focus_ValueChanged;
+            this.focusTrackBar.Observe.Scroll += Focus_ValueChanged;
         }
 
         /// <summary>

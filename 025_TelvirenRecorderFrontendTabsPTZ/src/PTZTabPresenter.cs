@@ -88,7 +88,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         private void OnCatalogEntryAdded(object sender, ICatalogEntryAddedEventArgs e)
         {
             // Only entries with at least one PTZ grabber are subscribed; the subscription is not
-            // kept, so nothing here ever unsubscribes or removes the handler.
+            // kept: the base presenter drops it when the tab is disposed.
             var ptzGrabbers = e.Entry.Grabbers.Where(x => StreamUtilities.IsPTZGrabber(x.GrabberType));
             if (ptzGrabbers.Any())
             {

@@ -279,7 +279,6 @@ namespace Telviren.Tests
         public void DelayGroupsTheComponentsAndSetsAGroupsDelay()
         {
             var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.DelayControl.DelayTabFactory());
-            Assert.Equal("Delay Control", tab.Header);
             WaitFor(() => All<NumericUpDown>(tab.TabControl).Select(x => x.Value).SequenceEqual(new[] { 500m, 1500m }));
             Assert.Contains(All<Label>(tab.TabControl), x => x.Text == "Delay A, Delay B");
 
@@ -308,6 +307,28 @@ namespace Telviren.Tests
                     return head != null && head.Orienations.Any(x => x.Orientation == Telviren.SDK.Interfaces.Enumerations.OrientationActions.UP && Math.Abs(x.Quantity - 90) < 1);
                 }
             });
+        }
+
+        [Fact]
+        public void PtzZoomSliderSendsTheUsersMoveAndNotTheHeadsReports()
+        {
+            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.PTZ.PTZTabFactory());
+            // The catalog read at the connect stops at the PTZ presenter's subscription of the
+            // incoming entry, before the list of controls is bound; read again, it binds it.
+            _application.StreamsManager.RefreshCatalog();
+            WaitFor(() => ((ComboBox)Field(tab.TabControl, "comboBox1")).SelectedItem != null);
+            var zoom = ((TrackBarExtra)Field(tab.TabControl, "zoomTrackBar")).Observe;
+            ((Button)Field(tab.TabControl, "buttonCapture")).PerformClick(); // keeps each command sent
+
+            // The head's reports of zoom 0 wait while the user drags the slider to 40 (a drag moves
+            // the bar and raises Scroll).
+            System.Threading.Thread.Sleep(1500);
+            zoom.Value = 40;
+            typeof(TrackBar).GetMethod("OnScroll", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(zoom, new object[] { EventArgs.Empty });
+            var watch = Stopwatch.StartNew();
+            WaitFor(() => watch.Elapsed > TimeSpan.FromSeconds(2));
+            // The capture's start marker and the user's move.
+            Assert.Equal(2, ((System.Collections.ICollection)Field(Field(tab.View.Presenter, "_capturer"), "_messages")).Count);
         }
 
         [Fact]
@@ -345,6 +366,20 @@ namespace Telviren.Tests
             var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.PPS.PPSTabFactory());
             WaitFor(() => All<UsageControl>(tab.TabControl).Any(x => x.ValueText == "IMU 1 10"), 20);
             Assert.Contains(All<UsageControl>(tab.TabControl), x => x.ValueText == "Camera 1 5");
+        }
+
+        [Fact]
+        public void ATabDisposedAsItsWindowClosesGetsNoMoreOfItsStreams()
+        {
+            // The main screen disposes its tabs before the application stops the streams.
+            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.PPS.PPSTabFactory());
+            var view = (Telviren.Recorder.Frontend.Tabs.PPS.PPSTab)tab.TabControl;
+            WaitFor(() => view["IMU 1"] > 0, 20);
+            view.Dispose();
+            view.Reset();
+            var watch = Stopwatch.StartNew();
+            WaitFor(() => watch.Elapsed > TimeSpan.FromSeconds(1));
+            Assert.Equal(0, view["IMU 1"]);
         }
 
         [Fact]

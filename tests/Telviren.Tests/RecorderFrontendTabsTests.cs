@@ -78,6 +78,19 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void PipelineTabDrawsAPipelineSentAfterItConnected()
+        {
+            var tab = ((ITabFactory)new PipelineTabFactory()).CreateTab(_application);
+            _disposables.Add((PipelineTabPresenter)((PipelineTab)tab.TabControl).Presenter);
+            var control = Find<PipelineControl>(tab.TabControl);
+            Connect();
+            Until(() => _client.IsConnected);
+
+            SendPipeline(false);
+            Until(() => control.Controls.Count == 2);
+        }
+
+        [Fact]
         public void LiveStreamsTabHandsTheStandInCamerasFramesToItsViewer()
         {
             var tab = ((ITabFactory)new CameraStreamsTabFactory()).CreateTab(_application);
@@ -111,6 +124,34 @@ namespace Telviren.Tests
             areas.Clear();
             Until(() => State().RecordingState == RecordingState.Stopped);
             Assert.Equal("Survey", RecordingName());
+        }
+
+        [Fact]
+        public void MapTabDrawsTheDefaultVehicleMarkerAtThePosition()
+        {
+            // Started in the frontend's folder, which holds its Resources.
+            var current = Environment.CurrentDirectory;
+            Environment.CurrentDirectory = Path.GetDirectoryName(typeof(MapTab).Assembly.Location);
+            // The default icon, whatever an earlier run left in this user's settings.
+            var settings = (System.Configuration.ApplicationSettingsBase)new MapSettingsComponentControl.MapSettingsComponent().Page;
+            settings["TabsMapIcon"] = settings.Properties["TabsMapIcon"].DefaultValue;
+            try
+            {
+                var tab = ((ITabFactory)new MapTabFactory()).CreateTab(_application);
+                using (var form = new Form())
+                {
+                    form.Controls.Add(tab.TabControl);
+                    form.Show();
+                    Connect();
+                    // The stand-in's receiver goes round 52.0 N 5.0 E within 0.001°.
+                    var marker = typeof(MapTab).GetField("_positionMarker", BindingFlags.NonPublic | BindingFlags.Instance);
+                    Until(() => marker.GetValue(tab.TabControl) != null && Math.Abs(((GMap.NET.WindowsForms.GMapMarker)marker.GetValue(tab.TabControl)).Position.Lat - 52) < 0.01);
+                }
+            }
+            finally
+            {
+                Environment.CurrentDirectory = current;
+            }
         }
 
         [Fact]
@@ -244,6 +285,7 @@ namespace Telviren.Tests
                 {
                     new LiveStreamsSettingsComponentControl.LiveStreamsSettingsComponent().Page,
                     new MapSettingsComponentControl.MapSettingsComponent().Page,
+                    new MapEventSettingsComponentControl.MapEventSettingsComponent().Page,
                     new LayoutPage()
                 };
                 StreamsManager = new StreamsManager(client, this);

@@ -115,6 +115,39 @@ namespace Telviren.Tests
             }
         }
 
+        [Fact]
+        public void OptionsOkKeepsTheMapSettingsThatTheUserLeftAlone()
+        {
+            // A new user: a domain of its own keeps its user.config under this test's folder.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", _folder);
+            try
+            {
+                var domain = AppDomain.CreateDomain("new user", null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(RecorderFrontendTests).Assembly.Location) });
+                domain.DoCallBack(OkAndRestart);
+                Assert.Equal("GoogleMap", domain.GetData("TabsMapProvider"));
+                AppDomain.Unload(domain);
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("XDG_DATA_HOME", null);
+            }
+        }
+
+        /// <summary>Options › OK without a change, then the settings read again as at a restart.</summary>
+        private static void OkAndRestart()
+        {
+            var configuration = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "frontend.config");
+            File.WriteAllText(configuration, "<?xml version=\"1.0\" encoding=\"utf-8\"?><configuration><appSettings /></configuration>");
+            var options = new Options();
+            new Parser().ParseArguments(new[] { "-c", configuration }, options);
+            var component = new Telviren.Recorder.Frontend.Tabs.Configuration.MapSettingsComponentControl.MapSettingsComponent();
+            var map = (Telviren.Recorder.Frontend.Tabs.Configuration.IMapSettingsPage)component.Page;
+            map.TabsMapProvider = map.TabsMapProvider;
+            new ApplicationSettings(options, new ISettingsComponent[] { component }).Save();
+            ((ApplicationSettingsBase)map).Reload();
+            AppDomain.CurrentDomain.SetData("TabsMapProvider", map.TabsMapProvider);
+        }
+
         /// <summary>Runs the window's messages until the condition holds.</summary>
         private static void WaitFor(Func<bool> condition, int seconds = 15)
         {

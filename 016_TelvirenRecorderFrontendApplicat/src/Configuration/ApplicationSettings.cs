@@ -105,13 +105,15 @@ namespace Telviren.Recorder.Frontend.Application.Configuration
 			foreach (var page in _components.Select(x => x.Page).Distinct())
 			{
 				// Mono writes a string setting that still holds its default value as an empty
-				// string; set each value again, so that it is written as it is.
+				// string; set each value again, so that it is written as it is (on the property value
+				// itself: a page may cancel setting a value to the one it holds).
 				var applicationSettings = page as ApplicationSettingsBase;
 				if (applicationSettings != null)
 				{
 					foreach (SettingsProperty property in applicationSettings.Properties)
 					{
-						applicationSettings[property.Name] = applicationSettings[property.Name];
+						var value = applicationSettings[property.Name];
+						applicationSettings.PropertyValues[property.Name].PropertyValue = value;
 					}
 				}
 				page.Save();

@@ -72,7 +72,7 @@ namespace Telviren.Recorder.Frontend.Application.Properties {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("Resources\\Icon1.ico")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Resources/Icon1.ico")]
         public string BrandingApplicationIconPath {
             get {
                 return ((string)(this["BrandingApplicationIconPath"]));
@@ -96,7 +96,7 @@ namespace Telviren.Recorder.Frontend.Application.Properties {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("Resources\\logo_groot.png")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Resources/logo_groot.png")]
         public string BrandingBackgroundImage {
             get {
                 return ((string)(this["BrandingBackgroundImage"]));

@@ -45,7 +45,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Properties {
         
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.UserScopedSettingAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("Resources\\sort_up.png")]
+        [global::System.Configuration.DefaultSettingValueAttribute("Resources/sort_up.png")]
         public string TabsMapIcon {
             get {
                 return ((string)(this["TabsMapIcon"]));
