@@ -111,9 +111,6 @@ namespace Telviren.Tests
             /// <summary>The titles of the dialogs OKed so far.</summary>
             static readonly List<string> Answered = new List<string>();
 
-            static T Field<T>(MainForm form, string name) =>
-                (T)typeof(MainForm).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-
             static void Remember(MainForm form, string key, string folder)
             {
                 var mem = Field<object>(form, "mem");

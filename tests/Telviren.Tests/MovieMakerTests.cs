@@ -83,7 +83,7 @@ namespace Telviren.Tests
         {
             static void Click(MainForm form, string item)
             {
-                ((ToolStripItem)typeof(MainForm).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).PerformClick();
+                Field<ToolStripItem>(form, item).PerformClick();
             }
 
             static void Close(MainForm form)
@@ -110,7 +110,7 @@ namespace Telviren.Tests
                     Click(form, "toolStripSingleForward");
                     Click(form, "toolStripFastForward");
                     Click(form, "toolStripSingleBack");
-                    ((ToolStripTextBox)typeof(MainForm).GetField("toolStripTextInterval", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = "100";
+                    Field<ToolStripTextBox>(form, "toolStripTextInterval").Text = "100";
                     Click(form, "toolStripPlay");
                     Pump(() => shown.Count >= 6);
                     Click(form, "toolStripPlay");
@@ -139,20 +139,19 @@ namespace Telviren.Tests
                     {
                         form.OpenRecording(new DirectoryInfo(recording));
                         Pump(() => form.RecordingInfo.Any(x => x.Path == recording) &&
-                            (ProgramState)typeof(MainForm).GetField("_state", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form) == ProgramState.READY &&
-                            !((System.ComponentModel.BackgroundWorker)typeof(MainForm).GetField("_createStreamBarsWorker", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).IsBusy);
+                            Field<ProgramState>(form, "_state") == ProgramState.READY &&
+                            !Field<System.ComponentModel.BackgroundWorker>(form, "_createStreamBarsWorker").IsBusy);
                     }
                     var names = string.Join(",", form.RecordingInfo.Select(x => Path.GetFileName(x.Path)));
                     shown.Clear();
-                    ((ToolStripTextBox)typeof(MainForm).GetField("toolStripTextInterval", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form)).Text = "100";
+                    Field<ToolStripTextBox>(form, "toolStripTextInterval").Text = "100";
                     Click(form, "toolStripPlay");
                     Pump(() => shown.Count >= 2);
                     Click(form, "toolStripPlay");
                     names += " " + string.Join(",", shown.Take(2));
                     Click(form, "toolStripLastFrame");
                     Pump(() => shown.Last() == form.TotalFrames - 1);
-                    var map = typeof(MainForm).GetField("mapTab", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(form);
-                    var breadCrumbs = (GMap.NET.WindowsForms.GMapOverlay)typeof(MapTab).GetField("_breadCrumbs", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(map);
+                    var breadCrumbs = Field<GMap.NET.WindowsForms.GMapOverlay>(Field<MapTab>(form, "mapTab"), "_breadCrumbs");
                     var last = shown.Last();
                     form.mapTab_clickedMarker(breadCrumbs.Markers[20], EventArgs.Empty);
                     Pump(() => shown.Last() != last);
@@ -251,6 +250,10 @@ namespace Telviren.Tests
     /// <summary>MovieMaker's windows in a test: the domain they run in, and the wait for them.</summary>
     static class MovieMakerDomain
     {
+        /// <summary>A private field of a window or control, read as the type it holds.</summary>
+        public static T Field<T>(object owner, string name) =>
+            (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
+
         /// <summary>
         /// Runs the scenarios in a domain based in MovieMaker's own folder, out/MovieMaker, so
         /// that its plug-in scan sees the program's folder (with the Hugin plug-in) and not the
