@@ -29,22 +29,14 @@ namespace NetMQ
 
         public NetMQSocket CreatePublisherSocket() { return Add("PublisherSocket"); }
 
-        /// <summary>
-        /// NetMQ 4 drops what a socket has not sent when it closes; 3.x let it go. A PUSH socket
-        /// here lingers up to a second, so that a message pushed just before Dispose still leaves.
-        /// </summary>
-        public NetMQSocket CreatePushSocket()
-        {
-            var socket = Add("PushSocket");
-            socket.Options.Linger = TimeSpan.FromSeconds(1);
-            return socket;
-        }
+        /// <summary>A PUSH socket that, connected, shares the process's socket for its address (see NetMQSocket.Connect).</summary>
+        public NetMQSocket CreatePushSocket() { return Add("PushSocket", true); }
 
         public NetMQSocket CreatePullSocket() { return Add("PullSocket"); }
 
-        private NetMQSocket Add(string kind)
+        private NetMQSocket Add(string kind, bool push = false)
         {
-            var socket = new NetMQSocket(NetMQ4.CreateSocket(kind));
+            var socket = new NetMQSocket(NetMQ4.CreateSocket(kind), push);
             lock (_sockets)
             {
                 _sockets.Add(socket);

@@ -1,17 +1,24 @@
 // Stand-in for NetMQ 3.x: a socket with the 3.x members (Send, SendMore, Receive, Subscribe,
 // Poll and ReceiveReady, Options.Linger), each handed on to a NetMQ 4 socket (see NetMQ4.cs).
 using System;
+using System.Collections.Generic;
 
 namespace NetMQ
 {
     public class NetMQSocket : IDisposable
     {
-        private readonly object _socket;
+        /// <summary>The NetMQ 4 PUSH socket connected to each address, open for the process.</summary>
+        private static readonly Dictionary<string, object> PushSockets = new Dictionary<string, object>();
+
+        private object _socket;
+        private readonly bool _push;
+        private bool _shared;
         private bool _disposed;
 
-        internal NetMQSocket(object netMQ4Socket)
+        internal NetMQSocket(object netMQ4Socket, bool push = false)
         {
             _socket = netMQ4Socket;
+            _push = push;
             Options = new SocketOptions(netMQ4Socket);
         }
 
@@ -22,12 +29,47 @@ namespace NetMQ
 
         public void Bind(string address) { NetMQ4.Call(_socket, "Bind", address); }
 
-        public void Connect(string address) { NetMQ4.Call(_socket, "Connect", address); }
+        /// <summary>
+        /// A PUSH socket takes the one NetMQ 4 socket connected to the address, which its Dispose
+        /// leaves open: NetMQ 4 drops a message pushed just before its socket closes, whatever
+        /// the linger, where 3.x let it go.
+        /// </summary>
+        public void Connect(string address)
+        {
+            if (!_push)
+            {
+                NetMQ4.Call(_socket, "Connect", address);
+                return;
+            }
+            lock (PushSockets)
+            {
+                object shared;
+                if (PushSockets.TryGetValue(address, out shared))
+                {
+                    ((IDisposable)_socket).Dispose();
+                }
+                else
+                {
+                    NetMQ4.Call(_socket, "Connect", address);
+                    PushSockets[address] = shared = _socket;
+                }
+                _socket = shared;
+                _shared = true;
+            }
+        }
 
-        public void Send(byte[] message) { NetMQ4.Send(_socket, message, false); }
+        public void Send(byte[] message) { Send(message, false); }
 
         /// <summary>Sends a frame that more frames of the same message follow.</summary>
-        public void SendMore(byte[] message) { NetMQ4.Send(_socket, message, true); }
+        public void SendMore(byte[] message) { Send(message, true); }
+
+        private void Send(byte[] message, bool more)
+        {
+            lock (_socket)
+            {
+                NetMQ4.Send(_socket, message, more);
+            }
+        }
 
         /// <summary>Waits for the next frame.</summary>
         public byte[] Receive()
@@ -67,7 +109,10 @@ namespace NetMQ
             if (!_disposed)
             {
                 _disposed = true;
-                ((IDisposable)_socket).Dispose();
+                if (!_shared)
+                {
+                    ((IDisposable)_socket).Dispose();
+                }
             }
         }
     }

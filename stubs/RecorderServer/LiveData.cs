@@ -54,13 +54,13 @@ namespace Telviren.Stubs.RecorderServer
                 entry.Grabbers.Add(grabber);
                 _catalog.Entries.Add(entry);
             }
-            // The PTZ head's commands come in on the port after the streams (PUSH to PULL).
+            // The PTZ head's commands come in on the port after the streams (PUSH to PULL); the entry
+            // lists no grabber: the PTZ tab subscribes to the entries that list a PTZ grabber.
             var controlUrl = string.Format(CultureInfo.InvariantCulture, "tcp://127.0.0.1:{0}", firstPort + streams.Length);
             _ptzControl = context.CreatePullSocket();
             _ptzControl.Options.Linger = TimeSpan.Zero;
             _ptzControl.Bind(controlUrl);
             var control = new OutputCatalogEntry { Url = controlUrl, Name = "PTZ control 1", Direction = OutputCatalogEntry.DirectionEnum.INCOMING };
-            control.Grabbers.Add(new OutputCatalogEntryGrabber { Name = "PTZ 1", Type = "PTZ" });
             _catalog.Entries.Add(control);
             _thread = new Thread(Publish) { IsBackground = true, Name = "live data" };
             _thread.Start();

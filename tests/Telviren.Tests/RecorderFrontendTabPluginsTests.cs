@@ -313,9 +313,6 @@ namespace Telviren.Tests
         public void PtzZoomSliderSendsTheUsersMoveAndNotTheHeadsReports()
         {
             var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.PTZ.PTZTabFactory());
-            // The catalog read at the connect stops at the PTZ presenter's subscription of the
-            // incoming entry, before the list of controls is bound; read again, it binds it.
-            _application.StreamsManager.RefreshCatalog();
             WaitFor(() => ((ComboBox)Field(tab.TabControl, "comboBox1")).SelectedItem != null);
             var zoom = ((TrackBarExtra)Field(tab.TabControl, "zoomTrackBar")).Observe;
             ((Button)Field(tab.TabControl, "buttonCapture")).PerformClick(); // keeps each command sent
