@@ -38,14 +38,14 @@ namespace Telviren.Tests
         /// Ten seconds of "gps" fixes heading north by 0.05 minute of latitude (92.6 m) a second
         /// and "cam1" JPEGs at two a second: 20 frames, 46.3 m apart.
         /// </summary>
-        string WriteRecording(string name = "rec")
+        string WriteRecording(string name = "rec", double latitude = 5223.400)
         {
             var factory = new MessageFactory();
             using (var writer = new RecordingWriter(_parent, name))
             {
                 for (int i = 0; i < 10; i++)
                 {
-                    var gga = string.Format(CultureInfo.InvariantCulture, "$GPGGA,{0:HHmmss},{1:0000.000},N,00510.200,E,1,08,0.9,21.4,M,47.5,M,,", Start.AddSeconds(i), 5223.400 + 0.05 * i);
+                    var gga = string.Format(CultureInfo.InvariantCulture, "$GPGGA,{0:HHmmss},{1:0000.000},N,00510.200,E,1,08,0.9,21.4,M,47.5,M,,", Start.AddSeconds(i), latitude + 0.05 * i);
                     IMessage fix = factory.GetMessage("gps");
                     fix.Coordinates.Add(factory.GetUTCTimeCoordinate(Start.AddSeconds(i)));
                     fix.Coordinates.Add(new GeographicCoordinate(gga + "*" + gga.Skip(1).Aggregate(0, (sum, c) => sum ^ c).ToString("X2"), false));
@@ -228,9 +228,10 @@ namespace Telviren.Tests
         [Fact]
         public void EachAddedRecordingIsOpenedOnce()
         {
-            var recordings = new[] { WriteRecording("a"), WriteRecording("b"), WriteRecording("c") };
-            // Play every 100 m from the first frame (46.3 m apart); Goto Last Frame and a marker
-            // of "b" go to frames over all three recordings (20 each).
+            var recordings = new[] { WriteRecording("a"), WriteRecording("b", 5224.400), WriteRecording("c", 5225.400) };
+            // Play every 100 m from the frame shown, the first (46.3 m apart), not from the first of
+            // "c", 3.7 km north; Goto Last Frame and a marker of "b" go to frames over all three
+            // recordings (20 each).
             Assert.Equal("a,b,c 3,6 59 20", InMovieMaker(x => x.OpenOneByOne(recordings)));
         }
 

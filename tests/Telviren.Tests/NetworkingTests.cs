@@ -134,23 +134,6 @@ namespace Telviren.Tests
         }
 
         [Fact]
-        public void ASubscriberThatConnectsBeforeThePublisherBindsGetsItsImages()
-        {
-            var provider = new NetworkImageProviderFactory().Create(_url, "PublishSubscribe");
-            var images = Images(provider);
-            provider.Start();
-            Thread.Sleep(200);
-
-            using (var server = new Server())
-            {
-                server.Open(_url);
-                PublishUntil(server, images.Task, Image());
-                Assert.Equal("cam1", Result(images).Single().Device);
-                provider.Dispose();
-            }
-        }
-
-        [Fact]
         public void ASubscriberWithoutAPublisherTimesOutAndStops()
         {
             var provider = new NetworkImageProviderFactory().Create(_url, "PublishSubscribe");

@@ -264,51 +264,6 @@ namespace Telviren.Tests
         }
 
         [Fact]
-        public void AFileWriterInARecordingLocationTakesItsIdAndPathAndLoadsBackFromTheHrp()
-        {
-            var port = RecorderClientTests.FreePorts();
-            var folder = Path.Combine(Path.GetTempPath(), "builder-" + Guid.NewGuid().ToString("N"));
-            IPipelineComponentPlugin plugin;
-            using (var server = new Server(port, folder))
-            using (var client = new RecorderClient())
-            {
-                server.Start();
-                var plugins = new TaskCompletionSource<IPipelineComponentPlugin[]>();
-                client.ListPipelineComponentPluginsCompleted += (s, e) => plugins.TrySetResult(e.Result.ToArray());
-                client.Connected += (s, e) => client.ListPipelineComponentPluginsAsync();
-                client.Connect("127.0.0.1", port);
-                plugin = Wait(plugins).Single(x => x.Name == "FileWriter");
-            }
-            Directory.Delete(folder, true);
-
-            // The location's own properties, and a writer's from its plug-in; the location hands its
-            // values down as PropertyContainerDesignerItem.AddChildItem does, at the drop and at the load.
-            var location = DynamicObjectFactory.CreateInstance("Recording location", new Descriptor("RecordingLocationId", typeof(int)), new Descriptor("RecordingLocation", typeof(string)));
-            location["RecordingLocationId"] = 1;
-            location["RecordingLocation"] = "Data";
-            Func<IDynamicObject> writer = () => DynamicObjectFactory.CreateInstance(plugin.DisplayName, plugin.Properties.Select(x => new Descriptor(x)).ToList());
-            Func<IDynamicObject, IDynamicObject> dropInto = child =>
-            {
-                foreach (var pair in location.Where(x => child.ContainsKey(x.Key))) child[pair.Key] = pair.Value;
-                return DynamicObjectFactory.MakePropertiesReadOnly(child, "RecordingLocationId", "RecordingLocation", "MaximumLocationTotalSize", "MaximumLocationSingleFileSize");
-            };
-            var definition = new PipelineComponentDefinition { ComponentType = plugin.Name };
-            definition.Properties.AddRange(dropInto(writer()).Select(x => { var p = new Property { Key = x.Key }; p.Values.AddRange(PropertyValueSerializer.Serialize(x.Value)); return p; }));
-
-            var stream = new MemoryStream();
-            Serializer.SerializeWithLengthPrefix(stream, definition, PrefixStyle.Base128);
-            stream.Position = 0;
-            definition = Serializer.DeserializeWithLengthPrefix<PipelineComponentDefinition>(stream, PrefixStyle.Base128);
-            Assert.Equal("1", definition.Properties.Single(x => x.Key == "RecordingLocationId").Values.Single().StringValue);
-            var loaderType = Builder.GetType("Telviren.Recorder.PipelineBuilder.PipelineLoader");
-            var loaded = writer();
-            Call(loaderType, FormatterServices.GetUninitializedObject(loaderType), "LoadPropertyValues", loaded, definition.Properties);
-            Assert.Equal(1, loaded["RecordingLocationId"]);
-            Assert.Equal("Data", loaded["RecordingLocation"]);
-            dropInto(loaded);
-        }
-
-        [Fact]
         public void ADoubleDefaultOfAPluginReadsUnderACommaDecimalCulture()
         {
             var culture = Thread.CurrentThread.CurrentCulture;

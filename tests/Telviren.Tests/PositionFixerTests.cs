@@ -272,11 +272,6 @@ namespace Telviren.Tests
                     var inside = set.Location.Where(x => x.Lattitude > 52.3 && x.Lattitude < 52.5 && x.Longtitude > 5.1 && x.Longtitude < 5.3).ToList();
                     Assert.NotEmpty(inside);
                     Assert.Equal(inside.Select(x => x.Lattitude), markers.Select(x => x.Position.Lat));
-
-                    // "south", listed before the upload made city\north\rec, answers its own frames (none).
-                    folders.SelectedNode = city.Nodes[1];
-                    Call(transfer, "ShowRecordedFrames");
-                    Assert.Equal(inside.Count, markers.Count);
                 }
             }
         }

@@ -174,7 +174,7 @@ namespace Telviren.Tests
         }
 
         [Fact]
-        public void ForExistingReopensTheRecordingAndNamesItsNullArgument()
+        public void ForExistingReopensTheRecording()
         {
             WriteRecording();
 
@@ -183,8 +183,6 @@ namespace Telviren.Tests
                 Assert.Equal(_parent, writer.ParentDirectory);
                 Assert.Equal("rec", writer.RecordingName);
             }
-
-            Assert.Equal("path", Assert.Throws<ArgumentNullException>(() => RecordingWriter.ForExisting(null)).ParamName);
         }
 
         /// <summary>

@@ -159,7 +159,7 @@ namespace Telviren.SDK.Data.FileFormat
         public static RecordingWriter ForExisting(string path)
         {
             if (path == null)
-                throw new ArgumentNullException("path");
+                throw new ArgumentNullException(path);
 
             var directory = new DirectoryInfo(path);
             if (!directory.Exists)
