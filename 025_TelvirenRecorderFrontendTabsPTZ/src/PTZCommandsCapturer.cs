@@ -134,7 +134,8 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
                 // s and 12.5 s give a 2.5 s sleep.
                 Thread.Sleep(message4.Time - message3.Time);
 
-                if (_presenter != null)
+                // A Dispose during the wait sends nothing more.
+                if (_presenter != null && _mode != Mode.DISPOSING)
                 {
                     if (message4.Entry == null)
                     {

@@ -139,6 +139,16 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
             this.Mode = mode;
         }
 
+        /// <summary>
+        /// Drops the streams, then ends a replay with the tab: the capturer's player thread would
+        /// keep the process alive.
+        /// </summary>
+        public override void Close()
+        {
+            base.Close();
+            _capturer.Dispose();
+        }
+
         internal void SendPosition(ICatalogEntry entry, double relativeX, double relativeY)
         {
             var message = ConstructMessage(relativeX, relativeY, _offsetType);

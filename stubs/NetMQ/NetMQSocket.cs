@@ -32,7 +32,8 @@ namespace NetMQ
         /// <summary>
         /// A PUSH socket takes the one NetMQ 4 socket connected to the address, which its Dispose
         /// leaves open: NetMQ 4 drops a message pushed just before its socket closes, whatever
-        /// the linger, where 3.x let it go.
+        /// the linger, where 3.x let it go. It has no high-water mark, so that a send never waits
+        /// while nothing takes the messages.
         /// </summary>
         public void Connect(string address)
         {
@@ -50,6 +51,8 @@ namespace NetMQ
                 }
                 else
                 {
+                    var options = NetMQ4.Options(_socket);
+                    options.GetType().GetProperty("SendHighWatermark").SetValue(options, 0, null);
                     NetMQ4.Call(_socket, "Connect", address);
                     PushSockets[address] = shared = _socket;
                 }

@@ -329,6 +329,21 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void PtzReplayEndsWhenTheTabCloses()
+        {
+            var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.PTZ.PTZTabFactory());
+            WaitFor(() => ((ComboBox)Field(tab.TabControl, "comboBox1")).SelectedItem != null);
+            ((Button)Field(tab.TabControl, "buttonCapture")).PerformClick();
+            System.Threading.Thread.Sleep(300);
+            ((Button)Field(tab.TabControl, "zoomInButton")).PerformClick();
+            ((Button)Field(tab.TabControl, "buttonPlay")).PerformClick();
+            var player = (System.Threading.Thread)Field(Field(tab.View.Presenter, "_capturer"), "_player");
+
+            tab.TabControl.Dispose();
+            Assert.False(player.IsAlive);
+        }
+
+        [Fact]
         public void ArduinoShowsTheTriggerModelAndChangesItsMode()
         {
             var tab = Show(() => new Telviren.Recorder.Frontend.Tabs.Arduino.ArduinoTabFactory());
