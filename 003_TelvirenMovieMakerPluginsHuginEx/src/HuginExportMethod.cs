@@ -276,6 +276,8 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
 
                         rw.Write("cam1", message2);
                         timestamp =timestamp.AddMilliseconds((1000 / timeBase.Denominator) * timeBase.Numerator); //hard-code 
+                        stitchbmp.UnlockBits(bmpData);
+                        stitchbmp.Dispose();
                     }
                         
                     var progress = (100 * (++nrProcessedFrames) / totalNrFramesToConvert);
@@ -445,9 +447,13 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
                             int bitRate = 1000000; // bits per second
                             // Quality is expected to be a number followed by a space and a unit.
                             // The number is read as kilobits, so "500 kbps" gives 500000 bps. A
-                            // value with no space makes Substring throw.
-                            var onlyNumbers = context.Quality.Substring(0, context.Quality.LastIndexOf(" "));
-                            bitRate = 1000 * System.Convert.ToInt32(onlyNumbers);
+                            // value with no space keeps the default bit rate.
+                            var spaceIndex = context.Quality.LastIndexOf(" ");
+                            if (spaceIndex > 0)
+                            {
+                                var onlyNumbers = context.Quality.Substring(0, spaceIndex);
+                                bitRate = 1000 * System.Convert.ToInt32(onlyNumbers);
+                            }
                                 
                             // Set frame rate (or framer per second).
                             int frameRate = context.FPS;
