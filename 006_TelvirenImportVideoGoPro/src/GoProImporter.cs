@@ -41,6 +41,7 @@ namespace Telviren.Import.Video.GoPro
         }
         public void ReadMetaData(string metaDataFile)
         {
+            _metadata = metaDataFile;
             // The list is replaced, not cleared, so a reader holding the previous MetaData
             // sequence keeps the old entries.
             _videoDataList = new List<IVideoMetadata>();
@@ -137,10 +138,10 @@ namespace Telviren.Import.Video.GoPro
                             // fraction digits; "123519.45" gives "hhmmss\.ff", and ParseExact
                             // would reject a mismatched count.
                             var timePart = TimeSpan.ParseExact(parts[1], timeFormat, CultureInfo.InvariantCulture);
-                            // Only the time of day comes from the log; the date is taken from the
-                            // encoding date, so a log that crosses midnight gets its later entries
-                            // stamped on the wrong day.
-                            data.Stamp = creationDate.Date.Add(timePart);
+                            // Only the time of day comes from the log, in UTC as NMEA gives it; the
+                            // date is taken from the encoding date in UTC, so a log that crosses
+                            // midnight gets its later entries stamped on the wrong day.
+                            data.Stamp = creationDate.ToUniversalTime().Date.Add(timePart);
                             data.NMEA = line;
                             _videoDataList.Add(data);
                         }
