@@ -102,7 +102,7 @@ namespace Telviren.Recorder.PipelineBuilder.PropertyGrid
                 var items = GenerateItems(parent, e.Entries);
 
                 // The whole child list is replaced, which also removes the placeholder under the
-                // parent.
+                // parent; a new folder's edit row added meanwhile is kept.
                 ReplaceItems(itemCollection, items);
 
                 if (!string.IsNullOrEmpty(state.PathToSelect))
@@ -121,9 +121,12 @@ namespace Telviren.Recorder.PipelineBuilder.PropertyGrid
 
         private void ReplaceItems(ItemCollection itemCollection, List<TreeViewItem> items)
         {
+            var editRows = itemCollection.OfType<EditableTreeViewItem>().ToList();
             itemCollection.Clear();
             foreach (var item in items)
                 itemCollection.Add(item);
+            foreach (var editRow in editRows)
+                itemCollection.Add(editRow);
         }
 
         private List<TreeViewItem> GenerateItems(FileSystemTreeViewItem parent, IEnumerable<IFileSystemEntry> entries)
