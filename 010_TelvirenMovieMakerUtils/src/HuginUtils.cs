@@ -120,7 +120,8 @@ namespace Telviren.MovieMaker.Utils
         }
 
         /// <summary>
-        /// Deletes earlier project*.tif remaps first, because enblend blends every *.tif in imDir.
+        /// Deletes earlier project*.tif remaps first, because enblend blends every project*.tif in imDir,
+        /// and the earlier result, so a failed stitch leaves no result file.
         /// </summary>
         public static string createStitchBasedOnHugin(string huginDir, string imDir, string huginFile, Size size = new Size())
         {
@@ -128,6 +129,7 @@ namespace Telviren.MovieMaker.Utils
             {
                 File.Delete(str);
             }
+            File.Delete($"{imDir}\\result.jpg");
             string str2 = "AUTO";
             if (!size.IsEmpty)
             {
@@ -140,7 +142,7 @@ namespace Telviren.MovieMaker.Utils
             startProgram($"{huginDir}\\bin\\pto2mk.exe", $"-o \"{imDir}\\project.pto.mk\" -p \"{imDir}\\prefix\" \"{imDir}\\project.pto\"");
             startProgram($"{huginDir}\\bin\\make.exe", $"-f \"{imDir}\\project.pto.mk\" all");
             startProgram($"{huginDir}\\bin\\nona.exe", $"-m TIFF_m -o \"{imDir}\\project\" \"{huginFile}\"");
-            startProgram($"{huginDir}\\bin\\enblend.exe", $"-o \"{imDir}\\result.jpg\" \"{imDir}\\*.tif\"");
+            startProgram($"{huginDir}\\bin\\enblend.exe", $"-o \"{imDir}\\result.jpg\" \"{imDir}\\project*.tif\"");
             return $"{imDir}\\result.jpg";
         }
 
@@ -172,7 +174,7 @@ namespace Telviren.MovieMaker.Utils
             startProgram($"{huginDir}\\bin\\pto2mk.exe", $"-o \"{imDir}\\project.pto.mk\" -p \"{imDir}\\prefix\" \"{imDir}\\project.pto\"");
             startProgram($"{huginDir}\\bin\\make.exe", $"-f \"{imDir}\\project.pto.mk\" all");
             startProgram($"{huginDir}\\bin\\nona.exe", $"-m TIFF_m -o \"{imDir}\\project\" \"{huginFile}\"");
-            startProgram($"{huginDir}\\bin\\enblend.exe", $"-o \"{imDir}\\result{imCount}.{str2}\" \"{imDir}\\*.tif\"");
+            startProgram($"{huginDir}\\bin\\enblend.exe", $"-o \"{imDir}\\result{imCount}.{str2}\" \"{imDir}\\project*.tif\"");
             return $"{imDir}\\result{imCount}.{str2}";
         }
 
