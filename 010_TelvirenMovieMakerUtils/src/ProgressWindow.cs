@@ -127,6 +127,7 @@ namespace Telviren.MovieMaker.Utils
         private void buttonCancel_Click(object sender, EventArgs e)
         {
             buttonCancel.Enabled = false;
+            this.DialogResult = DialogResult.None;
 
             CancelEventArgs ce = new CancelEventArgs();
 
@@ -182,7 +183,7 @@ namespace Telviren.MovieMaker.Utils
             // 
             // buttonCancel
             // 
-            this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.Cancel;
+            this.buttonCancel.DialogResult = System.Windows.Forms.DialogResult.None;
             this.buttonCancel.Location = new System.Drawing.Point(434, 121);
             this.buttonCancel.Name = "buttonCancel";
             this.buttonCancel.Size = new System.Drawing.Size(114, 32);
