@@ -272,6 +272,8 @@ namespace Core.Utils.Types {
 		[ProtoMember(3)]
 		public SerializebleImage[] images { get; set; }
 
+		private SerializebleImageArray() { }
+
 		public SerializebleImageArray(int totalFrames, int activeFrame, SerializebleImage[] i)
 		{
 			nrOfIndexedFrames = totalFrames;
