@@ -116,7 +116,7 @@ namespace Telviren.SDK.Data.Attributes
         {
             var clampedInput = (input < _minClamp ? _minClamp : (input > _maxClamp ? _maxClamp : input));
             var offsetInput = clampedInput - _minRange;
-            var normalizedOffsetInput = offsetInput / (_maxRange - _minRange);
+            var normalizedOffsetInput = (_maxRange == _minRange) ? 0.0 : offsetInput / (_maxRange - _minRange);
             // Example: range 0 to 100 with input 50 gives 0.5, then 127.5, which truncates to
             // index 127. Input 100 gives 255, and inputs outside the clamps are pulled in first.
             var index = (int)(normalizedOffsetInput * 255.0);
