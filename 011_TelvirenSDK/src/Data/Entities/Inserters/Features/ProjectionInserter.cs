@@ -118,13 +118,13 @@ namespace Telviren.SDK.Data.Entities.Inserters.Features
             foreach (var coordinate in feature.Geometry.Coordinates)
             {
                 InternalCoordinate coor = _transform.Transform(coordinate);
-                // Only source SRID 28992 can be converted; any other differing SRID throws. The
-                // feature's SRID value is not changed here.
+                // Only source SRID 28992 to target SRID 4326 can be converted; any other differing
+                // SRID pair throws. The feature's SRID value is not changed here.
                 if (feature.Geometry.SRID != _targetSRID)
                 {
                     int oldSrid = feature.Geometry.SRID;
 
-                    if (oldSrid == 28992)
+                    if (oldSrid == 28992 && _targetSRID == 4326)
                         RD2WGS84(coor);
                     else
                         throw new NotImplementedException(_targetSRID + " is not implemented in the ProjectionInserter.");
