@@ -72,8 +72,8 @@ namespace Telviren.SDK.Data.FileFormat.Legacy
           if (includeLadyBug && File.Exists(Path.Combine(_recordingInfo.Path, "LadyBugIndex")))
           {
             ladybugs = File2List("LadyBugIndex");
-            entries.AddRange(ladybugs);
             entries.RemoveAll(e => e.Device.ToLower().Contains("ladybug"));
+            entries.AddRange(ladybugs);
           }
         }
       }
@@ -117,7 +117,7 @@ namespace Telviren.SDK.Data.FileFormat.Legacy
       IEnumerable<string> deviceNames = list.Select(e => e.Device).Distinct();
       string[] devNames = new string[deviceNames.Count()];
       devNames = deviceNames.ToArray();
-      for (int i = 0; i < deviceNames.Count(); i++)
+      for (int i = 0; i < devNames.Length; i++)
       {
         FileStream fs = null;
         if (File.Exists(Path.Combine(_recordingInfo.Path, devNames[i])))
