@@ -105,6 +105,8 @@ namespace Telviren.SDK.Data.FileFormat.Legacy
             currentFrame.Add(entry);
           }
         }
+        if (currentFrame.Count > 0)
+          result.Add(currentFrame);
         return result;
       }
     }
