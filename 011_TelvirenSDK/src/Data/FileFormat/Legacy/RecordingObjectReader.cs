@@ -35,8 +35,7 @@ namespace Telviren.SDK.Data.FileFormat.Legacy
 
         /// <summary>
         /// Holds the lock while searching so concurrent callers see a consistent list; a reader
-        /// created here is not added to the list, so each call for an unknown device creates a new
-        /// one.
+        /// created here is added to the list, so later calls for the same device reuse it.
         /// </summary>
         private DeviceStreamReader GetStreamReaderForDevice(string device)
         {
@@ -50,6 +49,7 @@ namespace Telviren.SDK.Data.FileFormat.Legacy
                     }
                 }
                 var readerForDevice = DeviceStreamReaderFactory.CreateStreamReader(_recordingInfo, device);
+                _streamsPerDevice.Add(new KeyValuePair<string, DeviceStreamReader>(device, readerForDevice));
                 return readerForDevice;
             }
         }
