@@ -116,7 +116,6 @@ namespace Telviren.SDK.Data.FileFormat.PGR
                     this.OnProgress(checked((int)(i + 1)), total);
                 }
             }
-            this.OnCompleted();
         }
 
         private void AddGpsDataToLocation(LadybugNMEAGPRMC rmc, IFrame location)
