@@ -35,16 +35,15 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf.FrameBuilding
 
         /// <summary>
         /// The resolver is stored before Interpolate because GPS selection and device typing read
-        /// it. _telvirenRawSignal is assigned only after Interpolate, yet AddFrameDatasetRows reads
-        /// its FrameBuilderConfiguration, so it must already hold a signal from an earlier Process
-        /// call.
+        /// it. _telvirenRawSignal is also assigned before Interpolate, because AddFrameDatasetRows
+        /// reads its FrameBuilderConfiguration.
         /// </summary>
         public void Process(ITelvirenRawSignal signal)
         {
             var list = signal.Frames.Select(x => x.Entries).Select(x => x.Cast<ProtobufIndexEntry>().ToList()).ToList();
             _singalResolver = signal.SignalResolver;
-            signal.Dataset = Interpolate(list);
             _telvirenRawSignal = signal;
+            signal.Dataset = Interpolate(list);
         }
 
         public ISignalResolver SignalResolver
@@ -176,11 +175,10 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf.FrameBuilding
                 frameInstance.Id = id;
                 {
                     // The summary position is preferred and the fixed-data position is the
-                    // fallback. gps.Summary is dereferenced here before the later null check on
-                    // it.
+                    // fallback. A missing section yields no position.
                     var _gps = FindFilledPosition(
-                        gps.Summary.Position,
-                        gps.FixedGpsData.Position);
+                        gps.Summary?.Position,
+                        gps.FixedGpsData?.Position);
 
                     // The frame time is the earliest grabber stamp among its entries.
                     frameInstance.Stamp = frame.Min(x => x.GrabberStamp);
@@ -237,7 +235,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf.FrameBuilding
         {
             foreach (var position in positions)
             {
-                if (position.Latitude.Degrees != 0m && position.Longitude.Degrees != 0m)
+                if (position != null && position.Latitude.Degrees != 0m && position.Longitude.Degrees != 0m)
                 {
                     return position;
                 }
