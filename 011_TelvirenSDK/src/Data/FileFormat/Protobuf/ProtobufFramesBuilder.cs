@@ -71,6 +71,8 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
 
             // The recording object reader is shared by every strategy and is disposed only after
             // both visitor passes have finished.
+            try
+            {
             using (ProtobufRecordingObjectReader recordingObjectReader = new ProtobufRecordingObjectReader(RecordingInfo))
             {
                 
@@ -171,9 +173,12 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
                 }
             }
 
-            // The log writer is closed only on the normal path; if a visitor throws, the file is
-            // left open.
-            signal.LogWriter.Close();
+            }
+            finally
+            {
+                // The log writer is closed whether or not a visitor throws.
+                signal.LogWriter.Close();
+            }
 
             return signal.Dataset;
         }
