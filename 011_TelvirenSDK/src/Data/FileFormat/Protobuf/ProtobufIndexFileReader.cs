@@ -38,7 +38,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
 
                 var idx_path = Path.Combine(_recordingInfo.Path, device + ".idx");
 
-                using (var idx_stream = File.Open(idx_path, FileMode.Open))
+                using (var idx_stream = File.Open(idx_path, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
                 {
                     // For a FileStream, CanRead stays true at end of file, so the loop actually
                     // ends through the break statements below.
