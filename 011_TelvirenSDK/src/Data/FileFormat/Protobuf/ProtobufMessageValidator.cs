@@ -35,7 +35,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
             var reader = new ProtoReader(stream, RuntimeTypeModel.Default, null);
             // Scans field headers up to the declared end; field 0 or an unknown tag means the
             // position is not a valid T message.
-            while (stream.Position < endPosition)
+            while (reader.Position < length)
             {
                 var field = reader.ReadFieldHeader();
                 if (field == 0 || !ValidFields.Contains(field))
