@@ -52,9 +52,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Matlab
                                 reading.FixedGpsData.Position.Latitude.ToDouble().ToString(ci),
                                 reading.FixedGpsData.Position.Longitude.ToDouble().ToString(ci),
                                 signal.FrameBuilderConfiguration.GetHeight(reading).Value.ToString(ci),
-                                reading.DopActiveSatellites.DilutionOfPrecision,
-                                reading.DopActiveSatellites.HorizontalDilutionOfPrecision,
-                                reading.DopActiveSatellites.VerticalDilutionOfPrecision
+                                reading.DopActiveSatellites.DilutionOfPrecision.ToString(ci),
+                                reading.DopActiveSatellites.HorizontalDilutionOfPrecision.ToString(ci),
+                                reading.DopActiveSatellites.VerticalDilutionOfPrecision.ToString(ci)
                                 );
                             }
                         }
