@@ -24,7 +24,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
                 // frame from dividing by zero and gives DateTime(0). Ticks of 100 and 300 give
                 // 200.
                 signal.Frames.ForEach(x => 
-                    x.Comparer = new DateTime(x.Entries.Sum(y => y.GrabberStamp.Ticks) / Math.Max(1, x.Entries.Count())));
+                    x.Comparer = new DateTime((long)(x.Entries.Sum(y => (decimal)y.GrabberStamp.Ticks) / Math.Max(1, x.Entries.Count()))));
             }
         }
     }
