@@ -23,10 +23,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
             {
                 signal.Frames.ForEach(x =>
                 {
-                    // This takes the sum of the NMEA identifiers, not their mean, so frames with
-                    // different entry counts are ranked differently; the cast throws if Identifier
-                    // returns something that is not a double.
-                    x.Comparer = (IComparable)x.Entries.Sum(y => (double)viewer.Identifier(y));
+                    // This takes the mean of the NMEA identifiers (0 for a frame without entries);
+                    // the cast throws if Identifier returns something that is not a double.
+                    x.Comparer = (IComparable)x.Entries.Select(y => (double)viewer.Identifier(y)).DefaultIfEmpty().Average();
                 });
             }
         }
