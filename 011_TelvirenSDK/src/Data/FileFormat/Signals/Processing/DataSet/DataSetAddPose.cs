@@ -80,7 +80,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
             this._signal.WriteLog("matched signals: " + ((double)imu.Count / t.Count() * 100) + "%");
 
             // The consistency count and the verbose dump both assume Match produced one slot per
-            // frame, which holds only when Find succeeded for every non-null entry.
+            // frame, which holds whenever the log could be opened.
             if (imu.Count == t.Count())
             {
                 int cunt = 0;
@@ -126,16 +126,18 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
                 }
             }
 
-            // Index i is the slot in t; if Match skipped an entry, later poses shift onto earlier
-            // frames.
+            // Index i is the slot in t, which matches signal frame i when the log could be opened;
+            // dataset frames exist only for non-empty signal frames, so they are counted separately.
+            int datasetIdx = -1;
             for (int i = 0; i != t.Count; i++)
             {
+                if (framesIndex[i].Any()) { datasetIdx++; }
                 if (t[i] != null)
                 {
                     // Assumes the quaternion sensor carries at least four doubles, passed to Pose
                     // in stored order.
                     var joints = t[i].Sensor.DoubleValue.ToList();
-                    _signal.Dataset.Frames[i].Pose = new Data.Types.Pose(joints[0], joints[1], joints[2], joints[3]);
+                    _signal.Dataset.Frames[datasetIdx].Pose = new Data.Types.Pose(joints[0], joints[1], joints[2], joints[3]);
                 }
             }
         }
@@ -203,7 +205,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
 
         /// <summary>
         /// Builds one slot per imu entry: null for frames without an entry, a TP for found
-        /// readings; entries whose reading is not found add nothing, which shortens the list. If
+        /// readings; entries whose reading is not found add null. If
         /// the log cannot be opened the list is empty.
         /// </summary>
         List<TP> Match(List<ProtobufIndexEntry> imu)
@@ -223,6 +225,10 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
                 if (this.Find(time))
                 {
                     a.Add(new TP(_currentSensor, time, imu[j].GrabberStamp));
+                }
+                else
+                {
+                    a.Add(null);
                 }
                 }
             }
