@@ -35,13 +35,14 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
             _useSpecificNmea = signal.FrameBuilderConfiguration.SelectedNmeaForFrame != null;
             _nmea = signal.FrameBuilderConfiguration.SelectedNmeaForFrame;
 
-            // Frame positions in this list match _dataset.Frames by index, so the dataset must
-            // already hold one frame per signal frame.
+            // The dataset holds one frame per non-empty signal frame, in the same order.
             Add(signal.Frames.Select(x => x.Entries).Select(x => x.Cast<ProtobufIndexEntry>().ToList()).ToList() );
         }
 
         void Add(List<List<ProtobufIndexEntry>> list)
         {
+            // Dataset frames exist only for non-empty signal frames, so they are counted separately.
+            int index = -1;
             for (int item = 0; item != list.Count; item++)
             {
                 var frame = list[item];
@@ -49,6 +50,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
                 // Only those who could have a coordinate
                 if (frame.Any())
                 {
+                    index++;
                     // Entries are ordered by grabber stamp so the earliest matching sentence in
                     // the frame wins.
                     IEnumerable<ProtobufIndexEntry> entries = frame.Where(x => x.Geographic.Count > 0).OrderBy(x => x.GrabberStamp);
@@ -69,12 +71,12 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
                     {
                         if (FindSpecific(entries, _nmea, out nmea))
                         {
-                            _dataset.Frames[item].NMEA = nmea;
+                            _dataset.Frames[index].NMEA = nmea;
                         }
                     }
                     else if (HasSystemCoordinate(entries, out nmea))
                     {
-                        _dataset.Frames[item].NMEA = nmea;
+                        _dataset.Frames[index].NMEA = nmea;
                     }
                 }
             }

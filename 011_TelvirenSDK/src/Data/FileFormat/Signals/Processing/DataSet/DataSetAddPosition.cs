@@ -36,6 +36,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
 
         void Add(List<List<ProtobufIndexEntry>> list)
         {
+            // Dataset frames exist only for non-empty signal frames, so they are counted separately.
+            var datasetIdx = -1;
             for (int i = 0; i != list.Count; i++)
             {
                 var posWasFilled = false;
@@ -43,26 +45,27 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
 
                 if (frame.Any())
                 {
+                    datasetIdx++;
                     // First tries only GPS-typed devices when NMEA streams exist, then all devices
                     // with geographic data, then raw coordinates.
                     var g = GetGPSReadingForFrame(frame, _signal.NMEA.Any());
                     if (g != null)
                     {
-                        posWasFilled = Update(i, g);
+                        posWasFilled = Update(datasetIdx, g);
                     }
                     if (!posWasFilled)
                     {
                         g = GetGPSReadingForFrame(frame, false);
                         if (g != null)
                         {
-                            posWasFilled = Update(i, g);
+                            posWasFilled = Update(datasetIdx, g);
                         }
                     }
                 }
 
                 if (!posWasFilled)
                 {
-                    this.TryFindCoordinates(i, frame);
+                    this.TryFindCoordinates(datasetIdx, frame);
                 }
             }
         }

@@ -41,16 +41,19 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
 
         void Add(List<List<ProtobufIndexEntry>> list)
         {
+            // Dataset frames exist only for non-empty signal frames, so they are counted separately.
+            var datasetIdx = -1;
             for (int frameIdx = 0; frameIdx != list.Count; frameIdx++)
             {
                 var frame = list[frameIdx];
+                if (frame.Any()) { datasetIdx++; }
 
                 if (_signal.FrameBuilderConfiguration.UseGPSReadingReferenceStream)
                 {
                     var n = _signal.GpsReadingreference.FindNext(_signal.Frames[frameIdx].Comparer);
                     // A reference reading that lacks any of the three angles does not stop the
                     // later sources from being tried.
-                    if (n != null && Update(frameIdx, n.GPSreading()))
+                    if (n != null && frame.Any() && Update(datasetIdx, n.GPSreading()))
                     {
                         continue;
                     }
@@ -58,7 +61,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
 
                 // Stored angles win only when roll, pitch and yaw are all present; partial values
                 // are still written and may be overwritten by GPS below.
-                if (TryFindCoordinates(frameIdx, frame)) { continue; }
+                if (TryFindCoordinates(datasetIdx, frame)) { continue; }
 
                 // Only those who could have a coordinate
                 if (frame.Any())
@@ -66,7 +69,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
                     // Original device GPS reading only
                     var gps = GetGPSReadingForFrame(frame, _signal.NMEA.Any());
                     // Restricts to GPS device entries only when the signal has NMEA data.
-                    if (gps != null) { Update(frameIdx, gps); }
+                    if (gps != null) { Update(datasetIdx, gps); }
                 }
             }
         }

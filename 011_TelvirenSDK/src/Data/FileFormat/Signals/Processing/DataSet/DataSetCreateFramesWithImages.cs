@@ -30,8 +30,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
             _recInfo = signal.RecordingInfo;
 
             var list = signal.Frames.Select(x => x.Entries).Select(x => x.Cast<ProtobufIndexEntry>().ToList()).ToList();
-            // Empty frames are skipped, so dataset frame indices then no longer line up with
-            // signal frames for later index-based steps.
+            // Empty frames are skipped, so later index-based steps count only the non-empty signal
+            // frames to find a dataset frame.
             foreach (var frame in list) { AddFrame(frame); }
         }
 

@@ -34,17 +34,21 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
             if (_signal.GpsReadingreference.Inc())
             {
 
+                // Dataset frames exist only for non-empty signal frames, so they are counted
+                // separately.
+                int datasetIdx = 0;
                 for (int i = 0; i != lists.Count; i++)
                 {
-                    this.Process(i, lists[i]);
+                    if (lists[i].Any())
+                    {
+                        this.Process(_signal.Frames[i].Comparer, datasetIdx++);
+                    }
                 }
             }
 
         }
-        private void Process(int frameIdx, List<ProtobufIndexEntry> list)
+        private void Process(IComparable comparer, int frameIdx)
         {
-            IComparable comparer = _signal.Frames[frameIdx].Comparer;
-
             // FindNext is called once per frame in frame order, so frames must be visited in
             // ascending order for the stream lookup to line up.
             var gps_reference = _signal.GpsReadingreference.FindNext(comparer);
