@@ -51,6 +51,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
 
         void Add(List<List<ProtobufIndexEntry>> list)
         {
+            int index = 0;
             for (int item = 0; item != list.Count; item++)
             {
                 var frame = list[item];
@@ -58,16 +59,17 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
                 {
                     // Grabber stamp is used when configured or when no time can be taken from the
                     // frame's sentence.
-                    if (_config.FrameTime == FrameTime.GRABBERSTAMP || !HasTime(_dataset.Frames[item].NMEA, frame) )
+                    if (_config.FrameTime == FrameTime.GRABBERSTAMP || !HasTime(_dataset.Frames[index].NMEA, frame) )
                     {
-                        _dataset.Frames[item].Stamp = frame.First().GrabberStamp;
+                        _dataset.Frames[index].Stamp = frame.First().GrabberStamp;
                     }
                     else
                     {
                         // _time was just set by HasTime for this frame, so this relies on HasTime
                         // being evaluated first.
-                        _dataset.Frames[item].Stamp = _time;
+                        _dataset.Frames[index].Stamp = _time;
                     }
+                    index++;
                 }
             }
         }
