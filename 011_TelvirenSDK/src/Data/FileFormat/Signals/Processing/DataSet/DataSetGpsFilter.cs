@@ -257,7 +257,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
                             S_FIXED_HEIGTH = true;
                             // This shares S_REFERENCE_POS with xyz2geo-reference, so whichever
                             // line is parsed last sets the altitude used by both.
-                            S_REFERENCE_POS = rp;
+                            if (S_REFERENCE_POS != null) S_REFERENCE_POS.alt = rp.alt; else S_REFERENCE_POS = rp;
                         }
                     }
                     //$signal fixed-heigth 0 103 4.23
@@ -267,7 +267,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
                         if (rp.valid)
                         {
                             S_FIXED_HEIGTH = true;
-                            S_REFERENCE_POS = rp;
+                            if (S_REFERENCE_POS != null) S_REFERENCE_POS.alt = rp.alt; else S_REFERENCE_POS = rp;
                             int from;
                             int to = 0;
                             if ( int.TryParse(items[2], out from) && int.TryParse(items[3], out to) )
