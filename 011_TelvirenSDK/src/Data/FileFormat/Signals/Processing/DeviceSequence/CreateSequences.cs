@@ -76,6 +76,17 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence
                 BuildSequence(key);
             }
 
+            if (!_sequenceSignals.ContainsKey(_leadingSignal))
+            {
+                if (_verbose)
+                {
+                    _signal.LogWriter.WriteLine("[ERROR] No sequence built for leading signal " + _leadingSignal + " aborting.");
+                }
+
+                _signal.Frames = new List<ICompareableFrame>();
+                return;
+            }
+
             RepairSignals();
             GenerateBaseSignal();
             CrossCorrelateSignals();
