@@ -6,6 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
+using System.Globalization;
 using System.Linq;
 
 namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence
@@ -149,10 +150,10 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence
 
             // A gap longer than one cycle in the epoch seconds adds whole cycles. For example, a
             // 300 s gap adds floor(300/128)=2 cycles, which is 256000 ms.
-            if (crr.seconds - prev.seconds > CYCLE_TIME_S)
+            if ((double)crr.seconds - prev.seconds > CYCLE_TIME_S)
             {
-               // The epoch seconds are uint, so a decrease wraps to a huge difference instead of a
-               // negative one.
+               // The epoch seconds are uint, so they are compared as double to keep a decrease
+               // negative.
                var floor = (double)System.Math.Floor((double)(crr.seconds - prev.seconds) / CYCLE_TIME_S);
                offsetIncluidoPorReemplazoDeCero = offsetIncluidoPorReemplazoDeCero + (floor * CYCLE_TIME_MS);
             }
@@ -203,7 +204,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence
             writer.WriteLine("#sequence,timestamp,seconds(unix epoch),ms,relmsec");
             foreach (var raw in _raw)
             {
-               writer.WriteLine(string.Format("{0},{1},{2},{3},{4}", raw.sequence, raw.timestamp, raw.seconds, raw.mstime, raw.relmsec));
+               writer.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4}", raw.sequence, raw.timestamp, raw.seconds, raw.mstime, raw.relmsec));
             }
          }
       }
