@@ -62,7 +62,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.Sequenc
          {
             int key = (int)((ProtobufIndexEntry)entry).Message.Data[0].Coordinates.OfType<ITriggerTimeCoordinate>().First(x => x.Source == TimeSource.Device).Stamp;
             ulong time_stamp = ((ProtobufIndexEntry)entry).Message.Coordinates.OfType<ICycleTimeCoordinate>().First().Stamp;
-            DateTime time = ((ProtobufIndexEntry)entry).Message.Coordinates.OfType<IUTCTimeCoordinate>().First().UtcDateTime;
+            DateTime time = ((ProtobufIndexEntry)entry).Message.Data[0].Coordinates.OfType<IUTCTimeCoordinate>().First().UtcDateTime;
             if(!elements.ContainsKey(key))
             {   
                // Values start at 0 and are filled later by ResolveCycleTime. Only the first entry
