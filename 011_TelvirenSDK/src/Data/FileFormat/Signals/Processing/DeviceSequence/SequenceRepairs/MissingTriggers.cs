@@ -25,6 +25,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.Sequenc
 
                 for (var x = 0; x != signal1count; x++)
                 {
+                    // Masked slave entries have nothing to match against.
+                    if (x < signal2.Count && signal2[x].masked) continue;
                     var min = double.MaxValue;
                     var found = false;
                     var y = -1;
