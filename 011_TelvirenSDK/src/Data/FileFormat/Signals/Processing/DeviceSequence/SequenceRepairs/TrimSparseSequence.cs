@@ -42,14 +42,14 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.Sequenc
                         //erase unwanted entries
                         if (after_index < s._entries.Count)
                         {
-                            // RemoveRange takes a start and a count, so after_index here is used
-                            // as a count.
-                            s._entries.RemoveRange(x + 1, after_index);
+                            // RemoveRange takes a start and a count, so the count here is the
+                            // number of masked entries between x and after_index.
+                            s._entries.RemoveRange(x + 1, after_index - x - 1);
                         }
                         s._entries.RemoveAt(x);
                         if (prev_index > 0)
                         {
-                            s._entries.RemoveRange(x - prev_index, after_index);
+                            s._entries.RemoveRange(prev_index + 1, x - prev_index - 1);
                         }
                     }
                 }
