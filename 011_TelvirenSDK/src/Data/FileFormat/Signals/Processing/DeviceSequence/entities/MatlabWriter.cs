@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Diagnostics.Contracts;
+using System.Globalization;
 using System.IO;
 using System.Text;
 
@@ -12,6 +13,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
     public class MatlabWriter
     {
         private DirectoryInfo _dir;
+        private string _relativeScript = "relativetime";
+        private string _crossCorrScript = "mycrosscorr";
         public MatlabWriter(DirectoryInfo dir)
         {
             _dir = dir;
@@ -26,11 +29,11 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
             StringBuilder sb = new StringBuilder();
 
             sb.AppendLine("clear;");
-            sb.AppendLine("relativetime;");
+            sb.AppendLine(_relativeScript + ";");
             sb.AppendLine("figure;");
             sb.AppendLine("absoltedeltatime;");
             sb.AppendLine("figure;");
-            sb.AppendLine("mycrosscorr;");
+            sb.AppendLine(_crossCorrScript + ";");
             sb.AppendLine("figure;");
             sb.AppendLine("shiftedladybug;");
             Write("synchronize.m", sb.ToString());
@@ -53,7 +56,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
             sb.AppendLine("legend('" + lhs + "','" + rhs + "');");
             sb.AppendLine("hold off;");
 
-            Write("relative_" + lhs + "_" + rhs + ".m", sb.ToString());
+            _relativeScript = "relative_" + lhs + "_" + rhs;
+            Write(_relativeScript + ".m", sb.ToString());
         }
 
         public void AbsoluteDeltaTime()
@@ -98,13 +102,13 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
             StringBuilder sb = new StringBuilder();
 
             sb.AppendLine("clear;");
-            // The doubles are formatted with the current culture, so a comma decimal separator
-            // would break the MATLAB array.
+            // The doubles are formatted with the invariant culture, so the decimal separator
+            // is always a point in the MATLAB array.
             sb.Append(" cc = [");
             foreach (double c in crosscorr)
             {
                 double dd = c;
-                sb.Append(" " + dd);
+                sb.Append(" " + dd.ToString(CultureInfo.InvariantCulture));
             }
             sb.AppendLine("];");
 
@@ -119,7 +123,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
             sb.AppendLine("ylabel('Average Err msec')");
             sb.AppendLine("xlabel('Shift-idx')");
 
-            Write("crosscorr_" + prefix + ".m", sb.ToString());
+            _crossCorrScript = "crosscorr_" + prefix;
+            Write(_crossCorrScript + ".m", sb.ToString());
         }
 
         internal void ShiftedSignal()
