@@ -119,8 +119,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
             }
 
             // hash_int_sequence_from_config_line returns null for a line without usable entries,
-            // and tuple.Item1 then throws.
-            foreach (var tuple in _contents.Where(x => x.StartsWith(REMOVE_ENTRIES)).Select(x => this.hash_int_sequence_from_config_line(x)))
+            // and such lines are skipped.
+            foreach (var tuple in _contents.Where(x => x.StartsWith(REMOVE_ENTRIES)).Select(x => this.hash_int_sequence_from_config_line(x)).Where(t => t != null))
             {
                 if (!_removeEntry.ContainsKey(tuple.Item1))
                 {
@@ -141,7 +141,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
                 }
             }
 
-            foreach (var tuple in _contents.Where(x => x.StartsWith(ADD_ENTRIES)).Select(x => this.hash_int_sequence_from_config_line(x)))
+            foreach (var tuple in _contents.Where(x => x.StartsWith(ADD_ENTRIES)).Select(x => this.hash_int_sequence_from_config_line(x)).Where(t => t != null))
             {
                 if (!_addEntry.ContainsKey(tuple.Item1))
                 {
