@@ -53,9 +53,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
                }
                if( blocks[ 0 ].StartsWith( "$HRS10" ))
                {
-                  // Unlike the EVT branches, a duplicate key here is added without a check, so Add
-                  // throws.
-                  if (HRS10.TryGet(nmea, out TimeSpan ts))
+                  // As in the EVT branches, the first occurrence of a key wins and later duplicates
+                  // are skipped.
+                  if (HRS10.TryGet(nmea, out TimeSpan ts) && !elements.ContainsKey(int.Parse(blocks[1])))
                   {
                      elements.Add(int.Parse(blocks[1]), ts.TotalMilliseconds);
                      entries.Add(sentence);
