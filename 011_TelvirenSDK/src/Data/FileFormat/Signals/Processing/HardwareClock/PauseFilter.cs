@@ -94,8 +94,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock {
             }
 
             // The squared difference is scaled by the sum of both windows and the window width. If
-            // those sums are zero or of opposite sign, the ratio is infinite, NaN or negative.
-            var result = delta / (ld.Sum() + rd.Sum()) / _w;
+            // those sums add to zero, the ratio is infinite, or NaN when the windows match.
+            var result = delta / Math.Abs(ld.Sum() + rd.Sum()) / _w;
             if (result > epsilon) return false;
 
             return true;
