@@ -129,13 +129,15 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
 
                     // The grabber gap exceeds one cycle, so whole cycles are added from it. For
                     // example, a cycle of 1000, a grabber gap of 2500 and a hw difference of 400
-                    // give 2000 + 400 = 2400. When the hw value wrapped, the ulong difference
-                    // underflows, but the modulo still yields the step only if CycleMicro divides
-                    // 2^64.
+                    // give 2000 + 400 = 2400. When the hw value wrapped, the step is taken from the
+                    // reversed difference, so the remainder stays within one cycle.
                     if (diffCounters > cyclic.CycleMicro)
                     {
                         var div = diffCounters / cyclic.CycleMicro;
-                        current.delta = (div) * cyclic.CycleMicro + (diffTime % cyclic.CycleMicro);
+                        ulong step = current.hw >= prev.hw
+                            ? diffTime % cyclic.CycleMicro
+                            : (cyclic.CycleMicro - (prev.hw - current.hw) % cyclic.CycleMicro) % cyclic.CycleMicro;
+                        current.delta = (div) * cyclic.CycleMicro + step;
                     }
                     else if (current.hw < prev.hw)
                     {
