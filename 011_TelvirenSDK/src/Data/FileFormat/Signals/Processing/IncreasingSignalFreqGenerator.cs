@@ -64,8 +64,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
         }
 
         /// <summary>
-        /// Inserts a midpoint frame between each adjacent pair, so n frames become 2n-2; the last
-        /// frame is never copied into the new list.
+        /// Inserts a midpoint frame between each adjacent pair, so n frames become 2n-1.
         /// </summary>
         private void Increase()
         {
@@ -81,6 +80,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
 
                 newFrames.Add(_hsignal.ComparableFrameProvider.NewComparableFrame(Average(cur, next)));
             }
+            newFrames.Add(_hsignal.Frames[_hsignal.Frames.Count - 1]);
             _hsignal.Frames = newFrames;
         }
 
