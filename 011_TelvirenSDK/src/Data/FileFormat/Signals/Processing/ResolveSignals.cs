@@ -21,7 +21,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
 
             // The resolver is disposed after every run, so a later run creates a new one if
             // RecordingInfo is set.
-            signal.SignalResolver.Dispose();
+            signal.SignalResolver?.Dispose();
         }
 
         private void ProcessProtobuff(ITelvirenRawSignal protobufSignal)
