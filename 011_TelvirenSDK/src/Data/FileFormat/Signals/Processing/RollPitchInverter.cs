@@ -30,7 +30,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
 
             var frames = set.Frames;
 
-            for (int i = 0; i != set.Frames.Count - 1; i++)
+            for (int i = 0; i != set.Frames.Count; i++)
             {
                 // NaN marks a missing value and is left as is.
                 if (!double.IsNaN(frames[i].Pitch))
@@ -45,7 +45,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
 
             var frames = set.Frames;
 
-            for (int i = 0; i != set.Frames.Count - 1; i++)
+            for (int i = 0; i != set.Frames.Count; i++)
             {
                 if (!double.IsNaN(frames[i].Roll))
                     frames[i].Roll *= -1;
