@@ -24,7 +24,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
 
             // Without an identifier or frames there is nothing to place samples into, so nothing
             // is muxed.
-            if (rawsignal.ComparableFrameIdentifier == null || rawsignal.Frames == null)
+            if (rawsignal.ComparableFrameIdentifier == null || rawsignal.Frames == null || rawsignal.Frames.Count == 0)
             {
                 return;
             }

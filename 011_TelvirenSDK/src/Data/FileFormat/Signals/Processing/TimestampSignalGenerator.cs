@@ -95,7 +95,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
         private void Process(Interfaces.Signals.ITelvirenRawSignal signal, Dictionary<String, ISignalProperties> signals)
         {
             // The range covers every valid video stream, from the earliest Begin to the latest
-            // End. An empty dictionary makes Min throw.
+            // End. Without a valid stream no frames are generated.
+            if (signals.Count == 0)
+                return;
             DateTime start = signals.Select(x => x.Value.Begin).Min();
             DateTime stop = signals.Select(x => x.Value.End).Max();
             // The fastest stream sets the rate. For example, 25 Hz with a multiplier of 2 gives 50
