@@ -17,7 +17,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Repairing
         public void Process(ITelvirenRawSignal signal)
         {
             _signal = signal;
-            _signal.LogWriter.WriteLine("[RepairSignalFrameShift]");
+            _signal.LogWriter?.WriteLine("[RepairSignalFrameShift]");
             if (signal.FrameBuilderConfiguration != null)
                 if (signal.FrameBuilderConfiguration.SignalFrameShifts != null)
                     Process(signal.FrameBuilderConfiguration.SignalFrameShifts);
@@ -51,11 +51,11 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Repairing
             if (shift.Stop == -1)
                 shift.Stop = frames.Count;
 
-             _signal.LogWriter.WriteLine("Name {0}Shift {1} start{2} stop{3}", shift.Name, shift.Shift, shift.Start, shift.Stop);
+             _signal.LogWriter?.WriteLine("Name {0}Shift {1} start{2} stop{3}", shift.Name, shift.Shift, shift.Start, shift.Stop);
             
             // The first |Shift| frames from Start lose this device's entries, because nothing
             // remains to move into them from below.
-            for (int i = shift.Start; i != shift.Start + shiftCount; i++)
+            for (int i = shift.Start; i != shift.Start + shiftCount && i < frames.Count; i++)
             {
                 var frame = frames[i];
                 var shiftable = frame.Entries.Where(x => x.Device == shift.Name).ToList();
@@ -93,7 +93,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Repairing
             if (shift.Stop == -1)
                 shift.Stop = frames.Count;
 
-            _signal.LogWriter.WriteLine("Name {0}Shift {1} start{2} stop{3}", shift.Name, shift.Shift, shift.Start, shift.Stop);
+            _signal.LogWriter?.WriteLine("Name {0}Shift {1} start{2} stop{3}", shift.Name, shift.Shift, shift.Start, shift.Stop);
             
             for (int i = shift.Stop; i >= shift.Start; i--)
             {
@@ -107,6 +107,13 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Repairing
                         frame.Remove(ie);
                         shiftedFrame.Add(ie);
                     }
+                }
+                else if (i < frames.Count)
+                {
+                    var frame = frames[i];
+                    var shiftable = frame.Entries.Where(x => x.Device == shift.Name).ToList();
+                    foreach (var ie in shiftable)
+                        frame.Remove(ie);
                 }
             }
         }
