@@ -466,12 +466,12 @@ namespace Telviren.SDK.Data.IO.CameraPosePath
                 var P = ShortestPath(L, R);
 
                 // The indexer is incremented before use, so values run from idxLeft+1 through
-                // idxLeft+count; idxRight is skipped and the final value lands past it.
+                // idxRight-1.
                 var indexer = Index(lhs);
 
-                // Produces count steps between 0 and 1, and each one is paired with the next frame
-                // index.
-                foreach (double th in Linear.Interpolate(count, 0, 1))
+                // Produces one step strictly between 0 and 1 per frame in between, e.g. 1/3 and 2/3
+                // for key frames at 4 and 7, each paired with the next frame index.
+                foreach (double th in Linear.Interpolate(count - 2, 0, 1))
                 {
                     //Increment indexer in terms of global frame index
                     indexer++;
