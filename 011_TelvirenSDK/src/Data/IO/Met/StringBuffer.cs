@@ -157,8 +157,8 @@ namespace Telviren.SDK.Data.IO.Met
         }
 
         /// <summary>
-        /// Skips elements until one named s is found. Returns false when skipping no longer moves
-        /// _offset back to where the search began, which is how the end of the buffer is detected.
+        /// Skips elements until one named s is found. Returns false when no further '&lt;' follows
+        /// or skipping moves _offset back to where the search began.
         /// </summary>
         public bool NextNode(string s)
         {
@@ -168,8 +168,7 @@ namespace Telviren.SDK.Data.IO.Met
             {
                 Debug(40);
                 RemoveNode();
-                SetFirstOf("<");
-                if (old == _offset)
+                if (!SetFirstOf("<") || old == _offset)
                 {
                     return false;
                 }
