@@ -72,9 +72,9 @@ namespace Telviren.SDK.Data.IO.Ply{
                 }
 
                 IFeatureInserter inserter = null;
-                int SRID = 0;
+                int SRID = requestSRID;
                 // TryGetSRID also returns true when there is no projection element, leaving SRID
-                // at 0. So the base inserter is used only when a projection element has no SRID
+                // at requestSRID. So the base inserter is used only when a projection element has no SRID
                 // property or reading it fails.
                 if( PlyLoader.TryGetSRID( ply, ref SRID ) ){
                     ProjectionInserter.AxisTransform transform = null;
@@ -87,9 +87,10 @@ namespace Telviren.SDK.Data.IO.Ply{
                     inserter = layer.BaseInserter();
                 }
 
-                // This returns true whenever parsing and inserter setup succeed. A failure while
-                // adding vertices is only logged by the inner call.
-                PlyLoader.TryInsert( ply, inserter, dimensions, SRID, mode );
+                // A failure while adding vertices is logged by the inner call and returned as false.
+                if( !PlyLoader.TryInsert( ply, inserter, dimensions, SRID, mode ) ){
+                    return false;
+                }
             }catch( Exception exp ){
                 Console.WriteLine( exp );
                 return false;
@@ -222,9 +223,10 @@ namespace Telviren.SDK.Data.IO.Ply{
                     var first = ply.Elements[vertex].FirstOrDefault();
                     int properties = first.ElementType.Properties.Count;
                     // Otherwise the mode is guessed from the property count. Three beyond the
-                    // coordinates means RGB and one means QUALITY: x, y, z, r, g, b is 6 = 3 + 3.
+                    // coordinates without the diffuse_* names cannot be read as RGB, so it gives
+                    // NONE, and one means QUALITY.
                     if( properties == dim + 3 ){
-                        mode = ColorMode.RGB;
+                        mode = ColorMode.NONE;
 
                     }else if( properties == dim + 1 ){
                         mode = ColorMode.QUALITY;
