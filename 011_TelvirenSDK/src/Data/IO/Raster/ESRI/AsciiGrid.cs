@@ -107,9 +107,9 @@ namespace Telviren.SDK.Data.IO.Raster.ESRI
 				try{
 					while( (line = stream.ReadLine() ) != null  )
 					{
-						// A line with leading or trailing whitespace splits into an empty token.
-						// double.Parse rejects it, so Load returns false.
-						foreach( var sample in _pattern.Split(line) )
+						// A line with leading or trailing whitespace splits into empty tokens,
+						// which are skipped.
+						foreach( var sample in _pattern.Split(line).Where( s => s.Length != 0 ) )
 						{
 							var val = double.Parse( sample, CultureInfo.InvariantCulture );
 
@@ -136,8 +136,9 @@ namespace Telviren.SDK.Data.IO.Raster.ESRI
 
 		bool ParseHeaderLine(string line){
 			// Keys are compared in lower case, so NCOLS and ncols both match. Only the two counts
-			// are parsed without invariant culture.
-			var header = _pattern.Split(line).Select( x =>  x.ToLowerInvariant()).ToList();
+			// are parsed without invariant culture. Empty tokens from leading or trailing
+			// whitespace are skipped.
+			var header = _pattern.Split(line).Where( s => s.Length != 0 ).Select( x =>  x.ToLowerInvariant()).ToList();
 			if( header.Count == 2 ){
 				if( "ncols".Equals( header[0] ) ){
 					NCols = int.Parse( header[1] );
