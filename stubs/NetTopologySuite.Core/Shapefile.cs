@@ -49,10 +49,11 @@ namespace NetTopologySuite.IO
             return true;
         }
 
-        /// <summary>The value of the i-th dBase field of the current record.</summary>
+        /// <summary>The value of the i-th column of the current record: 0 is the geometry, and i the
+        /// (i - 1)-th dBase field.</summary>
         public object GetValue(int i)
         {
-            return _reader.Fields[i].Value;
+            return i == 0 ? (object)Geometry : _reader.Fields[i - 1].Value;
         }
 
         public void Dispose()

@@ -49,14 +49,14 @@ namespace Telviren.SDK.Data.IO
                     var numberOfFields = shp.DbaseHeader.NumFields;
                     // get DBase field names 
                     String[] names = new String[numberOfFields];
-                    // Field names are read again for every record. names[i] pairs with GetValue(i)
-                    // by the same index.
+                    // Field names are read again for every record. names[i] pairs with GetValue(i + 1),
+                    // since ordinal 0 is the geometry.
                     for ( int i = 0; i < numberOfFields; i++ ){
                         names[i] = shp.DbaseHeader.Fields[i].Name;
                     }
 
                     for ( int i = 0; i < numberOfFields; i++ ){
-                        object value = shp.GetValue ( i );
+                        object value = shp.GetValue ( i + 1 );
                         feature.Attributes.Add ( names[i], value );
                     }
                 }
