@@ -39,7 +39,7 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
         public ConvexHullQuery(string geom)
             : this()
         {
-            // With this constructor the index box stays null, so GenerateSQL writes 'null' as the
+            // With this constructor the index box stays null, so GenerateSQL uses the shape as the
             // search WKT.
             _geom = _wktReader.Read(geom).AsText();
         }
@@ -71,12 +71,12 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
             sb.Append("WHERE TELVIREN_DB_ID IN ( ");
             sb.Append("SELECT rowid FROM SpatialIndex WHERE f_table_name='" + SpatiaLiteSQLProvider.EscapeLiteral(table) +
                       "' AND search_frame= Envelope(GeomFromText(");
-            sb.Append("'" + _rtreeBox + "'");
+            sb.Append("'" + (_rtreeBox ?? _geom) + "'");
             sb.Append("))");
             sb.Append(") AND ");
             sb.Append("Contains(ConvexHull(GeomFromText('");
             // Requires the whole row envelope inside the hull, not just an overlap.
-            sb.Append(_geom + "')),Envelope(" + geometryName + ")) = 1;");
+            sb.Append(_geom + "')),Envelope([" + SpatiaLiteSQLProvider.EscapeIdentifier(geometryName) + "])) = 1;");
             
             
             return sb.ToString();
