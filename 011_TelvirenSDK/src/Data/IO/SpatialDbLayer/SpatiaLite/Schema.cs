@@ -102,10 +102,15 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
 
         public static Type SchemaType(string name)
         {
-            // Type.GetType finds the interface types only when their assembly can be resolved from
-            // the name, so they are matched by full name as a fallback.
+            // Type.GetType finds a stored full name only in mscorlib and this assembly, so the
+            // interface types and Color are matched by full name as a fallback.
             var t = Type.GetType(name);
             if (t != null) return t;
+
+            if (name.Equals(typeof(Color).FullName))
+            {
+                return typeof(Color);
+            }
 
             if (name.Equals("GeoAPI.Geometries.IGeometry"))
             {
@@ -263,9 +268,9 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
         /// </summary>
         private static string ReplaceScientificNotation(Match m)
         {
-            // "F20" always writes 20 decimal places. The output uses the current culture, so some
-            // cultures write a comma as the decimal separator.
-            return Double.Parse(m.Value.Trim(), NumberStyles.Any).ToString("F20");
+            // "F20" always writes 20 decimal places. The invariant culture keeps a point as the
+            // decimal separator.
+            return Double.Parse(m.Value.Trim(), NumberStyles.Any, CultureInfo.InvariantCulture).ToString("F20", CultureInfo.InvariantCulture);
         }
 
         private static string GeometryString(string geometry, bool Is3D)
