@@ -67,9 +67,8 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
             // it touches it.
             sb.Append("Contains(Buffer(GeomFromText('");
             // The radius uses invariant culture so a comma decimal separator never reaches the
-            // SQL, e.g. 0.5 stays "0.5". The geometry column name is inserted as given, without
-            // escaping.
-            sb.Append(_buffer + "')," + _radius.ToString(CultureInfo.InvariantCulture) + "),Envelope(" + geometryName + ")) = 1;");
+            // SQL, e.g. 0.5 stays "0.5". The geometry column name is bracket-quoted.
+            sb.Append(_buffer + "')," + _radius.ToString(CultureInfo.InvariantCulture) + "),Envelope([" + SpatiaLiteSQLProvider.EscapeIdentifier(geometryName) + "])) = 1;");
             
             
             return sb.ToString();

@@ -58,7 +58,7 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
             sb.Append("WHERE TELVIREN_DB_ID IN ( ");
             sb.Append("SELECT SS.NEWID FROM (");
             sb.Append("SELECT rowid as NEWID,");
-            sb.Append("Distance(" + geometryName + ",GeomFromText('" + _geom + "')) AS DIST ");
+            sb.Append("Distance([" + SpatiaLiteSQLProvider.EscapeIdentifier(geometryName) + "],GeomFromText('" + _geom + "')) AS DIST ");
             // The table is bracket-quoted as an identifier, while the index lookup below escapes
             // it as a literal.
             sb.Append("from  [" + SpatiaLiteSQLProvider.EscapeIdentifier(table) + "] ");

@@ -85,8 +85,8 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
                 if (SpatiaLiteTypeConverter.IsGeometryField(f.Value))
                 {
                     // Geometry columns are read as WKB so GeometryConverter can parse them. The
-                    // column name inside AsBinary is inserted unescaped.
-                    selectstatement.Append("AsBinary(" + schema.ElementAt(i).Key + ") as '" +
+                    // column name inside AsBinary is bracket-quoted.
+                    selectstatement.Append("AsBinary([" + EscapeIdentifier(schema.ElementAt(i).Key) + "]) as '" +
                                            EscapeLiteral(schema.ElementAt(i).Key) + "' ");
                 }
                 else
