@@ -176,6 +176,8 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
                     myfields.Add(new KeyValuePair<string, Type>(GeometryName, typeof(IGeometry)));
                 }
                 schema.GeometryName = GeometryName;
+                prop.GeometryName = GeometryName;
+                prop.SRID = SRID;
 
 
                 // First add geometryColumn, but to nothing else
@@ -293,8 +295,8 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
                     {
                         // Types are compared by their SQLite storage type, not by their .NET type.
                         // For example, two .NET types that map to the same SQLite type pass. A
-                        // null Value throws here, because GetType is called on it.
-                        if (SpatiaLiteTypeConverter.SqliteType(attribute.Name, attribute.Value.GetType()).Equals(SpatiaLiteTypeConverter.SqliteType(attribute.Name, output)))
+                        // null Value passes and is stored as NULL.
+                        if (attribute.Value == null || SpatiaLiteTypeConverter.SqliteType(attribute.Name, attribute.Value.GetType()).Equals(SpatiaLiteTypeConverter.SqliteType(attribute.Name, output)))
                         {
                             validatedAttributes.Add(attribute.Name);
                         }
@@ -361,7 +363,7 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
             if (TryFindBuildProperties(tableName, out prop))
             {
                 List<string> attributeNames = ValidateAttributes(prop, f);
-                SQLiteCommand cmd = new SQLiteCommand(SpatiaLiteSQLProvider.Insert(tableName, f, GeometryName, attributeNames, prop, true), _connection);
+                SQLiteCommand cmd = new SQLiteCommand(SpatiaLiteSQLProvider.Insert(tableName, f, prop.GeometryName, attributeNames, prop, true), _connection);
                 foreach (IAttribute attribute in f.Attributes)
                 {
                     // The shadow geometry is never bound as a parameter, even when it passes
@@ -475,10 +477,13 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
                 {
                     if (f.Attributes.Any(x => x.Name.Equals(Constants.ID_FIELD)))
                     {
-                        var cmd = BuildFeatureUpdate(tableName, f);
-                        if (cmd != null)
+                        lock (_lock)
                         {
-                            cmd.ExecuteNonQuery();
+                            var cmd = BuildFeatureUpdate(tableName, f);
+                            if (cmd != null)
+                            {
+                                cmd.ExecuteNonQuery();
+                            }
                         }
                     }
                 }
@@ -514,9 +519,12 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
                         // Any ] in the table name is doubled, so the name stays inside the bracket
                         // quotes. The id itself is passed as a parameter.
                         string q = "DELETE FROM [" + tableName.Replace("]", "]]") + "] WHERE [rowid]=@ID;";
-                        SQLiteCommand cmd = new SQLiteCommand(q, _connection);
-                        cmd.Parameters.Add(new SQLiteParameter("@ID", id));
-                        cmd.ExecuteNonQuery();
+                        lock (_lock)
+                        {
+                            SQLiteCommand cmd = new SQLiteCommand(q, _connection);
+                            cmd.Parameters.Add(new SQLiteParameter("@ID", id));
+                            cmd.ExecuteNonQuery();
+                        }
                     }
                 }
             }
@@ -529,9 +537,17 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
 
         public ILayer Retrieve(string tableName, IQueryFilter filter)
         {
+            lock (_lock)
+            {
+                return InternalRetrieve(tableName, filter);
+            }
+        }
+
+        private ILayer InternalRetrieve(string tableName, IQueryFilter filter)
+        {
             TableProperties prop = null;
-            // The return value is ignored. If the lookup fails, prop is null and the converter
-            // access below throws.
+            // The return value is ignored. If the lookup fails, prop is null and the property
+            // accesses below throw.
             TryFindBuildProperties(tableName, out prop);
 
             var schema = Schema(tableName, true, false);
@@ -541,7 +557,7 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
             {
                 // The filter's SQL is appended directly after the SELECT, so it must start with
                 // its own clause keyword.
-                command += filter.GenerateSQL(tableName, this.GeometryName);
+                command += filter.GenerateSQL(tableName, prop.GeometryName);
             }
 
             SQLiteCommand cmd = new SQLiteCommand(command, _connection);
@@ -552,10 +568,10 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
             {
                 // Rows with a NULL geometry are skipped completely, so their attributes are not
                 // returned either.
-                if (reader[GeometryName] != DBNull.Value)
+                if (reader[prop.GeometryName] != DBNull.Value)
                 {
-                    var wkb = (byte[])reader[GeometryName];
-                    var f = layer.Features.Add(wkb, this.SRID);
+                    var wkb = (byte[])reader[prop.GeometryName];
+                    var f = layer.Features.Add(wkb, prop.SRID);
                     foreach (var a in schema)
                     {
                         // Only a column named exactly COLOR, in upper case, is read as a colour.
@@ -572,7 +588,7 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
                         else
                         {
 
-                            if (!a.Key.Equals(this.GeometryName, StringComparison.InvariantCultureIgnoreCase))
+                            if (!a.Key.Equals(prop.GeometryName, StringComparison.InvariantCultureIgnoreCase))
                             {
                                 object output = null;
                                 object internalObject = reader[a.Key];
@@ -660,8 +676,7 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
             {
                 while (reader.Read())
                 {
-                    // This also sets the provider-wide GeometryName, so the most recently
-                    // inspected table decides which column Retrieve reads.
+                    // This also sets the provider-wide GeometryName.
                     this.GeometryName = (string)reader["f_geometry_column"];
                     prop.GeometryName = GeometryName;
                     int ol1 = reader.GetOrdinal("srid");
