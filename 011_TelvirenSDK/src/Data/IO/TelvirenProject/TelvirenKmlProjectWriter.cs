@@ -202,6 +202,7 @@ namespace Telviren.SDK.Data.IO.TelvirenProject
             var newArray = RamerDouglasPeuker.Reduce(arry, epsilon, maxFramePerLine);
             
             Vector lastSegment = null;
+            SDK.Interfaces.IFrame lastFrame = null;
             foreach (SDK.Interfaces.IFrame frm in newArray)
             {
                 // counter == 0 marks a line boundary. The finished line is emitted as a placemark
@@ -246,8 +247,28 @@ namespace Telviren.SDK.Data.IO.TelvirenProject
                 // Latitude and longitude come from the frame. The altitude is always fixed at 30.
                 lastSegment = new Vector(frm.Latitude, frm.Longitude, 30);
                 string_line.Coordinates.Add(lastSegment);
+                lastFrame = frm;
 
                 counter = (counter + 1) % size; //to remove size 2 linestring errors
+            }
+            // The line still being built when the frames run out is emitted as the final placemark.
+            if (string_line != null && string_line.Coordinates.Count > 1)
+            {
+                Style lineStyle = new Style();
+                lineStyle.Line = new LineStyle();
+                lineStyle.Line.Color = new Color32(255, col.B, col.G, col.R);
+                lineStyle.Line.Width = 3;
+
+                Placemark point = new Placemark();
+                point.Geometry = string_line;
+
+                point.AddStyle(lineStyle);
+                point.Name = "Telviren View & Explore Recording";
+                point.GXBalloonVisibility = true;
+                point.AtomLink = new SharpKml.Dom.Atom.Link();
+                point.AtomLink.Href = new Uri(dir.FullName);
+                doc.AddFeature(point);
+                doc.Features.Last().ExtendedData = FrameToExtendedData(lastFrame, dir, lineStyle.Line.Color);
             }
             return doc;
         }
