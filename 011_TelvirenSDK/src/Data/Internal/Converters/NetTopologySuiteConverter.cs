@@ -145,8 +145,8 @@ namespace Telviren.SDK.Data.Internal.Converters {
       }
       // polygon
       if(geometry is GeoAPI.Geometries.IPolygon) {
-        // Only the outer shell is passed on.
-        return new Polygon(((GeoAPI.Geometries.IPolygon)geometry).Shell, _geometryFactory);
+        // The outer shell and the interior rings are both passed on.
+        return new Polygon(((GeoAPI.Geometries.IPolygon)geometry).Shell, ((GeoAPI.Geometries.IPolygon)geometry).Holes, _geometryFactory);
       }
       // multipolygon
       if(geometry is GeoAPI.Geometries.IMultiPolygon) {
