@@ -27,7 +27,7 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
         private System.Collections.Generic.List<Coordinate> _coordinates = new System.Collections.Generic.List<Coordinate>();
         /// <summary>
         /// Five slots so the ring closes on itself: slots 0 and 4 hold the first click, and slot 1
-        /// is set to it as well until the third click replaces it.
+        /// is set to it as well until the cursor moves it.
         /// </summary>
         private Coordinate[] _basePoints = new Coordinate[5];
 
@@ -65,7 +65,7 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
                             }
                         case 3:
                             {
-                                _basePoints[1] = nc;
+                                _basePoints[2] = nc;
                                 GeometryComplete();
                                 break;
                             }
@@ -122,6 +122,15 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
             try
             {
                 IGeometry geo = null;
+                if (_coordinates.Count >= 2)
+                {
+                    // Square the cursor corner against the first side, then set the corner opposite it.
+                    double sideX = _basePoints[1].X - _basePoints[0].X, sideY = _basePoints[1].Y - _basePoints[0].Y;
+                    double lengthSq = sideX * sideX + sideY * sideY;
+                    double along = lengthSq == 0 ? 0 : ((_basePoints[2].X - _basePoints[1].X) * sideX + (_basePoints[2].Y - _basePoints[1].Y) * sideY) / lengthSq;
+                    _basePoints[2] = new Coordinate(_basePoints[2].X - along * sideX, _basePoints[2].Y - along * sideY, _basePoints[2].Z);
+                    _basePoints[3] = new Coordinate(_basePoints[0].X + _basePoints[2].X - _basePoints[1].X, _basePoints[0].Y + _basePoints[2].Y - _basePoints[1].Y, _basePoints[0].Z);
+                }
                 // This value is never used, but reading it throws when Count is out of range for
                 // the array. The throw is caught below, so Update then does nothing.
                 double mousePositionY = _basePoints[_coordinates.Count].Y;
@@ -171,10 +180,16 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
             {
                 return _provider;
             }
-            // Each assignment adds handlers again without removing them from the previous
-            // provider, and assigning null throws.
+            // The handlers are first taken off the previous provider, so only the provider
+            // assigned last feeds this generator; assigning null throws.
             set
             {
+                if (_provider != null)
+                {
+                    _provider.CoordinateChangedEvent -= Change;
+                    _provider.CoordinateAddedEvent -= New;
+                    _provider.MouseScrollDownEvent -= State;
+                }
                 _provider = value;
                 _provider.CoordinateChangedEvent += Change;
                 _provider.CoordinateAddedEvent += New;
