@@ -159,10 +159,16 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
         public ICoordinateProvider CoordinateProvider
         {
             get { return _provider; }
-            // Each assignment adds the handlers again; assigning the same provider twice makes
-            // every event run twice.
+            // The handlers are first taken off the previous provider, so only the provider
+            // assigned last feeds this generator.
             set
             {
+                if (_provider != null)
+                {
+                    _provider.CoordinateAddedEvent -= New;
+                    _provider.CoordinateChangedEvent -= Change;
+                    _provider.MouseScrollDownEvent -= State;
+                }
                 _provider = value;
                 _provider.CoordinateAddedEvent += New;
                 _provider.CoordinateChangedEvent += Change;

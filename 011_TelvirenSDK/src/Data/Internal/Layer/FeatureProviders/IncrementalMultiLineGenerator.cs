@@ -190,9 +190,16 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
             }
             set
             {
+                // The handlers are first taken off the previous provider, so only the provider
+                // assigned last feeds this generator.
+                if (_provider != null)
+                {
+                    _provider.CoordinateChangedEvent -= Change;
+                    _provider.CoordinateAddedEvent -= New;
+                    _provider.GeometryReadyEvent -= GeometryComplete;
+                    _provider.MouseScrollDownEvent -= State;
+                }
                 _provider = value;
-                // Each assignment adds the handlers again; assigning the same provider twice makes
-                // every event run twice.
                 _provider.CoordinateChangedEvent += Change;
                 _provider.CoordinateAddedEvent += New;
                 _provider.GeometryReadyEvent += GeometryComplete;

@@ -87,8 +87,13 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
             }
             set
             {
-                // Each assignment adds the handlers again; assigning the same provider twice makes
-                // every event run twice.
+                // The handlers are first taken off the previous provider, so only the provider
+                // assigned last feeds this generator.
+                if (_provider != null)
+                {
+                    _provider.CoordinateAddedEvent -= New;
+                    _provider.MouseScrollDownEvent -= State;
+                }
                 _provider = value;
                
                 _provider.CoordinateAddedEvent += New;

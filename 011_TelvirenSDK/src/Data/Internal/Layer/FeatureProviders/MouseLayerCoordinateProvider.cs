@@ -49,6 +49,10 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
             }
             set
             {
+                if (_provider != null)
+                {
+                    Unload();
+                }
                 _provider = value;
                 // Runs even when value is null; SetEvents would then throw when it subscribes.
                 SetEvents();
@@ -57,8 +61,8 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
 
         private void SetEvents()
         {
-            // Unsubscribes from the provider just assigned, not from the old one, so the old
-            // provider keeps its handlers.
+            // Unsubscribes from the provider just assigned so its handlers are not added twice;
+            // the old provider is released by the CoordinateProvider setter.
             if (_provider != null)
             {
                 Unload();
