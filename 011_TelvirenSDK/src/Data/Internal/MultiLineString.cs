@@ -17,6 +17,11 @@ namespace Telviren.SDK.Data.Internal
         {
         }
 
+        public MultiLineString(GeoAPI.Geometries.ILineString[] points, GeoAPI.Geometries.IGeometryFactory factory)
+            : base(points, factory)
+        {
+        }
+
         public string ToWkt()
         {
             return ToWkt(false, false, false);

@@ -106,9 +106,9 @@ namespace Telviren.SDK.Data.Internal.Layer
         /// <returns></returns>
         public IMultiLineString CreateMultiLineString(ILineString[] lineStrings)
         {
-            // Unlike the other methods, this one does not pass this factory, so the result uses
-            // the library's default factory.
-            return new MultiLineString(lineStrings);
+            // Like the other methods, this one passes this factory, so the result uses
+            // this factory's SRID and precision model.
+            return new MultiLineString(lineStrings, this);
         }
 
         /// <summary>
