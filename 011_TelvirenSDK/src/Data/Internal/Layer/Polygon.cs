@@ -103,7 +103,7 @@ namespace Telviren.SDK.Data.Internal.Layer
         /// <returns>true if the two geometries are equal.</returns>
         public bool Equals(SDK.Interfaces.Geometries.IGeometry other)
         {
-            return Equals((NetTopologySuite.Geometries.Polygon)other);
+            return Equals(other as NetTopologySuite.Geometries.Polygon);
         }
 
         #endregion
