@@ -57,12 +57,12 @@ namespace Telviren.SDK.Data.Types
                 return false;
             }
 
-            // Throws if the other instance has no SensorInfo, which is the state straight after
+            // The other instance may have no SensorInfo, which is the state straight after
             // deserialization.
             return
                 other.Name == this.Name
                 && other.SensorInfoName == this.SensorInfoName
-                && other.SensorInfo.Equals(this.SensorInfo);
+                && object.Equals(other.SensorInfo, this.SensorInfo);
         }
 
         /// <summary>
@@ -71,9 +71,10 @@ namespace Telviren.SDK.Data.Types
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // Throws if Name, SensorInfoName or SensorInfo is null.
-            return Name.GetHashCode() + SensorInfoName.GetHashCode()
-                + this.SensorInfo.GetHashCode();
+            // Name, SensorInfoName or SensorInfo may be null.
+            return (Name == null ? 0 : Name.GetHashCode())
+                + (SensorInfoName == null ? 0 : SensorInfoName.GetHashCode())
+                + (this.SensorInfo == null ? 0 : this.SensorInfo.GetHashCode());
         }
 
         #endregion Overriden methods
