@@ -220,13 +220,10 @@ namespace Telviren.SDK.Data.Types
                 {
                     try
                     {
-                        using (MemoryStream ms = new MemoryStream(value))
-                        {
-                            // Bitmap.FromStream needs its source stream to stay open for the
-                            // image's lifetime, and this stream is disposed once the using block
-                            // ends.
-                            this.Mask = (Bitmap)Bitmap.FromStream(ms);
-                        }
+                        MemoryStream ms = new MemoryStream(value);
+                        // Bitmap.FromStream needs its source stream to stay open for the
+                        // image's lifetime, so this stream is left open with the image.
+                        this.Mask = (Bitmap)Bitmap.FromStream(ms);
                     }
                     catch (Exception)
                     {
@@ -364,6 +361,17 @@ namespace Telviren.SDK.Data.Types
             newWindow.TransformX = this.TransformX;
             newWindow.TransformY = this.TransformY;
             newWindow.TransformZ = this.TransformZ;
+            newWindow.Width = this.Width;
+            newWindow.Height = this.Height;
+            newWindow.Master = this.Master;
+            newWindow.IntrinsicMatrix = this.IntrinsicMatrix;
+            newWindow.DistortionCoeffs = this.DistortionCoeffs;
+            newWindow.CameraLensInfo = this.CameraLensInfo;
+            newWindow.sensorLink = this.sensorLink;
+            newWindow.sensorName = this.sensorName;
+            newWindow.sensorYaw = this.sensorYaw;
+            newWindow.sensorPitch = this.sensorPitch;
+            newWindow.sensorRoll = this.sensorRoll;
 
             // A new list holding the same Vertex instances, so changing a vertex affects both
             // windows. A null Mesh becomes an empty list.
