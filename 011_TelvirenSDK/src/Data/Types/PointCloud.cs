@@ -158,6 +158,7 @@ namespace Telviren.SDK.Data.Types
                 {
                     // Parse the PLY file line in a PointCloudPoint
                     currentPoint = ParseLine(allLines[i]);
+                    if (currentPoint == null) { continue; }
 
                     // Update bounding box
                     if (currentPoint.Coordinates.First().X < minX) { minX = currentPoint.Coordinates.First().X; }
@@ -275,8 +276,7 @@ namespace Telviren.SDK.Data.Types
             }
             #endregion 
 
-            // Lines with fewer than three fields return null, and the caller then fails on the
-            // bounding-box check.
+            // Lines with fewer than three fields return null, and the caller then skips them.
             return returnValue;
         }
     }
