@@ -84,9 +84,11 @@ namespace Telviren.SDK.Data.Types
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // The hash is per reference, so two instances that Equals calls equal can hash
-            // differently and break dictionary or set lookups.
-            return base.GetHashCode();
+            // Built from the names that Equals compares, so instances that Equals calls equal
+            // hash alike.
+            return (Name == null ? 0 : Name.GetHashCode())
+                + (CameraInfoName == null ? 0 : CameraInfoName.GetHashCode())
+                + (LensInfoName == null ? 0 : LensInfoName.GetHashCode());
         }
 
         /// <summary>

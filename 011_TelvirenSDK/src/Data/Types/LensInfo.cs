@@ -28,7 +28,14 @@ namespace Telviren.SDK.Data.Types
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Value-based hash over the same fields that Equals compares.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (Name != null ? Name.GetHashCode() : 0);
+                hash = hash * 31 + (FocalLength == 0 ? 0.0 : FocalLength).GetHashCode();
+                return hash;
+            }
         }
     }
 }

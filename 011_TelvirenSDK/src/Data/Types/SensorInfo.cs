@@ -41,9 +41,16 @@ namespace Telviren.SDK.Data.Types
 
         public override int GetHashCode()
         {
-            // Reference-based hash, so equal instances can hash differently in dictionaries and
-            // sets.
-            return base.GetHashCode();
+            // Value-based hash over the same fields that Equals compares.
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (Name != null ? Name.GetHashCode() : 0);
+                hash = hash * 31 + (Manufacturer != null ? Manufacturer.GetHashCode() : 0);
+                hash = hash * 31 + (SensorSizeInfoName != null ? SensorSizeInfoName.GetHashCode() : 0);
+                hash = hash * 31 + (SensorSizeInfo != null ? SensorSizeInfo.GetHashCode() : 0);
+                return hash;
+            }
         }
     }
 
@@ -74,7 +81,14 @@ namespace Telviren.SDK.Data.Types
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 31 + (Name != null ? Name.GetHashCode() : 0);
+                hash = hash * 31 + (Width == 0 ? 0.0 : Width).GetHashCode();
+                hash = hash * 31 + (Height == 0 ? 0.0 : Height).GetHashCode();
+                return hash;
+            }
         }
     }
 }
