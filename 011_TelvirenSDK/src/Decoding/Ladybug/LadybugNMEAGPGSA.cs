@@ -6,7 +6,7 @@ namespace Telviren.SDK.Decoding.Ladybug
     /**
      * Defines e structure for the GPGSA NMEA message
      */
-    [StructLayout(LayoutKind.Explicit, Size = 2208 / 8)]
+    [StructLayout(LayoutKind.Explicit, Size = 1408 / 8)]
     public struct LadybugNMEAGPGSA
     {
 
@@ -47,7 +47,7 @@ namespace Telviren.SDK.Decoding.Ladybug
         [FieldOffset(116)]
         public Reserved ulReserved;
 
-        [StructLayout(LayoutKind.Sequential, Size = 2048 / 8)]
+        [StructLayout(LayoutKind.Sequential, Size = 480 / 8)]
         [UnsafeValueType]
         public struct Reserved
         {
