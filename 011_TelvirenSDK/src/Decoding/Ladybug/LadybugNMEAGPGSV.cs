@@ -43,7 +43,7 @@ namespace Telviren.SDK.Decoding.Ladybug
         [FieldOffset(368)]
         public Reserved ulReserved;
 
-        [StructLayout(LayoutKind.Sequential, Size = 3056 / 8)]
+        [StructLayout(LayoutKind.Sequential, Size = 480 / 8)]
         [UnsafeValueType]
         public struct Reserved
         {
@@ -60,9 +60,9 @@ namespace Telviren.SDK.Decoding.Ladybug
             sb.AppendFormat("\tNumber of satellites in view: {0}\n", ucNumberOfSatellitesInView);
             sb.AppendFormat("\tCount: {0}\n", ulCount);
 
-            // Prints a fixed four entries. satelliteInfo must be non-null and hold at least four
+            // Prints a fixed four entries. A null satelliteInfo prints none; otherwise it must hold at least four
             // elements, or this throws.
-            for (int i = 0; i < 4; ++i)
+            for (int i = 0; satelliteInfo != null && i < 4; ++i)
             {
                 sb.AppendFormat("\tSatellite {0} ID: {1}\n", i, satelliteInfo[i].wSatelliteID);
                 sb.AppendFormat("\tSatellite {0} Azimuth: {1}\n", i, satelliteInfo[i].btSatelliteAzimuthDegrees);
