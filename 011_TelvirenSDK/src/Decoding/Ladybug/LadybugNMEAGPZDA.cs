@@ -43,7 +43,7 @@ namespace Telviren.SDK.Decoding.Ladybug
         [FieldOffset(8)]
         public ushort wZDAYear;
 
-        [FieldOffset(19)]
+        [FieldOffset(10)]
         public byte ucZDALocalZoneHour;
 
         [FieldOffset(11)]
