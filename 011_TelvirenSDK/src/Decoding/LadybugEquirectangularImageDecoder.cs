@@ -11,11 +11,11 @@ namespace Telviren.SDK.Decoding {
 
     /// <summary>
     /// Shares one native context, calibration file and setup state across all instances through
-    /// static fields; the per-instance _lock does not guard those statics when two decoders run at
-    /// once.
+    /// static fields; a static lock guards those statics when two decoders run at once.
     /// </summary>
     public unsafe class LadybugEquirectangularImageDecoder : IImageDecoder, IDisposable {
         private object _lock = new object();
+        private static readonly object _contextLock = new object();
         private readonly IDecodingOptions _options;
         private static LadybugColorProcessingMethod colorProcessingMethod;
 
@@ -125,7 +125,7 @@ namespace Telviren.SDK.Decoding {
                     LadybugImage ladybugImage = DeserializeImage(ptr, encodedImage.ImageData.Length, (LadybugImageCodec)encodedImage.Codec);
                     // Calibration check, setup and rendering share one native context, so they
                     // must run together under the lock.
-                    lock (_lock) {
+                    lock (_contextLock) {
                         CheckCalibration();
                         if (!IsSetup())
                             Setup();
@@ -250,7 +250,10 @@ namespace Telviren.SDK.Decoding {
             Bitmap temp = new Bitmap((int)processedImage.uiCols, (int)processedImage.uiRows, 3 * (int)processedImage.uiCols, PixelFormat.Format24bppRgb, (IntPtr)processedImage.pData);
             // Copies the pixels into managed memory so the result outlives the next render or
             // context disposal; the temporary wrapper is then disposed.
-            var ownedBitmap = new Bitmap(temp).Clone(new Rectangle(0, 0, temp.Width, temp.Height), temp.PixelFormat);
+            Bitmap ownedBitmap;
+            using (var copy = new Bitmap(temp)) {
+                ownedBitmap = copy.Clone(new Rectangle(0, 0, temp.Width, temp.Height), temp.PixelFormat);
+            }
             temp.Dispose();
             return new Bitmap[] { ownedBitmap };
         }
@@ -299,7 +302,9 @@ namespace Telviren.SDK.Decoding {
         }
 
         public void Dispose() {
-            DisposeContext();
+            lock (_contextLock) {
+                DisposeContext();
+            }
         }
     }
 }
