@@ -96,6 +96,14 @@ namespace Telviren.SDK.Decoding
                     _calibrationFile = recordingDirectory.Parent.GetFiles("*.cal").FirstOrDefault();
                 }
             }
+            if (_calibrationFile != null)
+            {
+                lock (_lock)
+                {
+                    Telviren.SDK.Decoding.Ladybug.Ladybug.DestroyContext(ref _ladybugContext);
+                    Setup();
+                }
+            }
         }
 
         public IEnumerable<IBitmapHandle> Decode(IEncodedImage encodedImage)
@@ -123,17 +131,19 @@ namespace Telviren.SDK.Decoding
                     {
                         LadybugVersion ladybugVersion = LadybugDecoderUtils.version(ref image);
                         bool highBitDepth = dataFormat.isHighBitDepth(image.dataFormat);
+                        bool patched = false;
                         if (ladybugVersion == LadybugVersion.Ladybug5p || ladybugVersion == LadybugVersion.Ladybug6)
                         {
-                            if (this.Patch(ref encodedImage, ladybugVersion, highBitDepth))
-                            {
-                                fixed (byte* patchedData = _imageData)
-                                {
-                                    image.pData = patchedData;
-                                }
-                            }
+                            patched = this.Patch(ref encodedImage, ladybugVersion, highBitDepth);
                         }
-                        bitmaps = this.ConvertToBitmaps(image, options);
+                        fixed (byte* patchedData = _imageData)
+                        {
+                            if (patched)
+                            {
+                                image.pData = patchedData;
+                            }
+                            bitmaps = this.ConvertToBitmaps(image, options);
+                        }
                     }
 
                 }
