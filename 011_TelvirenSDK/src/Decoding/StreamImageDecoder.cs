@@ -123,7 +123,7 @@ namespace Telviren.SDK.Decoding
                 if (ReuseMemory || options.Stream)
                 {
                     var format = PixelFormat.Format24bppRgb;
-                    if (_bmp == null)
+                    if (_bmp == null && (_codec.Width*3) % 4 == 0)
                         _bmp = new Bitmap(_codec.Width, _codec.Height, _codec.Width*3, format,
                             _decoder.getDecodedFrame());
 
