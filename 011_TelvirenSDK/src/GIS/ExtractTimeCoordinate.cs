@@ -24,8 +24,9 @@ namespace Telviren.SDK.GIS
                 }
 
                 if (input.StartsWith("$PSSN")) timeIndex = 2;
-                // The field's number is returned as is, e.g. "123519.00" gives 123519.
-                return double.Parse(entries[timeIndex], System.Globalization.CultureInfo.InvariantCulture);
+                // The hhmmss field is converted to seconds, e.g. "123519.00" gives 45319.
+                double raw = double.Parse(entries[timeIndex], System.Globalization.CultureInfo.InvariantCulture);
+                return System.Math.Floor(raw / 10000) * 3600 + (System.Math.Floor(raw / 100) % 100) * 60 + raw % 100;
             }
             catch (Exception e) { }
 
