@@ -210,7 +210,7 @@ namespace Telviren.SDK.GIS.GPS
         /// PASHR for the attitude. A prefix not in the list gets index -1 and is applied before all
         /// listed ones.
         /// </summary>
-        public static readonly List<string> SENTENCE_ORDER = new List<string> { "$GPGSA", "$GPGSV", "$GPGGA", "$GPRMC", "GPZDA", "$PASHR", "$HRS01", "$HRS02", "$HRS03", "$HRS04", "$HRS07", "$PSMCC", "$HCHDG", "$HRS08", "$HRS09", "$HRS10", "$PRDID", "$PTCF" };
+        public static readonly List<string> SENTENCE_ORDER = new List<string> { "$GPGSA", "$GPGSV", "$GPGGA", "$GPRMC", "$GPZDA", "$PASHR", "$HRS01", "$HRS02", "$HRS03", "$HRS04", "$HRS07", "$PSMCC", "$HCHDG", "$HRS08", "$HRS09", "$HRS10", "$PRDID", "$PTCF," };
 
         /// <summary>
         /// Each element must be one whole sentence. They are reordered before use, so input order

@@ -23,11 +23,14 @@ namespace Telviren.SDK.GIS.GPS.Sentences
                 return false;
 
             Nullable<DateTime> nullableUtcTime = default(Nullable<DateTime>);
-            // Only field 1, the time of day, is read. UtcParser takes the year, month and day from
-            // DateTime.Now, so the message's date fields are never used.
+            // Field 1 is the time of day and fields 2, 3 and 4 the day, month and year; without a
+            // readable date, UtcParser's current UTC date stays.
             if (Telviren.SDK.GIS.GPS.Parsers.UtcParser.TryParse(entries[1], ref nullableUtcTime) && nullableUtcTime.HasValue)
             {
                 utcTime = nullableUtcTime.Value;
+                DateTime date;
+                if (entries.Length > 4 && DateTime.TryParseExact(entries[2] + entries[3] + entries[4], "ddMMyyyy", System.Globalization.CultureInfo.InvariantCulture, System.Globalization.DateTimeStyles.None, out date))
+                    utcTime = DateTime.SpecifyKind(date + utcTime.TimeOfDay, DateTimeKind.Utc);
                 return true;
             }
             return false;
