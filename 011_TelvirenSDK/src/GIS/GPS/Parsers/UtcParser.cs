@@ -16,13 +16,14 @@ namespace Telviren.SDK.GIS.GPS.Parsers
             {
                 // Example: 123519.5 gives hour 12, minute 35, second 19.5 and milli 500. The
                 // modulo keeps each part in range for DateTime. Year, month and day come from
-                // DateTime.Now.
+                // the current UTC date.
                 int hour = (int)(utcTime / 10000) % 24;
                 int minute = (int)((utcTime - hour * 10000) / 100) % 60;
                 double second = (utcTime - minute * 100 - hour * 10000) % 60;
                 int milli = (int)(((second - (int)second) * 1000));
 
-                output = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, hour, minute, (int)second, milli, DateTimeKind.Utc);
+                DateTime today = DateTime.UtcNow;
+                output = new DateTime(today.Year, today.Month, today.Day, hour, minute, (int)second, milli, DateTimeKind.Utc);
             }
             return success;
         }
