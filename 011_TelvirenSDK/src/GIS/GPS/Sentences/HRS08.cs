@@ -24,9 +24,9 @@ namespace Telviren.SDK.GIS.GPS.Sentences
             // 2: (0.000) is the last delta heading or Z-axis (yaw) gyro measurement (0.000 is first reading only, not a deviation of 0 degrees).
             // 3: (000.000) is the current heading of this individual HRS08 measurement (090.000 = 90 degrees).
 
-            if (entries.Count() == 3)
+            if (entries.Count() == 4)
             {
-                // Only a message with exactly three fields is read. A heading that fails to parse
+                // Only a message with exactly four fields is read. A heading that fails to parse
                 // is swallowed and the earlier Heading stays.
                 try
                 {
@@ -36,7 +36,7 @@ namespace Telviren.SDK.GIS.GPS.Sentences
                     {
                         gpsReading.CrescentVector = new PashrData();
                     }
-                    gpsReading.CrescentVector.Heading = decimal.Parse(entries[2], CultureInfo.InvariantCulture);
+                    gpsReading.CrescentVector.Heading = decimal.Parse(entries[3], CultureInfo.InvariantCulture);
                 }
                 catch (Exception e)
                 {
