@@ -23,7 +23,7 @@ namespace Telviren.SDK.GIS.GPS.Sentences
             String csvData = nmea.Substring(0, idx);
             String[] entries = csvData.Split(',');
 
-            // Fields 4, 5 and 6 are hours, minutes and seconds. Field 9 is added as milliseconds,
+            // Fields 5, 6 and 7 are hours, minutes and seconds. Field 9 is added as milliseconds,
             // so values over 999 carry into seconds, e.g. 1500 adds 1.5 s.
             if (entries.Count() == 10 && entries[0] == "$HRS10")
             {
@@ -31,7 +31,7 @@ namespace Telviren.SDK.GIS.GPS.Sentences
                 {
                     int prev = int.Parse(entries[8]);
                     int count = int.Parse(entries[9]);
-                    span = new TimeSpan(0, int.Parse(entries[4]), int.Parse(entries[5]), int.Parse(entries[6]), count);
+                    span = new TimeSpan(0, int.Parse(entries[5]), int.Parse(entries[6]), int.Parse(entries[7]), count);
                     // When field 9 is below field 8, the gap is added in whole seconds rounded up,
                     // e.g. 900 then 100 adds 1 s.
                     if (count < prev)
