@@ -39,7 +39,7 @@ namespace Telviren.SDK.GIS.GPS.Sentences
         {
             var pashrData = new PashrData();
 
-            // Starts at local now; UtcTime is set only when the DATE field parses.
+            // Starts at local now; UtcTime is set only when the TIME field parses.
             var dataTime = new DateTime?(DateTime.Now);
 
             var noCrc = input.Substring(0, input.IndexOf('*'));
@@ -52,7 +52,7 @@ namespace Telviren.SDK.GIS.GPS.Sentences
                     var tokenType = (Token)token;
                     switch (tokenType)
                     {
-                        case Token.DATE:
+                        case Token.TIME:
                             if (UtcParser.TryParse(tokens[token], ref dataTime))
                             {
                                 pashrData.UtcTime = dataTime;
