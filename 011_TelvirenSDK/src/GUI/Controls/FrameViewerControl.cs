@@ -149,8 +149,16 @@ namespace Telviren.SDK.GUI.Controls
         /// </param>
         protected override void Dispose(bool disposing)
         {
-            // Setting _running to false does not wait for the worker; a frame already being shown
-            // may still touch the window and contents provider while they are being disposed.
+            // The worker is stopped and awaited before the window and contents provider are
+            // disposed, so a frame being shown finishes first.
+            if (disposing)
+            {
+                _running = false;
+                _workerSignal.Set();
+                if (_workerThread != null && _workerThread != Thread.CurrentThread)
+                    _workerThread.Join();
+            }
+
             base.Dispose(disposing);
 
             if (disposing)
