@@ -71,12 +71,18 @@ namespace Telviren.SDK.GenericExtensionMethods
                         // Results are added in completion order, not input order.
                         _customThreadPool.AddWorkItem(new Action<int, object>((methodIndex, data) =>
                         {
-                            var temp = action((T)data);
-                            lock (resultLock)
+                            try
                             {
-                                result.Add(temp);
+                                var temp = action((T)data);
+                                lock (resultLock)
+                                {
+                                    result.Add(temp);
+                                }
                             }
-                            resetEvents[methodIndex].Set();
+                            finally
+                            {
+                                resetEvents[methodIndex].Set();
+                            }
                         }), c, item);
                         c++;
                     }
