@@ -83,13 +83,13 @@ namespace Telviren.SDK.Imaging
 
 				maximum = histSize - 1;
 				// Walks down from 255 while the cumulative count is still within the upper clip
-				// count of the total.
-				while (hist_sum[(int)maximum] >= (hist_sum_max - percentage1))
+				// count of the total, stopping at the minimum.
+				while (maximum > minimum && hist_sum[(int)maximum] >= (hist_sum_max - percentage1))
 					maximum--;
 			}
 
-			// A flat histogram can leave this at zero, which makes alpha infinite.
-			double brightness = maximum - minimum;
+			// At least one grey level wide, so a histogram piled on one level keeps alpha finite.
+			double brightness = System.Math.Max(maximum - minimum, 1);
 			alpha = (histSize - 1) / brightness;
 			// Maps minimum to 0 and maximum to 255, then shifts everything by brighten. Example:
 			// min 20, max 220 gives alpha 1.275 and beta -25.5.
