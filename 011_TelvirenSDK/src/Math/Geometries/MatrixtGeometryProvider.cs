@@ -83,7 +83,7 @@ namespace Telviren.SDK.Math.Geometries
 			for (int line = 0; line != lines2; ++line)
 			{
 				GeneralMatrix step = perpendicular.Multiply(line * side);
-				result.SetMatrix(row, row, 0, 2, start + step);
+				result.SetMatrix(row, row, 0, 2, direction.Multiply(halfLength) + step);
 				++row;
 				result.SetMatrix(row, row, 0, 2, farOffset + step);
 				++row;
