@@ -31,8 +31,8 @@ namespace Telviren.SDK.Math.Graph.PointReduction
                 result.AddRange(Reduce(points.GetRange(start, count), eps).Select(x => (T)x.Tag));
                 start += count;
                 // Example with 600 points and max 250: the partitions cover 0-249 and 250-499, and
-                // the third gets 600-1-500=99 points, so the last point is never reduced.
-                count = System.Math.Min(points.Count() - 1 - start, max);
+                // the third gets 600-500=100 points, so the last point is reduced too.
+                count = System.Math.Min(points.Count() - start, max);
             }
 
             return result;
