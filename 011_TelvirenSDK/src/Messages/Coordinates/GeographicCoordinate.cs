@@ -207,8 +207,10 @@ namespace Telviren.SDK.Messages.Coordinates
             // The summary position is tried first, then the fixed GPS data.
             Position pos = FindFilledPosition(_gps.Summary.Position, _gps.FixedGpsData.Position);
             if (pos != null) {
-                _latitude = pos.Latitude.ToDouble();
-                _longitude = pos.Longitude.ToDouble();
+                if (!_latitude.HasValue)
+                    _latitude = pos.Latitude.ToDouble();
+                if (!_longitude.HasValue)
+                    _longitude = pos.Longitude.ToDouble();
             }
         }
 
