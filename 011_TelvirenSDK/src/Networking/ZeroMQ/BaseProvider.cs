@@ -192,7 +192,8 @@ namespace Telviren.SDK.Networking.ZeroMQ
         /// </summary>
         protected virtual void InitializeConnection()
         {
-            Connection.Socket.Subscribe(new Byte[0]);
+            if (Connection.SocketType == SocketType.SUB)
+                Connection.Socket.Subscribe(new Byte[0]);
         }
 
         /// <summary>
@@ -231,11 +232,13 @@ namespace Telviren.SDK.Networking.ZeroMQ
         /// </summary>
         private void InternalHold()
         {
-            if (!_dirty)
+            lock (_lock)
             {
+                if (_dirty)
+                    return;
                 _holdEvent.Reset();
-                _holdEvent.WaitOne();
             }
+            _holdEvent.WaitOne();
         }
 
         private void InternalClose()
