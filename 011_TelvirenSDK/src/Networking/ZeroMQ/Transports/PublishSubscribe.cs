@@ -41,11 +41,14 @@ namespace Telviren.SDK.Networking.ZeroMQ.Transports
             {
                 Connection.Socket.ReceiveReady += Socket_ReceiveReady;
                 Connection.Socket.Poll(TIMEOUT);
-                Connection.Socket.ReceiveReady -= Socket_ReceiveReady;
             }
             catch(Exception ex)
             {
                 Console.WriteLine("Error msg"+ ex);
+            }
+            finally
+            {
+                Connection.Socket.ReceiveReady -= Socket_ReceiveReady;
             }
 
         }
