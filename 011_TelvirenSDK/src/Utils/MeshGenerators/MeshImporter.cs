@@ -29,7 +29,7 @@ namespace Telviren.SDK.Utils.MeshGenerators
 
             try
             {
-                fs = new System.IO.FileStream(path, System.IO.FileMode.Open);
+                fs = new System.IO.FileStream(path, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read);
                 return LoadMultiMeshFileFromStream(fs);
             }
             finally
