@@ -270,16 +270,16 @@ namespace Telviren.SDK.Utils.MeshGenerators
 
         /// <summary>
         /// Returns horizontal_segments * vertical_segments points in row-major order (row j, column
-        /// i), starting at -1 with step 2/segments. The top and right edges stop one step short of
-        /// +1: with 4 segments the coordinates are -1, -0.5, 0, 0.5. With zero segments the step is
-        /// infinite, but the loops never run and the list is empty.
+        /// i), starting at -1 with step 2/(segments-1). The top and right edges reach +1: with 4
+        /// segments the coordinates are -1, -1/3, 1/3, 1. With zero segments the loops never run
+        /// and the list is empty.
         /// </summary>
         private static List<PointF> CreateUniformGrid(int horizontal_segments, int vertical_segments)
         {
             var grid = new List<PointF>();
 
-            float w = 2.0f / horizontal_segments;
-            float h = 2.0f / vertical_segments;
+            float w = 2.0f / (horizontal_segments - 1);
+            float h = 2.0f / (vertical_segments - 1);
 
             for (int j = 0; j < vertical_segments; j++)
             {
