@@ -225,7 +225,7 @@ namespace Telviren.SDK.Utils.MeshGenerators
                 else
                 {
                     // Without a flip, S goes from 1 at x = -1 to 0 at x = +1. Because the grid
-                    // never reaches +1, S never reaches 0.
+                    // reaches +1, S reaches 0.
                     vertex.S = (float)(1 - ((p.X + 1.0) / 2.0));
                 }
 
@@ -235,8 +235,8 @@ namespace Telviren.SDK.Utils.MeshGenerators
                 }
                 else
                 {
-                    // Without a flip, T goes from 1 at y = -1 toward 0 at y = +1. Because the grid
-                    // never reaches +1, T never reaches 0.
+                    // Without a flip, T goes from 1 at y = -1 to 0 at y = +1. Because the grid
+                    // reaches +1, T reaches 0.
                     vertex.T = (float)(1 - ((p.Y + 1.0) / 2.0));
                 }
 
@@ -342,14 +342,14 @@ namespace Telviren.SDK.Utils.MeshGenerators
 
         /// <summary>
         /// Row-major grid of horizontal_segments * vertical_segments points from -1 in steps of
-        /// 2/segments. The last row and column stop one step before +1.
+        /// 2/(segments - 1). The last row and column sit on +1.
         /// </summary>
         private static List<PointF> CreateUniformGrid(int horizontal_segments, int vertical_segments)
         {
             var grid = new List<PointF>();
 
-            float w = 2.0f / horizontal_segments;
-            float h = 2.0f / vertical_segments;
+            float w = 2.0f / (horizontal_segments - 1);
+            float h = 2.0f / (vertical_segments - 1);
 
             for (int j = 0; j < vertical_segments; j++)
             {
