@@ -81,6 +81,8 @@ namespace Telviren.SDK.Utils.OpenGL.Core
         /// </summary>
         private class InternalDecodedImage : IDecodedImage<byte[]>
         {
+            private byte[] _buffer;
+
             public InternalDecodedImage(uint width, uint height, uint stride, PixelFormatType pixelFormat)
             {
                 Width = width;
@@ -121,9 +123,11 @@ namespace Telviren.SDK.Utils.OpenGL.Core
             {
                 get 
                 {
-                    // Each read of Data allocates a fresh zeroed buffer of Height * Stride bytes,
-                    // so the data written through one instance is not seen by the next read.
-                    return new InternalRawData(Height * Stride);                
+                    // Each read of Data wraps one buffer of Height * Stride bytes, allocated on
+                    // first use, so the data written through one instance is seen by the next read.
+                    if (_buffer == null)
+                        _buffer = new byte[Height * Stride];
+                    return new InternalRawData(0) { Data = _buffer };
                 }
             }
         }
@@ -200,6 +204,15 @@ namespace Telviren.SDK.Utils.OpenGL.Core
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// Gets the component type of the pixel data handed to and read from the texture: 2-byte
+        /// components for Luminance16, single bytes otherwise
+        /// </summary>
+        protected PixelType DataType
+        {
+            get { return PType == PixelType.UnsignedShort ? PType : PixelType.UnsignedByte; }
         }
 
         /// <summary>
@@ -338,7 +351,7 @@ namespace Telviren.SDK.Utils.OpenGL.Core
 
             // Resize keeps the aspect ratio by using the smaller scale factor. For example, with a
             // limit of 4096, an 8192x2048 image gives scales 0.5 and 2.0, so the target is
-            // 4096x2048.
+            // 4096x1024.
             if (Size.Width <= MaxTextureSize.Width && Size.Height <= MaxTextureSize.Height)
             {
                 _converter = new Original();
@@ -351,11 +364,11 @@ namespace Telviren.SDK.Utils.OpenGL.Core
                 double scaleHeight = (double)MaxTextureSize.Height / (double)Size.Height;
                 if (scaleWidth < scaleHeight)
                 {
-                    _converter = new Resize(new Size(MaxTextureSize.Width, (int)(MaxTextureSize.Height * scaleWidth)));
+                    _converter = new Resize(new Size(MaxTextureSize.Width, (int)(Size.Height * scaleWidth)));
                 }
                 else
                 {
-                    _converter = new Resize(new Size((int)(MaxTextureSize.Width * scaleHeight), MaxTextureSize.Height));
+                    _converter = new Resize(new Size((int)(Size.Width * scaleHeight), MaxTextureSize.Height));
                 }
             }
 
@@ -368,12 +381,11 @@ namespace Telviren.SDK.Utils.OpenGL.Core
                     PType = PixelType.UnsignedByte;
                     UnPackAlligment = 1;
                     break;
-                // This case keeps Format as Alpha with 1-byte components even though BytesPerPixel
-                // is 2.
+                // This case reads each pixel as one 2-byte luminance component.
                 case PixelInternalFormat.Luminance16:
-                    Format = OpenTK.Graphics.OpenGL.PixelFormat.Alpha;
+                    Format = OpenTK.Graphics.OpenGL.PixelFormat.Luminance;
                     BytesPerPixel = 2;
-                    PType = PixelType.UnsignedByte;
+                    PType = PixelType.UnsignedShort;
                     UnPackAlligment = 1;
                     break;
                 // System.Drawing stores 24 and 32 bpp pixels in blue-green-red order, which is why
@@ -469,12 +481,13 @@ namespace Telviren.SDK.Utils.OpenGL.Core
 
             BitmapData data = bitmap.LockBits(new Rectangle(0, 0, bitmap.Width, bitmap.Height), ImageLockMode.WriteOnly, bitmap.PixelFormat);
 
-            // This assumes tightly packed rows, with no padding between them.
-            byte[] pixels = new byte[Size.Width * Size.Height * BytesPerPixel];
+            // Rows are packed to four bytes on read-back, which matches the bitmap stride.
+            GL.PixelStore(PixelStoreParameter.PackAlignment, 4);
+            byte[] pixels = new byte[data.Stride * Size.Height];
 
-            GL.GetTexImage(TextureTarget.Texture2D, 0, Format, PixelType.UnsignedByte, pixels);
-            // The copy runs straight into Scan0 in one block, so it also assumes the bitmap stride
-            // equals Width * BytesPerPixel.
+            GL.GetTexImage(TextureTarget.Texture2D, 0, Format, DataType, pixels);
+            // The copy runs straight into Scan0 in one block, since both buffers use the same
+            // padded row length.
             Marshal.Copy(pixels, 0, data.Scan0, pixels.Length);
             bitmap.UnlockBits(data);
             Disable();
@@ -486,12 +499,14 @@ namespace Telviren.SDK.Utils.OpenGL.Core
         {
             Enable();
 
-            // The value passed as stride is the size of the whole image.
-            IDecodedImage<byte[]> image = new InternalDecodedImage((uint)Size.Width, (uint)Size.Height, (uint)(Size.Height * Size.Width * BytesPerPixel), OpenGLInternalFormatToPixelFormat(InternalFormat));
+            // The value passed as stride is the size of one row, packed with the upload alignment.
+            IDecodedImage<byte[]> image = new InternalDecodedImage((uint)Size.Width, (uint)Size.Height, (uint)(Size.Width * BytesPerPixel), OpenGLInternalFormatToPixelFormat(InternalFormat));
+            GL.PixelStore(PixelStoreParameter.PackAlignment, UnPackAlligment);
             using (IRawData<byte[]> data = image.Data)
             {
-                GL.GetTexImage(TextureTarget.Texture2D, 0, Format, PixelType.UnsignedByte, data.Data);
+                GL.GetTexImage(TextureTarget.Texture2D, 0, Format, DataType, data.Data);
             }
+            GL.PixelStore(PixelStoreParameter.PackAlignment, 4);
             Disable();
 
             return image;
@@ -504,7 +519,7 @@ namespace Telviren.SDK.Utils.OpenGL.Core
             switch (format)
             {
                 case OpenTK.Graphics.OpenGL.PixelInternalFormat.Alpha:
-                    retval = System.Drawing.Imaging.PixelFormat.Alpha;
+                    retval = System.Drawing.Imaging.PixelFormat.Format8bppIndexed;
                     break;
                 case OpenTK.Graphics.OpenGL.PixelInternalFormat.Luminance16:
                     retval = System.Drawing.Imaging.PixelFormat.Format16bppGrayScale;

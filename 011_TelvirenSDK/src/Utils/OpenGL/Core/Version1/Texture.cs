@@ -28,7 +28,7 @@ namespace Telviren.SDK.Utils.OpenGL.Core.Version1
 		public override void Upload(IntPtr data)
 		{
 			GL.BindTexture(TextureTarget.Texture2D, TextureID);
-			GL.TexImage2D(TextureTarget.Texture2D, 0, InternalFormat, Size.Width, Size.Height, 0, Format, PixelType.UnsignedByte, data);
+			GL.TexImage2D(TextureTarget.Texture2D, 0, InternalFormat, Size.Width, Size.Height, 0, Format, DataType, data);
 			GL.BindTexture(TextureTarget.Texture2D, 0);
 		}
 	}

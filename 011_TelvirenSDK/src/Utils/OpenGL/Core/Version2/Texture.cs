@@ -93,7 +93,7 @@ namespace Telviren.SDK.Utils.OpenGL.Core.Version2
 					}
 					// With a pixel unpack buffer bound, the zero pointer is an offset into that
 					// buffer, not client memory.
-					GL.TexSubImage2D(TextureTarget.Texture2D, 0, 0, 0, Size.Width, Size.Height, Format, PixelType.UnsignedByte, IntPtr.Zero);
+					GL.TexSubImage2D(TextureTarget.Texture2D, 0, 0, 0, Size.Width, Size.Height, Format, DataType, IntPtr.Zero);
 					GL.BindTexture(TextureTarget.Texture2D, 0);
 					GL.BindBuffer(BufferTarget.PixelUnpackBuffer, 0);
 					// Flush submits the transfer; _index then marks the newest filled buffer.
