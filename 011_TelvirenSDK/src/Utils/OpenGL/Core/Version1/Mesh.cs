@@ -54,6 +54,10 @@ namespace Telviren.SDK.Utils.OpenGL.Core.Version1
 			DisableDepthTestCheck();
 			GL.Disable(EnableCap.Blend);
 			GL.Disable(EnableCap.Texture2D);
+			if (Blend == BlendMode.MIXTURE)
+			{
+				GL.ColorMask(true, true, true, true);
+			}
 		}
 	}
 }
