@@ -27,6 +27,7 @@ namespace Telviren.SDK.Utils.OpenGL.Core.Version1
 		public override void glBegin(BeginMode mode)
 		{
 			Dispose();
+			_disposed = false;
 			Topology = mode;
 			_points.Add(_current);
 		}
@@ -97,6 +98,7 @@ namespace Telviren.SDK.Utils.OpenGL.Core.Version1
 				if (_displayListId != 0)
 				{
 					GL.DeleteLists(_displayListId, 1);
+					_displayListId = 0;
 				}
 			}
 			_disposed = true;
