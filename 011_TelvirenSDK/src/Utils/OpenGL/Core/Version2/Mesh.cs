@@ -60,6 +60,12 @@ namespace Telviren.SDK.Utils.OpenGL.Core.Version2
 
 			Vertices.Render();
 			Material.Disable();
+			if (Blend == BlendMode.MIXTURE)
+			{
+				GL.Disable(EnableCap.Texture2D);
+				GL.ActiveTexture(TextureUnit.Texture0);
+				GL.TexEnv(TextureEnvTarget.TextureEnv, TextureEnvParameter.TextureEnvMode, (int)TextureEnvMode.Modulate);
+			}
 			// Mask.Disable is also called when the mask was never enabled.
 			Mask.Disable();
 
