@@ -22,11 +22,12 @@ namespace Telviren.SDK.Utils.OpenGL.Core.Version2
 		}
 
 		/// <summary>
-		/// Dispose sets _disposed, so later disposal calls do nothing.
+		/// Resets the buffer, so geometry built earlier is discarded before a new shape starts.
 		/// </summary>
 		public override void glBegin(BeginMode mode)
 		{
 			Dispose();
+			_disposed = false;
 			Topology = mode;
 			_points.Add(_current);
 		}
@@ -95,6 +96,7 @@ namespace Telviren.SDK.Utils.OpenGL.Core.Version2
 				if (_displayListId != 0)
 				{
 					GL.DeleteLists(_displayListId, 1);
+					_displayListId = 0;
 				}
 			}
 			_disposed = true;
