@@ -23,6 +23,7 @@ namespace Telviren.SDK.Utils.OpenGL
         private ReaderWriterLockSlim _rwLock;
         private uint _layerId;
         private uint _featureId;
+        private bool _ownsSlot;
 
         public FeatureRenderBuffer(IFeature feature, uint layerId)
         {
@@ -38,6 +39,7 @@ namespace Telviren.SDK.Utils.OpenGL
                         {
                             _featureSlots[i] = true;
                             _featureId = i;
+                            _ownsSlot = true;
                             break;
                         }
             // The write lock keeps other threads off the buffer until it has been built.
@@ -88,8 +90,9 @@ namespace Telviren.SDK.Utils.OpenGL
         public void Dispose()
         {
             // Frees the slot first so a new feature can reuse the id.
-            lock (_staticLockObject)
-                _featureSlots[_featureId] = false;
+            if (_ownsSlot)
+                lock (_staticLockObject)
+                    _featureSlots[_featureId] = false;
             _rwLock.EnterWriteLock();
             // Unhooks the change handler before the buffer is disposed.
             _feature.FeatureChanged -= _featureChangedEventHandler;
