@@ -178,9 +178,14 @@ namespace Telviren.SDK.Utils.OpenGL
                 {
                     if (!found.Contains(feature))
                     {
-                        // New buffers here get no pose, Proxy or CurrentShader, unlike AddFeature.
-                        // They carry only the layer id.
-                        tmp.Add(new FeatureRenderBuffer(feature, _layerId));
+                        // New buffers here get the layer pose, Proxy and CurrentShader, like AddFeature.
+                        IFeatureRenderBuffer nfrb = new FeatureRenderBuffer(feature, _layerId);
+                        nfrb.SetLongitudeLatitudeAltitudeYawPitchRoll(_longitude, _latitude, _altitude, _yaw, _pitch, _roll);
+                        nfrb.Proxy = _proxy;
+                        nfrb.CurrentShader = _shader;
+                        nfrb.Invalid = true;
+                        feature.FeatureChanged += _featureChangedHandler;
+                        tmp.Add(nfrb);
                     }
                 }
 
