@@ -54,7 +54,7 @@ namespace Telviren.SDK.Utils.OpenGL
                 // Altitude comes from CheckZ with this.Altitude as the reference.
                 foreach (var point in LinearRing.Coordinates)
                 {
-                    prev = point;
+                    if (prev == null) prev = point;
                     alt = CheckZ(point.Z,this.Altitude);
 
                     if (proxy)
@@ -85,8 +85,8 @@ namespace Telviren.SDK.Utils.OpenGL
                     }
                     else
                     {
-                        SelectionVertexBuffer.glVertex3f(ToFloat(prev.X), ToFloat(prev.Y), ToFloat(prev.Z));
-                        _lineBufferObject.glVertex3f(ToFloat(prev.X), ToFloat(prev.Y), ToFloat(prev.Z));
+                        SelectionVertexBuffer.glVertex3f(ToFloat(prev.X), ToFloat(prev.Y), ToFloat(CheckZ(prev.Z, this.Altitude)));
+                        _lineBufferObject.glVertex3f(ToFloat(prev.X), ToFloat(prev.Y), ToFloat(CheckZ(prev.Z, this.Altitude)));
                     }
                 }
                 
