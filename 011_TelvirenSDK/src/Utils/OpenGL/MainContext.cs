@@ -55,7 +55,8 @@ namespace Telviren.SDK.Utils.OpenGL
 
             if (disposing)
             {
-                _graphicsContext.Dispose();
+                if (_graphicsContext != null)
+                    _graphicsContext.Dispose();
             }
 
             _disposed = true;
