@@ -39,16 +39,23 @@ namespace Telviren.SDK.Utils.OpenGL
                     rColor = colorConverter.Value;
 
                 var p = Proxy;
-                // Every part goes into one line strip, so the end of one part is joined to the
-                // start of the next.
-                _multiLineBufferObject.glBegin(BeginMode.LineStrip);
+                // Every part is written as separate line segments, so the end of one part is not
+                // joined to the start of the next.
+                _multiLineBufferObject.glBegin(BeginMode.Lines);
                 _multiLineBufferObject.glColor(rColor);
 
-                SelectionVertexBuffer.glBegin(BeginMode.LineStrip);
+                SelectionVertexBuffer.glBegin(BeginMode.Lines);
                 SelectionVertexBuffer.glColor4fv(LayerAndFeatureIdToColors());
                 // Each vertex is written to both buffers in the same order, so picking matches the
                 // drawn shape.
-                foreach (var point in _multiLineString.Coordinates)
+                foreach (var part in _multiLineString.Geometries)
+                {
+                var coordinates = System.Linq.Enumerable.ToArray(part.Coordinates);
+                for (var j = 0; j < coordinates.Length; j++)
+                {
+                var point = coordinates[j];
+                var repeat = coordinates.Length < 2 ? 0 : (j == 0 || j == coordinates.Length - 1 ? 1 : 2);
+                for (var k = 0; k < repeat; k++)
                 {
                     v = CheckZ(point.Z, Altitude);
                     // In proxy mode coordinates become local offsets from this buffer's longitude,
@@ -88,6 +95,8 @@ namespace Telviren.SDK.Utils.OpenGL
                             ToFloat(v)
                             );
                     }
+                }
+                }
                 }
                 _multiLineBufferObject.glEnd();
                 _multiLineBufferObject.BufferData();
