@@ -87,7 +87,10 @@ namespace Telviren.SDK.Utils.OpenGL
         {
             this._rwLock.EnterReadLock();
             this._change = true;
-            this._changed.Add(new Mutation(){layer = args.Layer, feature = args.Feature});
+            lock (this._changed)
+            {
+                this._changed.Add(new Mutation(){layer = args.Layer, feature = args.Feature});
+            }
             this._rwLock.ExitReadLock();
 
             // TryEnter on this skips the notification rather than block when another thread is
@@ -107,7 +110,10 @@ namespace Telviren.SDK.Utils.OpenGL
         {
             this._rwLock.EnterReadLock();
             this._add = true;
-            this._added.Add(new Mutation(){layer = args.Layer, feature = args.Feature});
+            lock (this._added)
+            {
+                this._added.Add(new Mutation(){layer = args.Layer, feature = args.Feature});
+            }
             this._rwLock.ExitReadLock();
             if (System.Threading.Monitor.TryEnter(this))
             {
@@ -123,7 +129,10 @@ namespace Telviren.SDK.Utils.OpenGL
         {
             this._rwLock.EnterReadLock();
             this._delete = true;
-            this._deleted.Add(new Mutation(){layer = args.Layer, feature = args.Feature});
+            lock (this._deleted)
+            {
+                this._deleted.Add(new Mutation(){layer = args.Layer, feature = args.Feature});
+            }
             this._rwLock.ExitReadLock();
             if (System.Threading.Monitor.TryEnter(this))
             {
@@ -625,6 +634,7 @@ namespace Telviren.SDK.Utils.OpenGL
                     this.CurrentShader.Deactivate();
 
                     GL.MatrixMode(MatrixMode.Projection);
+                    GL.PopMatrix();
                     // Restores the real viewport before the read-back, so later draws are
                     // unaffected.
                     GL.Viewport((int)this.ViewPort.X, (int)this.ViewPort.Y, (int)this.ViewPort.Z, (int)this.ViewPort.W);
@@ -722,6 +732,9 @@ namespace Telviren.SDK.Utils.OpenGL
             this._rwLock.EnterWriteLock();
             foreach (ILayerRenderBuffer ilrb in this._listILayerRenderBuffer)
             {
+                ilrb.Layer.FeatureAdded -= FeatureAddedHandler;
+                ilrb.Layer.FeatureChanged -= FeatureChangedHandler;
+                ilrb.Layer.FeatureRemoved -= FeatureRemovedHandler;
                 ilrb.Dispose();
                
             }
@@ -878,7 +891,7 @@ namespace Telviren.SDK.Utils.OpenGL
         public Matrix4d ModelView { get; set; }
         public Vector4d ViewPort { get; set; }
 
-        Vector4d IGLViewPort.ViewPort { get; set; }
+        Vector4d IGLViewPort.ViewPort { get { return this.ViewPort; } set { this.ViewPort = value; } }
     }
 
 }
