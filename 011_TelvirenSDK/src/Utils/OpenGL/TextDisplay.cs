@@ -33,13 +33,13 @@ namespace Telviren.SDK.Utils.OpenGL
 
 			// The bitmap size is fixed here; Update(Size) changes only the projection, not the
 			// texture size.
-			TextBitmap = new Bitmap(areaSize.Width, areaSize.Height, System.Drawing.Imaging.PixelFormat.Format32bppRgb);
+			TextBitmap = new Bitmap(areaSize.Width, areaSize.Height, System.Drawing.Imaging.PixelFormat.Format32bppArgb);
 		}
 
 		public void Init()
 		{
 			// Must run with a current GL context and before AddLine or Render, which use _texture.
-			_texture = TextureFactory.CreateTexture(TextBitmap.Size, TextBitmap.PixelFormat);
+			_texture = TextureFactory.CreateTexture(TextBitmap.Size, PixelInternalFormat.Rgba);
 		}
 
 		public void Dispose()
@@ -91,7 +91,7 @@ namespace Telviren.SDK.Utils.OpenGL
 				// Uploads the whole bitmap with TexImage2D on every change, so the texture always
 				// matches the bitmap size.
 				GL.TexImage2D(TextureTarget.Texture2D, 0, PixelInternalFormat.Rgba, TextBitmap.Width, TextBitmap.Height,
-					0, OpenTK.Graphics.OpenGL.PixelFormat.Rgba, PixelType.UnsignedByte, data.Scan0);
+					0, OpenTK.Graphics.OpenGL.PixelFormat.Bgra, PixelType.UnsignedByte, data.Scan0);
 				GL.BindTexture(TextureTarget.Texture2D, 0);
 
 				TextBitmap.UnlockBits(data);
@@ -125,6 +125,7 @@ namespace Telviren.SDK.Utils.OpenGL
 			GL.LoadMatrix(ref projection);
 			GL.MatrixMode(MatrixMode.Modelview);
 			GL.LoadIdentity();
+			GL.PushMatrix();
 
 			GL.Enable(EnableCap.Blend);
 			GL.BlendFunc(BlendingFactorSrc.SrcAlpha, BlendingFactorDest.OneMinusSrcAlpha);
