@@ -64,14 +64,20 @@ namespace Telviren.SDK.Utils.OpenGL
             {
                 lock (_lockObject)
                 {
-                    // This overload reuses any existing texture for the stream without comparing
-                    // sizes.
-                    if (_idTexture.ContainsKey(image.StreamIndex))
+                    // This overload reuses an existing texture for the stream only when it matches
+                    // the bitmap's size.
+                    if (_idTexture.ContainsKey(image.StreamIndex) && _idTexture[image.StreamIndex].Size.Equals(image.Bitmap.Size))
                     {
                         _idTexture[image.StreamIndex].Upload(image.Bitmap);
                     }
                     else
                     {
+                        if (_idTexture.ContainsKey(image.StreamIndex))
+                        {
+                            _idTexture[image.StreamIndex].Dispose();
+                            _idTexture.Remove(image.StreamIndex);
+                        }
+
                         ITexture texture = TextureFactory.CreateTexture(image.Bitmap.Size, image.Bitmap.PixelFormat);
                         texture.Upload(image.Bitmap);
                         _idTexture.Add(image.StreamIndex, texture);
