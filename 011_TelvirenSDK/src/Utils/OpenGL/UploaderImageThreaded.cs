@@ -159,9 +159,9 @@ namespace Telviren.SDK.Utils.OpenGL
                         // bitmap otherwise.
                         bmpWidth = uploadImage.Image.PtrInitialized ? uploadImage.Image.Width : uploadImage.Image.Bitmap.Width;
 
-                        // An existing texture is reused when only its width matches the incoming
-                        // frame.
-                        if (_idTexture.ContainsKey(uploadImage.Image.StreamIndex) && _idTexture[uploadImage.Image.StreamIndex].Size.Width.Equals(bmpWidth))
+                        // An existing texture is reused when its width matches the incoming
+                        // frame and its height matches the bitmap's.
+                        if (_idTexture.ContainsKey(uploadImage.Image.StreamIndex) && _idTexture[uploadImage.Image.StreamIndex].Size.Width.Equals(bmpWidth) && _idTexture[uploadImage.Image.StreamIndex].Size.Height.Equals(uploadImage.Image.Bitmap.Height))
                         {
                             if (uploadImage.Image.PtrInitialized)
                             {
@@ -176,9 +176,9 @@ namespace Telviren.SDK.Utils.OpenGL
                         {
                             if (_idTexture.ContainsKey(uploadImage.Image.StreamIndex))
                             {
-                                // The old texture is removed only when its size differs from the
-                                // bitmap's size.
-                                if (!_idTexture[uploadImage.Image.StreamIndex].Size.Equals(uploadImage.Image.Bitmap.Size))
+                                // The old texture is removed when its size differs from the
+                                // bitmap's size or its width differs from the frame's width.
+                                if (!_idTexture[uploadImage.Image.StreamIndex].Size.Equals(uploadImage.Image.Bitmap.Size) || !_idTexture[uploadImage.Image.StreamIndex].Size.Width.Equals(bmpWidth))
                                 {
                                     _idTexture[uploadImage.Image.StreamIndex].Dispose();
                                     _idTexture.Remove(uploadImage.Image.StreamIndex);
@@ -229,6 +229,11 @@ namespace Telviren.SDK.Utils.OpenGL
                 {
                     if (_streamIndexFrameImages.ContainsKey(image.StreamIndex))
                     {
+                        UploadImage replaced = _streamIndexFrameImages[image.StreamIndex];
+                        if (replaced.Dispose && !ReferenceEquals(replaced.Image, image))
+                        {
+                            replaced.Image.Dispose();
+                        }
                         _streamIndexFrameImages[image.StreamIndex] = new UploadImage(image, dispose);
                     }
                     else
@@ -247,6 +252,11 @@ namespace Telviren.SDK.Utils.OpenGL
             {
                 if (_streamIndexFrameImages.ContainsKey(image.StreamIndex))
                 {
+                    UploadImage replaced = _streamIndexFrameImages[image.StreamIndex];
+                    if (replaced.Dispose && !ReferenceEquals(replaced.Image, image))
+                    {
+                        replaced.Image.Dispose();
+                    }
                     _streamIndexFrameImages[image.StreamIndex] = new UploadImage(image, dispose);
                 }
                 else
