@@ -226,12 +226,13 @@ namespace Telviren.SDK.Views.RenderStrategies
                     DefaultMask.Dispose();
                     this.DefaultMask = null;
                 }
-                // Existing textures are disposed but their entries remain, so SetMask later
-                // uploads into disposed textures for cameras already present.
+                // Existing textures are disposed and their entries removed, so SetMask creates
+                // fresh textures for cameras already present.
                 foreach (var key in this.Masks.Keys)
                 {
                     Masks[key].Dispose();
                 }
+                this.Masks.Clear();
 
                 // Always true here, since DefaultMask was cleared just above.
                 if (DefaultMask == null)
@@ -445,9 +446,9 @@ namespace Telviren.SDK.Views.RenderStrategies
                 {
                     for (int x = 0, x1 = 0; x < xSize; x++)
                     {
-                        // The first byte of each pixel is read as alpha and scales the weighted
-                        // gray, e.g. a value of 128 roughly halves the result.
-                        dstPtr[y1 * dstStride + x] = (byte)(srcPtr[y1 * srcStride + x1] / 255f * (0.299f * srcPtr[y1 * srcStride + x1 + 1] + 0.587f * srcPtr[y1 * srcStride + x1 + 2] + 0.114f * srcPtr[y1 * srcStride + x1 + 3]));
+                        // Bytes are stored as blue, green, red, alpha; the alpha byte scales the
+                        // weighted gray, e.g. a value of 128 roughly halves the result.
+                        dstPtr[y1 * dstStride + x] = (byte)(srcPtr[y1 * srcStride + x1 + 3] / 255f * (0.299f * srcPtr[y1 * srcStride + x1 + 2] + 0.587f * srcPtr[y1 * srcStride + x1 + 1] + 0.114f * srcPtr[y1 * srcStride + x1]));
                         x1 += 4;
                     }
                 }
