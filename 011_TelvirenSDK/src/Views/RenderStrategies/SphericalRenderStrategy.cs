@@ -325,6 +325,10 @@ namespace Telviren.SDK.Views.RenderStrategies
         {
             _fovVertical = System.Math.Min(System.Math.Max(_fovVertical - (delta / 100f), MIN_FOV), MAX_FOV);
             Projection = Matrix4d.CreatePerspectiveFieldOfView((double)(_fovVertical * (float)System.Math.PI / 180.0f), (double)_aspectRatio, ZNear, ZFar);
+            if (FlippedVertical)
+            {
+                Projection = Projection * new Matrix4d(1.0, 0.0, 0.0, 0.0, 0.0, -1.0, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 0.0, 1.0);
+            }
             CalculateHorizontalFieldOfView();
             OnFieldOfViewChanged();
         }
@@ -337,6 +341,10 @@ namespace Telviren.SDK.Views.RenderStrategies
         {
             _fovVertical = System.Math.Min(System.Math.Max(_fovVertical + _move_fov * zoom, MIN_FOV), MAX_FOV);
             Projection = Matrix4d.CreatePerspectiveFieldOfView((double)(_fovVertical * (float)System.Math.PI / 180.0f), (double)_aspectRatio, ZNear, ZFar);
+            if (FlippedVertical)
+            {
+                Projection = Projection * new Matrix4d(1.0, 0.0, 0.0, 0.0, 0.0, -1.0, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 0.0, 1.0);
+            }
             CalculateHorizontalFieldOfView();
             OnFieldOfViewChanged();
         }
@@ -359,6 +367,10 @@ namespace Telviren.SDK.Views.RenderStrategies
         {
             _fovVertical = System.Math.Min(System.Math.Max(zoom, MIN_FOV), MAX_FOV);
             Projection = Matrix4d.CreatePerspectiveFieldOfView((double)(_fovVertical * (float)System.Math.PI / 180.0f), (double)_aspectRatio, ZNear, ZFar);
+            if (FlippedVertical)
+            {
+                Projection = Projection * new Matrix4d(1.0, 0.0, 0.0, 0.0, 0.0, -1.0, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 0.0, 1.0);
+            }
             CalculateHorizontalFieldOfView();
         }
 
@@ -451,7 +463,7 @@ namespace Telviren.SDK.Views.RenderStrategies
                     var rotZ = Matrix4d.CreateFromAxisAngle(Vector3d.Transform(Vector3d.UnitZ, Matrix4d.Invert(Matrix4d.Mult(rotX, preRot))), -GlobalRollPitchYaw.X * System.Math.PI / 180.0f);
 
                     RotationMatrix = Matrix4d.Mult(rotZ, Matrix4d.Mult(rotX, preRot));
-                    ModelView = CameraMatrix * RotationMatrix;
+                    ModelView = RotationMatrix * CameraMatrix;
                 }
             }
         }
