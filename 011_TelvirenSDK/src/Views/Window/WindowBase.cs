@@ -298,6 +298,8 @@ namespace Telviren.SDK.Views.Window
                 // A busy lock skips this pass; the pending state stays queued for the next one.
                 if (Monitor.TryEnter(_windowHandleLock))
                 {
+                    try
+                    {
                     // An empty queue yields SKIP, so the loop idles at the sleep interval.
                     state = Dequeue();
                     switch (state)
@@ -332,7 +334,14 @@ namespace Telviren.SDK.Views.Window
                         case WindowGLStates.SKIP:
                             break;
                     }
-                    Monitor.Exit(_windowHandleLock);
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    finally
+                    {
+                        Monitor.Exit(_windowHandleLock);
+                    }
                 }
                 System.Threading.Thread.Sleep(SLEEPTIME);
             }
@@ -341,6 +350,13 @@ namespace Telviren.SDK.Views.Window
             // dispose it.
             lock (_windowHandleLock)
             {
+                try
+                {
+                    if (_state.Contains(WindowGLStates.QUIT)) StateQuit();
+                }
+                catch (Exception)
+                {
+                }
                 if (_graphicsContext != null && _graphicsContext.IsCurrent) _graphicsContext.MakeCurrent(null);
             }
         }
