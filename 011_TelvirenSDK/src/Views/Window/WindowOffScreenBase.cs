@@ -295,6 +295,8 @@ namespace Telviren.SDK.Views.Window
 				// blocks the loop; the loop simply tries again on its next pass.
 				if (Monitor.TryEnter(_windowHandleLock))
 				{
+					try
+					{
 					what = Dequeue();
 
 					switch (what)
@@ -343,14 +345,31 @@ namespace Telviren.SDK.Views.Window
 						case WindowGLStates.SKIP:
 							break;
 					}
-
-					Monitor.Exit(_windowHandleLock);
+					}
+					catch (Exception)
+					{
+					}
+					finally
+					{
+						Monitor.Exit(_windowHandleLock);
+					}
                     Thread.Sleep(sleepTime);
                     sleepTime = 0;
 				}
 			}
             lock (_windowHandleLock)
             {
+                try
+                {
+                    if (Dequeue() == WindowGLStates.QUIT)
+                    {
+                        _offScreen.StateQuit();
+                    }
+                }
+                catch (Exception)
+                {
+                }
+
                 if (this._graphicsContext != null)
                 {
                     try
@@ -485,7 +504,7 @@ namespace Telviren.SDK.Views.Window
 					this._windowReadyEvent.Set();
 				}
 
-				// Set after QUIT is queued under the lock so the loop leaves only after this pass;
+				// Set after QUIT is queued under the lock; a QUIT still queued is taken as the loop leaves;
 				// Join then waits for the thread before the context is disposed.
 				this._quit = true;
 
@@ -895,14 +914,15 @@ namespace Telviren.SDK.Views.Window
 				this.Screenshot = new Bitmap(GLWindow.Size.Width, GLWindow.Size.Height, PixelFormat.Format24bppRgb);
 				BitmapData data = this.Screenshot.LockBits(new Rectangle(0, 0, this.Screenshot.Width, this.Screenshot.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
 
-				byte[] pixels = new byte[this.Screenshot.Width * this.Screenshot.Height * 3];
+				byte[] pixels = new byte[data.Stride * this.Screenshot.Height];
 				GL.BindFramebuffer(FramebufferTarget.Framebuffer, this._osFrameBuffer);
+				GL.PixelStore(PixelStoreParameter.PackAlignment, 4);
 				GL.ReadPixels<byte>(0, 0, this.Screenshot.Width, this.Screenshot.Height, OpenTK.Graphics.OpenGL.PixelFormat.Bgr, PixelType.UnsignedByte, pixels);
 				GL.Finish();
 				GL.BindFramebuffer(FramebufferTarget.Framebuffer, 0);
 
-				// GDI+ strides are padded to four bytes, so this plain copy lines up only when a
-				// row's byte count is already a multiple of four.
+				// GDI+ strides are padded to four bytes, as are the rows read with a pack
+				// alignment of four, so this plain copy lines up.
 				System.Runtime.InteropServices.Marshal.Copy(pixels, 0, data.Scan0, pixels.Length);
 				this.Screenshot.UnlockBits(data);
 
