@@ -268,10 +268,10 @@ namespace Telviren.SDK.Views.Window
 
             var colorAxis = new ColorAxis();
             colorAxis.Axis = Axis.Z;
-            // Needs at least two coordinates, or ElementAt throws. The colour range runs from the
-            // Z of the first to the Z of the second.
-            colorAxis.MinRange = pc.Coordinates.ElementAt(0).Z;
-            colorAxis.MaxRange = pc.Coordinates.ElementAt(1).Z;
+            // Needs at least one coordinate, or Min throws. The colour range runs from the
+            // lowest Z to the highest Z.
+            colorAxis.MinRange = pc.Coordinates.Min(c => c.Z);
+            colorAxis.MaxRange = pc.Coordinates.Max(c => c.Z);
 
             feature.Attributes.Add(new ColorAxisAttribute(colorAxis));
             feature.Attributes.Add(new PointSizeExtendedAttribute(_pointSizeExtended));
