@@ -50,7 +50,10 @@ namespace Telviren.SDK.Decoding.LibJpegTurbo
         private unsafe void DisposeDecoder()
         {
             // This is reached only through Dispose(true).
+            if (_handle == null)
+                return;
             tjDestroy(_handle);
+            _handle = null;
         }
 
 
