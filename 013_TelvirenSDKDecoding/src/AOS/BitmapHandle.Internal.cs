@@ -34,6 +34,12 @@ namespace Telviren.SDK.Decoding.AOS
             // The pointer is stored as given and never freed by this class, so the caller must
             // keep that memory alive while the handle is used.
             _dataPtr = dataptr;
+            if (bitmap != null)
+            {
+                _width = bitmap.Width;
+                _height = bitmap.Height;
+                _pfmt = bitmap.PixelFormat;
+            }
         }
 
         /// <summary>
@@ -45,6 +51,12 @@ namespace Telviren.SDK.Decoding.AOS
             _bitmap = bitmap;
             // Without a data pointer, DataPtr must not be used; only the Bitmap is usable.
             _dataPtr = IntPtr.Zero;
+            if (bitmap != null)
+            {
+                _width = bitmap.Width;
+                _height = bitmap.Height;
+                _pfmt = bitmap.PixelFormat;
+            }
         }
         #endregion
     }

@@ -53,8 +53,7 @@ namespace Telviren.SDK.Decoding.AOS
         /// </value>
         public PixelFormat PixelFormat
         {
-            // The constructors never set the pixel format, so it stays Undefined unless another
-            // member assigns it.
+            // The constructors copy the bitmap's pixel format; without a bitmap it stays Undefined.
             get { return _pfmt; }
         }
 
@@ -66,7 +65,7 @@ namespace Telviren.SDK.Decoding.AOS
         /// </value>
         public int Height
         {
-            // The constructors never set the height, so it stays zero unless assigned elsewhere.
+            // The constructors copy the bitmap's height; without a bitmap it stays zero.
             get { return _height; }
         }
 
