@@ -31,7 +31,7 @@ namespace Telviren.Recorder.Frontend.Application.Configuration
         public void UpdateGUI(ISettingsPage page)
         {
             // The list is rebuilt from the factory headers on every call, so all items start
-            // unchecked. With a null TabsToLoad, nothing gets checked.
+            // unchecked. With a null TabsToLoad, every item gets checked.
             SetupTabitems();
             var gui = (IPluginsSettingsPage)page;
 
@@ -43,6 +43,13 @@ namespace Telviren.Recorder.Frontend.Application.Configuration
                     // headers end up checked or unchecked together.
                     var isChecked = gui.TabsToLoad.Contains((string)tabsListBox.Items[i]);
                     tabsListBox.SetItemChecked(i, isChecked);
+                }
+            }
+            else
+            {
+                for (int i = 0; i < tabsListBox.Items.Count; i++)
+                {
+                    tabsListBox.SetItemChecked(i, true);
                 }
             }
         }
