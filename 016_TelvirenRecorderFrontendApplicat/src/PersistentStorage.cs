@@ -111,9 +111,13 @@ namespace Telviren.Recorder.Frontend.Application
 				var serializer = new XmlSerializer(typeof (SerializableDictionary<string, object>));
 				// FileMode.Create truncates any existing file, so removed keys do not survive in
 				// it.
-				using (var fileStream = File.Open(_path, System.IO.FileMode.Create))
+				using (var buffer = new MemoryStream())
 				{
-					serializer.Serialize(fileStream, _cache);
+					serializer.Serialize(buffer, _cache);
+					using (var fileStream = File.Open(_path, System.IO.FileMode.Create))
+					{
+						buffer.WriteTo(fileStream);
+					}
 				}
 			}
 		}
