@@ -129,10 +129,9 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
             DateTime time_now = DateTime.UtcNow;
             // Convert to unix timestamp
             var span = (time_now.Subtract(new DateTime(1970, 1, 1)));
-            // Whole seconds since the Unix epoch, though the Time format above is declared as
-            // usec, so frames within the same second carry the same stamp. For example, 1.5
-            // seconds past a second boundary still stores just the whole-second count.
-            time.Stamp = (ulong)span.TotalSeconds;
+            // Microseconds since the Unix epoch, matching the usec format declared above. One
+            // tick is 100 nanoseconds, so ten ticks make a microsecond.
+            time.Stamp = (ulong)(span.Ticks / 10);
             // The Time value goes in as protobuf extension field 101 on the coordinate, so the
             // reader must look up that field number; tmp and time are the same object, so the
             // stamp set above is included.
