@@ -61,6 +61,7 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
 		/// </summary>
 		protected override void OnResize(EventArgs e)
 		{
+			base.OnResize(e);
 			ResizeButtons();
 		}
 
