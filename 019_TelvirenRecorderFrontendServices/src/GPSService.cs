@@ -74,7 +74,7 @@ namespace Telviren.Recorder.Frontend.Services
                 { 
                     //get the first ten characters, $GPGSV comes as several independent strings,
                     //so we need the extra specificity there
-                    first6chars = nmea.Substring(0, 10);
+                    first6chars = nmea.Substring(0, Math.Min(10, nmea.Length));
                 }
                 else
                 {
