@@ -71,7 +71,10 @@ namespace Telviren.Recorder.Frontend.Tabs
                 {
                     try
                     {
+                        var previousImage = _rotatedImage;
                         _rotatedImage = ImageUtilities.RotateImage(_image, (float) value);
+                        if (previousImage != _image && previousImage != _rotatedImage)
+                            previousImage.Dispose();
                         // Size follows the rotated bounds, which can grow beyond the source image.
                         Size = _rotatedImage.Size;
                     }
