@@ -92,8 +92,8 @@ namespace Telviren.Recorder.Frontend.Tabs
             {
                 var di = new DirectoryInfo(shapeDir);
                 // The pattern "*shp" has no dot, so any file whose name ends in "shp" is taken,
-                // and a directory that does not exist throws here.
-                foreach (var item in di.EnumerateFiles("*shp"))
+                // and a directory that does not exist is skipped.
+                foreach (var item in di.Exists ? di.EnumerateFiles("*shp") : Enumerable.Empty<FileInfo>())
                 {
                     ShapeFiles.Add(item.FullName);
                 }
@@ -172,7 +172,7 @@ namespace Telviren.Recorder.Frontend.Tabs
         private void ReadFromGpsFile(FileInfo file)
         {
             var points = new List<IGeographicCoordinate>();
-            using (var stream = File.Open(file.FullName, FileMode.Open))
+            using (var stream = File.Open(file.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
             {
                 // A stream positioned at its end still reports CanRead, so the loop actually ends
                 // when deserializing at the end fails and the catch breaks out.
