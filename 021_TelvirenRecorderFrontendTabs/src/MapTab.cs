@@ -573,9 +573,14 @@ namespace Telviren.Recorder.Frontend.Tabs
             var overlays = gMapControl1.Overlays.ToList();
             foreach (var routeOverlay in overlays)
             {
-                // Every overlay that holds routes is removed from the map, including past routes
-                // and loaded shapefile lines, not only the breadcrumb overlay.
-                if (routeOverlay.Routes.Any())
+                // Every overlay that holds routes is removed from the map, including loaded
+                // shapefile lines, not only the breadcrumb overlay; the past-routes overlay stays
+                // on the map and only its routes are cleared.
+                if (routeOverlay == _pastRoutesOverlay)
+                {
+                    _pastRoutesOverlay.Routes.Clear();
+                }
+                else if (routeOverlay.Routes.Any())
                 {
                     gMapControl1.Overlays.Remove(routeOverlay);
                 }
