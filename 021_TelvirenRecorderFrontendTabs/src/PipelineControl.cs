@@ -256,7 +256,9 @@ namespace Telviren.Recorder.Frontend.Tabs
                     // Grabber readers get no box of their own. Their id maps to the box of the
                     // grabber whose name they carry, so arrows to or from a reader attach to that
                     // grabber's box.
-                    _componentsById[component.Id] = FindGrabberControl(GetGrabberNameFromGrabberReader(component));
+                    var grabberControl = FindGrabberControl(GetGrabberNameFromGrabberReader(component));
+                    if (grabberControl != null)
+                        _componentsById[component.Id] = grabberControl;
                 }
                 else
                 {
@@ -391,7 +393,10 @@ namespace Telviren.Recorder.Frontend.Tabs
             {
                 using (var stream = new MemoryStream(data))
                 {
-                    return Image.FromStream(stream);
+                    using (var decoded = Image.FromStream(stream))
+                    {
+                        return new Bitmap(decoded);
+                    }
                 }
             }
             catch (Exception)
