@@ -47,6 +47,7 @@ namespace Telviren.Recorder.Frontend.Tabs
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             ResizeButtons();
         }
 

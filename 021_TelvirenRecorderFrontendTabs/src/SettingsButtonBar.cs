@@ -55,11 +55,11 @@ namespace Telviren.Recorder.Frontend.Tabs
         }
 
         /// <summary>
-        /// Overrides without calling the base, so Resize subscribers are not raised; buttons are
-        /// re-sized from settings on every resize.
+        /// Buttons are re-sized from settings on every resize.
         /// </summary>
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             ResizeButtons();
         }
 

@@ -32,6 +32,7 @@ namespace Telviren.Recorder.Frontend.Tabs.IMU
 
         protected override void OnResize(EventArgs e)
         {
+            base.OnResize(e);
             ResizeButtons();
         }
 
