@@ -11,9 +11,11 @@ namespace Telviren.Recorder.Frontend.Tabs
     public class PipelineTabPresenter : Presenter<PipelineTab>, IDisposable
     {
         private Timer _timer = new Timer();
+        private Frontend.Tabs.PipelineTabButtonBar _buttonBar;
         public PipelineTabPresenter(PipelineTab view, Interfaces.IApplication application, Frontend.Tabs.PipelineTabButtonBar buttonBar)
             : base(view, application)
         {
+            _buttonBar = buttonBar;
             buttonBar.SendPipelineButtonClick += buttonBar_SendPipelineButtonClick;
             buttonBar.ZoomInButtonClick += buttonBar_ZoomInButtonClick;
             buttonBar.ZoomOutButtonClick += buttonBar_ZoomOutButtonClick;
@@ -117,9 +119,21 @@ namespace Telviren.Recorder.Frontend.Tabs
 
         public void Dispose()
         {
-            // Only the timer is released; the handlers added to the client and the button bar stay
-            // attached.
+            // The timer is released and the handlers added to the client and the button bar are
+            // detached.
             _timer.Dispose();
+
+            _buttonBar.SendPipelineButtonClick -= buttonBar_SendPipelineButtonClick;
+            _buttonBar.ZoomInButtonClick -= buttonBar_ZoomInButtonClick;
+            _buttonBar.ZoomOutButtonClick -= buttonBar_ZoomOutButtonClick;
+
+            Application.RecorderClient.SendPipelineToRecorderCompleted -= RecorderClient_SendPipelineToRecorderCompleted;
+            Application.RecorderClient.NewPipelineState -= RecorderClient_NewPipelineState;
+            Application.RecorderClient.Connected -= RecorderClient_Connected;
+            Application.RecorderClient.GetPipelineCompleted -= RecorderClient_GetPipelineCompleted;
+            Application.RecorderClient.ListGrabberPluginsCompleted -= RecorderClient_ListGrabberPluginsCompleted;
+            Application.RecorderClient.ListPipelineComponentPluginsCompleted -= RecorderClient_ListPipelineComponentPluginsCompleted;
+            Application.RecorderClient.GetConnectionStatisticsCompleted -= RecorderClient_GetConnectionStatisticsCompleted;
         }
     }
 }
