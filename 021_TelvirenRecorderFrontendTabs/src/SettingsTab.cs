@@ -170,8 +170,9 @@ namespace Telviren.Recorder.Frontend.Tabs
         private void OnRecordingLocationCheckedChanged(object sender, EventArgs e)
         {
             var radioButton = sender as RecordingLocationRadioButton;
-            if (radioButton != null)
+            if (radioButton != null && radioButton.Checked)
             {
+                this.treeView1.Nodes.Clear();
                 var path = radioButton.CurrentPath;
                 // An empty path lists the roots. ParentNode is null, so results go to the top
                 // level, and TargetPath makes the completion handler walk down toward the
