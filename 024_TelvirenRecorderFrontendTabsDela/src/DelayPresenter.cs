@@ -61,17 +61,17 @@ namespace Telviren.Recorder.Frontend.Tabs.DelayControl
                 return;
 
             // A component missing either Group or Delay, or holding a non-integer value, is
-            // skipped and its entry stays null.
+            // skipped and its entry is removed.
             if (!ParseProperty((Dictionary<string, List<object>>)e.PropertyValues, "Group", out int group) || 
                 !ParseProperty((Dictionary<string, List<object>>)e.PropertyValues, "Delay", out int delay))
-                return;
-
-            userState.Delays[e.ComponentName] = new DelayState()
-            {
-                ComponentName = e.ComponentName,
-                Delay = delay,
-                Group = group
-            };
+                userState.Delays.Remove(e.ComponentName);
+            else
+                userState.Delays[e.ComponentName] = new DelayState()
+                {
+                    ComponentName = e.ComponentName,
+                    Delay = delay,
+                    Group = group
+                };
 
             //wait untill each value has been parsed
             if(userState.Delays.All(x => x.Value != null))
@@ -195,6 +195,10 @@ namespace Telviren.Recorder.Frontend.Tabs.DelayControl
 
         public void Dispose()
         {
+            Application.RecorderClient.NewPipelineState -= RecorderClient_NewPipelineState;
+            Application.RecorderClient.ListComponentInstancesCompleted -= RecorderClient_ListComponentInstancesCompleted;
+            Application.RecorderClient.GetComponentPropertyValuesCompleted -= RecorderClient_GetComponentPropertyValuesCompleted;
+            Application.RecorderClient.Connected -= RecorderClient_Connected;
             _timer.Dispose();
         }
     }
