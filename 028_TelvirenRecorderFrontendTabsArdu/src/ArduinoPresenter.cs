@@ -55,9 +55,14 @@ namespace Telviren.Recorder.Frontend.Tabs.Arduino
 
         private void RecorderClient_GetGrabberPropertyValuesCompleted(object sender, IGetGrabberPropertyValuesCompletedEventArgs e)
         {
-            // This check runs outside the lock, so it can race with ProcessCatalogEntry adding
+            // This check runs under the lock, so it does not race with ProcessCatalogEntry adding
             // entries.
-            if (_models.ContainsKey(e.GrabberName))
+            bool known;
+            lock (_lock)
+            {
+                known = _models.ContainsKey(e.GrabberName);
+            }
+            if (known)
             {
                 // An initialize reply swaps the placeholder for the real model built from the
                 // reported settings; any other reply just refreshes the existing model.
@@ -89,7 +94,10 @@ namespace Telviren.Recorder.Frontend.Tabs.Arduino
                 {
                     // The model here may still be the placeholder if this reply arrives before the
                     // initialize reply.
-                    _models[e.GrabberName].Update((Dictionary<string, List<object>>) e.PropertyValues);
+                    lock (_lock)
+                    {
+                        _models[e.GrabberName].Update((Dictionary<string, List<object>>) e.PropertyValues);
+                    }
                 }
             }
         }
