@@ -56,6 +56,10 @@ namespace Telviren.SDK.Recorder.Networking
 					catch (OperationCanceledException)
 					{
 					}
+					catch (Exception)
+					{
+						// A failing action must not end the worker; later actions still run.
+					}
 				}
 			}
 			finally
@@ -81,7 +85,17 @@ namespace Telviren.SDK.Recorder.Networking
 
 		private void Connect()
 		{
-			_socket.Connect(_address);
+			try
+			{
+				_socket.Connect(_address);
+			}
+			catch (Exception)
+			{
+				// An address that cannot be connected to leaves no socket, so requests are dropped
+				// instead of waiting forever on a request socket without a peer.
+				_socket.Dispose();
+				_socket = null;
+			}
 		}
 
 		private void CreateSocket()
@@ -109,8 +123,8 @@ namespace Telviren.SDK.Recorder.Networking
                 timeout = TimeSpan.FromSeconds(20);
             }
 
-			// With no socket, before Connect or after an abort, the request is dropped and the
-			// callback never runs.
+			// With no socket, before Connect, after a failed connect or after an abort, the request
+			// is dropped and the callback never runs.
 			if (_socket != null)
 			{
 			    _socket.Send(message);

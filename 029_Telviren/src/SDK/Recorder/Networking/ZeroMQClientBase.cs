@@ -131,7 +131,14 @@ namespace Telviren.SDK.Recorder.Networking
 
                     // Commands run outside the lock so callbacks may queue further commands
                     // without deadlock.
-                    command.Execute((T)(object)this);
+                    try
+                    {
+                        command.Execute((T)(object)this);
+                    }
+                    catch (Exception)
+                    {
+                        // A failing command must not end the worker; later commands still run.
+                    }
                 }
             }
             // The socket may still be null if no connect was ever queued.
