@@ -366,9 +366,12 @@ namespace Telviren.MovieMaker.Core
                                     filename = filename + "." + context.Streams[stream].Name + "." + (number < 0 ? 0 : number) + "-" + endPiece;
                                     int bitRate = 1000000;
                                     // Quality here is "<kbit> ...", for example "2000 kbit" gives
-                                    // 2,000,000 bit/s. It needs a space, or Substring throws.
-                                    string bitrate = context.Quality.Substring(0, context.Quality.LastIndexOf(' '));
-                                    bitRate = 1000 * Convert.ToInt32(bitrate);
+                                    // 2,000,000 bit/s. Without a space the default bit rate stays.
+                                    if (context.Quality.LastIndexOf(' ') > 0)
+                                    {
+                                        string bitrate = context.Quality.Substring(0, context.Quality.LastIndexOf(' '));
+                                        bitRate = 1000 * Convert.ToInt32(bitrate);
+                                    }
 
                                     int width = context.Streams[stream].Width;
                                     int height = context.Streams[stream].Height;
@@ -407,7 +410,7 @@ namespace Telviren.MovieMaker.Core
                                     // video fragments, not one per fragment.
                                     if (timestampBegin == DateTime.MinValue)
                                     {
-                                        timestampBegin = context.Streams[stream].GetFrame(context.Recordings, frameOffsetInRecording).Stamp;
+                                        timestampBegin = context.Streams[stream].GetFrame(context.Recordings, currFrame).Stamp;
                                     }
                                 }
 
@@ -457,12 +460,11 @@ namespace Telviren.MovieMaker.Core
                         //  Copy setup file to storage.
                         var recordingPath = context.Recordings.First().RecordingInfo.Path;
                         var setupFileSource = Path.Combine(recordingPath, "setup.hsf");
-                        // File.Copy without overwrite throws if the file is already there, and the
-                        // catch below then skips building the combined file.
+                        // An existing setup file at the destination is overwritten.
                         var setupFileDest = Path.Combine(context.FileName, Path.GetFileName(recordingPath), "setup.hsf");
                         if (File.Exists(setupFileSource))
                         {
-                            File.Copy(setupFileSource, setupFileDest);
+                            File.Copy(setupFileSource, setupFileDest, true);
                         }
 
                         var combinedDataSet = new FramesDataSet()
@@ -607,10 +609,10 @@ namespace Telviren.MovieMaker.Core
 
                     //calculate different from startOffset
                     int start = fragments[j].In.Index;
-                    // The end is clipped to the total frame count and is exclusive here, unlike
-                    // the inclusive loops in the other exports.
+                    // The end is clipped to the total frame count and is exclusive here, so one
+                    // is added to the inclusive Out index used by the other exports.
                     int end =
-                        Math.Min(fragments[j].Out.Index,
+                        Math.Min(fragments[j].Out.Index + 1,
                             recordings.Select(x => x.Frames.Count).Sum());// Clip-length
 
                     for (int currFrame = start; currFrame < end; currFrame++)
@@ -859,6 +861,7 @@ namespace Telviren.MovieMaker.Core
                         {
                             multiblendInfo.Arguments = String.Format(_multiblendArguments, "\"" + multiblendResult + "\"", string.Join(" ", streamIndexToTiffMapping.Values.Select(x => "\"" + x + "\"").ToArray()));
 
+                            File.Delete(multiblendResult);
                             multiblendProcess.Start();
                             multiblendProcess.WaitForExit();
 
@@ -900,7 +903,12 @@ namespace Telviren.MovieMaker.Core
                     {
                         if (context.BrightenValue != 0)
                         {
-                            img = img.Normalize(context.BrightenValue, true);
+                            var normalized = img.Normalize(context.BrightenValue, true);
+                            if (!ReferenceEquals(normalized, img))
+                            {
+                                img.Dispose();
+                            }
+                            img = normalized;
                         }
 
                         if (context.ConversionMethod == "JPEG" || context.ConversionMethod == "HRS")
@@ -989,8 +997,11 @@ namespace Telviren.MovieMaker.Core
                                 }
 
                                 int bitRate = 1000000;
-                                string bitrate = context.Quality.Substring(0, context.Quality.LastIndexOf(' '));
-                                bitRate = 1000 * Convert.ToInt32(bitrate);
+                                if (context.Quality.LastIndexOf(' ') > 0)
+                                {
+                                    string bitrate = context.Quality.Substring(0, context.Quality.LastIndexOf(' '));
+                                    bitRate = 1000 * Convert.ToInt32(bitrate);
+                                }
                                 int aviFps = context.FPS;
 
                                 Avi.Open(filename + extension, context.ImageSize.Width, context.ImageSize.Height, aviFps, VideoCodec.MPEG4, bitRate);
