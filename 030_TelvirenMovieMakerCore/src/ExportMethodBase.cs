@@ -302,9 +302,9 @@ namespace Telviren.MovieMaker.Core
                             ladyId++;
 
                         }
-
-                        frameImage.Dispose();
                     }
+
+                    frameImage.Dispose();
                 }
             }
         }
@@ -394,6 +394,12 @@ namespace Telviren.MovieMaker.Core
                     if (frameImage.Device == streamName)
                     {
                         System.Drawing.Bitmap posImage = frameImage.Bitmap;
+                        bool converted = false;
+                        if ((System.Windows.Media.PixelFormat)ConvertBmpPixelFormat(posImage.PixelFormat) == System.Windows.Media.PixelFormats.Default)
+                        {
+                            posImage = posImage.Clone(new Rectangle(0, 0, posImage.Width, posImage.Height), PixelFormat.Format32bppArgb);
+                            converted = true;
+                        }
                         string filename = "frame_" + frameNr + "_" + ladyId + "_" + frameImage.Device + ".tif";
                         var filePath = Path.Combine(folder, filename);
 
@@ -402,6 +408,8 @@ namespace Telviren.MovieMaker.Core
                         System.Windows.Media.PixelFormat pixelFormat = (System.Windows.Media.PixelFormat)ConvertBmpPixelFormat(posImage.PixelFormat);
                         BitmapSource source = BitmapSource.Create(posImage.Width, posImage.Height, posImage.HorizontalResolution, posImage.VerticalResolution, pixelFormat, null, bitmapData.Scan0, bitmapData.Stride * posImage.Height, bitmapData.Stride);
                         posImage.UnlockBits(bitmapData);
+                        if (converted)
+                            posImage.Dispose();
 
                         FileStream stream = new FileStream(filePath, FileMode.Create);
                         TiffBitmapEncoder encoder = new TiffBitmapEncoder();
@@ -438,6 +446,9 @@ namespace Telviren.MovieMaker.Core
                     pixelFormats = System.Windows.Media.PixelFormats.Bgr24;
                     break;
                 case PixelFormat.Format32bppRgb:
+                    pixelFormats = System.Windows.Media.PixelFormats.Bgra32;
+                    break;
+                case PixelFormat.Format32bppArgb:
                     pixelFormats = System.Windows.Media.PixelFormats.Bgra32;
                     break;
                 case PixelFormat.Format16bppGrayScale:
