@@ -9,8 +9,8 @@ namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
 	public partial class IndoorMobileMappingDialog : Form
 	{
 		/// <summary>
-		/// Projects keyed by ProjectNr. They persist across reads, so a second read adds to the
-		/// same projects.
+		/// Projects keyed by ProjectNr. Each completed read replaces the projects of the previous
+		/// read.
 		/// </summary>
 		private Dictionary<int, MobileMappingProject> _projects = new Dictionary<int, MobileMappingProject>();
 		private BackgroundWorker _worker;
@@ -60,6 +60,9 @@ namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
 			_worker = null;
 			lock (_lock)
 			{
+				_projects.Clear();
+				while (flowLayoutPanel1.Controls.Count > 0)
+					flowLayoutPanel1.Controls[0].Dispose();
 				foreach (var s in _exifJob.Data)
 				{
 					MobileMappingProject project = null;
@@ -71,8 +74,7 @@ namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
 					}
 					project.exifs.Add(s.Value);
 				}
-				// Every known project gets a new button on each read, so repeated reads add
-				// duplicate buttons.
+				// Every project of this read gets one button.
 				foreach (var p in _projects)
 					this.addProject(p.Value);
 			}
