@@ -145,7 +145,7 @@ namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
 					foreach (var line in lines)
 					{
 						// An empty separator array splits on whitespace.
-						var tokens = line.Split(new char[]{});
+						var tokens = line.Split(new char[]{}, StringSplitOptions.RemoveEmptyEntries);
 						var values = tokens.Select(x => Double.Parse(x)).ToList();
 						// Column 0 is the frame number. Any parse error or duplicate frame ends
 						// reading and returns the rows read so far.
