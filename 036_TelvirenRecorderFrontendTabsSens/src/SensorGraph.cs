@@ -34,6 +34,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors
         private object _graphLock = new object();
         private Dictionary<String, ISGSensor> _sensors = new Dictionary<string, ISGSensor>();
         private ISGSensor _current;
+        private bool _rebinding;
 
         public SensorGraph(string name)
             : this()
@@ -108,8 +109,13 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors
             {
                 // Binds a fresh list copy so the combo box never enumerates the dictionary while
                 // it is being changed.
+                var selected = comboBox1.SelectedItem;
+                _rebinding = selected != null;
                 comboBox1.DataSource = _sensors.Values.ToList();
                 comboBox1.DisplayMember = "Name";
+                if (selected != null)
+                    comboBox1.SelectedItem = selected;
+                _rebinding = false;
             }
         }
 
@@ -133,6 +139,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors
 
         private void comboBox1_SelectedIndexChanged(object sender, EventArgs e)
         {
+            if (_rebinding)
+                return;
             lock (_lock)
             {
                 // Switching sensors rebuilds the curves and resets time, so earlier points of the
@@ -217,6 +225,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors
 
         protected override void Dispose(Boolean disposing)
         {
+            if (disposing)
+                timer1.Dispose();
             if (disposing && components != null)
                 components.Dispose();
 
