@@ -82,10 +82,12 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors
                 BeginInvoke(new System.Action(() => { AddTabPage(src); }));
                 return;
             }
-            _graphs[src] = new SensorGraph(src);
+            var graph = new SensorGraph(src);
+            lock (_lock)
+                _graphs[src] = graph;
             var tp = new TabPage(src);
             tp.BackColor = System.Drawing.Color.Red;
-            tp.Controls.Add(_graphs[src]);
+            tp.Controls.Add(graph);
             tabControl1.Controls.Add(tp);
         }
     }
