@@ -51,7 +51,7 @@ namespace Telviren.Import.Video.Generic
                 {
                     // Add more rows to Datatableifneccesary
 
-                    if (i >= dt.Rows.Count)
+                    if ((hasHeader ? i - 1 : i) >= dt.Rows.Count)
                     {
                         // Rows are created only while the first column is filled. Later columns
                         // find them already present.
