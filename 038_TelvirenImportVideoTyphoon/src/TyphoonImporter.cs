@@ -113,7 +113,8 @@ namespace Telviren.Import.Video.Typhoon
         /// </summary>
         public void ReadMetaData(string metaDataFile)
         {
-            // The argument is ignored; the private overload reads the path stored in _metadata.
+            // The argument is stored in _metadata, which the private overload reads.
+            _metadata = metaDataFile;
             ReadMetaData();
             OnMetadataRead();
         }
@@ -155,8 +156,8 @@ namespace Telviren.Import.Video.Typhoon
             //register class map
             config.RegisterClassMap<TyphoonMetadataMap>();
 
-            // Each call appends to the same list without clearing it, so selecting another file
-            // adds its rows after the earlier ones.
+            // Each call clears the list first, so selecting another file replaces the earlier rows.
+            _videoDataList.Clear();
             using (var csv = new CsvReader(new StreamReader(_metadata), config))
             {
                 while (csv.Read())
