@@ -139,9 +139,12 @@ namespace Telviren.Recorder.Frontend.Tabs.PPS
             // below, giving more rows than RowCount.
             int count = Count;
             TableLayoutPanel.SuspendLayout();
-            // All bars are rebuilt on every refresh; Clear removes them from the panel without
-            // disposing them.
+            // All bars are rebuilt on every refresh; the old ones are removed from the panel and
+            // disposed.
+            var oldBars = TableLayoutPanel.Controls.Cast<Control>().ToList();
             TableLayoutPanel.Controls.Clear();
+            foreach (var oldBar in oldBars)
+                oldBar.Dispose();
 
             TableLayoutPanel.RowCount = count;
 
@@ -222,9 +225,15 @@ namespace Telviren.Recorder.Frontend.Tabs.PPS
         public void Add(KeyValuePair<string, double> item)
         {
             _rwLock.EnterWriteLock();
-            // Throws on a duplicate key, unlike the indexer setter.
-            _streamDataPPS.Add(item);
-            _rwLock.ExitWriteLock();
+            try
+            {
+                // Throws on a duplicate key, unlike the indexer setter.
+                _streamDataPPS.Add(item);
+            }
+            finally
+            {
+                _rwLock.ExitWriteLock();
+            }
 
         }
 
