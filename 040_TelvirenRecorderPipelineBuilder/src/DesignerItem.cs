@@ -163,6 +163,10 @@ namespace Telviren.Recorder.PipelineBuilder
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);
+            if (_dragPoint.HasValue && e.LeftButton != MouseButtonState.Pressed)
+            {
+                _dragPoint = null;
+            }
             if (_dragPoint.HasValue)
             {
                 var designerCanvas = UtilityMethods.FindAncestor<DesignerCanvas>(this);
@@ -250,7 +254,11 @@ namespace Telviren.Recorder.PipelineBuilder
                 // Shift or Ctrl toggles the item in or out of the current selection.
                 if ((Keyboard.Modifiers & (ModifierKeys.Shift | ModifierKeys.Control)) != 0)
                 {
-                    if (item.IsSelected)
+                    if (item != this)
+                    {
+                        // The inner item's own preview handler performs the toggle.
+                    }
+                    else if (item.IsSelected)
                     {
                         designer.SelectedItems.Remove(item);
                         item.IsSelected = false;
