@@ -166,7 +166,10 @@ namespace Telviren.Recorder.PipelineBuilder
                 }
                 // The layout is stored before the item is added to Mapping, so a nested item finds
                 // its parent's id only if the parent was enumerated earlier.
-                StorePipelineComponentLayout(item, _mappingId, canvas);
+                if (canvas != null)
+                {
+                    StorePipelineComponentLayout(item, _mappingId, canvas);
+                }
                 Mapping.Add(item, _mappingId++);
             }
         }
@@ -292,7 +295,10 @@ namespace Telviren.Recorder.PipelineBuilder
            _pipelineComponentPlugins.FirstOrDefault(x => x.Name.Equals("GrabberReader", StringComparison.OrdinalIgnoreCase));
             Mapping.Add(grabberItem, _mappingId);
             var parentCanvas = grabberItem.FindAncestor<Canvas>();
-            StorePipelineComponentLayout(grabberItem, _mappingId, parentCanvas);
+            if (parentCanvas != null)
+            {
+                StorePipelineComponentLayout(grabberItem, _mappingId, parentCanvas);
+            }
             // The id is read for the mapping and the layout first, then incremented here, so all
             // three share one value. For example, with a counter of 3, all three get id 3 and the
             // counter becomes 4.
