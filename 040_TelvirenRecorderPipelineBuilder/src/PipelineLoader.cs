@@ -86,7 +86,7 @@ namespace Telviren.Recorder.PipelineBuilder
         {
             // Connections and their layouts are paired by index, so both lists must have the same
             // length and order; if the counts differ, no connection is restored at all.
-            if (this._pipeline.RecordingSettings.PipelineComponentConnections.Count != this._layout.Connections.Count) return;
+            if (this._layout == null || this._pipeline.RecordingSettings.PipelineComponentConnections.Count != this._layout.Connections.Count) return;
 
             for (int i = 0; i < this._pipeline.RecordingSettings.PipelineComponentConnections.Count; i++)
             {
@@ -155,6 +155,7 @@ namespace Telviren.Recorder.PipelineBuilder
             // This is done before we filter the null layouts out so that the index matches. Afterwards, filter the
             // results so that only components that have a layout are added. This is so that only components that are
             // still available to the front end are added.
+            if (this._layoutComponents == null || this._layout == null) return;
             var parentChildComponents = PairComponentsWithLayout(this._layoutComponents.Components, this._layout.Components);
 
             // We order the results so that we don't try and find parents below ourself in the ordering which would return null.
@@ -214,7 +215,7 @@ namespace Telviren.Recorder.PipelineBuilder
         {
             foreach (ControlMessages.PipelineComponentDefinition component in this._pipeline.RecordingSettings.PipelineComponents)
             {
-                PipelineComponentLayout layout = this._layout.Components.FirstOrDefault(x => x.Id == component.Id);
+                PipelineComponentLayout layout = this._layout != null ? this._layout.Components.FirstOrDefault(x => x.Id == component.Id) : null;
                 IPipelineComponentPlugin pipelineComponent = this._pipelineComponentPlugins.FirstOrDefault(x => x.Name == component.ComponentType);
                 if (layout != null && pipelineComponent != null)
                 {
@@ -368,7 +369,7 @@ namespace Telviren.Recorder.PipelineBuilder
                 {
                     // Grabber items also receive the GrabberReader's properties, when that plugin
                     // is present, matched by name without regard to case.
-                    IEnumerable<DynamicObjectFactory.PropertyDescriptor> propertyDescriptors = PropertyFactory.GetPropertiesForGrabber(grabberPlugin, this._pipelineComponentPlugins.FirstOrDefault(x => x.Name.Equals("GrabberReader", StringComparison.OrdinalIgnoreCase)));
+                    IEnumerable<DynamicObjectFactory.PropertyDescriptor> propertyDescriptors = PropertyFactory.GetPropertiesForGrabber(grabberPlugin, this._pipelineComponentPlugins != null ? this._pipelineComponentPlugins.FirstOrDefault(x => x.Name.Equals("GrabberReader", StringComparison.OrdinalIgnoreCase)) : null);
                     IDynamicObject propertiesObject = DynamicObjectFactory.CreateInstance(grabberPlugin.Name, propertyDescriptors);
 
                     LoadPropertyValues(propertiesObject, grabber.Properties);

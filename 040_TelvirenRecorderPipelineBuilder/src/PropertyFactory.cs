@@ -43,7 +43,11 @@ namespace Telviren.Recorder.PipelineBuilder
 		internal static IEnumerable<DynamicObjectFactory.PropertyDescriptor> GetPropertiesForGrabber(IGrabberPlugin grabberPlugin, IPipelineComponentPlugin grabberReaderPlugin)
 		{
 			var grabberProperties = CreatePropertyDescriptors(grabberPlugin.Properties);
-			grabberProperties.AddRange(CreatePropertyDescriptors(grabberReaderPlugin.Properties).Where(x => x.Name != "GrabberName"));
+			// Without a GrabberReader plugin the grabber keeps its own properties only.
+			if (grabberReaderPlugin != null)
+			{
+				grabberProperties.AddRange(CreatePropertyDescriptors(grabberReaderPlugin.Properties).Where(x => x.Name != "GrabberName"));
+			}
 			grabberProperties.Add(new DynamicObjectFactory.PropertyDescriptor("Name", typeof(string)));
 			if (grabberPlugin.GrabberStreamIndexConfiguration != null)
 			{
