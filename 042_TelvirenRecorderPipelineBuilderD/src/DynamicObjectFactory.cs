@@ -307,11 +307,11 @@ namespace Telviren.Recorder.PipelineBuilder.Data
                 {
                     result[prop.Name] = new Directory();
                 }
-                if (prop.PropertyType == typeof(PropertyFileSelection))
+                if (prop.PropertyType == typeof(PropertyFileSelection) && prop.DefaultValue != null)
                 {
                     // A file selection is rebuilt from the filter of its default rather than
                     // shared, and the loop skips the generic default step; this cast requires
-                    // DefaultValue to be a PropertyFileSelection and throws when it is null.
+                    // DefaultValue to be a PropertyFileSelection, and a null default is left unset.
                     result[prop.Name] = new PropertyFileSelection(((PropertyFileSelection)(prop.DefaultValue)).Filter);
                     continue;
                 }
