@@ -57,18 +57,18 @@ namespace Telviren.Recorder.PipelineBuilder.Data
             get { return _path; }
             set
             {
-                // The path is stored before reading; if the read fails, the old contents and
-                // filename stay while the path has already changed.
+                // The path is stored only after the bytes have loaded; if the read fails, the
+                // old path, contents and filename stay and the user is shown the error.
                 try
                 {
-                    _path = value;
                     Contents = System.IO.File.ReadAllBytes(value);
+                    _path = value;
                     // The filename is taken from the path only after the bytes have loaded.
                     Filename = System.IO.Path.GetFileName(value);
 
                     NotifyPropertyChanged("Path");
                 }
-                catch (Exception e) {}
+                catch (Exception e) { MessageBox.Show(e.Message); }
             }
         }
 
