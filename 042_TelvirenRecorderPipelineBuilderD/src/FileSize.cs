@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 
@@ -28,7 +29,7 @@ namespace Telviren.Recorder.PipelineBuilder.Data
         /// The match is not anchored, so the first run of digits anywhere in the text is taken, and
         /// an unknown suffix is ignored, e.g. "5xb" gives 5 bytes.
         /// </summary>
-        private static readonly Regex Pattern = new Regex(@"([0-9]+)(" + string.Join("|", Suffixes.Keys.ToArray()) + @")?",
+        private static readonly Regex Pattern = new Regex(@"([0-9]+(?:\.[0-9]+)?)\s*(" + string.Join("|", Suffixes.Keys.ToArray()) + @")?",
                                                           RegexOptions.IgnoreCase | RegexOptions.Compiled);
 
         public static FileSize FromString(string str)
@@ -45,9 +46,9 @@ namespace Telviren.Recorder.PipelineBuilder.Data
                 if (m.Groups.Count == 3 && !string.IsNullOrEmpty(m.Groups[2].Value))
                     multiplier = Suffixes[m.Groups[2].Value.ToLowerInvariant()];
 
-                // "123kb" gives 123 * 1024 = 125952 bytes; a value beyond ulong makes Parse throw,
-                // and the multiplication is not overflow-checked.
-                return new FileSize(ulong.Parse(m.Groups[1].Value) * multiplier);
+                // "123kb" gives 123 * 1024 = 125952 bytes; a fraction is truncated to whole bytes,
+                // and a result beyond ulong makes the conversion throw.
+                return new FileSize((ulong)(decimal.Parse(m.Groups[1].Value, CultureInfo.InvariantCulture) * multiplier));
             }
             throw new NotSupportedException(string.Format("Cannot convert from '{0}'", str));
         }
