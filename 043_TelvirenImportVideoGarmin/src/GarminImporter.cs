@@ -70,6 +70,7 @@ namespace Telviren.Import.Video.Garmin
 
         public void ReadMetaData(string metaDataFile)
         {
+            _metadata = metaDataFile;
             // A fresh list per read keeps samples from an earlier file from piling up with the new
             // ones.
             _videoDataList = new List<IVideoMetadata>();
@@ -93,7 +94,7 @@ namespace Telviren.Import.Video.Garmin
 
         private void ReadMetaData()
         {
-            fitSource = new System.IO.FileStream(_metadata, System.IO.FileMode.Open);
+            fitSource = new System.IO.FileStream(_metadata, System.IO.FileMode.Open, System.IO.FileAccess.Read);
 
             // Create a decoder that will read the data from our file
             Decode decode = new Decode();
@@ -175,6 +176,10 @@ namespace Telviren.Import.Video.Garmin
 
                 // Use first sample found, it will be wrong but it will have to do since starttime cannot be found. Can happen in situations with partial missing gps-logs. 
                 MessageBox.Show("Warning: Start time of video not found in .fit file, possibly wrong .fit file or partially missing gps. Video will be matched with the first gps found.");
+                if (_videoDataList.Count == 0)
+                {
+                    return;
+                }
                 var videoMetadata = new VideoMetadata();
                 videoMetadata.Stamp = stamp;
                 videoMetadata.Latitude = _videoDataList.FirstOrDefault().Latitude;
