@@ -37,6 +37,7 @@ namespace MovieMaker.Controls
         public void InitializeLayout(IEnumerable<IExportMethodParameterDescriptor> parameters)
         {
             int row = 0;
+            int top = 0;
             // Clearing both controls and values lets the layout be rebuilt for another set of
             // parameters.
             Controls.Clear();
@@ -50,9 +51,9 @@ namespace MovieMaker.Controls
                     TextAlign = ContentAlignment.MiddleRight
                 };
                 label.Left = 0;
-                // Rows are placed 30 pixels apart regardless of control height, so the 120-pixel
-                // multi-file box overlaps the next rows; for example row 2 sits at 60.
-                label.Top = row * 30;
+                // Each row starts below the previous one: 30 pixels for most rows and 120 pixels
+                // for the multi-file box.
+                label.Top = top;
                 label.Width = 100;
                 Controls.Add(label);
 
@@ -76,6 +77,7 @@ namespace MovieMaker.Controls
                         break;
                 }
 
+                top += parameter.Type == ExportMethodParameterType.Files ? 120 : 30;
                 row++;
             }
         }
