@@ -83,6 +83,10 @@ namespace MovieMaker
             if (requestedMethod != "default")
             {
                 _method = _exportWindow.ExportMethods.FirstOrDefault(x => x.Name.ToLower() == requestedMethod);
+                if (_method == null)
+                {
+                    return;
+                }
             }
             else
             {
