@@ -308,7 +308,7 @@ namespace MovieMaker {
 
             for (int i = 0; i < streams.Count; i++) {
                 CheckBox cb = new CheckBox();
-                cb.Location = new Point(5, i * 20 + 54);
+                cb.Location = i - _firstStreamToShow >= 0 ? new Point(5, (i - _firstStreamToShow) * 20 + 54) : new Point(5, -100);
                 cb.Name = "cb" + i;
                 cb.Text = "";
                 cb.Width = 12;
@@ -400,9 +400,8 @@ namespace MovieMaker {
                 if (_ticks[_ticks.Count - 1].Type == "in") {
                     if (tick.Index > _ticks[_ticks.Count - 1].Index) {
                         var fragment = new StreamFragment(_ticks[_ticks.Count - 1], tick);
-                        // An in-first pair is given only to checked streams. An out-first pair
-                        // (below) goes to every stream and is inserted before the out marker, so
-                        // the list stays ordered in, out.
+                        // A pair is given only to checked streams. An out-first pair (below) is
+                        // inserted before the out marker, so the list stays ordered in, out.
                         for (int i = 0; i < _streams.Count; i++) {
                             if (_cbs[i + 1].Checked) {
                                 _streams[i].addFragment(fragment);
@@ -414,7 +413,9 @@ namespace MovieMaker {
                     if (tick.Index < _ticks[_ticks.Count - 1].Index) {
                         var fragment = new StreamFragment(tick, _ticks[_ticks.Count - 1]);
                         for (int i = 0; i < _streams.Count; i++) {
-                            _streams[i].addFragment(fragment);
+                            if (_cbs[i + 1].Checked) {
+                                _streams[i].addFragment(fragment);
+                            }
                         }
                         _ticks.Insert(_ticks.Count - 1, tick);
                     }
