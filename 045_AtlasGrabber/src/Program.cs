@@ -69,12 +69,17 @@ namespace AtlasGrabber
         // Unsubscribe first so no further frame handler runs while the stream is stopped and
         // disposed.
         _gigeVisionCamera.ThermalStream.ThermalFrameReceived -= Stream_ThermalFrameReceived;
-        if (_gigeVisionCamera != null)
+        GigeVisionThermalCamera camera;
+        lock (_frameLock)
         {
-          _gigeVisionCamera.ThermalStream.StopGrabbing();
-          _gigeVisionCamera.Disconnect();
-          _gigeVisionCamera.Dispose();
+          camera = _gigeVisionCamera;
           _gigeVisionCamera = null;
+        }
+        if (camera != null)
+        {
+          camera.ThermalStream.StopGrabbing();
+          camera.Disconnect();
+          camera.Dispose();
         }
       }
     }
@@ -84,6 +89,10 @@ namespace AtlasGrabber
       // Serializes handlers so two frames cannot write the same serial-numbered file at once.
       lock(_frameLock)
       {
+        if (_gigeVisionCamera == null)
+        {
+          return;
+        }
         Console.WriteLine("Frame received.");
         ThermalImage thermalImage = _gigeVisionCamera.ThermalStream.GetThermalImage();
         if (thermalImage == null)
@@ -102,6 +111,8 @@ namespace AtlasGrabber
         catch (Exception ex)
         {
           System.Diagnostics.Trace.Write(ex.Message);
+          Console.WriteLine("Could not save image: {0}", ex.Message);
+          Environment.ExitCode = -1;
         }
         finally
         {
