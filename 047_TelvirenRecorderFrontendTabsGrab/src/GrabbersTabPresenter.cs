@@ -139,14 +139,18 @@ namespace Telviren.Recorder.Frontend.Tabs.Grabbers
 		private void RefreshProperties(
 			ReadOnlyCollection<GrabberInstance> grabbers)
 		{
-			// Throws a NullReferenceException if the plugin list has not arrived yet; only the
-			// checked-change handler guards against that, while Apply and command clicks call this
-			// directly.
+			// Until the plugin list arrives there is no manager to query, so nothing is shown;
+			// Apply and command clicks call this directly.
+			if (this._propertiesManager == null)
+			{
+				return;
+			}
+
 			Task<GetPropertiesResult> task =
 				this._propertiesManager.GetProperties(grabbers);
 
-			// The continuation runs on a thread-pool thread, not the UI thread, so
-			// DisplayProperties reaches the view off the UI thread.
+			// The continuation runs on a thread-pool thread, not the UI thread; the view's
+			// UpdatePropertyValues moves its work to the UI thread itself.
 			task
 				.ContinueWith(x =>
 				{
