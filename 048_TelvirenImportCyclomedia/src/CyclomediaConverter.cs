@@ -87,7 +87,7 @@ namespace Telviren.Import.Cyclomedia
                     cyclomediaFolderPath = ifoj.DirectoryName;
                     // If parsing throws, this stream is not closed, because the catch below does
                     // nothing with it.
-                    fileStream = new FileStream(_files.ElementAt(xml), FileMode.Open);
+                    fileStream = new FileStream(_files.ElementAt(xml), FileMode.Open, FileAccess.Read);
                     dataPackage = serializer.Deserialize(fileStream) as DataPackage;
 
                     for (int dataset = 0; dataset < dataPackage.Datasets.Count && !_stop; dataset++)
