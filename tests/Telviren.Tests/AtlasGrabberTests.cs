@@ -71,6 +71,14 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void GrabIntoAMissingFolderReportsThatTheImageWasNotSaved()
+        {
+            var (code, output) = Run("--grab", "127.0.0.1", Path.Combine(Path.GetTempPath(), Path.GetRandomFileName()));
+            Assert.Equal(255, code);
+            Assert.Contains("Could not save image", output);
+        }
+
+        [Fact]
         public void GrabAtAnAddressWhereNoCameraAnswersReportsTheError()
         {
             var (code, output) = Run("--grab", "127.0.0.9", Path.GetTempPath());

@@ -82,6 +82,24 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void ASquarePatchCoversItsWholeFieldOfViewOnBothSides()
+        {
+            // Three by three grid points reach from -1 to +1, so the patch is centred on the view
+            // and its texture runs from 0 to 1.
+            var flat = SquarePatchGeneratorMkII.Generate(10, 0, 3, 3, 0, 0, 0, 90, 90, 0, 0, false, false);
+            var curved = SquarePatchGenerator.Generate(10, 0, 3, 3, 0, 0, 0, 90, 90, 0, 0, false, false);
+            foreach (var patch in new[] { flat, curved })
+            {
+                Assert.Equal(2 * 2 * 4, patch.Count);
+                Assert.Equal(-patch.Min(v => v.X), patch.Max(v => v.X), 4);
+                Assert.Equal(-patch.Min(v => v.Y), patch.Max(v => v.Y), 4);
+                Assert.Equal(new[] { 0f, 1f }, new[] { patch.Min(v => v.S), patch.Max(v => v.S) });
+            }
+            // The flat patch reaches tan(45) * 10 to either side.
+            Assert.Equal(10, flat.Max(v => v.X), 4);
+        }
+
+        [Fact]
         public void TheHuginMeshGeneratorPlacesAProjectsCameraOnTheSphere()
         {
             // Two 4000x3000 rectilinear cameras of 90 degrees, the second turned 90 degrees, in a

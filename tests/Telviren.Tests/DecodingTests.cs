@@ -151,6 +151,19 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void StreamingDecodeHandsOutAFrameWhoseRowsAreNotAMultipleOfFourBytes()
+        {
+            // 66 pixels of three bytes make rows of 198 bytes.
+            var codec = new Telviren.SDK.Decoding.Codecs.VideoCodec { CodecID = 13 /* raw video */, Width = 66, Height = 48, PixelFormat = 3 /* FFmpeg's BGR24 */ };
+            var image = new EncodedImage { ImageData = new byte[66 * 48 * 3], Codec = codec, IsKeyFrame = true, StreamIndices = new List<int> { 1 } };
+            using (IImageDecoder decoder = ImageDecoderFactory.CreateDecoder("camera", image, new ImageOptions()))
+            {
+                IBitmapHandle handle = decoder.Decode(image, new DecodingOptions { Stream = true }).Single();
+                Assert.Equal(66, handle.Width);
+            }
+        }
+
+        [Fact]
         public void RemapUndoesRadialDistortionAroundTheCentre()
         {
             var intrinsic = new GeneralMatrix(3, 3);
@@ -200,6 +213,14 @@ namespace Telviren.Tests
         {
             var squares = Enumerable.Range(1, 17).EachParallelExt(i => i * i).OrderBy(v => v);
             Assert.Equal(Enumerable.Range(1, 17).Select(i => i * i), squares);
+        }
+
+        [Fact]
+        public void EachParallelExtReturnsTheOtherResultsWhenAnItemThrows()
+        {
+            var run = System.Threading.Tasks.Task.Run(() => Enumerable.Range(1, 3).EachParallelExt(i => i == 2 ? throw new InvalidOperationException() : i).ToList());
+            Assert.True(run.Wait(TimeSpan.FromSeconds(20)), "still waiting for the failed item");
+            Assert.Equal(new[] { 1, 3 }, run.Result.OrderBy(v => v));
         }
     }
 }

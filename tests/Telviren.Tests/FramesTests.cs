@@ -204,6 +204,14 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void LegacyFramesKeepTheLastFrameOfTheCameraEntries()
+        {
+            var entries = Enumerable.Range(0, 3).Select(i => (IIndexFileEntry)new SerializableIndexEntry { device = "cam1", stamp = Start.AddMilliseconds(100 * i), offset = i }).ToList();
+            var frames = Telviren.SDK.Data.FileFormat.Legacy.LegacyFramesBuilder.CreateFrameList(entries);
+            Assert.Equal(new[] { 0L, 1, 2 }, frames.Select(x => x.Single().Offset));
+        }
+
+        [Fact]
         public void RepairRescansTheDataAndRewritesACutIndexPastABrokenMessage()
         {
             // twelve images of 1 MB, so that the broken second one lies more than 10 MB before the end

@@ -74,6 +74,21 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void PosePathInterpolationFillsTheFramesBetweenKeyFramesEvenly()
+        {
+            var path = new Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath(4);
+            path.Add(0, 0f, 0f, 0f, 60f, true);
+            path.Add(3, 0f, 0f, 30f, 90f, true);
+
+            path.Interpolate();
+
+            Assert.Equal(4, path.Layer.Features.Count);
+            Assert.Equal(10f, Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath.GetAtt<float>(path.Get(1), "yaw"), 4);
+            Assert.Equal(80f, Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath.GetAtt<float>(path.Get(2), "fov"), 4);
+            Assert.Equal(30f, Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath.GetAtt<float>(path.Get(3), "yaw"));
+        }
+
+        [Fact]
         public void LayerFeaturesComeFromWktAndWkbAndRaiseTheirLayersEvents()
         {
             var factory = new LayerFactory();
@@ -141,6 +156,38 @@ namespace Telviren.Tests
             Assert.Equal(4.8, CalculationsDistance.Distance(ends[0].Y, ends[0].X, ends[1].Y, ends[1].X), 6);
             Assert.Equal(10, ends[1].Z);
             Assert.Equal(new[] { false, true }, ready);
+        }
+
+        [Fact]
+        public void ARectangleGeneratorClosesThreeClicksIntoARectangle()
+        {
+            var pose = new MultipleLayerRenderer();
+            pose.SetLongitudeLatitudeAltitudeYawPitchRoll(5, 52, 10, 90, 0, 0);
+            var mouse = new Mouse();
+            var layer = new LayerCollection().CreateLayer("drawing");
+            var builder = new IncrementalRectangleGenerator { Layer = layer };
+            IFeature completed = null;
+            builder.GeometryCompleted += (s, a) => completed = a.Feature;
+            builder.CoordinateProvider = new RealWorldMousePointerProvider(pose, pose, new Screen(), mouse);
+
+            mouse.Down(0, 45);
+            mouse.Move(90, 45);
+            mouse.Down(90, 45);
+            mouse.Move(60, 30);
+            mouse.Down(60, 30);
+
+            Assert.Same(layer.Features.Single(), completed);
+            var ring = completed.Geometry.Coordinates.ToList();
+            Assert.Equal(5, ring.Count);
+            Assert.Equal(ring[0].X, ring[4].X);
+            Assert.Equal(ring[0].Y, ring[4].Y);
+            // The third corner is squared against the first side, and the fourth closes the
+            // opposite side.
+            double ax = ring[1].X - ring[0].X, ay = ring[1].Y - ring[0].Y;
+            double bx = ring[2].X - ring[1].X, by = ring[2].Y - ring[1].Y;
+            Assert.Equal(0, (ax * bx + ay * by) / (System.Math.Sqrt(ax * ax + ay * ay) * System.Math.Sqrt(bx * bx + by * by)), 9);
+            Assert.Equal(ring[0].X + bx, ring[3].X, 12);
+            Assert.Equal(ring[0].Y + by, ring[3].Y, 12);
         }
 
         /// <summary>
@@ -242,6 +289,59 @@ namespace Telviren.Tests
 
                 var nearest = db.Retrieve("poi", new NearestNeighbourQuery("POLYGON ((0 0, 0 10, 10 10, 10 0, 0 0))", "POINT (7 7)", 1));
                 Assert.Equal("p2", nearest.Features.Single().Attributes["name"].Value);
+            }
+        }
+
+        [Fact]
+        public void AFeatureWithoutANameIsStoredInANewTableAndMovedThere()
+        {
+            var factory = new LayerFactory();
+            var idField = Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite.Constants.ID_FIELD;
+            using (var db = new SqliteSpatialDbLayerProvider())
+            {
+                db.Open(new FileInfo(Path.Combine(_dir.FullName, "moved.sqlite")), true);
+                db.CreateTable("poi", new List<KeyValuePair<string, Type>>
+                {
+                    new KeyValuePair<string, Type>("the_geom", typeof(IGeometry)),
+                    new KeyValuePair<string, Type>("name", typeof(string))
+                });
+                var unnamed = factory.Feature("POINT (1 1 0)", 4326);
+                unnamed.Attributes.Add("name", null);
+                Assert.Equal(1, db.Insert("poi", unnamed));
+
+                var moved = factory.Feature("POINT (5 6 0)", 4326);
+                moved.Attributes.Add("name", "p");
+                moved.Attributes.Add(idField, db.Retrieve("poi").Features.Single().Attributes[idField].Value);
+                db.Update("poi", moved);
+
+                var stored = db.Retrieve("poi").Features.Single();
+                Assert.Equal("POINT (5 6)", stored.Geometry.ToWkt());
+                Assert.Equal("p", stored.Attributes["name"].Value);
+            }
+        }
+
+        [Fact]
+        public void ASpatialTableWithColoursIsReadBackAfterReopening()
+        {
+            var file = new FileInfo(Path.Combine(_dir.FullName, "coloured.sqlite"));
+            using (var db = new SqliteSpatialDbLayerProvider())
+            {
+                db.Open(file, true);
+                db.CreateTable("poi", new List<KeyValuePair<string, Type>>
+                {
+                    new KeyValuePair<string, Type>("the_geom", typeof(IGeometry)),
+                    new KeyValuePair<string, Type>("COLOR", typeof(System.Drawing.Color))
+                });
+                var red = new LayerFactory().Feature("POINT (1 1 0)", 4326);
+                red.Attributes.Add("COLOR", System.Drawing.Color.Red);
+                db.Insert("poi", red);
+            }
+
+            using (var db = new SqliteSpatialDbLayerProvider())
+            {
+                db.Open(file, false);
+                var stored = db.Retrieve("poi").Features.Single();
+                Assert.Equal(System.Drawing.Color.Red.ToArgb(), ((System.Drawing.Color)stored.Attributes["COLOR"].Value).ToArgb());
             }
         }
 

@@ -179,6 +179,21 @@ namespace Telviren.Tests
             Assert.Equal("cam1", CameraServerConfiguration.CreateFromFile(Path.Combine(recording, "setup.hsf")).CameraServers.Single().CameraWindowConfiguration.CameraWindows.Single().ID);
         }
 
+        [Fact]
+        public void TyphoonAnotherMetadataFileReplacesTheFirstOnesRows()
+        {
+            Func<string, int, string> telemetry = (name, rows) =>
+            {
+                File.WriteAllLines(Path_(name), new[] { "time,a,b,c,alt,lat,lon,d,gps,e,sats,roll,azimuth,pitch" }
+                    .Concat(Enumerable.Range(0, rows).Select(i => $"20210304 10:00:0{i}:500,0,0,0,40,52.{i},5.{i},0,True,0,7,1.5,90,3")));
+                return Path_(name);
+            };
+            var method = VideoWithMetadata("Typhoon", telemetry("first.csv", 3), out bool configured);
+            Assert.True(configured);
+            method.MetaDataFile = telemetry("second.csv", 2);
+            Assert.Equal(2, method.MetaDataList.Count);
+        }
+
         static string Nmea(string sentence) => sentence + "*" + sentence.Skip(1).Aggregate(0, (sum, c) => sum ^ c).ToString("X2");
 
         [Fact]

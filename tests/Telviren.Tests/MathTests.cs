@@ -10,10 +10,13 @@ using Telviren.SDK.Data.FileFormat.GPSInterpolation;
 using Telviren.SDK.Data.Types;
 using Telviren.SDK.Data.Types.Trees.QuadTree;
 using Telviren.SDK.Interfaces;
+using Telviren.SDK.Interfaces.Messages.Coordinates;
 using Telviren.SDK.Math.Camera;
 using Telviren.SDK.Math.Gis;
+using Telviren.SDK.Math.Graph.PointReduction;
 using Telviren.SDK.Math.Interpolation;
 using Telviren.SDK.Math.LinearAlgebra.PolyFit;
+using Telviren.SDK.Messages.Coordinates;
 using Telviren.SDK.Utils.OpenGL;
 using Xunit;
 
@@ -204,6 +207,19 @@ namespace Telviren.Tests
             var empty = new Heights(double.NaN, double.NaN);
             LinearInterpolater.Interpolate(empty);
             Assert.All(empty.Values, v => Assert.True(double.IsNaN(v)));
+        }
+
+        [Fact]
+        public void PointReductionOfALongPathKeepsItsLastPoint()
+        {
+            // 600 points on a meridian: three partitions of at most 250, each kept by its ends.
+            var path = Enumerable.Range(0, 600)
+                .Select(i => (IGeographicCoordinate)new GeographicCoordinate(false) { Latitude = 52 + i * 1e-4, Longitude = 5 })
+                .ToList();
+
+            var reduced = RamerDouglasPeuker.Reduce(path).ToList();
+
+            Assert.Same(path.Last(), reduced.Last());
         }
 
         [Fact]

@@ -72,13 +72,14 @@ namespace Telviren.Tests
         }
 
         /// <summary>
-        /// "gps" with a fix every second, "cam1" and "cam2" with two images a second each.
+        /// "gps" with a fix every second, "cam1" and "cam2" with two images a second each, from
+        /// the given second after Start.
         /// </summary>
-        void WriteRecording()
+        void WriteRecording(string name = "rec", int from = 0)
         {
-            using (var writer = new RecordingWriter(_parent, "rec"))
+            using (var writer = new RecordingWriter(_parent, name))
             {
-                for (int i = 0; i < Seconds; i++)
+                for (int i = from; i < from + Seconds; i++)
                 {
                     IMessage fix = _factory.GetMessage("gps");
                     fix.Coordinates.Add(_factory.GetUTCTimeCoordinate(Start.AddSeconds(i)));
@@ -89,15 +90,15 @@ namespace Telviren.Tests
                         var time = Start.AddSeconds(i + j / (double)PerSecond);
                         for (int cam = 1; cam <= 2; cam++)
                         {
-                            string name = "cam" + cam;
-                            var video = _factory.GetVideo(name, Jpeg(Color.FromArgb(40 * (i * PerSecond + j), 60 * cam, 90)), _factory.GetRational(1, 25), true,
+                            string stream = "cam" + cam;
+                            var video = _factory.GetVideo(stream, Jpeg(Color.FromArgb(40 * ((i - from) * PerSecond + j), 60 * cam, 90)), _factory.GetRational(1, 25), true,
                                 _factory.GetVideoCodec(VideoCodecType.MJPEG, PixelFormatType.YCbCr420, 64, 48, 64, 48));
                             _factory.AddCoordinateToData(video, _factory.GetUTCTimeCoordinate(time));
                             _factory.AddStreamIndicesToData(video, cam.ToString());
-                            IMessage message = _factory.GetMessage(name);
+                            IMessage message = _factory.GetMessage(stream);
                             message.Data.Add(video);
                             message.Coordinates.Add(_factory.GetUTCTimeCoordinate(time));
-                            Assert.True(writer.Write(name, message));
+                            Assert.True(writer.Write(stream, message));
                         }
                     }
                 }
@@ -309,6 +310,52 @@ namespace Telviren.Tests
             File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(Rec, "stitch")).FullName, "setup.pto"), "");
             WithHugin(Path.GetDirectoryName(bin), () => InMovieMaker(x => x.EditHuginOutput(Rec)));
             Assert.Equal(Rec + "\\stitch\\setup.pto", File.ReadAllText(Path.Combine(bin, "opened")));
+        }
+
+        class Worker : IExportWorker { public int RecordingIndex { get; set; } }
+
+        /// <summary>
+        /// The default export's context for cam1 of the recordings, cut from one timeline frame to
+        /// another (both included), as the export window builds it.
+        /// </summary>
+        static IExportMethodContext Cam1(string type, string quality, string target, int from, int to, params string[] recordings)
+        {
+            var list = recordings.Select(x => new Recording(x)).ToList();
+            var stream = new StreamInfo(0, 1, "cam1", list.Sum(x => x.Frames.Count), new Size(64, 48));
+            stream.addFragment(new StreamFragment(new StreamsTabTick(0, "in", from), new StreamsTabTick(1, "out", to)));
+            return new ExportMethodContext(new DefaultExportMethod(), false, null, new Worker(), new List<IStreamInfo> { stream }, list, type, false,
+                quality, target, true, 0, null, new Size(64, 48), PerSecond, false, new Dictionary<string, object>(), new System.ComponentModel.BackgroundWorker(), 0, false, false);
+        }
+
+        [Fact]
+        public void AVideoCutFromTheSecondRecordingKeepsItsOwnTiming()
+        {
+            // "rec2" begins a minute after "rec": the video runs from its own first frame.
+            WriteRecording("rec2", 60);
+            var target = Path.Combine(_parent, "video");
+            new DefaultExportMethod().ExportFrames(Cam1("MP4", "2000 kbit", target, Frames, 2 * Frames - 1, Rec, Path.Combine(_parent, "rec2")));
+            var probe = Process.Start(new ProcessStartInfo("ffprobe", "-v error -count_frames -select_streams v:0 -show_entries stream=nb_read_frames -of csv=p=0 " +
+                target + ".cam1." + Frames + "-" + (2 * Frames - 1) + ".mp4") { UseShellExecute = false, RedirectStandardOutput = true });
+            Assert.Equal(Frames.ToString(), probe.StandardOutput.ReadToEnd().Trim());
+        }
+
+        [Fact]
+        public void AJpegExportOverAnEarlierExportsSetupFileStillWritesTheCombinedFramesXml()
+        {
+            var config = CameraServerConfigurationFactory.CreateCameraServerConfiguration("two", new Dictionary<int, string> { { 1, "cam1" }, { 2, "cam2" } });
+            CameraServerConfiguration.Save(config, Rec, "setup.hsf");
+            var target = Path.Combine(_parent, "out");
+            File.WriteAllText(Path.Combine(Directory.CreateDirectory(Path.Combine(target, "rec")).FullName, "setup.hsf"), "");
+            new DefaultExportMethod().ExportFrames(Cam1("JPEG", "85%", target, 0, Frames - 1, Rec));
+            Assert.Equal(File.ReadAllText(Path.Combine(Rec, "setup.hsf")), File.ReadAllText(Path.Combine(target, "rec", "setup.hsf")));
+            Assert.True(File.Exists(Path.Combine(target, "rec", "frames.xml")));
+        }
+
+        [Fact]
+        public void ThePanoramaExportTakesTheFramesFromTheInToTheOutMarkerBothIncluded()
+        {
+            var context = Cam1("JPEG", "85%", Path.Combine(_parent, "equi"), 1, 3, Rec);
+            Assert.Equal(3, new DefaultExportMethod().CreateFrameSet(context, context.Recordings).Count);
         }
 
         /// <summary>Runs the job with the folder registered as an installed Hugin.</summary>

@@ -47,6 +47,21 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void ExtractsTheTimeOfAFixInSecondsOfTheDay()
+        {
+            // 12:35:19 is 45319 seconds after midnight.
+            Assert.Equal(45319.0, Telviren.SDK.GIS.ExtractTimeCoordinate.Extract(Gga));
+        }
+
+        [Fact]
+        public void ReadsTheClockOfAnHrs10SentenceFromItsHourMinuteAndSecondFields()
+        {
+            TimeSpan clock;
+            Assert.True(Telviren.SDK.GIS.GPS.Sentences.HRS10.TryGet("$HRS10,201,123519.500,1,2048,12,35,19,0,500*00", out clock));
+            Assert.Equal(new TimeSpan(0, 12, 35, 19, 500), clock);
+        }
+
+        [Fact]
         public void ReadsTheHrsSentencesThatTheSdkWritesBack()
         {
             foreach (var coordinate in new[] {

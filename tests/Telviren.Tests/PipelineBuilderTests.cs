@@ -180,6 +180,20 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void ASizeWithASpaceOrAFractionReadsInItsUnit()
+        {
+            Assert.Equal(5ul * 1024 * 1024, FileSize.FromString("5 MB").Bytes);
+            Assert.Equal(1536ul, FileSize.FromString("1.5kb").Bytes);
+        }
+
+        [Fact]
+        public void AFileSelectionWithoutADefaultStillMakesThePropertiesObject()
+        {
+            var item = DynamicObjectFactory.CreateInstance("Calibration", new Descriptor("Name", typeof(string)) { DefaultValue = "Lens" }, new Descriptor("Table", typeof(PropertyFileSelection)));
+            Assert.Equal("Lens", item["Name"]);
+        }
+
+        [Fact]
         public void TheHsfGeneratorsSetupForTwoGrabbersReadsBack()
         {
             // The generator's steps for a two-stream grabber and a one-stream grabber.

@@ -222,6 +222,16 @@ namespace Telviren.Tests
             }
         }
 
+        [Fact]
+        public void AClientGivenAHostThatDoesNotResolveKeepsRunningAndDisposes()
+        {
+            var client = new RecorderClient();
+            client.Connect("no-such-host.invalid", FreePorts());
+            Thread.Sleep(1000);
+            Assert.True(Task.Run(() => client.Dispose()).Wait(TimeSpan.FromSeconds(30)), "Dispose still waiting");
+            Assert.False(client.IsConnected);
+        }
+
         private Process StartServerProcess(int port)
         {
             var process = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" {1} \"{2}\"", typeof(Server).Assembly.Location, port, _folder))

@@ -127,6 +127,40 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void PipelineControlDrawsAReaderWhoseGrabberHasNoBox()
+        {
+            // The camera has no layout, so its reader's arrow has no box to start at.
+            var pipeline = new Pipeline { RecordingSettings = new RecordingSettings { Name = "Survey" } };
+            pipeline.Grabbers.Add(new GrabberDefinition { Name = "Camera 1", GrabberType = "Camera" });
+            pipeline.RecordingSettings.PipelineComponents.Add(Component(1, "GrabberReader", Layout(40, 60), "GrabberName", "Camera 1"));
+            pipeline.RecordingSettings.PipelineComponents.Add(Component(2, "Delay", Layout(260, 60), "Delay", "0"));
+            pipeline.RecordingSettings.PipelineComponentConnections.Add(new PipelineComponentConnection { FromId = 1, ToId = 2, ConnectionLayoutInformation = new ConnectionLayoutInformation { SourceConnector = "2", SinkConnector = "0" } });
+            using (var control = new PipelineControl { Pipeline = pipeline })
+            using (var bitmap = new Bitmap(control.Width, control.Height))
+            {
+                control.DrawToBitmap(bitmap, new Rectangle(Point.Empty, control.Size));
+                Assert.Single(control.Controls.Cast<Control>());
+            }
+        }
+
+        [Fact]
+        public void MapServiceStartsWhenItsShapeFolderIsGone()
+        {
+            // The folder chosen in the options may have gone since, as an unplugged drive does.
+            var page = _application.Settings.GetPage<IMapSettingsPage>();
+            var shapes = page.ServicesMapsShapeDirectory;
+            page.ServicesMapsShapeDirectory = Path.Combine(_folder, "Shapes");
+            try
+            {
+                new MapService(_application.Settings, _client, _application.StreamsManager).Initialize();
+            }
+            finally
+            {
+                page.ServicesMapsShapeDirectory = shapes;
+            }
+        }
+
+        [Fact]
         public void MapTabDrawsTheDefaultVehicleMarkerAtThePosition()
         {
             // Started in the frontend's folder, which holds its Resources.

@@ -116,6 +116,25 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void PluginsOptionsWithoutAFilterKeepEveryTab()
+        {
+            // No filter loads every tab, so OK must not save a filter that loads none.
+            var editor = new PluginsSettingsComponentControl(new ITabFactory[] { new Telviren.Recorder.Frontend.Tabs.PipelineTabFactory(), new Telviren.Recorder.Frontend.Tabs.SettingsTabFactory() });
+            var page = new PluginsPage();
+            editor.UpdateGUI(page);
+            editor.PersistControlValues(page);
+            Assert.Equal(new[] { "Pipeline", "Settings" }, page.TabsToLoad.Cast<string>());
+        }
+
+        private class PluginsPage : IPluginsSettingsPage
+        {
+            public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+            public event SettingsSavingEventHandler SettingsSaving;
+            public StringCollection TabsToLoad { get; set; }
+            public void Save() { }
+        }
+
+        [Fact]
         public void OptionsOkKeepsTheMapSettingsThatTheUserLeftAlone()
         {
             // A new user: a domain of its own keeps its user.config under this test's folder.

@@ -185,6 +185,27 @@ namespace Telviren.Tests
             }
         }
 
+        [Fact]
+        public void ALegacyIndexTakesItsLadybugEntriesFromTheLadybugIndex()
+        {
+            Directory.CreateDirectory(Recording);
+            void Write(string file, params string[] devices)
+            {
+                using (var stream = File.Create(Path.Combine(Recording, file)))
+                    for (int i = 0; i < devices.Length; i++)
+                        new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter().Serialize(stream,
+                            new Telviren.SDK.Data.Types.SerializableIndexEntry { device = devices[i], stamp = Start.AddMilliseconds(40 * i), offset = i });
+            }
+            Write("index.hrs", "cam1", "LadyBug");
+            Write("LadyBugIndex", "LadyBug", "LadyBug");
+            File.WriteAllBytes(Path.Combine(Recording, "cam1"), new byte[0]);
+            File.WriteAllBytes(Path.Combine(Recording, "LadyBug"), new byte[0]);
+
+            var signals = IndexFileReaderFactory.GetReaderForRecording(new Folder(Recording)).ReadEntries();
+            Assert.Equal(new[] { 0L }, signals.Single(x => x.Name == "cam1").Select(x => x.Offset));
+            Assert.Equal(new[] { 0L, 1 }, signals.Single(x => x.Name == "LadyBug").Select(x => x.Offset));
+        }
+
         /// <summary>
         /// A recording folder, as RecordingInfo.FromDirectory describes one.
         /// </summary>

@@ -1,4 +1,5 @@
 using OpenTK;
+using Telviren.SDK.Data.Types;
 using Telviren.SDK.Utils.OpenGL;
 using Telviren.SDK.Views.RenderStrategies;
 using Xunit;
@@ -41,6 +42,23 @@ namespace Telviren.Tests
             Assert.Equal(3, fovChanges);
             var expected = Matrix4d.CreatePerspectiveFieldOfView(System.Math.PI / 180, 1, 0.1, 500);
             Assert.Equal(expected.M11, strategy.Projection.M11, 3);
+        }
+
+        [Fact]
+        public void AConfigurationsMountRotationTurnsTheViewAsTheNextLookDoes()
+        {
+            var strategy = new SphericalRenderStrategy();
+            strategy.SetViewDirection(30, 20);
+            strategy.RenderConfiguration = new RenderConfiguration(new CameraServerConfiguration { GlobalYaw = 90, GlobalPitch = 10 });
+            var direction = new Vector3d(0.3, -0.5, 0.8);
+            var applied = Vector3d.TransformPosition(direction, strategy.ModelView);
+
+            // Looking the same way again must not move the view.
+            strategy.SetViewDirection(30, 20);
+            var looked = Vector3d.TransformPosition(direction, strategy.ModelView);
+            Assert.Equal(looked.X, applied.X, 6);
+            Assert.Equal(looked.Y, applied.Y, 6);
+            Assert.Equal(looked.Z, applied.Z, 6);
         }
     }
 }

@@ -301,6 +301,24 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void DistancesWithAForwardFrameShiftMovesEachImageOnAndLeavesOneImageAFrame()
+        {
+            // The frames come every half second, so a shift of 2 frames moves each image a second on.
+            var rec = WriteRecording("rec", Start, 5);
+            File.WriteAllText(Path.Combine(rec, "build.txt"), "frameshift cam1 2\n");
+
+            Assert.Equal(0, Run("distances", rec, Path.Combine(_parent, "distances.m")).code);
+
+            var set = new FramesDataSet();
+            set.ReadXml(RecordingInfo.FromDirectory(new DirectoryInfo(rec)).FramesXmlPath);
+            // the first image's frame is left without one and goes; the last image has no frame left to move to
+            var offsets = IndexFileReaderFactory.GetReaderForRecording(RecordingInfo.FromDirectory(new DirectoryInfo(rec))).ReadEntries()
+                .Single(x => x.Name == "cam1").Select(x => x.Offset).Take(4);
+            Assert.Equal(4, set.Location.Count);
+            Assert.Equal(offsets, set.Location.Select(l => set.Image.Single(x => x.Location == l.GUID).Offset));
+        }
+
+        [Fact]
         public void CoordinatesPrintsTheEntriesOfAllStreamsInTimeOrderWithTheirNmea()
         {
             var rec = WriteRecording("rec", Start, 3);
