@@ -14,7 +14,6 @@ namespace Telviren.SDK.Decoding {
     /// static fields; a static lock guards those statics when two decoders run at once.
     /// </summary>
     public unsafe class LadybugEquirectangularImageDecoder : IImageDecoder, IDisposable {
-        private object _lock = new object();
         private static readonly object _contextLock = new object();
         private readonly IDecodingOptions _options;
         private static LadybugColorProcessingMethod colorProcessingMethod;

@@ -30,7 +30,6 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
 
             if (length <= 0)
                 return false;
-            var endPosition = stream.Position + length;
 
             var reader = new ProtoReader(stream, RuntimeTypeModel.Default, null);
             // Scans field headers up to the declared end; field 0 or an unknown tag means the

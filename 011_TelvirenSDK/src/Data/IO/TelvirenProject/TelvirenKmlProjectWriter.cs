@@ -211,27 +211,8 @@ namespace Telviren.SDK.Data.IO.TelvirenProject
                 {
                     if (string_line != null)
                     {
-                        //color magig
-                        Style lineStyle = new Style();
-                        lineStyle.Line = new LineStyle();
-                        // KML colors are ordered alpha, blue, green, red, so the channels are
-                        // swapped and alpha is opaque.
-                        lineStyle.Line.Color = new Color32(255, col.B, col.G, col.R);
-                        lineStyle.Line.Width = 3;
-
-                        //point magic
-                        Placemark point = new Placemark();
-                        point.Geometry = string_line;
-
-                        point.AddStyle(lineStyle);
-                        point.Name = "Telviren View & Explore Recording";
-                        point.GXBalloonVisibility = true;
-                        point.AtomLink = new SharpKml.Dom.Atom.Link();
-                        point.AtomLink.Href = new Uri(dir.FullName);
-                        doc.AddFeature(point);
                         // The time attached is the stamp of the frame that starts the next line.
-                        doc.Features.Last().ExtendedData = FrameToExtendedData(frm, dir, lineStyle.Line.Color);
-
+                        AddLinePlacemark(doc, string_line, col, dir, frm);
                     }
                     string_line = new LineString();
                     string_line.Coordinates = new CoordinateCollection();
@@ -254,23 +235,35 @@ namespace Telviren.SDK.Data.IO.TelvirenProject
             // The line still being built when the frames run out is emitted as the final placemark.
             if (string_line != null && string_line.Coordinates.Count > 1)
             {
-                Style lineStyle = new Style();
-                lineStyle.Line = new LineStyle();
-                lineStyle.Line.Color = new Color32(255, col.B, col.G, col.R);
-                lineStyle.Line.Width = 3;
-
-                Placemark point = new Placemark();
-                point.Geometry = string_line;
-
-                point.AddStyle(lineStyle);
-                point.Name = "Telviren View & Explore Recording";
-                point.GXBalloonVisibility = true;
-                point.AtomLink = new SharpKml.Dom.Atom.Link();
-                point.AtomLink.Href = new Uri(dir.FullName);
-                doc.AddFeature(point);
-                doc.Features.Last().ExtendedData = FrameToExtendedData(lastFrame, dir, lineStyle.Line.Color);
+                AddLinePlacemark(doc, string_line, col, dir, lastFrame);
             }
             return doc;
+        }
+
+        /// <summary>
+        /// Adds one finished line as a placemark, with the given frame's data attached.
+        /// </summary>
+        private static void AddLinePlacemark(Document doc, LineString string_line, Color col, DirectoryInfo dir, SDK.Interfaces.IFrame frm)
+        {
+            //color magig
+            Style lineStyle = new Style();
+            lineStyle.Line = new LineStyle();
+            // KML colors are ordered alpha, blue, green, red, so the channels are
+            // swapped and alpha is opaque.
+            lineStyle.Line.Color = new Color32(255, col.B, col.G, col.R);
+            lineStyle.Line.Width = 3;
+
+            //point magic
+            Placemark point = new Placemark();
+            point.Geometry = string_line;
+
+            point.AddStyle(lineStyle);
+            point.Name = "Telviren View & Explore Recording";
+            point.GXBalloonVisibility = true;
+            point.AtomLink = new SharpKml.Dom.Atom.Link();
+            point.AtomLink.Href = new Uri(dir.FullName);
+            doc.AddFeature(point);
+            doc.Features.Last().ExtendedData = FrameToExtendedData(frm, dir, lineStyle.Line.Color);
         }
     }
 
