@@ -162,14 +162,17 @@ namespace Telviren.Tools.PositionFixer {
                             x));
                 } else {
                     var matched2 = datesInNumerals.Match(preparedPath);
+                    DateTime numeralDate;
 
-                    if (matched2.Success) {
-                        ret.Add(
-                          new KeyValuePair<DateTime, string>(
-                              DateTime.ParseExact(
+                    if (matched2.Success && DateTime.TryParseExact(
                                   matched2.Groups[1].Value,
                                   "dd-MM-yyyy",
-                                  CultureInfo.InvariantCulture),
+                                  CultureInfo.InvariantCulture,
+                                  DateTimeStyles.None,
+                                  out numeralDate)) {
+                        ret.Add(
+                          new KeyValuePair<DateTime, string>(
+                              numeralDate,
                               x));
                     }
                 }
@@ -430,6 +433,10 @@ namespace Telviren.Tools.PositionFixer {
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e) {
             // The total counts every recording, including skipped ones.
             ToggleRunningControls(true);
+            if (e.Error != null) {
+                this.AddMessage("Error: " + e.Error.Message);
+                return;
+            }
             var summary = (ResultSummary)e.Result;
             this.AddMessage(
                 String.Format(
@@ -761,6 +768,7 @@ namespace Telviren.Tools.PositionFixer {
 
             browsePosFilesButton.Enabled = enabled;
             browseRecordingDirectoryButton.Enabled = enabled;
+            advancedSettingsButton.Enabled = enabled && comboBox1.SelectedValue is IPositionFixingAlgorithmWithSettings;
         }
 
         private void ValidateNoPosStages(bool? enable) {
