@@ -36,9 +36,11 @@ namespace StreamTools {
 
                         // Only the first Data element is rewritten; any others keep their original
                         // stream indices.
-                        var data = baseType.Data[0];
-                        data.StreamIndices.Clear();
-                        data.StreamIndices.Add(StreamIndex);
+                        if (baseType.Data.Count > 0) {
+                            var data = baseType.Data[0];
+                            data.StreamIndices.Clear();
+                            data.StreamIndices.Add(StreamIndex);
+                        }
                         Serializer.SerializeWithLengthPrefix(outputStream, baseType, PrefixStyle.Fixed32);
                         outputStream.Flush();
                     } catch {
