@@ -154,6 +154,40 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void ARecordingThatCannotBeFixedEndsTheRunWithItsErrorInTheLog()
+        {
+            var recording = WriteRecording("rec", 2);
+            File.WriteAllText(Path.Combine(recording, "frames.xml"), "<Frames");
+            var posFile = Path.Combine(_parent, "track.pos");
+            File.WriteAllText(posFile, "");
+
+            using (var form = MainForm())
+            {
+                form.Show();
+                Get<TextBox>(form, "recordingsDirectory").Text = _parent;
+                form.GetType().GetField("_posFilesPerRecording", BindingFlags.NonPublic | BindingFlags.Instance)
+                    .SetValue(form, new Dictionary<string, string> { { recording, posFile } });
+                Call(form, "ValidateStages");
+
+                var log = Get<TextBox>(form, "tbLogMessages");
+                var start = Get<Button>(form, "startButton");
+                start.PerformClick();
+                Pump(() => start.Enabled, () => log.Text);
+                Assert.Contains("Error: ", log.Text);
+            }
+        }
+
+        [Fact]
+        public void RecordingFoldersWhoseNumeralDateIsNoDayMonthYearHaveNoDate()
+        {
+            var dates = (ILookup<DateTime, string>)Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(typeof(PositionFixerTests).Assembly.Location),
+                "../../../../out/PositionFixer/Telviren.Tools.PositionFixer.exe")).GetType("Telviren.Tools.PositionFixer.MainForm")
+                .GetMethod("GetRecordingDates", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { "a 12-03-2021", "b 03-25-2021" } });
+
+            Assert.Equal(new[] { new DateTime(2021, 3, 12) }, dates.Select(x => x.Key));
+        }
+
+        [Fact]
         public void TheReportsTreeShowsTheFrameBuildingReportsOfTheRecordings()
         {
             var sequence = WriteRecording("sequence", 4, true);

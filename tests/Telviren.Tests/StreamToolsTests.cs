@@ -180,6 +180,17 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void ChangeStreamIndexCopiesEveryRecordOfAStreamWithoutData()
+        {
+            var rec = WriteRecording("rec", Start, 3);
+
+            var (code, _) = Run("ChangeStreamIndex", Path.Combine(rec, "gps.dat"), "7");
+
+            Assert.Equal(0, code);
+            Assert.Equal(3, ReadDat(Path.Combine(rec, "gps7.dat")).Count);
+        }
+
+        [Fact]
         public void SequenceDataBlocksSplitsEachDataBlockIntoAFileNamedAfterItsStreamIndex()
         {
             using (var writer = new RecordingWriter(_parent, "rec"))
