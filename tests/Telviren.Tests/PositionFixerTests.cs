@@ -33,9 +33,21 @@ namespace Telviren.Tests
         public void Dispose() { Directory.Delete(_parent, true); }
 
         // The program as it starts: loaded from its folder, where it looks for its plug-ins.
-        static Form MainForm() => (Form)Activator.CreateInstance(Assembly.LoadFrom(Path.Combine(
+        static Type MainFormType() => Assembly.LoadFrom(Path.Combine(
             Path.GetDirectoryName(typeof(PositionFixerTests).Assembly.Location), "../../../../out/PositionFixer/Telviren.Tools.PositionFixer.exe"))
-            .GetType("Telviren.Tools.PositionFixer.MainForm"));
+            .GetType("Telviren.Tools.PositionFixer.MainForm");
+
+        static Form MainForm() => (Form)Activator.CreateInstance(MainFormType());
+
+        // Step 1 as typed into the box, step 2 as the pos-file dialogs leave it.
+        void SelectRecordingsAndPosFile(Form form, string recording, string posFile)
+        {
+            Get<TextBox>(form, "recordingsDirectory").Text = _parent;
+            Assert.Equal(new[] { recording }, Get<List<string>>(form, "_recordingFolders"));
+            form.GetType().GetField("_posFilesPerRecording", BindingFlags.NonPublic | BindingFlags.Instance)
+                .SetValue(form, new Dictionary<string, string> { { recording, posFile } });
+            Call(form, "ValidateStages");
+        }
 
         static T Get<T>(object o, string name) =>
             (T)o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
@@ -122,11 +134,7 @@ namespace Telviren.Tests
             using (var form = MainForm())
             {
                 form.Show();
-                Get<TextBox>(form, "recordingsDirectory").Text = _parent;
-                Assert.Equal(new[] { recording }, Get<List<string>>(form, "_recordingFolders"));
-                form.GetType().GetField("_posFilesPerRecording", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(form, new Dictionary<string, string> { { recording, posFile } });
-                Call(form, "ValidateStages");
+                SelectRecordingsAndPosFile(form, recording, posFile);
                 Get<NumericUpDown>(form, "nudTimeOffset").Value = 500;
                 var posZone = Get<ComboBox>(form, "posTimeZoneComboBox");
                 posZone.SelectedItem = posZone.Items.Cast<TimeZoneInfo>().First(z => z.GetUtcOffset(Start) == TimeSpan.FromHours(2));
@@ -164,10 +172,7 @@ namespace Telviren.Tests
             using (var form = MainForm())
             {
                 form.Show();
-                Get<TextBox>(form, "recordingsDirectory").Text = _parent;
-                form.GetType().GetField("_posFilesPerRecording", BindingFlags.NonPublic | BindingFlags.Instance)
-                    .SetValue(form, new Dictionary<string, string> { { recording, posFile } });
-                Call(form, "ValidateStages");
+                SelectRecordingsAndPosFile(form, recording, posFile);
 
                 var log = Get<TextBox>(form, "tbLogMessages");
                 var start = Get<Button>(form, "startButton");
@@ -180,9 +185,8 @@ namespace Telviren.Tests
         [Fact]
         public void RecordingFoldersWhoseNumeralDateIsNoDayMonthYearHaveNoDate()
         {
-            var dates = (ILookup<DateTime, string>)Assembly.LoadFrom(Path.Combine(Path.GetDirectoryName(typeof(PositionFixerTests).Assembly.Location),
-                "../../../../out/PositionFixer/Telviren.Tools.PositionFixer.exe")).GetType("Telviren.Tools.PositionFixer.MainForm")
-                .GetMethod("GetRecordingDates", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, new object[] { new[] { "a 12-03-2021", "b 03-25-2021" } });
+            var dates = (ILookup<DateTime, string>)MainFormType().GetMethod("GetRecordingDates", BindingFlags.NonPublic | BindingFlags.Static)
+                .Invoke(null, new object[] { new[] { "a 12-03-2021", "b 03-25-2021" } });
 
             Assert.Equal(new[] { new DateTime(2021, 3, 12) }, dates.Select(x => x.Key));
         }
