@@ -1,4 +1,4 @@
-// Stand-in for CommandLineParser 1.9: the option attributes that 016's Options carries.
+// Stand-in for CommandLineParser 1.9: the option attributes that the Recorder Frontend's Options carries.
 using System;
 using System.Reflection;
 

@@ -289,7 +289,7 @@ namespace Telviren.Stubs.RecorderServer
         }
     }
 
-    // The live encoding: the fields of the SDK's protobuf BaseType (011, ProtocolBuffers) that the
+    // The live encoding: the fields of the SDK's protobuf BaseType (ProtocolBuffers) that the
     // stand-in fills, with BaseType's field numbers, so that BaseType reads them:
     //   BaseType   { 1 SourceId: string; 50 Coordinates: [Coordinate]; 60 Data: [Data] }
     //   Coordinate { 1 MyType (101 Time); 101 Time { 1 Source (1 Grabber); 2 Stamp: µs since 1970; 30 Format (1 UtcEpoch) } }

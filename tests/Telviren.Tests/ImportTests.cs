@@ -79,7 +79,7 @@ namespace Telviren.Tests
 
         string OnlyRecording(string parent) => Directory.GetDirectories(parent).Single();
 
-        // 001 Movie + JSON GPS
+        // Movie + JSON GPS
 
         MovieMaker.Plugins.MoviePlusJsonGps.MoviePlusJsonGpsImportMethod MoviePlusJson(string json)
         {
@@ -134,7 +134,7 @@ namespace Telviren.Tests
             Assert.Equal(10, Read(recording, "cam0").Count);
         }
 
-        // 008 Video with Metadata, through its command line
+        // Video with Metadata, through its command line
 
         Import.Video.VideoImportMethod VideoWithMetadata(string type, string metadata, out bool configured, string video = null)
         {
@@ -304,7 +304,7 @@ namespace Telviren.Tests
             Assert.Equal("Invalid metadata file!", method.Logging[ICommandLineImportMethodConstants.ERROR_MSG]);
         }
 
-        // 046 JPEG folders
+        // JPEG folders
 
         static byte[] Rationals(params double[] values) =>
             values.SelectMany(v => BitConverter.GetBytes((uint)Math.Round(v * 1000)).Concat(BitConverter.GetBytes(1000u))).ToArray();
@@ -378,7 +378,7 @@ namespace Telviren.Tests
             Assert.Contains("sequence-leading cam2", File.ReadAllLines(Path.Combine(recording, "build.txt")));
         }
 
-        // 033 Indoor mobile mapping
+        // Indoor mobile mapping
 
         [Fact]
         public void IndoorMobileMappingWritesEachCamerasFramesAndTheHrsPositions()
@@ -412,7 +412,7 @@ namespace Telviren.Tests
             Assert.Equal(5.1, Position(fixes[0]).Longitude.Value, 6);
         }
 
-        // 041 and 048, MovieMaker's own converters, as File → Import Data… runs them
+        // Ladybug and Cyclomedia, MovieMaker's own converters, as File → Import Data… runs them
 
         [Fact]
         public void CyclomediaDeliveryBecomesCameraAndNmeaStreamsBesideThePackage()

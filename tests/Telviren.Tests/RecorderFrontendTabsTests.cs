@@ -26,7 +26,7 @@ using Point = System.Drawing.Point;
 namespace Telviren.Tests
 {
     /// <summary>
-    /// The Recorder Frontend's Pipeline, Live streams, Map and Settings tabs (021) against the
+    /// The Recorder Frontend's Pipeline, Live streams, Map and Settings tabs against the
     /// stand-in recorder, each made by its factory or composed as the program composes it.
     /// </summary>
     public class RecorderFrontendTabsTests : IDisposable

@@ -1,4 +1,4 @@
-// Stand-in for CommandLineParser 1.9: 016's Options imports this namespace; the help text of 2.x
+// Stand-in for CommandLineParser 1.9: the Recorder Frontend's Options imports this namespace; the help text of 2.x
 // is what the parser prints.
 namespace CommandLine.Text
 {
