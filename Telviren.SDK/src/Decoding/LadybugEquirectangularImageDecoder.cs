@@ -23,8 +23,8 @@ namespace Telviren.SDK.Decoding {
         private static FileInfo _calibrationFile = null;
         private LadybugStippledFormat _stippledFormat = LadybugStippledFormat.LADYBUG_RGGB;
         private static bool initializedAlphaMasks = false;
-        private static uint renderingWidth = (uint)2048;
-        private static uint renderingHeight = (uint)1024;
+        private static uint renderingWidth = 2048;
+        private static uint renderingHeight = 1024;
 
         private readonly FileInfo calibrationFile;
         private readonly DirectoryInfo recordingDirectory;
@@ -85,7 +85,7 @@ namespace Telviren.SDK.Decoding {
             }
             // Default output is twice the destination width wide and as tall as that width, for
             // example 1224 columns gives 2448 x 1224.
-            renderingWidth = destinationCols * (uint)2;
+            renderingWidth = destinationCols * 2;
             renderingHeight = destinationCols;
             if (!(this._options is LadybugEquirectangularDecodingOptions)) {
                 return;

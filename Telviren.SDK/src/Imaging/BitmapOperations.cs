@@ -61,14 +61,14 @@ namespace Telviren.SDK.Imaging
 				CvInvoke.cvMinMaxLoc(imgGray.Ptr, ref minimum, ref maximum, ref minLoc, ref maxLoc, IntPtr.Zero);
 			else
 			{
-				hist.Calculate(_imgGray, /*accumulate*/ false, /*mask*/(Image<Gray, byte>)null);
+				hist.Calculate(_imgGray, /*accumulate*/ false, /*mask*/null);
 
 				float[] hist_sum = new float[histSize];
 				float[] hist_values = new float[histSize];
 				Array.Copy(hist.MatND.ManagedArray, hist_values, histSize);
 				hist_sum[start] = hist_values[start];
 				for (int g = start + 1; g != histSize; g++)
-					hist_sum[g] = (float)hist_sum[g - 1] + (float)hist_values[g];
+					hist_sum[g] = hist_sum[g - 1] + hist_values[g];
 
 				double hist_sum_max = hist_sum.Last();
 				// Turns the 2 percent into a pixel count and splits it between both tails; with
@@ -203,7 +203,7 @@ namespace Telviren.SDK.Imaging
 			float q = v * (1 - (s * f));
 			float t = v * (1 - s * (1 - f));
 
-			switch ((int)i)
+			switch (i)
 			{
 				case 0:
 					*r = v;

@@ -26,7 +26,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool IdSpecified
         {
             get { return _Id != null; }
-            set { if (value == (_Id == null)) _Id = value ? Id : (string)null; }
+            set { if (value == (_Id == null)) _Id = value ? Id : null; }
         }
 
         private string _OutputPixelFormat;
@@ -42,7 +42,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool OutputPixelFormatSpecified
         {
             get { return _OutputPixelFormat != null; }
-            set { if (value == (_OutputPixelFormat == null)) _OutputPixelFormat = value ? OutputPixelFormat : (string)null; }
+            set { if (value == (_OutputPixelFormat == null)) _OutputPixelFormat = value ? OutputPixelFormat : null; }
         }
 
         private string _OutputPixelFormatDescription;
@@ -58,7 +58,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool OutputPixelFormatDescriptionSpecified
         {
             get { return _OutputPixelFormatDescription != null; }
-            set { if (value == (_OutputPixelFormatDescription == null)) _OutputPixelFormatDescription = value ? OutputPixelFormatDescription : (string)null; }
+            set { if (value == (_OutputPixelFormatDescription == null)) _OutputPixelFormatDescription = value ? OutputPixelFormatDescription : null; }
         }
 
         /// <summary>
@@ -77,7 +77,7 @@ namespace Telviren.SDK.ProtocolBuffers
         {
             get { return _ImageWidth != null; }
             // true on an unset field stores 0; false clears it.
-            set { if (value == (_ImageWidth == null)) _ImageWidth = value ? ImageWidth : (uint?)null; }
+            set { if (value == (_ImageWidth == null)) _ImageWidth = value ? ImageWidth : null; }
         }
 
         /// <summary>
@@ -107,7 +107,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool ImageHeightSpecified
         {
             get { return _ImageHeight != null; }
-            set { if (value == (_ImageHeight == null)) _ImageHeight = value ? ImageHeight : (uint?)null; }
+            set { if (value == (_ImageHeight == null)) _ImageHeight = value ? ImageHeight : null; }
         }
 
         private string _ImageFormat;
@@ -123,7 +123,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool ImageFormatSpecified
         {
             get { return _ImageFormat != null; }
-            set { if (value == (_ImageFormat == null)) _ImageFormat = value ? ImageFormat : (string)null; }
+            set { if (value == (_ImageFormat == null)) _ImageFormat = value ? ImageFormat : null; }
         }
 
         [XmlIgnore]
@@ -137,7 +137,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool CaptureResolutionSpecified
         {
             get { return _CaptureResolution != null; }
-            set { if (value == (_CaptureResolution == null)) _CaptureResolution = value ? CaptureResolution : (double?)null; }
+            set { if (value == (_CaptureResolution == null)) _CaptureResolution = value ? CaptureResolution : null; }
         }
 
         [XmlIgnore]
@@ -151,7 +151,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool BitsPerPixelSpecified
         {
             get { return _BitsPerPixel != null; }
-            set { if (value == (_BitsPerPixel == null)) _BitsPerPixel = value ? BitsPerPixel : (uint?)null; }
+            set { if (value == (_BitsPerPixel == null)) _BitsPerPixel = value ? BitsPerPixel : null; }
         }
 
 
@@ -166,7 +166,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool FlagsSpecified
         {
             get { return _Flags != null; }
-            set { if (value == (_Flags == null)) _Flags = value ? Flags : (bool?)null; }
+            set { if (value == (_Flags == null)) _Flags = value ? Flags : null; }
         }
 
 
@@ -203,7 +203,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool ProjectionRefSpecified
         {
             get { return _ProjectionRef != null; }
-            set { if (value == (_ProjectionRef == null)) _ProjectionRef = value ? ProjectionRef : (string)null; }
+            set { if (value == (_ProjectionRef == null)) _ProjectionRef = value ? ProjectionRef : null; }
         }
 
         private IExtension extensionObject;

@@ -57,7 +57,7 @@ namespace Telviren.SDK.ProtocolBuffers
             get { return _Name != null; }
             // Setting true on an unset field stores "" and marks it present; setting false clears
             // it back to null.
-            set { if (value == (_Name == null)) _Name = value ? Name : (string)null; }
+            set { if (value == (_Name == null)) _Name = value ? Name : null; }
         }
         
 
@@ -77,7 +77,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool SpheroidSpecified
         {
             get { return _Spheroid != null; }
-            set { if (value == (_Spheroid == null)) _Spheroid = value ? Spheroid : (string)null; }
+            set { if (value == (_Spheroid == null)) _Spheroid = value ? Spheroid : null; }
         }
 
         [ProtoMember(7, IsRequired = false, Name = @"Datum", DataFormat = ProtoBuf.DataFormat.Default)]
@@ -92,7 +92,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool DatumSpecified
         {
             get { return _Datum != null; }
-            set { if (value == (_Datum == null)) _Datum = value ? Datum : (string)null; }
+            set { if (value == (_Datum == null)) _Datum = value ? Datum : null; }
         }
         
         [ProtoMember(8, IsRequired = false, Name = @"PrimeMeridian", DataFormat = ProtoBuf.DataFormat.Default)]
@@ -107,7 +107,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool PrimeMeridianSpecified
         {
             get { return _PrimeMeridian != null; }
-            set { if (value == (_PrimeMeridian == null)) _PrimeMeridian = value ? PrimeMeridian : (string)null; }
+            set { if (value == (_PrimeMeridian == null)) _PrimeMeridian = value ? PrimeMeridian : null; }
         }
         
 
@@ -123,7 +123,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool ProjectionSpecified
         {
             get { return _Projection != null; }
-            set { if (value == (_Projection == null)) _Projection = value ? Projection : (string)null; }
+            set { if (value == (_Projection == null)) _Projection = value ? Projection : null; }
         }
         
 
@@ -139,7 +139,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool UnitOfMeasureSpecified
         {
             get { return _UnitOfMeasure != null; }
-            set { if (value == (_UnitOfMeasure == null)) _UnitOfMeasure = value ? UnitOfMeasure : (string)null; }
+            set { if (value == (_UnitOfMeasure == null)) _UnitOfMeasure = value ? UnitOfMeasure : null; }
         }
         
 

@@ -26,7 +26,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool idWalkerSpecified
         {
             get { return _idWalker != null; }
-            set { if (value == (_idWalker == null)) _idWalker = value ? idWalker : (string)null; }
+            set { if (value == (_idWalker == null)) _idWalker = value ? idWalker : null; }
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace Telviren.SDK.ProtocolBuffers
         {
             get { return _latitude != null; }
             // Only a change of state acts: true on an unset field stores 0.0, false clears it.
-            set { if (value == (_latitude == null)) _latitude = value ? (double?)latitude : null; }
+            set { if (value == (_latitude == null)) _latitude = value ? latitude : null; }
         }
 
 
@@ -64,7 +64,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool longitudeSpecified
         {
             get { return _longitude != null; }
-            set { if (value == (_longitude == null)) _longitude = value ? (double?)longitude : null; }
+            set { if (value == (_longitude == null)) _longitude = value ? longitude : null; }
         }
 
 
@@ -80,7 +80,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool altitudeSpecified
         {
             get { return _altitude != null; }
-            set { if (value == (_altitude == null)) _altitude = value ? (double?)altitude : null; }
+            set { if (value == (_altitude == null)) _altitude = value ? altitude : null; }
         }
 
 
@@ -100,7 +100,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool yawSpecified
         {
             get { return _yaw != null; }
-            set { if (value == (_yaw == null)) _yaw = value ? (double?)yaw : null; }
+            set { if (value == (_yaw == null)) _yaw = value ? yaw : null; }
         }
 
 
@@ -116,7 +116,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool pitchSpecified
         {
             get { return _pitch != null; }
-            set { if (value == (_pitch == null)) _pitch = value ? (double?)pitch : null; }
+            set { if (value == (_pitch == null)) _pitch = value ? pitch : null; }
         }
 
 
@@ -132,7 +132,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool rollSpecified
         {
             get { return _roll != null; }
-            set { if (value == (_roll == null)) _roll = value ? (double?)roll : null; }
+            set { if (value == (_roll == null)) _roll = value ? roll : null; }
         }
 
         /// <summary>
@@ -151,7 +151,7 @@ namespace Telviren.SDK.ProtocolBuffers
         public bool timestampSpecified
         {
             get { return _timestamp != null; }
-            set { if (value == (_timestamp == null)) _timestamp = value ? (ulong?)timestamp : null; }
+            set { if (value == (_timestamp == null)) _timestamp = value ? timestamp : null; }
         }
 
 

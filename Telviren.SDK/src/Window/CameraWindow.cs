@@ -130,9 +130,9 @@ namespace Telviren.SDK.Window
                 // 600 frames over 10000 ms give "60.0". 3000 ms of render time over those frames
                 // gives "5.0" ms.
                 _fps = ((1000 * _renderCount) / (double)_fpsStopwatch.ElapsedMilliseconds).ToString ("F01") ;
-                _rt = ((double)_rtStopWatch.ElapsedMilliseconds / (double)_renderCount).ToString ("F01") ;
+                _rt = (_rtStopWatch.ElapsedMilliseconds / (double)_renderCount).ToString ("F01") ;
                 _ips = ((1000 * _imagesCount) / (double)_fpsStopwatch.ElapsedMilliseconds).ToString ("F01") ;
-                _iut = ((double)_iutStopWatch.ElapsedMilliseconds / (double)_imagesCount).ToString ("F01") ;
+                _iut = (_iutStopWatch.ElapsedMilliseconds / (double)_imagesCount).ToString ("F01") ;
 
                 _textDisplay.Update (1, FramesPerSecond + _fps) ;
                 _textDisplay.Update (2, RenderTime + _rt) ;

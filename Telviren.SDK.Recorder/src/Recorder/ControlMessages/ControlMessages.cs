@@ -57,7 +57,7 @@ namespace Telviren.Recorder.ControlMessages {
       // Acts only when the requested state differs from the current one. Setting true while unset
       // stores the getter's fallback (false), so the field is then written as an explicit false.
       // Setting false clears it back to unset.
-      set { if (value == (_InActiveWhenNotRecording == null)) _InActiveWhenNotRecording = value ? InActiveWhenNotRecording : (bool?)null; }
+      set { if (value == (_InActiveWhenNotRecording == null)) _InActiveWhenNotRecording = value ? InActiveWhenNotRecording : null; }
     }
     /// <summary>
     /// protobuf-net finds ShouldSerialize and Reset methods by their name pattern. Renaming this
@@ -150,7 +150,7 @@ namespace Telviren.Recorder.ControlMessages {
       get { return _Name != null; }
       // If Name is unset, setting true stores "" so an empty string is written. Setting false
       // restores null and the field is omitted.
-      set { if (value == (_Name == null)) _Name = value ? Name : (string)null; }
+      set { if (value == (_Name == null)) _Name = value ? Name : null; }
     }
     private bool ShouldSerializeName() { return NameSpecified; }
     private void ResetName() { NameSpecified = false; }
@@ -248,7 +248,7 @@ namespace Telviren.Recorder.ControlMessages {
     public bool NameSpecified
     {
       get { return _Name != null; }
-      set { if (value == (_Name == null)) _Name = value ? Name : (string)null; }
+      set { if (value == (_Name == null)) _Name = value ? Name : null; }
     }
     private bool ShouldSerializeName() { return NameSpecified; }
     private void ResetName() { NameSpecified = false; }
@@ -276,7 +276,7 @@ namespace Telviren.Recorder.ControlMessages {
     public bool StringValueSpecified
     {
       get { return _StringValue != null; }
-      set { if (value == (_StringValue == null)) _StringValue = value ? StringValue : (string)null; }
+      set { if (value == (_StringValue == null)) _StringValue = value ? StringValue : null; }
     }
     private bool ShouldSerializeStringValue() { return StringValueSpecified; }
     private void ResetStringValue() { StringValueSpecified = false; }
@@ -488,7 +488,7 @@ namespace Telviren.Recorder.ControlMessages {
     public bool DescriptionSpecified
     {
       get { return _Description != null; }
-      set { if (value == (_Description == null)) _Description = value ? Description : (string)null; }
+      set { if (value == (_Description == null)) _Description = value ? Description : null; }
     }
     private bool ShouldSerializeDescription() { return DescriptionSpecified; }
     private void ResetDescription() { DescriptionSpecified = false; }
@@ -507,7 +507,7 @@ namespace Telviren.Recorder.ControlMessages {
     public bool IsCollectionPropertySpecified
     {
       get { return _IsCollectionProperty != null; }
-      set { if (value == (_IsCollectionProperty == null)) _IsCollectionProperty = value ? IsCollectionProperty : (bool?)null; }
+      set { if (value == (_IsCollectionProperty == null)) _IsCollectionProperty = value ? IsCollectionProperty : null; }
     }
     private bool ShouldSerializeIsCollectionProperty() { return IsCollectionPropertySpecified; }
     private void ResetIsCollectionProperty() { IsCollectionPropertySpecified = false; }
@@ -526,7 +526,7 @@ namespace Telviren.Recorder.ControlMessages {
     public bool DefaultValueSpecified
     {
       get { return _DefaultValue != null; }
-      set { if (value == (_DefaultValue == null)) _DefaultValue = value ? DefaultValue : (string)null; }
+      set { if (value == (_DefaultValue == null)) _DefaultValue = value ? DefaultValue : null; }
     }
     private bool ShouldSerializeDefaultValue() { return DefaultValueSpecified; }
     private void ResetDefaultValue() { DefaultValueSpecified = false; }
@@ -628,7 +628,7 @@ namespace Telviren.Recorder.ControlMessages {
       get { return _Image != null; }
       // Setting true while unset stores the getter's result, which is null here, so the image
       // stays unset.
-      set { if (value == (_Image == null)) _Image = value ? Image : (byte[])null; }
+      set { if (value == (_Image == null)) _Image = value ? Image : null; }
     }
     private bool ShouldSerializeImage() { return ImageSpecified; }
     private void ResetImage() { ImageSpecified = false; }
@@ -656,7 +656,7 @@ namespace Telviren.Recorder.ControlMessages {
     public bool MinimumSpecified
     {
       get { return _Minimum != null; }
-      set { if (value == (_Minimum == null)) _Minimum = value ? Minimum : (double?)null; }
+      set { if (value == (_Minimum == null)) _Minimum = value ? Minimum : null; }
     }
     private bool ShouldSerializeMinimum() { return MinimumSpecified; }
     private void ResetMinimum() { MinimumSpecified = false; }
@@ -675,7 +675,7 @@ namespace Telviren.Recorder.ControlMessages {
     public bool MaximumSpecified
     {
       get { return _Maximum != null; }
-      set { if (value == (_Maximum == null)) _Maximum = value ? Maximum : (double?)null; }
+      set { if (value == (_Maximum == null)) _Maximum = value ? Maximum : null; }
     }
     private bool ShouldSerializeMaximum() { return MaximumSpecified; }
     private void ResetMaximum() { MaximumSpecified = false; }

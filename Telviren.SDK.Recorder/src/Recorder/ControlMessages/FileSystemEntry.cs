@@ -85,7 +85,7 @@ namespace Telviren.Recorder.ControlMessages
 			{
 				if (value == (this._Image == null))
 				{
-					this._Image = value ? this.Image : (byte[])null;
+					this._Image = value ? this.Image : null;
 				}
 			}
 		}

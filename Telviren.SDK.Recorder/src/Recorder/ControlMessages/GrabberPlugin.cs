@@ -61,7 +61,7 @@ namespace Telviren.Recorder.ControlMessages
         public bool ImageSpecified
         {
             get { return _Image != null; }
-            set { if (value == (_Image == null)) _Image = value ? this.Image : (byte[])null; }
+            set { if (value == (_Image == null)) _Image = value ? this.Image : null; }
         }
         private bool ShouldSerializeImage() { return ImageSpecified; }
         private void ResetImage() { ImageSpecified = false; }
@@ -90,7 +90,7 @@ namespace Telviren.Recorder.ControlMessages
         public bool TypeSpecified
         {
             get { return _Type != null; }
-            set { if (value == (_Type == null)) _Type = value ? this.Type : (GrabberPlugin.GrabberType?)null; }
+            set { if (value == (_Type == null)) _Type = value ? this.Type : null; }
         }
         private bool ShouldSerializeType() { return TypeSpecified; }
         private void ResetType() { TypeSpecified = false; }

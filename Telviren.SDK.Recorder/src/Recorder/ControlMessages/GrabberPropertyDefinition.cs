@@ -72,7 +72,7 @@ namespace Telviren.Recorder.ControlMessages
             // Only acts when the requested state differs from the current one. Setting true on an
             // unset field stores "" through the getter. Setting false clears it back to null so
             // the field is omitted.
-            set { if (value == (_Description == null)) _Description = value ? this.Description : (string)null; }
+            set { if (value == (_Description == null)) _Description = value ? this.Description : null; }
         }
         /// <summary>
         /// protobuf-net and XmlSerializer find these by naming convention. The field is written
@@ -95,7 +95,7 @@ namespace Telviren.Recorder.ControlMessages
         public bool IsCollectionPropertySpecified
         {
             get { return _IsCollectionProperty != null; }
-            set { if (value == (_IsCollectionProperty == null)) _IsCollectionProperty = value ? this.IsCollectionProperty : (bool?)null; }
+            set { if (value == (_IsCollectionProperty == null)) _IsCollectionProperty = value ? this.IsCollectionProperty : null; }
         }
         private bool ShouldSerializeIsCollectionProperty() { return IsCollectionPropertySpecified; }
         private void ResetIsCollectionProperty() { IsCollectionPropertySpecified = false; }
@@ -112,7 +112,7 @@ namespace Telviren.Recorder.ControlMessages
         public bool DefaultValueSpecified
         {
             get { return _DefaultValue != null; }
-            set { if (value == (_DefaultValue == null)) _DefaultValue = value ? this.DefaultValue : (string)null; }
+            set { if (value == (_DefaultValue == null)) _DefaultValue = value ? this.DefaultValue : null; }
         }
         private bool ShouldSerializeDefaultValue() { return DefaultValueSpecified; }
         private void ResetDefaultValue() { DefaultValueSpecified = false; }
@@ -129,7 +129,7 @@ namespace Telviren.Recorder.ControlMessages
         public bool HasSuggestionsProviderSpecified
         {
             get { return _HasSuggestionsProvider != null; }
-            set { if (value == (_HasSuggestionsProvider == null)) _HasSuggestionsProvider = value ? this.HasSuggestionsProvider : (bool?)null; }
+            set { if (value == (_HasSuggestionsProvider == null)) _HasSuggestionsProvider = value ? this.HasSuggestionsProvider : null; }
         }
         private bool ShouldSerializeHasSuggestionsProvider() { return HasSuggestionsProviderSpecified; }
         private void ResetHasSuggestionsProvider() { HasSuggestionsProviderSpecified = false; }
@@ -168,7 +168,7 @@ namespace Telviren.Recorder.ControlMessages
         {
             get { return _Availability != null; }
             // Setting true on an unset field pins it to Unavailable, the getter fallback.
-            set { if (value == (_Availability == null)) _Availability = value ? this.Availability : (PropertyAvailability?)null; }
+            set { if (value == (_Availability == null)) _Availability = value ? this.Availability : null; }
         }
         private bool ShouldSerializeAvailability() { return AvailabilitySpecified; }
         private void ResetAvailability() { AvailabilitySpecified = false; }
@@ -185,7 +185,7 @@ namespace Telviren.Recorder.ControlMessages
         public bool CategorySpecified
         {
             get { return _Category != null; }
-            set { if (value == (_Category == null)) _Category = value ? this.Category : (string)null; }
+            set { if (value == (_Category == null)) _Category = value ? this.Category : null; }
         }
         private bool ShouldSerializeCategory() { return CategorySpecified; }
         private void ResetCategory() { CategorySpecified = false; }

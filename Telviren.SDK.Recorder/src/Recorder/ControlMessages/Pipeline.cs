@@ -46,7 +46,7 @@ namespace Telviren.Recorder.ControlMessages
         public bool VersionSpecified
         {
             get { return _Version != null; }
-            set { if (value == (_Version == null)) _Version = value ? this.Version : (int?)null; }
+            set { if (value == (_Version == null)) _Version = value ? this.Version : null; }
         }
         private bool ShouldSerializeVersion() { return VersionSpecified; }
         private void ResetVersion() { VersionSpecified = false; }

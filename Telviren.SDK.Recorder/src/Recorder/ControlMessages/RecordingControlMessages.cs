@@ -253,7 +253,7 @@ namespace Telviren.Recorder.ControlMessages
 				// an unset field stores the empty string, setting false clears it to null.
 				if (value == (this._Description == null))
 				{
-					this._Description = value ? this.Description : (string)null;
+					this._Description = value ? this.Description : null;
 				}
 			}
 		}

@@ -34,7 +34,7 @@ namespace Telviren.Recorder.ControlMessages
         public bool NameSuffixSpecified
         {
             get { return _NameSuffix != null; }
-            set { if (value == (_NameSuffix == null)) _NameSuffix = value ? this.NameSuffix : (string)null; }
+            set { if (value == (_NameSuffix == null)) _NameSuffix = value ? this.NameSuffix : null; }
         }
         private bool ShouldSerializeNameSuffix() { return NameSuffixSpecified; }
         private void ResetNameSuffix() { NameSuffixSpecified = false; }
@@ -74,7 +74,7 @@ namespace Telviren.Recorder.ControlMessages
         {
             get { return _MaximumPipelineTotalSize != null; }
             // Setting true on an unset field stores 0, the getter fallback.
-            set { if (value == (_MaximumPipelineTotalSize == null)) _MaximumPipelineTotalSize = value ? this.MaximumPipelineTotalSize : (ulong?)null; }
+            set { if (value == (_MaximumPipelineTotalSize == null)) _MaximumPipelineTotalSize = value ? this.MaximumPipelineTotalSize : null; }
         }
         private bool ShouldSerializeMaximumPipelineTotalSize() { return MaximumPipelineTotalSizeSpecified; }
         private void ResetMaximumPipelineTotalSize() { MaximumPipelineTotalSizeSpecified = false; }
@@ -95,7 +95,7 @@ namespace Telviren.Recorder.ControlMessages
         public bool MaximumPipelineSingleFileSizeSpecified
         {
             get { return _MaximumPipelineSingleFileSize != null; }
-            set { if (value == (_MaximumPipelineSingleFileSize == null)) _MaximumPipelineSingleFileSize = value ? this.MaximumPipelineSingleFileSize : (ulong?)null; }
+            set { if (value == (_MaximumPipelineSingleFileSize == null)) _MaximumPipelineSingleFileSize = value ? this.MaximumPipelineSingleFileSize : null; }
         }
         private bool ShouldSerializeMaximumPipelineSingleFileSize() { return MaximumPipelineSingleFileSizeSpecified; }
         private void ResetMaximumPipelineSingleFileSize() { MaximumPipelineSingleFileSizeSpecified = false; }

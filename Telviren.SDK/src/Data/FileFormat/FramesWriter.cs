@@ -31,8 +31,8 @@ namespace Telviren.SDK.Data.FileFormat
                 // missing pose writes nulls for all four quaternion columns.
                 locations.Rows.Add(frame.Id, frame.Latitude, frame.Longitude, frame.Stamp, frame.Heading, frame.Altitude,
                                    frame.Heading, frame.Quality, frame.NumberOfSatallites, frame.Roll, frame.Pitch,
-                                   frame.NMEA, hasPose ? (object) frame.Pose.W : null, hasPose ? (object) frame.Pose.X : null,
-                                   hasPose ? (object) frame.Pose.Y : null, hasPose ? (object) frame.Pose.Z : null);
+                                   frame.NMEA, hasPose ? frame.Pose.W : null, hasPose ? frame.Pose.X : null,
+                                   hasPose ? frame.Pose.Y : null, hasPose ? frame.Pose.Z : null);
                 List<IImageIndexEntry> frameImages = null;
                 if (imageIndices.TryGetValue(frame.Id, out frameImages))
                     foreach (var image in frameImages)

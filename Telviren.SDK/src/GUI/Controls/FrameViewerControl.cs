@@ -108,10 +108,10 @@ namespace Telviren.SDK.GUI.Controls
             {
                 _mouseLayerCorProv = new MouseLayerCoordinateProvider(CoordinateHandling.None);
                 _mouseLayerCorProv.Layer = FirstMouseLayer;
-                _telvirenWindow.AddObserver((ICoordinateProviderObserver)_mouseLayerCorProv);
+                _telvirenWindow.AddObserver(_mouseLayerCorProv);
             }
             // Registers this control so window view changes reach IViewChangesObserver.
-            _telvirenWindow.AddObserver((IViewChangesObserver)this);
+            _telvirenWindow.AddObserver(this);
 
             _telvirenWindow.CameraSelectionChangedEvent += _telvirenWindow_CameraSelectionChangedEvent;
             _workerThread = new Thread(ProcessQueue);

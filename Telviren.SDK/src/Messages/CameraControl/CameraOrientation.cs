@@ -55,7 +55,7 @@ namespace Telviren.SDK.Messages.CameraControl
             Quantity = or.Quantity;
             // When the message carries no Units, the protobuf enumerator-units value stands in
             // before the cast in MapUnitType.
-            Units = MapUnitType(or.Units != null ? (Unit.UnitType)or.Units.UnitValue : Unit.UnitType.VPENUMERATORUNITS);
+            Units = MapUnitType(or.Units != null ? or.Units.UnitValue : Unit.UnitType.VPENUMERATORUNITS);
             Offset = MapOffset(or.Offset);
         }
         //Mapping Enumerations

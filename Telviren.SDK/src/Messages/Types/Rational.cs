@@ -39,7 +39,7 @@ namespace Telviren.SDK.Messages.Types
         /// </summary>
         public override string ToString()
         {
-            return this.Denominator == 0 ? 0.0.ToString(CultureInfo.InvariantCulture) : ((double)this.Numerator/(double)this.Denominator).ToString(CultureInfo.InvariantCulture);
+            return this.Denominator == 0 ? 0.0.ToString(CultureInfo.InvariantCulture) : (this.Numerator / (double)this.Denominator).ToString(CultureInfo.InvariantCulture);
         }
     }
 }

@@ -29,7 +29,7 @@ namespace Telviren.SDK.ProtocolBuffers.Attributes
         {
             get { return _Id != null; }
             // true on an unset field stores ""; false clears it.
-            set { if (value == (_Id == null)) _Id = value ? Id : (string)null; }
+            set { if (value == (_Id == null)) _Id = value ? Id : null; }
         }
         private bool ShouldSerializeId() { return IdSpecified; }
         private void ResetId() { IdSpecified = false; }

@@ -46,7 +46,7 @@ namespace Telviren.SDK.ProtocolBuffers.Commands
             get { return _CommandId != null; }
             // Setting true on an unset id stores the empty string; setting false clears it;
             // setting the current state does nothing.
-            set { if (value == (_CommandId == null)) _CommandId = value ? this.CommandId : (string) null; }
+            set { if (value == (_CommandId == null)) _CommandId = value ? this.CommandId : null; }
         }
 
         /// <summary>

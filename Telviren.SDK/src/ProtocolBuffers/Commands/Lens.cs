@@ -103,7 +103,7 @@ namespace Telviren.SDK.ProtocolBuffers.Commands
         {
             get { return _Quantity != null; }
             // Turning on only when unset, so an existing quantity is kept.
-            set { if (value == (_Quantity == null)) _Quantity = value ? this.Quantity : (double?) null; }
+            set { if (value == (_Quantity == null)) _Quantity = value ? this.Quantity : null; }
         }
 
         private bool ShouldSerializeQuantity()
@@ -131,7 +131,7 @@ namespace Telviren.SDK.ProtocolBuffers.Commands
         public bool OffsetSpecified
         {
             get { return _Offset != null; }
-            set { if (value == (_Offset == null)) _Offset = value ? this.Offset : (OffsetType?) null; }
+            set { if (value == (_Offset == null)) _Offset = value ? this.Offset : null; }
         }
 
         private bool ShouldSerializeOffset()
@@ -161,7 +161,7 @@ namespace Telviren.SDK.ProtocolBuffers.Commands
         {
             get { return _Id != null; }
             // Turning on from unset stores the empty string; turning off clears it.
-            set { if (value == (_Id == null)) _Id = value ? this.Id : (string) null; }
+            set { if (value == (_Id == null)) _Id = value ? this.Id : null; }
         }
 
         private bool ShouldSerializeId()

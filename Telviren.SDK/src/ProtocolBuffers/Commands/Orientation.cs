@@ -99,7 +99,7 @@ namespace Telviren.SDK.ProtocolBuffers.Commands
             get { return _Quantity != null; }
             // Turning the flag on stores 0.0 only when nothing is set, so a value already there
             // stays.
-            set { if (value == (_Quantity == null)) _Quantity = value ? this.Quantity : (double?) null; }
+            set { if (value == (_Quantity == null)) _Quantity = value ? this.Quantity : null; }
         }
 
         private bool ShouldSerializeQuantity()
@@ -129,7 +129,7 @@ namespace Telviren.SDK.ProtocolBuffers.Commands
         {
             get { return _Offset != null; }
             // Turning on from unset stores UNKNOWN_OFFSETTYPE; turning off clears the value.
-            set { if (value == (_Offset == null)) _Offset = value ? this.Offset : (OffsetType?) null; }
+            set { if (value == (_Offset == null)) _Offset = value ? this.Offset : null; }
         }
 
         private bool ShouldSerializeOffset()

@@ -28,7 +28,7 @@ namespace Telviren.SDK.ProtocolBuffers.Commands
         public bool IdSpecified
         {
             get { return _Id != null; }
-            set { if (value == (_Id == null)) _Id = value ? this.Id : (string) null; }
+            set { if (value == (_Id == null)) _Id = value ? this.Id : null; }
         }
 
         private bool ShouldSerializeId()
@@ -88,7 +88,7 @@ namespace Telviren.SDK.ProtocolBuffers.Commands
         {
             get { return _Stop != null; }
             // Turning on from unset stores false; turning off clears the value.
-            set { if (value == (_Stop == null)) _Stop = value ? this.Stop : (bool?) null; }
+            set { if (value == (_Stop == null)) _Stop = value ? this.Stop : null; }
         }
 
         private bool ShouldSerializeStop()

@@ -27,7 +27,7 @@ namespace Telviren.SDK.ProtocolBuffers.Commands
         {
             get { return _Value != null; }
             // Turning on from unset stores 0; turning off clears it.
-            set { if (value == (_Value == null)) _Value = value ? this.Value : (int?) null; }
+            set { if (value == (_Value == null)) _Value = value ? this.Value : null; }
         }
 
         private bool ShouldSerializeValue()

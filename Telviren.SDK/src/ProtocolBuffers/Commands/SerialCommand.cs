@@ -17,7 +17,7 @@ namespace Telviren.SDK.ProtocolBuffers.Commands
         {
             // The ?? gives back null when the buffer is null, so this getter returns the field
             // unchanged.
-            get { return _Buffer ?? (byte[])null; }
+            get { return _Buffer ?? null; }
             set { _Buffer = value; }
         }
 
@@ -28,7 +28,7 @@ namespace Telviren.SDK.ProtocolBuffers.Commands
             get { return _Buffer != null; }
             // Unlike the other Specified flags, turning this on while unset stores null, so it
             // stays unset.
-            set { if (value == (_Buffer == null)) _Buffer = value ? this.Buffer : (byte[])null; }
+            set { if (value == (_Buffer == null)) _Buffer = value ? this.Buffer : null; }
         }
 
         private bool ShouldSerializeBuffer()

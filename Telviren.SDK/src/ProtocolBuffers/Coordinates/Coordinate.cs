@@ -66,7 +66,7 @@ namespace Telviren.SDK.ProtocolBuffers.Coordinates
         {
             get { return _SystemCoordinate != null; }
             // Turning on from unset stores false; turning off clears the value.
-            set { if (value == (_SystemCoordinate == null)) _SystemCoordinate = value ? this.SystemCoordinate : (bool?) null; }
+            set { if (value == (_SystemCoordinate == null)) _SystemCoordinate = value ? this.SystemCoordinate : null; }
         }
 
         private bool ShouldSerializeSystemCoordinate()

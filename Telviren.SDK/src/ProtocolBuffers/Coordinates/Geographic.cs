@@ -47,7 +47,7 @@ namespace Telviren.SDK.ProtocolBuffers.Coordinates
                 // an unset field stores 0, and setting false clears the value.
                 if (value == (_Y == null))
                 {
-                    _Y = value ? Y : (double?)null;
+                    _Y = value ? Y : null;
                 }
             }
         }
@@ -82,7 +82,7 @@ namespace Telviren.SDK.ProtocolBuffers.Coordinates
             {
                 if (value == (_X == null))
                 {
-                    _X = value ? X : (double?)null;
+                    _X = value ? X : null;
                 }
             }
         }
@@ -147,7 +147,7 @@ namespace Telviren.SDK.ProtocolBuffers.Coordinates
             {
                 if (value == (_Z == null))
                 {
-                    _Z = value ? Z : (double?)null;
+                    _Z = value ? Z : null;
                 }
             }
         }
@@ -177,7 +177,7 @@ namespace Telviren.SDK.ProtocolBuffers.Coordinates
             {
                 if (value == (_Roll == null))
                 {
-                    _Roll = value ? Roll : (double?)null;
+                    _Roll = value ? Roll : null;
                 }
             }
         }
@@ -207,7 +207,7 @@ namespace Telviren.SDK.ProtocolBuffers.Coordinates
             {
                 if (value == (_Pitch == null))
                 {
-                    _Pitch = value ? Pitch : (double?)null;
+                    _Pitch = value ? Pitch : null;
                 }
             }
         }
@@ -236,7 +236,7 @@ namespace Telviren.SDK.ProtocolBuffers.Coordinates
             {
                 if (value == (_Yaw == null))
                 {
-                    _Yaw = value ? Yaw : (double?)null;
+                    _Yaw = value ? Yaw : null;
                 }
             }
         }
@@ -299,7 +299,7 @@ namespace Telviren.SDK.ProtocolBuffers.Coordinates
             {
                 if (value == (_Heading == null))
                 {
-                    _Heading = value ? Heading : (double?)null;
+                    _Heading = value ? Heading : null;
                 }
             }
         }

@@ -65,7 +65,7 @@ namespace Telviren.SDK.ProtocolBuffers.Coordinates
                 if (value == (_CycleLength == null))
                 {
                     // Turning this on when it is unset stores 0 as an explicit cycle length.
-                    _CycleLength = value ? CycleLength : (ulong?)null;
+                    _CycleLength = value ? CycleLength : null;
                 }
             }
         }

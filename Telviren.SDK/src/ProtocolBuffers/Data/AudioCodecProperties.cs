@@ -35,7 +35,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
                 // Turning a field on when it is unset stores an explicit 0.
                 if (value == (_SampleRate == null))
                 {
-                    _SampleRate = value ? SampleRate : (uint?)null;
+                    _SampleRate = value ? SampleRate : null;
                 }
             }
 		}
@@ -65,7 +65,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
             {
                 if (value == (_Channels == null))
                 {
-                    _Channels = value ? Channels : (uint?)null;
+                    _Channels = value ? Channels : null;
                 }
             }
 		}

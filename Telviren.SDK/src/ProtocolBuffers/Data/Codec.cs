@@ -48,7 +48,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
                 {
                     // Turning this on when it is unset stores UNKNOWN_MEDIACODECTYPE as an
                     // explicit value.
-                    _MediaCodec = value ? MediaCodec : (Codec.MediaCodecType?)null;
+                    _MediaCodec = value ? MediaCodec : null;
                 }
             }
 		}
@@ -78,7 +78,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
             {
                 if (value == (_TextEncoding == null))
                 {
-                    _TextEncoding = value ? TextEncoding : (Codec.TextEncodingType?)null;
+                    _TextEncoding = value ? TextEncoding : null;
                 }
             }
 		}
@@ -108,7 +108,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
             {
                 if (value == (_NumericCodec == null))
                 {
-                    _NumericCodec = value ? NumericCodec : (Codec.NumericEncodingType?)null;
+                    _NumericCodec = value ? NumericCodec : null;
                 }
             }
 		}

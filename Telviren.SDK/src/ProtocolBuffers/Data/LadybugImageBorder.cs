@@ -30,7 +30,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool uiTopRowsSpecified
         {
             get { return _uiTopRows != null; }
-            set { if (value == (_uiTopRows == null)) _uiTopRows = value ? this.uiTopRows : (int?)null; }
+            set { if (value == (_uiTopRows == null)) _uiTopRows = value ? this.uiTopRows : null; }
         }
         private bool ShouldSerializeuiTopRows() { return uiTopRowsSpecified; }
         private void ResetuiTopRows() { uiTopRowsSpecified = false; }
@@ -47,7 +47,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool uiBottomRowsSpecified
         {
             get { return _uiBottomRows != null; }
-            set { if (value == (_uiBottomRows == null)) _uiBottomRows = value ? this.uiBottomRows : (int?)null; }
+            set { if (value == (_uiBottomRows == null)) _uiBottomRows = value ? this.uiBottomRows : null; }
         }
         private bool ShouldSerializeuiBottomRows() { return uiBottomRowsSpecified; }
         private void ResetuiBottomRows() { uiBottomRowsSpecified = false; }
@@ -64,7 +64,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool uiLeftColsSpecified
         {
             get { return _uiLeftCols != null; }
-            set { if (value == (_uiLeftCols == null)) _uiLeftCols = value ? this.uiLeftCols : (int?)null; }
+            set { if (value == (_uiLeftCols == null)) _uiLeftCols = value ? this.uiLeftCols : null; }
         }
         private bool ShouldSerializeuiLeftCols() { return uiLeftColsSpecified; }
         private void ResetuiLeftCols() { uiLeftColsSpecified = false; }
@@ -81,7 +81,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool uiRightColsSpecified
         {
             get { return _uiRightCols != null; }
-            set { if (value == (_uiRightCols == null)) _uiRightCols = value ? this.uiRightCols : (int?)null; }
+            set { if (value == (_uiRightCols == null)) _uiRightCols = value ? this.uiRightCols : null; }
         }
         private bool ShouldSerializeuiRightCols() { return uiRightColsSpecified; }
         private void ResetuiRightCols() { uiRightColsSpecified = false; }

@@ -34,7 +34,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
 			// Acts only when the requested state differs from the current one. Setting true on an
 			// unset field stores 0 and setting false clears it, while setting true on a set field
 			// keeps its value.
-			set { if (value == (_uiTemperature == null)) _uiTemperature = value ? this.uiTemperature : (uint?)null; }
+			set { if (value == (_uiTemperature == null)) _uiTemperature = value ? this.uiTemperature : null; }
 		}
         /// <summary>
         /// protobuf-net and the component model find this by name, so an unset temperature is left
@@ -55,7 +55,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
 		public bool uiHumiditySpecified
 		{
 			get { return _uiHumidity != null; }
-			set { if (value == (_uiHumidity == null)) _uiHumidity = value ? this.uiHumidity : (uint?)null; }
+			set { if (value == (_uiHumidity == null)) _uiHumidity = value ? this.uiHumidity : null; }
 		}
         private bool ShouldSerializeuiHumidity() { return uiHumiditySpecified; }
         private void ResetuiHumidity() { uiHumiditySpecified = false; }
@@ -72,7 +72,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
 		public bool uiAirPressureSpecified
 		{
 			get { return _uiAirPressure != null; }
-			set { if (value == (_uiAirPressure == null)) _uiAirPressure = value ? this.uiAirPressure : (uint?)null; }
+			set { if (value == (_uiAirPressure == null)) _uiAirPressure = value ? this.uiAirPressure : null; }
 		}
         private bool ShouldSerializeuiAirPressure() { return uiAirPressureSpecified; }
         private void ResetuiAirPressure() { uiAirPressureSpecified = false; }
@@ -121,7 +121,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
 		public bool needSoftwareAdjustmentSpecified
 		{
 			get { return _needSoftwareAdjustment != null; }
-			set { if (value == (_needSoftwareAdjustment == null)) _needSoftwareAdjustment = value ? this.needSoftwareAdjustment : (bool?)null; }
+			set { if (value == (_needSoftwareAdjustment == null)) _needSoftwareAdjustment = value ? this.needSoftwareAdjustment : null; }
 		}
         private bool ShouldSerializeneedSoftwareAdjustment() { return needSoftwareAdjustmentSpecified; }
         private void ResetneedSoftwareAdjustment() { needSoftwareAdjustmentSpecified = false; }

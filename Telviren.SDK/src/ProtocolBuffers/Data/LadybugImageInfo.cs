@@ -56,7 +56,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
             // Acts only when the flag actually changes. Setting true on an unset field stores the
             // default 0; setting false clears the value. Setting true on a field that is already
             // set leaves its value alone.
-            set { if (value == (_ulWhiteBalance== null)) _ulWhiteBalance = value ? this.ulWhiteBalance : (uint?)null; }
+            set { if (value == (_ulWhiteBalance== null)) _ulWhiteBalance = value ? this.ulWhiteBalance : null; }
         }
         /// <summary>
         /// protobuf-net looks up ShouldSerialize/Reset methods by name, so the method name must
@@ -81,7 +81,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
             get { return _ulBayerGain != null; }
             // Same toggle rule as ulWhiteBalanceSpecified: true on an unset field stores 0, false
             // clears it.
-            set { if (value == (_ulBayerGain == null)) _ulBayerGain = value ? this.ulBayerGain : (uint?)null; }
+            set { if (value == (_ulBayerGain == null)) _ulBayerGain = value ? this.ulBayerGain : null; }
         }
         private bool ShouldSerializeulBayerGain() { return ulBayerGainSpecified; }
         private void ResetulBayerGain() { ulBayerGainSpecified = false; }
@@ -99,7 +99,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulBayerMapSpecified
         {
             get { return _ulBayerMap != null; }
-            set { if (value == (_ulBayerMap == null)) _ulBayerMap = value ? this.ulBayerMap : (uint?)null; }
+            set { if (value == (_ulBayerMap == null)) _ulBayerMap = value ? this.ulBayerMap : null; }
         }
         private bool ShouldSerializeulBayerMap() { return ulBayerMapSpecified; }
         private void ResetulBayerMap() { ulBayerMapSpecified = false; }
@@ -117,7 +117,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulBrightnessSpecified
         {
             get { return _ulBrightness != null; }
-            set { if (value == (_ulBrightness == null)) _ulBrightness = value ? this.ulBrightness : (uint?)null; }
+            set { if (value == (_ulBrightness == null)) _ulBrightness = value ? this.ulBrightness : null; }
         }
         private bool ShouldSerializeulBrightness() { return ulBrightnessSpecified; }
         private void ResetulBrightness() { ulBrightnessSpecified = false; }
@@ -135,7 +135,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulGammaSpecified
         {
             get { return _ulGamma != null; }
-            set { if (value == (_ulGamma == null)) _ulGamma = value ? this.ulGamma : (uint?)null; }
+            set { if (value == (_ulGamma == null)) _ulGamma = value ? this.ulGamma : null; }
         }
         private bool ShouldSerializeulGamma() { return ulGammaSpecified; }
         private void ResetulGamma() { ulGammaSpecified = false; }
@@ -154,7 +154,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulSerialNumSpecified
         {
             get { return _ulSerialNum != null; }
-            set { if (value == (_ulSerialNum == null)) _ulSerialNum = value ? this.ulSerialNum : (uint?)null; }
+            set { if (value == (_ulSerialNum == null)) _ulSerialNum = value ? this.ulSerialNum : null; }
         }
         private bool ShouldSerializeulSerialNum() { return ulSerialNumSpecified; }
         private void ResetulSerialNum() { ulSerialNumSpecified = false; }
@@ -186,7 +186,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool gpsLatitudeSpecified
         {
             get { return _gpsLatitude != null; }
-            set { if (value == (_gpsLatitude == null)) _gpsLatitude = value ? this.gpsLatitude : (double?)null; }
+            set { if (value == (_gpsLatitude == null)) _gpsLatitude = value ? this.gpsLatitude : null; }
         }
         private bool ShouldSerializegpsLatitude() { return gpsLatitudeSpecified; }
         private void ResetgpsLatitude() { gpsLatitudeSpecified = false; }
@@ -204,7 +204,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool gpsLongitudeSpecified
         {
             get { return _gpsLongitude != null; }
-            set { if (value == (_gpsLongitude == null)) _gpsLongitude = value ? this.gpsLongitude : (double?)null; }
+            set { if (value == (_gpsLongitude == null)) _gpsLongitude = value ? this.gpsLongitude : null; }
         }
         private bool ShouldSerializegpsLongitude() { return gpsLongitudeSpecified; }
         private void ResetgpsLongitude() { gpsLongitudeSpecified = false; }
@@ -222,7 +222,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool gpsAltitudeSpecified
         {
             get { return _gpsAltitude != null; }
-            set { if (value == (_gpsAltitude == null)) _gpsAltitude = value ? this.gpsAltitude : (double?)null; }
+            set { if (value == (_gpsAltitude == null)) _gpsAltitude = value ? this.gpsAltitude : null; }
         }
         private bool ShouldSerializegpsAltitude() { return gpsAltitudeSpecified; }
         private void ResetgpsAltitude() { gpsAltitudeSpecified = false; }
@@ -240,7 +240,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulFingerprintSpecified
         {
             get { return _ulFingerprint != null; }
-            set { if (value == (_ulFingerprint== null)) _ulFingerprint = value ? this.ulFingerprint : (uint?)null; }
+            set { if (value == (_ulFingerprint== null)) _ulFingerprint = value ? this.ulFingerprint : null; }
         }
         private bool ShouldSerializeulFingerprint() { return ulFingerprintSpecified; }
         private void ResetulFingerprint() { ulFingerprintSpecified = false; }
@@ -258,7 +258,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulVersionSpecified
         {
             get { return _ulVersion != null; }
-            set { if (value == (_ulVersion == null)) _ulVersion = value ? this.ulVersion : (uint?)null; }
+            set { if (value == (_ulVersion == null)) _ulVersion = value ? this.ulVersion : null; }
         }
         private bool ShouldSerializeulVersion() { return ulVersionSpecified; }
         private void ResetulVersion() { ulVersionSpecified = false; }
@@ -276,7 +276,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulTimeSecondsSpecified
         {
             get { return _ulTimeSeconds != null; }
-            set { if (value == (_ulTimeSeconds == null)) _ulTimeSeconds = value ? this.ulTimeSeconds : (uint?)null; }
+            set { if (value == (_ulTimeSeconds == null)) _ulTimeSeconds = value ? this.ulTimeSeconds : null; }
         }
         private bool ShouldSerializeulTimeSeconds() { return ulTimeSecondsSpecified; }
         private void ResetulTimeSeconds() { ulTimeSecondsSpecified = false; }
@@ -294,7 +294,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulTimeMicroSecondsSpecified
         {
             get { return _ulTimeMicroSeconds != null; }
-            set { if (value == (_ulTimeMicroSeconds == null)) _ulTimeMicroSeconds = value ? this.ulTimeMicroSeconds : (uint?)null; }
+            set { if (value == (_ulTimeMicroSeconds == null)) _ulTimeMicroSeconds = value ? this.ulTimeMicroSeconds : null; }
         }
         private bool ShouldSerializeulTimeMicroSeconds() { return ulTimeMicroSecondsSpecified; }
         private void ResetulTimeMicroSeconds() { ulTimeMicroSecondsSpecified = false; }
@@ -312,7 +312,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulSequenceIdSpecified
         {
             get { return _ulSequenceId != null; }
-            set { if (value == (_ulSequenceId == null)) _ulSequenceId = value ? this.ulSequenceId : (uint?)null; }
+            set { if (value == (_ulSequenceId == null)) _ulSequenceId = value ? this.ulSequenceId : null; }
         }
         private bool ShouldSerializeulSequenceId() { return ulSequenceIdSpecified; }
         private void ResetulSequenceId() { ulSequenceIdSpecified = false; }
@@ -330,7 +330,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulHRateSpecified
         {
             get { return _ulHRate != null; }
-            set { if (value == (_ulHRate == null)) _ulHRate = value ? this.ulHRate : (uint?)null; }
+            set { if (value == (_ulHRate == null)) _ulHRate = value ? this.ulHRate : null; }
         }
         private bool ShouldSerializeulHRate() { return ulHRateSpecified; }
         private void ResetulHRate() { ulHRateSpecified = false; }
@@ -348,7 +348,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulGpsFixQualitySpecified
         {
             get { return _ulGpsFixQuality != null; }
-            set { if (value == (_ulGpsFixQuality == null)) _ulGpsFixQuality = value ? this.ulGpsFixQuality : (uint?)null; }
+            set { if (value == (_ulGpsFixQuality == null)) _ulGpsFixQuality = value ? this.ulGpsFixQuality : null; }
         }
         private bool ShouldSerializeulGpsFixQuality() { return ulGpsFixQualitySpecified; }
         private void ResetulGpsFixQuality() { ulGpsFixQualitySpecified = false; }
@@ -370,7 +370,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool bPpsStatusSpecified
         {
             get { return _bPpsStatus != null; }
-            set { if (value == (_bPpsStatus == null)) _bPpsStatus = value ? this.bPpsStatus : (bool?)null; }
+            set { if (value == (_bPpsStatus == null)) _bPpsStatus = value ? this.bPpsStatus : null; }
         }
         private bool ShouldSerializebPpsStatus() { return bPpsStatusSpecified; }
         private void ResetbPpsStatus() { bPpsStatusSpecified = false; }
@@ -388,7 +388,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool bGpsStatusSpecified
         {
             get { return _bGpsStatus != null; }
-            set { if (value == (_bGpsStatus == null)) _bGpsStatus = value ? this.bGpsStatus : (bool?)null; }
+            set { if (value == (_bGpsStatus == null)) _bGpsStatus = value ? this.bGpsStatus : null; }
         }
         private bool ShouldSerializebGpsStatus() { return bGpsStatusSpecified; }
         private void ResetbGpsStatus() { bGpsStatusSpecified = false; }
@@ -406,7 +406,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulJpegQualitySpecified
         {
             get { return _ulJpegQuality != null; }
-            set { if (value == (_ulJpegQuality == null)) _ulJpegQuality = value ? this.ulJpegQuality : (uint?)null; }
+            set { if (value == (_ulJpegQuality == null)) _ulJpegQuality = value ? this.ulJpegQuality : null; }
         }
         private bool ShouldSerializeulJpegQuality() { return ulJpegQualitySpecified; }
         private void ResetulJpegQuality() { ulJpegQualitySpecified = false; }
@@ -424,7 +424,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
         public bool ulBufferUsageSpecified
         {
             get { return _ulBufferUsage != null; }
-            set { if (value == (_ulBufferUsage == null)) _ulBufferUsage = value ? this.ulBufferUsage : (uint?)null; }
+            set { if (value == (_ulBufferUsage == null)) _ulBufferUsage = value ? this.ulBufferUsage : null; }
         }
         private bool ShouldSerializeulBufferUsage() { return ulBufferUsageSpecified; }
         private void ResetulBufferUsage() { ulBufferUsageSpecified = false; }

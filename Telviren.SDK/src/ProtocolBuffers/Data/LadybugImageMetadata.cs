@@ -108,7 +108,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
                 // an unset field stores the current getter result, which is 0, so "specified" can
                 // be switched on without choosing a value; setting false clears the stored value.
                 if (value == (this._FullRows == null))
-                    this._FullRows = value ? this.FullRows : (uint?)null;
+                    this._FullRows = value ? this.FullRows : null;
             }
         }
         /// <summary>
@@ -135,7 +135,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
             set
             {
                 if (value == (this._FullColumns == null))
-                    this._FullColumns = value ? this.FullColumns : (uint?)null;
+                    this._FullColumns = value ? this.FullColumns : null;
             }
         }
         private bool ShouldSerializeFullColumns() { return FullColumnsSpecified; }
@@ -178,7 +178,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
                 // Same toggle rule as FullRowsSpecified: switching on from unset pins the RGGB
                 // fallback as an explicit value that will then be written.
                 if (value == (this._StippledFormat == null))
-                    this._StippledFormat = value ? this.StippledFormat : (LadybugStippledFormat?)null;
+                    this._StippledFormat = value ? this.StippledFormat : null;
             }
         }
         private bool ShouldSerializeStippledFormat() { return StippledFormatSpecified; }
@@ -279,7 +279,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
             set
             {
                 if (value == (this._frameRate == null))
-                    this._frameRate = value ? this.frameRate : (float?)null;
+                    this._frameRate = value ? this.frameRate : null;
             }
         }
         private bool ShouldSerializeframeRate() { return frameRateSpecified; }
@@ -329,7 +329,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
             set
             {
                 if (value == (this._firmwareMajor == null))
-                    this._firmwareMajor = value ? this.firmwareMajor : (uint?)null;
+                    this._firmwareMajor = value ? this.firmwareMajor : null;
             }
         }
         private bool ShouldSerializefirmwareMajor() { return firmwareMajorSpecified; }
@@ -350,7 +350,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
             set
             {
                 if (value == (this._firmwareMinor == null))
-                    this._firmwareMinor = value ? this.firmwareMinor : (uint?)null;
+                    this._firmwareMinor = value ? this.firmwareMinor : null;
             }
         }
         private bool ShouldSerializefirmwareMinor() { return firmwareMinorSpecified; }
@@ -371,7 +371,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
             set
             {
                 if (value == (this._firmwareBuildType == null))
-                    this._firmwareBuildType = value ? this.firmwareBuildType : (uint?)null;
+                    this._firmwareBuildType = value ? this.firmwareBuildType : null;
             }
         }
         private bool ShouldSerializefirmwareBuildType() { return firmwareBuildTypeSpecified; }
@@ -392,7 +392,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data
             set
             {
                 if (value == (this._firmwareBuildNum == null))
-                    this._firmwareBuildNum = value ? this.firmwareBuildNum : (uint?)null;
+                    this._firmwareBuildNum = value ? this.firmwareBuildNum : null;
             }
         }
         private bool ShouldSerializefirmwareBuildNum() { return firmwareBuildNumSpecified; }

@@ -55,7 +55,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data {
         [Browsable(false)]
         public bool CodecIdSpecified {
             get { return this._CodecId != null; }
-            set { if (value == (this._CodecId == null)) this._CodecId = value ? this.CodecId : (MediaCodecProperties.MediaCodecId?)null; }
+            set { if (value == (this._CodecId == null)) this._CodecId = value ? this.CodecId : null; }
         }
 
         private bool ShouldSerializeCodecId() { return CodecIdSpecified; }

@@ -41,7 +41,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data {
       get { return _FrameRate != null; }
       // Setting true on an unset frame rate stores 0; setting false clears it; setting the current
       // state does nothing.
-      set { if (value == (_FrameRate == null)) _FrameRate = value ? FrameRate : (double?)null; }
+      set { if (value == (_FrameRate == null)) _FrameRate = value ? FrameRate : null; }
     }
     /// <summary>
     /// protobuf-net writes field 110 only when a frame rate was set.

@@ -577,7 +577,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data {
                     // becomes explicitly set to PIX_FMT_YUV420P and will be written; setting false
                     // clears it. If the requested state already holds, nothing changes, so setting
                     // true never overwrites a value that is already set.
-                    this._PixelFormat = value ? ((VideoCodecProperties.PixelFormatType?)(this.PixelFormat)) : ((VideoCodecProperties.PixelFormatType?)(default(VideoCodecProperties.PixelFormatType?)));
+                    this._PixelFormat = value ? this.PixelFormat : default(VideoCodecProperties.PixelFormatType?);
                 }
             }
         }
@@ -618,7 +618,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data {
                 if (value == (this._Width == null)) {
                     // Turning the flag on stores 0, the current fallback, as an explicit width.
                     // Turning it off drops any stored width.
-                    this._Width = value ? ((uint?)(this.Width)) : ((uint?)(default(uint?)));
+                    this._Width = value ? this.Width : default(uint?);
                 }
             }
         }
@@ -650,7 +650,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data {
                 if (value == (this._Height == null)) {
                     // The same rule as Width applies: turning the flag on stores 0 explicitly, and
                     // turning it off discards the value.
-                    this._Height = value ? ((uint?)(this.Height)) : ((uint?)(default(uint?)));
+                    this._Height = value ? this.Height : default(uint?);
                 }
             }
         }
@@ -686,7 +686,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data {
                 if (value == (this._IsKeyFrame == null)) {
                     // Turning the flag on records an explicit false; turning it off forgets any
                     // stored value.
-                    this._IsKeyFrame = value ? ((bool?)(this.IsKeyFrame)) : ((bool?)(default(bool?)));
+                    this._IsKeyFrame = value ? this.IsKeyFrame : default(bool?);
                 }
             }
         }
@@ -720,7 +720,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data {
             set {
                 if (value == (this._CodedWidth == null)) {
                     // Turning the flag on stores 0 explicitly; turning it off clears the value.
-                    this._CodedWidth = value ? ((uint?)(this.CodedWidth)) : ((uint?)(default(uint?)));
+                    this._CodedWidth = value ? this.CodedWidth : default(uint?);
                 }
             }
         }
@@ -750,7 +750,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data {
             set {
                 if (value == (this._CodedHeight == null)) {
                     // Turning the flag on stores 0 explicitly; turning it off clears the value.
-                    this._CodedHeight = value ? ((uint?)(this.CodedHeight)) : ((uint?)(default(uint?)));
+                    this._CodedHeight = value ? this.CodedHeight : default(uint?);
                 }
             }
         }
@@ -796,7 +796,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data {
             set {
                 if (value == (this._LineStride == null)) {
                     // Turning the flag on stores 0 explicitly; turning it off clears the value.
-                    this._LineStride = value ? ((uint?)(this.LineStride)) : ((uint?)(default(uint?)));
+                    this._LineStride = value ? this.LineStride : default(uint?);
                 }
             }
         }

@@ -38,7 +38,7 @@ namespace Telviren.SDK.ProtocolBuffers.Sensors
         public bool NameSpecified
         {
             get { return _Name != null; }
-            set { if (value == (_Name == null)) _Name = value ? Name : (string)null; }
+            set { if (value == (_Name == null)) _Name = value ? Name : null; }
         }
 
         private bool ShouldSerializeName() { return NameSpecified; }
@@ -59,7 +59,7 @@ namespace Telviren.SDK.ProtocolBuffers.Sensors
         public bool DataSpecified
         {
             get { return _Data != null; }
-            set { if (value == (_Data == null)) _Data = value ? Data : (int?)null; }
+            set { if (value == (_Data == null)) _Data = value ? Data : null; }
         }
 
         private bool ShouldSerializeData() { return DataSpecified; }
@@ -91,7 +91,7 @@ namespace Telviren.SDK.ProtocolBuffers.Sensors
         public bool StructureSpecified
         {
             get { return _Structure != null; }
-            set { if (value == (_Structure == null)) _Structure = value ? Structure : (int?)null; }
+            set { if (value == (_Structure == null)) _Structure = value ? Structure : null; }
         }
 
         private bool ShouldSerializeStructure() { return StructureSpecified; }

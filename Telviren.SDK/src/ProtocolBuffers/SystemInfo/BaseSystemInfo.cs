@@ -28,7 +28,7 @@ namespace Telviren.SDK.ProtocolBuffers.SystemInfo
         public bool CpuUsageSpecified
         {
             get { return _CpuUsage != null; }
-            set { if (value == (_CpuUsage == null)) _CpuUsage = value ? CpuUsage : (float?)null; }
+            set { if (value == (_CpuUsage == null)) _CpuUsage = value ? CpuUsage : null; }
         }
 
         private bool ShouldSerializeCpuUsage()

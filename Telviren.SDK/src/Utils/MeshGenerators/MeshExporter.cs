@@ -31,7 +31,7 @@ namespace Telviren.SDK.Utils.MeshGenerators
 
             foreach (MeshVertex vertex in mesh)
             {
-                MeshVertex v = (MeshVertex)vertex;
+                MeshVertex v = vertex;
 
                 sb.Append(v.Coord.X.ToString());
                 sb.Append("\t");

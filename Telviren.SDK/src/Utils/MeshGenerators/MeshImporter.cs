@@ -130,8 +130,8 @@ namespace Telviren.SDK.Utils.MeshGenerators
                                 v.Coord.Z = x;
                                 // U covers 0 to (cols-1)/cols and V runs from 1 down to 1/rows, so
                                 // the last column and row never reach the texture edge.
-                                v.U = (double)c / (double)cols;
-                                v.V = 1.0 - ((double)r / (double)rows);
+                                v.U = c / (double)cols;
+                                v.V = 1.0 - (r / (double)rows);
 
                                 points.Add(v);
                                 pos++;

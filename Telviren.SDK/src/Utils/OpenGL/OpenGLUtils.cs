@@ -117,7 +117,7 @@ namespace Telviren.SDK.Utils.OpenGL
                 // Only the single characters at index 0 and 2 are read. "4.5.0" gives (4,5), but a
                 // two-digit major or minor version would parse wrongly. A string shorter than 3
                 // characters throws.
-                return new GLVersion((UInt32)uint.Parse(version[0].ToString()), (UInt32)uint.Parse((version[2].ToString())));
+                return new GLVersion(uint.Parse(version[0].ToString()), uint.Parse((version[2].ToString())));
             }
 
             else

@@ -138,7 +138,7 @@ namespace Telviren.SDK.Utils.OpenGL
         private float byteToFloatColor(byte input)
         {
             // Maps 0..255 to 0..1; 128 gives about 0.502.
-            return (float)input / (float)255;
+            return input / (float)255;
         }
 
         public void glNormal3f(float nx, float ny, float nz)

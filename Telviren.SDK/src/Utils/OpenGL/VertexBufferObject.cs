@@ -373,7 +373,7 @@ namespace Telviren.SDK.Utils.OpenGL
         /// </summary>
         private float byteToFloatColor(byte input)
         {
-            return ((float)input / 255.0f);
+            return (input / 255.0f);
         }
 
         public void glEnd()

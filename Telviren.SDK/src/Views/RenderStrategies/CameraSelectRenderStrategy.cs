@@ -275,7 +275,7 @@ namespace Telviren.SDK.Views.RenderStrategies
 
             // The projection covers columns by rows units, so each camera's unit quad fills
             // exactly one grid cell.
-            OpenGLUtils.SetViewPort(_controlSize,0,(float)_columns , (float)_rows ,0);
+            OpenGLUtils.SetViewPort(_controlSize,0, _columns, _rows, 0);
         }
 
         //Method to make sure that cameras are rendered in proper aspect ratio

@@ -1054,8 +1054,8 @@ namespace Telviren.SDK.Views.RenderStrategies
             // Pixels become degrees in proportion to the current view angle. An 80 px drag on an
             // 800 px wide view showing 106° turns it by about 10.6°. This relies on SetViewPort
             // having stored a non-zero size.
-            var deltaDegreeX = (_fovHorizontal * deltaX / (float)_controlSize.Width);
-            var deltaDegreeY = (_fovVertical * deltaY / (float)_controlSize.Height);
+            var deltaDegreeX = (_fovHorizontal * deltaX / _controlSize.Width);
+            var deltaDegreeY = (_fovVertical * deltaY / _controlSize.Height);
 
             // Pitch is negated because a downward drag, which has positive deltaY in window
             // coordinates, should look up the sphere.

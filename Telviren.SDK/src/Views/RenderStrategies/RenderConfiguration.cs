@@ -148,7 +148,7 @@ namespace Telviren.SDK.Views.RenderStrategies
                     {
                         for (int k = bleft; k < bright; k++)
                         {
-                            pixelValue = (byte)(255d * ((1d - (double)(j - idown) / (double)(bdown - idown)) * pixels[j, k] / 255d));
+                            pixelValue = (byte)(255d * ((1d - (j - idown) / (double)(bdown - idown)) * pixels[j, k] / 255d));
                             pixels[j, k] = pixelValue;
                         }
                     }

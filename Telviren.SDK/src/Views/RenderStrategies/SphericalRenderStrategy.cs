@@ -242,10 +242,10 @@ namespace Telviren.SDK.Views.RenderStrategies
             if ((size.Height * size.Width) > 0)
             {
                 _controlSize = size;
-                ViewPort = new Vector4d(0, 0, (double)size.Width, (double)size.Height);
+                ViewPort = new Vector4d(0, 0, size.Width, size.Height);
                 GL.Viewport((int)ViewPort.X, (int)ViewPort.Y, (int)ViewPort.Z, (int)ViewPort.W);
                 _aspectRatio = _controlSize.Width / (float)_controlSize.Height;
-                Projection = Matrix4d.CreatePerspectiveFieldOfView((double)(_fovVertical * (float)System.Math.PI / 180.0f), (double)_aspectRatio, ZNear, ZFar);
+                Projection = Matrix4d.CreatePerspectiveFieldOfView((double)(_fovVertical * (float)System.Math.PI / 180.0f), _aspectRatio, ZNear, ZFar);
                 CalculateHorizontalFieldOfView();
             }
         }
@@ -255,10 +255,10 @@ namespace Telviren.SDK.Views.RenderStrategies
             if ((size.Height * size.Width) > 0)
             {
                 _controlSize = size;
-                ViewPort = new Vector4d(0, 0, (double)size.Width, (double)size.Height);
+                ViewPort = new Vector4d(0, 0, size.Width, size.Height);
                 GL.Viewport((int)ViewPort.X, (int)ViewPort.Y, (int)ViewPort.Z, (int)ViewPort.W);
                 _aspectRatio = _controlSize.Width / (float)_controlSize.Height;
-                Matrix4d perspective = Matrix4d.CreatePerspectiveFieldOfView((double)_fovVertical * ((double)System.Math.PI / 180.0), (double)_aspectRatio, ZNear, ZFar);
+                Matrix4d perspective = Matrix4d.CreatePerspectiveFieldOfView(_fovVertical * (System.Math.PI / 180.0), _aspectRatio, ZNear, ZFar);
                 // A diagonal matrix with M22 = -1 mirrors clip-space y, so the image is drawn
                 // upside down for targets with an inverted y axis.
                 Matrix4d flipY = default(Matrix4d);
@@ -280,7 +280,7 @@ namespace Telviren.SDK.Views.RenderStrategies
         private void CalculateHorizontalFieldOfView()
         {
             var verticalFieldOfViewInRads = System.Math.PI * _fovVertical / 180.0f;
-            var distanceToMiddleHorizontalPlaneInPixel = ((float)_controlSize.Height / 2.0f) / System.Math.Tan(verticalFieldOfViewInRads / 2.0d);
+            var distanceToMiddleHorizontalPlaneInPixel = (_controlSize.Height / 2.0f) / System.Math.Tan(verticalFieldOfViewInRads / 2.0d);
             _fovHorizontal = (float)(System.Math.Atan2((double)_controlSize.Width / 2.0f, distanceToMiddleHorizontalPlaneInPixel) * (180.0f / System.Math.PI)) * 2f;
         }
 
@@ -324,7 +324,7 @@ namespace Telviren.SDK.Views.RenderStrategies
         public void Zoom(int delta)
         {
             _fovVertical = System.Math.Min(System.Math.Max(_fovVertical - (delta / 100f), MIN_FOV), MAX_FOV);
-            Projection = Matrix4d.CreatePerspectiveFieldOfView((double)(_fovVertical * (float)System.Math.PI / 180.0f), (double)_aspectRatio, ZNear, ZFar);
+            Projection = Matrix4d.CreatePerspectiveFieldOfView((double)(_fovVertical * (float)System.Math.PI / 180.0f), _aspectRatio, ZNear, ZFar);
             if (FlippedVertical)
             {
                 Projection = Projection * new Matrix4d(1.0, 0.0, 0.0, 0.0, 0.0, -1.0, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 0.0, 1.0);
@@ -340,7 +340,7 @@ namespace Telviren.SDK.Views.RenderStrategies
         public void ZoomDelta(float zoom)
         {
             _fovVertical = System.Math.Min(System.Math.Max(_fovVertical + _move_fov * zoom, MIN_FOV), MAX_FOV);
-            Projection = Matrix4d.CreatePerspectiveFieldOfView((double)(_fovVertical * (float)System.Math.PI / 180.0f), (double)_aspectRatio, ZNear, ZFar);
+            Projection = Matrix4d.CreatePerspectiveFieldOfView((double)(_fovVertical * (float)System.Math.PI / 180.0f), _aspectRatio, ZNear, ZFar);
             if (FlippedVertical)
             {
                 Projection = Projection * new Matrix4d(1.0, 0.0, 0.0, 0.0, 0.0, -1.0, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 0.0, 1.0);
@@ -366,7 +366,7 @@ namespace Telviren.SDK.Views.RenderStrategies
         public void ZoomInternal(float zoom)
         {
             _fovVertical = System.Math.Min(System.Math.Max(zoom, MIN_FOV), MAX_FOV);
-            Projection = Matrix4d.CreatePerspectiveFieldOfView((double)(_fovVertical * (float)System.Math.PI / 180.0f), (double)_aspectRatio, ZNear, ZFar);
+            Projection = Matrix4d.CreatePerspectiveFieldOfView((double)(_fovVertical * (float)System.Math.PI / 180.0f), _aspectRatio, ZNear, ZFar);
             if (FlippedVertical)
             {
                 Projection = Projection * new Matrix4d(1.0, 0.0, 0.0, 0.0, 0.0, -1.0, 0.0, 0.0, 0.0, 0.0, 1.0, 0.0, 0.0, 0.0, 0.0, 1.0);

@@ -48,7 +48,7 @@ namespace Telviren.Recorder.ControlMessages.Discovery
 			get { return this._system != null; }
 			// Setting true on an unset field stores SystemV1 explicitly so it is then written out;
 			// setting false clears it.
-			set { if (value == (this._system == null)) this._system = value ? this.system : (SystemType?)null; }
+			set { if (value == (this._system == null)) this._system = value ? this.system : null; }
 		}
 		
 		/// <summary>
@@ -85,7 +85,7 @@ namespace Telviren.Recorder.ControlMessages.Discovery
 		public bool nameSpecified
 		{
 			get { return this._name != null; }
-			set { if (value == (this._name == null)) this._name = value ? this.name : (string)null; }
+			set { if (value == (this._name == null)) this._name = value ? this.name : null; }
 		}
 		
 		private bool ShouldSerializename() {
@@ -110,7 +110,7 @@ namespace Telviren.Recorder.ControlMessages.Discovery
 		public bool hostnameSpecified
 		{
 			get { return this._hostname != null; }
-			set { if (value == (this._hostname == null)) this._hostname = value ? this.hostname : (string)null; }
+			set { if (value == (this._hostname == null)) this._hostname = value ? this.hostname : null; }
 		}
 		
 		private bool ShouldSerializehostname() {
@@ -135,7 +135,7 @@ namespace Telviren.Recorder.ControlMessages.Discovery
 		public bool svg_iconSpecified
 		{
 			get { return this._svg_icon != null; }
-			set { if (value == (this._svg_icon == null)) this._svg_icon = value ? this.svg_icon : (string)null; }
+			set { if (value == (this._svg_icon == null)) this._svg_icon = value ? this.svg_icon : null; }
 		}
 		
 		private bool ShouldSerializesvg_icon() {

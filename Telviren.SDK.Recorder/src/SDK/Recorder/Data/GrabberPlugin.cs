@@ -34,7 +34,7 @@ namespace Telviren.SDK.Recorder.Data
 			CanReceive = message.CanReceive;
 			Image = message.Image;
 			Properties = message.SupportedProperties
-				.Select(x => (IProperty)new Property(x, x.HasSuggestionsProvider ? (Func<string, IEnumerable<SuggestedValue>>)(name => suggestedValues(this, name)) : null))
+				.Select(x => (IProperty)new Property(x, x.HasSuggestionsProvider ? (name => suggestedValues(this, name)) : null))
 				.ToList();
 			if (message.GrabberStreamIndexConfiguration != null)
 			{

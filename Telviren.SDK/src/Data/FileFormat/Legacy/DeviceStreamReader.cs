@@ -90,8 +90,8 @@ internal abstract class DeviceStreamImageReader : DeviceStreamReader
 
         var ei = TransformToEncodedImage(imageObject);
 
-        if((ei as IEncodedMedia).StreamIndices != null)
-            if (!(ei as IEncodedMedia).StreamIndices.Any())
+        if(ei.StreamIndices != null)
+            if (!ei.StreamIndices.Any())
                 DeviceNameToStreamIndices.AddIndices(ei, Device);
 
         message = MessageTransformFactory.TransformMessage(imageObject);

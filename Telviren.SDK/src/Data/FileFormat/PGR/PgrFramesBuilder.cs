@@ -120,7 +120,7 @@ namespace Telviren.SDK.Data.FileFormat.PGR
 
         private void AddGpsDataToLocation(LadybugNMEAGPRMC rmc, IFrame location)
         {
-            location.Stamp = new DateTime((int)rmc.wRMCYear, (int)rmc.ucRMCMonth, (int)rmc.ucRMCDay, (int)rmc.ucRMCHour, (int)rmc.ucRMCMinute, (int)rmc.ucRMCSecond, (int)rmc.wRMCSubSecond);
+            location.Stamp = new DateTime(rmc.wRMCYear, rmc.ucRMCMonth, rmc.ucRMCDay, rmc.ucRMCHour, rmc.ucRMCMinute, rmc.ucRMCSecond, rmc.wRMCSubSecond);
         }
 
         private void AddGpsDataToLocation(LadybugNMEAGPGGA gga, IFrame location)
@@ -130,7 +130,7 @@ namespace Telviren.SDK.Data.FileFormat.PGR
                 location.Altitude = gga.dGGAAltitude;
                 location.Latitude = gga.dGGALatitude;
                 location.Longitude = gga.dGGALongitude;
-                location.Stamp = new DateTime(location.Stamp.Year, location.Stamp.Month, location.Stamp.Day, (int)gga.ucGGAHour, (int)gga.ucGGAMinute, (int)gga.ucGGASecond, (int)gga.wGGASubSecond);
+                location.Stamp = new DateTime(location.Stamp.Year, location.Stamp.Month, location.Stamp.Day, gga.ucGGAHour, gga.ucGGAMinute, gga.ucGGASecond, gga.wGGASubSecond);
             }
             catch (Exception e)
             {

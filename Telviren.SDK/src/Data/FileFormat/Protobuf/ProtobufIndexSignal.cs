@@ -218,7 +218,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
                 // the value is really a standard deviation in the same unit as the median.
                 var variance =
                     shortValues.Select(
-                        x => ((double)median - (double)x)*((double)median - (double)x)).Sum()/
+                        x => (median - (double)x)*(median - (double)x)).Sum()/
                     shortValues.LongCount();
 
                 shortValues = values.Where(x => x <= 2 * median).ToList();
@@ -363,7 +363,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
             switch (format)
             {
                 case TimeFormat.UtcEpoch:
-                    return 1000d/(((double) value)/1000d);
+                    return 1000d/(value / 1000d);
                 default:
                     return 0;
             }

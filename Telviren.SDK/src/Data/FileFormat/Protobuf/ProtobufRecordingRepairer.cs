@@ -201,7 +201,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
             var maxReadLen = (int)System.Math.Min(1024 * 1024 * 100, stream.Length - stream.Position);
 
             byte[] buffer = new byte[maxReadLen];
-            stream.Read(buffer, 0, (int)maxReadLen);
+            stream.Read(buffer, 0, maxReadLen);
 
             RecordingRepairerProgress progress = new RecordingRepairerProgress("Scanning for solution for broken message at offset " + start, -1);
             OnStepProgress(this, progress);

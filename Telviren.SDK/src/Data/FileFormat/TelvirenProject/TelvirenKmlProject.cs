@@ -62,7 +62,7 @@ namespace Telviren.SDK.Data.FileFormat.TelvirenProject
             {
                 // Reads the first style's line colour; a placemark with no style, no line or no
                 // colour value leaves no colour attributes, because the exception is swallowed.
-                Color32 col = (((p.Styles.FirstOrDefault() as Style).Line) as ColorStyle).Color.Value;
+                Color32 col = (p.Styles.FirstOrDefault() as Style).Line.Color.Value;
                 feature.Attributes.Add("COLOR_A", col.Alpha);
                 feature.Attributes.Add("COLOR_R", col.Red);
                 feature.Attributes.Add("COLOR_G", col.Green);

@@ -93,7 +93,7 @@ namespace Telviren.SDK.Data.IO.TelvirenProject
                 docMain.AddFeature(PolygonDocument(new DirectoryInfo(folders[i]), 2, colors.ElementAt(i % colors.Count()), epsilon, maxFramePerLine));
 
                 if(Progress != null)
-                    Progress(this, new TelvirenKmlProjectWriterProgressEventArgs() { Progress = (double)i / (double)folders.Count, Recording = folders[i] });
+                    Progress(this, new TelvirenKmlProjectWriterProgressEventArgs() { Progress = i / (double)folders.Count, Recording = folders[i] });
             
             }
 

@@ -360,8 +360,8 @@ namespace Telviren.SDK.Utils.OpenGL.Core
             {
                 // This branch is reached only when one side exceeds the limit, so at least one
                 // scale factor is below 1.
-                double scaleWidth = (double)MaxTextureSize.Width / (double)Size.Width;
-                double scaleHeight = (double)MaxTextureSize.Height / (double)Size.Height;
+                double scaleWidth = MaxTextureSize.Width / (double)Size.Width;
+                double scaleHeight = MaxTextureSize.Height / (double)Size.Height;
                 if (scaleWidth < scaleHeight)
                 {
                     _converter = new Resize(new Size(MaxTextureSize.Width, (int)(Size.Height * scaleWidth)));

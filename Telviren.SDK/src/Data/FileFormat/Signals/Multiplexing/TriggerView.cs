@@ -32,7 +32,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Multiplexing
             {
                 // Boxes the ulong trigger count, and Compare unboxes it again as a ulong, so both
                 // sides must come from this method.
-                return (IComparable)TriggerTime(entry);
+                return TriggerTime(entry);
             }
 
             // Null marks a frame without a device count time; callers have to handle null before

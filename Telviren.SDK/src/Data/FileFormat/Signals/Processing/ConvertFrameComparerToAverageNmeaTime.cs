@@ -25,7 +25,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
                 {
                     // This takes the mean of the NMEA identifiers (0 for a frame without entries);
                     // the cast throws if Identifier returns something that is not a double.
-                    x.Comparer = (IComparable)x.Entries.Select(y => (double)viewer.Identifier(y)).DefaultIfEmpty().Average();
+                    x.Comparer = x.Entries.Select(y => (double)viewer.Identifier(y)).DefaultIfEmpty().Average();
                 });
             }
         }

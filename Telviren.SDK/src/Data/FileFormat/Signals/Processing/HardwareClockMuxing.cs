@@ -75,7 +75,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
                 List<IHardwareTime> times = kvp.Value.Time;
                 // The shift is cast to int and added to the sample position, e.g. offset -2 puts
                 // sample 5 into frame 3.
-                int offset = (int)_ctx.DiscreteShift[kvp.Key];
+                int offset = _ctx.DiscreteShift[kvp.Key];
 
                 for (int i = 0; i != times.Count(); ++i)
                 {

@@ -29,7 +29,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing {
             // Counts frames in Dataset but divides by signal.Frames, so the two lists are assumed
             // to line up.
             var c = signal.Dataset.Frames.Where(x => x.Heading != 0).Count();
-            var p = (double)c / (double)signal.Frames.Count;
+            var p = c / (double)signal.Frames.Count;
 
             signal.LogWriter.WriteLine("percentage of frames with heading: " + (p * 100));
 

@@ -419,7 +419,7 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
             // place.
             foreach (var coord in f.Geometry.Coordinates)
             {
-                if (double.IsNaN(coord.Z)) coord.Z = (double)0;
+                if (double.IsNaN(coord.Z)) coord.Z = 0;
             }
 
             if (TryFindBuildProperties(tableName, out prop))

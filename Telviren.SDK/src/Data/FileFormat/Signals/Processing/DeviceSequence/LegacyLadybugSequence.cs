@@ -154,7 +154,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence
             {
                // The epoch seconds are uint, so they are compared as double to keep a decrease
                // negative.
-               var floor = (double)System.Math.Floor((double)(crr.seconds - prev.seconds) / CYCLE_TIME_S);
+               var floor = (double)System.Math.Floor((crr.seconds - prev.seconds) / CYCLE_TIME_S);
                offsetIncluidoPorReemplazoDeCero = offsetIncluidoPorReemplazoDeCero + (floor * CYCLE_TIME_MS);
             }
             // A timestamp that fails to increase means the counter wrapped, so one more cycle is
@@ -188,7 +188,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence
          var cs = (vts >> 25) & 0x7F;
          var frames = (vts >> 12) & 0x1fff;
          var inc = vts & 0xfff;
-         raw.timestamp = ((double)cs + ((((double)frames) + (((double)inc) / 3072)) / 8000.0)) * 1000000;
+         raw.timestamp = (cs + ((frames + (((double)inc) / 3072)) / 8000.0)) * 1000000;
       }
 
       private void SequenceId(ProtocolBuffers.Data.Data data, RawData raw)

@@ -35,7 +35,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock {
             var result = new List<double>();
 
             for (int i = 1; i != input.Count(); ++i)
-                result.Add((double)input[i] - (double)input[i - 1]);
+                result.Add(input[i] - (double)input[i - 1]);
 
             return result;
         }
