@@ -229,7 +229,7 @@ namespace Telviren.Recorder.Frontend.Application
 			{
 				// The cast is needed because the port setting is unsigned; the check above skips
 				// connecting when the port is zero.
-				Connect(_generalSettings.RecorderHost, (int)_generalSettings.RecorderPort);
+				Connect(_generalSettings.RecorderHost, _generalSettings.RecorderPort);
 			}
 
 			// Move to initial screen

@@ -70,7 +70,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Arduino
                 {
                     lock (_lock)
                     {
-                        IArduinoModel model = ModelProvider.Get((Dictionary<string, List<object>>) e.PropertyValues);
+                        IArduinoModel model = ModelProvider.Get(e.PropertyValues);
                         // When no model can be built, the placeholder stays, so the device is
                         // never requested again.
                         if (model != null)
@@ -83,7 +83,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Arduino
                             
                             View.Add(model);
                             
-                            model.Update((Dictionary<string, List<object>>) e.PropertyValues);
+                            model.Update(e.PropertyValues);
 
                             model.OutgoingStreams(Application.StreamsManager.Catalog.Where(
                                                       x => x.Direction == CatalogEntryDirection.Outgoing).ToList());
@@ -96,7 +96,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Arduino
                     // initialize reply.
                     lock (_lock)
                     {
-                        _models[e.GrabberName].Update((Dictionary<string, List<object>>) e.PropertyValues);
+                        _models[e.GrabberName].Update(e.PropertyValues);
                     }
                 }
             }

@@ -82,7 +82,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Arduino
             {
                 // BeginInvoke queues the call and returns at once, so the page appears later and
                 // the caller never waits on the UI thread.
-                this.BeginInvoke((Action) (() => this.Add(model)));
+                this.BeginInvoke(() => this.Add(model));
                 return;
             }
 

@@ -62,8 +62,8 @@ namespace Telviren.Recorder.Frontend.Tabs.DelayControl
 
             // A component missing either Group or Delay, or holding a non-integer value, is
             // skipped and its entry is removed.
-            if (!ParseProperty((Dictionary<string, List<object>>)e.PropertyValues, "Group", out int group) || 
-                !ParseProperty((Dictionary<string, List<object>>)e.PropertyValues, "Delay", out int delay))
+            if (!ParseProperty(e.PropertyValues, "Group", out int group) || 
+                !ParseProperty(e.PropertyValues, "Delay", out int delay))
                 userState.Delays.Remove(e.ComponentName);
             else
                 userState.Delays[e.ComponentName] = new DelayState()

@@ -85,7 +85,7 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
 			// waiting for it.
 			if (InvokeRequired)
 			{
-				this.BeginInvoke((Action)(() => UpdateRenderMode(renderMode)));
+				this.BeginInvoke(() => UpdateRenderMode(renderMode));
 				return;
 			}
 

@@ -69,7 +69,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PPS
                     // kept under its grabber (the entry's first when none has the source's name).
                     var name = entry.Grabbers.Any(x => x.Name == e.Message.SourceId) ? e.Message.SourceId : entry.Grabbers.Select(x => x.Name).FirstOrDefault() ?? e.Message.SourceId;
                     foreach (var data in withTimeBases)
-                        View[name] = data.TimeBase.Numerator != 0 ? (double)data.TimeBase.Denominator/(double)data.TimeBase.Numerator :0d;
+                        View[name] = data.TimeBase.Numerator != 0 ? data.TimeBase.Denominator / (double)data.TimeBase.Numerator :0d;
                 }
             }
         }

@@ -88,11 +88,11 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
             if (item == null) return;
             if (e.Button == MouseButtons.Left)
             {
-                _presenter.SendPosition(item, ((double)e.Location.X) / ((double)this.ptzControl1.Width),
-                    ((double)e.Location.Y) / ((double)this.ptzControl1.Height));
+                _presenter.SendPosition(item, e.Location.X / ((double)this.ptzControl1.Width),
+                    e.Location.Y / ((double)this.ptzControl1.Height));
             }else if (e.Button == MouseButtons.Right)
             {
-                _presenter.SendPosition(item, ((double)e.Location.X) / ((double)this.ptzControl1.Width));
+                _presenter.SendPosition(item, e.Location.X / ((double)this.ptzControl1.Width));
             }
         }
 

@@ -111,7 +111,7 @@ namespace Telviren.Recorder.Frontend.Tabs
         {
             if (InvokeRequired)
             {
-                BeginInvoke((Action)(() => UpdateRenderMode(renderMode)));
+                BeginInvoke(() => UpdateRenderMode(renderMode));
                 return;
             }
 

@@ -95,7 +95,7 @@ namespace Telviren.Recorder.Frontend.Tabs
                 {
                     try
                     {
-                        return (bool)Invoke((Func<bool>)(() => { return gMapControl1.Manager.Mode == AccessMode.CacheOnly; }));
+                        return (bool)Invoke(() => { return gMapControl1.Manager.Mode == AccessMode.CacheOnly; });
                     }
                     catch
                     {
@@ -789,7 +789,7 @@ namespace Telviren.Recorder.Frontend.Tabs
             this.gMapControl1.RetryLoadTile = 0;
             this.gMapControl1.RoutesEnabled = true;
             this.gMapControl1.ScaleMode = GMap.NET.WindowsForms.ScaleModes.Integer;
-            this.gMapControl1.SelectedAreaFillColor = System.Drawing.Color.FromArgb(((int)(((byte)(33)))), ((int)(((byte)(65)))), ((int)(((byte)(105)))), ((int)(((byte)(225)))));
+            this.gMapControl1.SelectedAreaFillColor = System.Drawing.Color.FromArgb(((byte)(33)), ((byte)(65)), ((byte)(105)), ((byte)(225)));
             this.gMapControl1.ShowTileGridLines = false;
             this.gMapControl1.Size = new System.Drawing.Size(878, 581);
             this.gMapControl1.TabIndex = 0;

@@ -26,7 +26,7 @@ namespace Telviren.Recorder.Frontend.Tabs
             {
                 // Reading from another thread blocks until the UI thread returns the current
                 // value, so callers always see the real state.
-                if (InvokeRequired) return (bool) Invoke((Func<bool>) (() => ApplyButtonEnabled));
+                if (InvokeRequired) return (bool) Invoke(() => ApplyButtonEnabled);
                 return applyButton.Enabled;
             }
             set

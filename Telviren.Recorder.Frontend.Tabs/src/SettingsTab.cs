@@ -808,7 +808,7 @@ namespace Telviren.Recorder.Frontend.Tabs
             //
             this.recordingLocationsPanel.Controls.Add(this.flowLayoutPanel1);
             this.recordingLocationsPanel.Dock = DockStyle.Fill;
-            this.recordingLocationsPanel.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.recordingLocationsPanel.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.recordingLocationsPanel.Location = new Point(3, 88);
             this.recordingLocationsPanel.Name = "recordingLocationsPanel";
             this.recordingLocationsPanel.Size = new Size(826, 94);
@@ -820,7 +820,7 @@ namespace Telviren.Recorder.Frontend.Tabs
             //
             this.flowLayoutPanel1.AutoScroll = true;
             this.flowLayoutPanel1.Dock = DockStyle.Fill;
-            this.flowLayoutPanel1.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.flowLayoutPanel1.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.flowLayoutPanel1.Location = new Point(3, 22);
             this.flowLayoutPanel1.Name = "flowLayoutPanel1";
             this.flowLayoutPanel1.Size = new Size(820, 69);
@@ -849,7 +849,7 @@ namespace Telviren.Recorder.Frontend.Tabs
             this.groupBox2.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.groupBox2.Controls.Add(this.tableLayoutPanel2);
             this.groupBox2.Dock = DockStyle.Fill;
-            this.groupBox2.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.groupBox2.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.groupBox2.Location = new Point(3, 188);
             this.groupBox2.Name = "groupBox2";
             this.groupBox2.Size = new Size(826, 303);
@@ -900,12 +900,12 @@ namespace Telviren.Recorder.Frontend.Tabs
             //
             // groupBox1
             //
-            this.groupBox1.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right)));
+            this.groupBox1.Anchor = ((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right);
             this.groupBox1.AutoSize = true;
             this.groupBox1.AutoSizeMode = AutoSizeMode.GrowAndShrink;
             this.groupBox1.Controls.Add(this.recordingNameTextBox);
             this.groupBox1.Controls.Add(this.label1);
-            this.groupBox1.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, ((byte)(0)));
+            this.groupBox1.Font = new Font("Microsoft Sans Serif", 12F, FontStyle.Regular, GraphicsUnit.Point, 0);
             this.groupBox1.Location = new Point(3, 3);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.Size = new Size(826, 79);
@@ -915,7 +915,7 @@ namespace Telviren.Recorder.Frontend.Tabs
             //
             // recordingNameTextBox
             //
-            this.recordingNameTextBox.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right)));
+            this.recordingNameTextBox.Anchor = ((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right);
             this.recordingNameTextBox.Location = new Point(146, 28);
             this.recordingNameTextBox.Name = "recordingNameTextBox";
             this.recordingNameTextBox.Size = new Size(674, 26);

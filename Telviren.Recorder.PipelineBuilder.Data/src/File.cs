@@ -90,7 +90,7 @@ namespace Telviren.Recorder.PipelineBuilder.Data
         private string FormatLength(int length)
         {
             // Shown in kilobytes with one decimal, e.g. 1536 bytes gives "1.5KB".
-            return string.Format("{0:0.0}KB", (double)length / 1024.0);
+            return string.Format("{0:0.0}KB", length / 1024.0);
         }
 
         private void NotifyPropertyChanged(string property)

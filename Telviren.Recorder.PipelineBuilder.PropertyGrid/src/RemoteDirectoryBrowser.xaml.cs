@@ -90,7 +90,7 @@ namespace Telviren.Recorder.PipelineBuilder.PropertyGrid
             // dispatcher thread, so the call is re-posted there.
             if (!this.Dispatcher.CheckAccess())
             {
-                this.Dispatcher.BeginInvoke((Action<object, IListDirectoryContentsCompletedEventArgs>)this.OnListDirectoryContentsCompleted, sender, e);
+                this.Dispatcher.BeginInvoke(this.OnListDirectoryContentsCompleted, sender, e);
                 return;
             }
 

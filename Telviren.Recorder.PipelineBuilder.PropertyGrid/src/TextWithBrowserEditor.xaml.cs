@@ -56,10 +56,10 @@ namespace Telviren.Recorder.PipelineBuilder.PropertyGrid
             var show = browser.ShowDialog();
             if (show.HasValue && show.Value && Editor != null && browser.Result != null)
             {
-                ((TextBox)Editor).Text = browser.Result.ToString();
+                Editor.Text = browser.Result.ToString();
                 // Setting Text in code may not reach the bound property until the binding updates
                 // its source, so the update is forced here.
-                var expr = ((FrameworkElement)Editor).GetBindingExpression(ValueProperty);
+                var expr = Editor.GetBindingExpression(ValueProperty);
                 if (expr != null)
                 {
                     expr.UpdateSource();

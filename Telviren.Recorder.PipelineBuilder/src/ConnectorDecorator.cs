@@ -14,7 +14,7 @@ namespace Telviren.Recorder.PipelineBuilder
         public static readonly DependencyProperty ShowConnectorsProperty =
             DependencyProperty.Register("ShowConnectors", typeof(bool),
                 typeof(ConnectorDecorator),
-                new FrameworkPropertyMetadata((bool)false, ShowConnectorsChanged));
+                new FrameworkPropertyMetadata(false, ShowConnectorsChanged));
         /// <summary>
         /// Gets or sets a value indicating whether [show connectors].
         /// </summary>

@@ -675,7 +675,7 @@ namespace Telviren.Recorder.PipelineBuilder
         {
             // The handler captures the item, so renames are applied to that item's labels and to
             // its connections.
-            propertiesObject.PropertyChanged += (s, a) => OnPropertiesObjectPropertyChanged(propertiesObject as IDynamicObject, a.PropertyName, designerItem);
+            propertiesObject.PropertyChanged += (s, a) => OnPropertiesObjectPropertyChanged(propertiesObject, a.PropertyName, designerItem);
         }
 
         private void OnPropertiesObjectPropertyChanged(IDynamicObject propertiesObject, String propertyName, DesignerItem designerItem)

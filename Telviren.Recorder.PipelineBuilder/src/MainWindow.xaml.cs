@@ -86,7 +86,7 @@ namespace Telviren.Recorder.PipelineBuilder
             {
                 if (this.Dispatcher.CheckAccess() == false)
                 {
-                    return (bool)this.Dispatcher.Invoke(() =>
+                    return this.Dispatcher.Invoke(() =>
                     {
                         return (bool)this.GetValue(ConnectedProperty);
                     });
@@ -133,7 +133,7 @@ namespace Telviren.Recorder.PipelineBuilder
             {
                 if (this.Dispatcher.CheckAccess() == false)
                 {
-                    return (bool)this.Dispatcher.Invoke(() =>
+                    return this.Dispatcher.Invoke(() =>
                     {
                         return (bool)this.GetValue(RecorderIsReadyProperty);
                     });
@@ -165,7 +165,7 @@ namespace Telviren.Recorder.PipelineBuilder
             {
                 if (this.Dispatcher.CheckAccess() == false)
                 {
-                    return (bool)this.Dispatcher.Invoke(() =>
+                    return this.Dispatcher.Invoke(() =>
                     {
                         return (bool)this.GetValue(RecorderIsRunningProperty);
                     });
@@ -288,7 +288,7 @@ namespace Telviren.Recorder.PipelineBuilder
             var pi = bindingExpr.DataItem as Xceed.Wpf.Toolkit.PropertyGrid.PropertyItem;
 
             // get the expression we need to mark valid/invalid
-            BindingExpression thatDamnExpression = ((FrameworkElement)pi).GetBindingExpression(Xceed.Wpf.Toolkit.PropertyGrid.CustomPropertyItem.ValueProperty);
+            BindingExpression thatDamnExpression = pi.GetBindingExpression(Xceed.Wpf.Toolkit.PropertyGrid.CustomPropertyItem.ValueProperty);
             Validation.MarkInvalid(thatDamnExpression, e.Error);
             var strMsg = Validation.GetHasError(pi);
 

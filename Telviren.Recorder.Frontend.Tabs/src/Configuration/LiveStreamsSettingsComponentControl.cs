@@ -121,8 +121,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // 
             // hsfPathTextBox
             // 
-            this.hsfPathTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+            this.hsfPathTextBox.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right);
             this.hsfPathTextBox.Filter = "HSF files (*.hsf)|*.hsf";
             this.hsfPathTextBox.Location = new System.Drawing.Point(105, 3);
             this.hsfPathTextBox.MaximumSize = new System.Drawing.Size(999999, 31);
@@ -142,8 +142,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // 
             // renderModeComboBox
             // 
-            this.renderModeComboBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+            this.renderModeComboBox.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right);
             this.renderModeComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.renderModeComboBox.FormattingEnabled = true;
             this.renderModeComboBox.Location = new System.Drawing.Point(105, 36);
@@ -163,8 +163,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // 
             // groupBox1
             // 
-            this.groupBox1.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+            this.groupBox1.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right);
             this.groupBox1.Controls.Add(this.fullScreenScreensComboBox);
             this.groupBox1.Controls.Add(this.label3);
             this.groupBox1.Controls.Add(this.fullScreenAtStartupCheckBox);
@@ -197,8 +197,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // 
             // fullScreenScreensComboBox
             // 
-            this.fullScreenScreensComboBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
-                        | System.Windows.Forms.AnchorStyles.Right)));
+            this.fullScreenScreensComboBox.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+                        | System.Windows.Forms.AnchorStyles.Right);
             this.fullScreenScreensComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.fullScreenScreensComboBox.FormattingEnabled = true;
             this.fullScreenScreensComboBox.Location = new System.Drawing.Point(149, 17);

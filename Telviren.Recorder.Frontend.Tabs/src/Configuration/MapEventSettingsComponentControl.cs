@@ -136,9 +136,9 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // 
             // listView1
             // 
-            listView1.Anchor = ((AnchorStyles)(((AnchorStyles.Top | AnchorStyles.Bottom) 
-                        | AnchorStyles.Left) 
-                        | AnchorStyles.Right));
+            listView1.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom)
+                        | AnchorStyles.Left)
+                        | AnchorStyles.Right;
             listView1.Columns.AddRange(new[] { columnHeader1, columnHeader2 });
             listView1.Location = new System.Drawing.Point(3, 3);
             listView1.Name = "listView1";
@@ -150,8 +150,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // 
             // addButton
             // 
-            addButton.Anchor = ((AnchorStyles)((AnchorStyles.Top 
-                        | AnchorStyles.Right)));
+            addButton.Anchor = (AnchorStyles.Top
+                        | AnchorStyles.Right);
             addButton.Location = new System.Drawing.Point(352, 3);
             addButton.Name = "addButton";
             addButton.Size = new System.Drawing.Size(102, 34);
@@ -162,8 +162,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // 
             // removeButton
             // 
-            removeButton.Anchor = ((AnchorStyles)((AnchorStyles.Top 
-                        | AnchorStyles.Right)));
+            removeButton.Anchor = (AnchorStyles.Top
+                        | AnchorStyles.Right);
             removeButton.Enabled = false;
             removeButton.Location = new System.Drawing.Point(352, 43);
             removeButton.Name = "removeButton";

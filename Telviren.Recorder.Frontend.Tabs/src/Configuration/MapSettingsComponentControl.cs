@@ -50,11 +50,11 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // Minimum..Maximum, and each zoom assignment raises OnZoomValueChanged, which narrows
             // the other zoom ranges, so the order of these assignments decides which stored values
             // are accepted.
-            this.maxZoomNumericUpDown.Value = (decimal)mapSettings.TabsMapMaxZoom;
+            this.maxZoomNumericUpDown.Value = mapSettings.TabsMapMaxZoom;
             this.iconPathTextBox.SelectedPath = mapSettings.TabsMapIcon;
             this.iconRotationNumericUpDown.Value = (decimal)(double)mapSettings.TabsMapIconRotation;
-            this.initialZoomNumericUpDown.Value = (decimal)mapSettings.TabsMapInitialZoom;
-            this.minZoomNumericUpDown.Value = (decimal)mapSettings.TabsMapMinZoom;
+            this.initialZoomNumericUpDown.Value = mapSettings.TabsMapInitialZoom;
+            this.minZoomNumericUpDown.Value = mapSettings.TabsMapMinZoom;
             this.offlineModeCheckBox.Checked = mapSettings.TabsMapOfflineMode;
             this.mapProviderComboBox.SelectedItem = mapSettings.TabsMapProvider;
 
@@ -135,8 +135,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // 
             // mapProviderComboBox
             // 
-            this.mapProviderComboBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.mapProviderComboBox.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right);
             this.mapProviderComboBox.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
             this.mapProviderComboBox.FormattingEnabled = true;
             this.mapProviderComboBox.Location = new System.Drawing.Point(129, 6);
@@ -155,8 +155,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // 
             // iconPathTextBox
             // 
-            this.iconPathTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.iconPathTextBox.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right);
             this.iconPathTextBox.Filter = "Image files|*.bmp;*.jpeg;*.jpg;*.png;*.gif";
             this.iconPathTextBox.Location = new System.Drawing.Point(129, 54);
             this.iconPathTextBox.MaximumSize = new System.Drawing.Size(999999, 31);
@@ -283,8 +283,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // 
             // gpsDirectoryTextBox
             // 
-            this.gpsDirectoryTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.gpsDirectoryTextBox.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right);
             this.gpsDirectoryTextBox.Filter = "Shape files (*.shp)|*.shp";
             this.gpsDirectoryTextBox.Location = new System.Drawing.Point(129, 218);
             this.gpsDirectoryTextBox.MaximumSize = new System.Drawing.Size(999999, 31);
@@ -314,8 +314,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // 
             // shapeDirectoryTextBox
             // 
-            this.shapeDirectoryTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.shapeDirectoryTextBox.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right);
             this.shapeDirectoryTextBox.Filter = "HSF files (*.hsf)|*.hsf";
             this.shapeDirectoryTextBox.Location = new System.Drawing.Point(129, 255);
             this.shapeDirectoryTextBox.MaximumSize = new System.Drawing.Size(999999, 31);
@@ -336,8 +336,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Configuration
             // 
             // mbTilesTextBox
             // 
-            this.mbTilesTextBox.Anchor = ((System.Windows.Forms.AnchorStyles)(((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left) 
-            | System.Windows.Forms.AnchorStyles.Right)));
+            this.mbTilesTextBox.Anchor = ((System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Left)
+            | System.Windows.Forms.AnchorStyles.Right);
             this.mbTilesTextBox.Filter = "MBTiles files (*.mbtiles)|*.mbtiles";
             this.mbTilesTextBox.Location = new System.Drawing.Point(129, 292);
             this.mbTilesTextBox.MaximumSize = new System.Drawing.Size(999999, 31);

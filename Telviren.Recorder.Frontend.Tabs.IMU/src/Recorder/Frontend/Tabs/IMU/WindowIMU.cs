@@ -181,7 +181,7 @@ namespace Telviren.Recorder.Frontend.Tabs.IMU
             if (size.Height * size.Width > 0)
             {
                 GL.Viewport(0, 0, size.Width, size.Height);
-                float aspectRatio = (float)size.Width / (float)size.Height;
+                float aspectRatio = size.Width / (float)size.Height;
                 // This is a 90° field of view with near 1 and far 15. The eye sits at z = 3, so
                 // the box (z from -1 to 1) lies 2 to 4 units away and the axis tip at z = -2 lies
                 // 5 units away. All of these stay inside the clip range.
