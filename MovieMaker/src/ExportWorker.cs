@@ -117,7 +117,7 @@ namespace MovieMaker
             IExportMethodContext con = new ExportMethodContext(_method, cntxt.ExportEquiRectangular, _parent, this, _infos,
                 _recordings, cntxt.ConversionMethod, cntxt.ExportWithInterval, cntxt.Quality, cntxt.FileName,
                 cntxt.WriteMetadata, cntxt.Interval, _parent.CameraServerConfiguration, cntxt.ImageSize,
-                cntxt.FPS == 0 ? _fps : cntxt.FPS, cntxt.Multiblend, (IDictionary<string, object>) cntxt.Parameters, _exportWorker, cntxt.BrightenValue,
+                cntxt.FPS == 0 ? _fps : cntxt.FPS, cntxt.Multiblend, cntxt.Parameters, _exportWorker, cntxt.BrightenValue,
                 cntxt.BuildFolderStructure, _exportWindow.MotionCompensatedOutput, cntxt.FromCommandLine) {ExportUtm = cntxt.ExportUtm};
             cntxt = con;
 

@@ -1583,10 +1583,10 @@ namespace MovieMaker
             streamsTab.CheckedStreamsChanged += streamsTab_CheckedStreamsChanged;
             SizeChanged += streamsTab_SizeChanged;
 
-            gammaTextBox.Text = ((ILadybugDecodingOptions)this._contentsProvider.ImageOptions.Decoding).gamma.ToString();
-            saturationTextBox.Text = ((ILadybugDecodingOptions)this._contentsProvider.ImageOptions.Decoding).saturation.ToString();
-            sharpeningCheckBox.Checked = ((ILadybugDecodingOptions)this._contentsProvider.ImageOptions.Decoding).sharpening;
-            noiseRemovalCheckBox.Checked = ((ILadybugDecodingOptions)this._contentsProvider.ImageOptions.Decoding).noiseReduction;
+            gammaTextBox.Text = this._contentsProvider.ImageOptions.Decoding.gamma.ToString();
+            saturationTextBox.Text = this._contentsProvider.ImageOptions.Decoding.saturation.ToString();
+            sharpeningCheckBox.Checked = this._contentsProvider.ImageOptions.Decoding.sharpening;
+            noiseRemovalCheckBox.Checked = this._contentsProvider.ImageOptions.Decoding.noiseReduction;
 
             ToggleStreamToolStripItems();
         }
@@ -2323,7 +2323,7 @@ namespace MovieMaker
             bool validGamma = float.TryParse(gammaTextBox.Text, out tempGamma);
             if(validGamma)
             {
-                ((ILadybugDecodingOptions)this._contentsProvider.ImageOptions.Decoding).gamma = tempGamma;
+                this._contentsProvider.ImageOptions.Decoding.gamma = tempGamma;
                 RefreshFrame();
             }
         }
@@ -2334,20 +2334,20 @@ namespace MovieMaker
             bool validSaturation = float.TryParse(saturationTextBox.Text, out tempSaturation);
             if (validSaturation)
             {
-                ((ILadybugDecodingOptions)this._contentsProvider.ImageOptions.Decoding).saturation = tempSaturation;
+                this._contentsProvider.ImageOptions.Decoding.saturation = tempSaturation;
                 RefreshFrame();
             }
         }
 
         private void sharpeningCheckBox_CheckedChanged(object sender, EventArgs e)
         {
-            ((ILadybugDecodingOptions)this._contentsProvider.ImageOptions.Decoding).sharpening = sharpeningCheckBox.Checked;
+            this._contentsProvider.ImageOptions.Decoding.sharpening = sharpeningCheckBox.Checked;
             RefreshFrame();
         }
 
         private void noiseRemovalCheckBox_CheckedChanged(object sender, EventArgs e)
         {
-            ((ILadybugDecodingOptions)this._contentsProvider.ImageOptions.Decoding).noiseReduction = noiseRemovalCheckBox.Checked;
+            this._contentsProvider.ImageOptions.Decoding.noiseReduction = noiseRemovalCheckBox.Checked;
             RefreshFrame();
         }
         #endregion

@@ -222,13 +222,13 @@ namespace MovieMaker {
                     if (selected != _selectedStream) {
                         _selectedStream = selected;
                         if (SelectedStreamChanged != null) {
-                            SelectedStreamChanged.Invoke((object)sender, (EventArgs)e);
+                            SelectedStreamChanged.Invoke(sender, e);
                         }
                         this.Invalidate();
                     } else {
                         _selectedStream = -1;
                         if (SelectedStreamChanged != null) {
-                            SelectedStreamChanged.Invoke((object)sender, (EventArgs)e);
+                            SelectedStreamChanged.Invoke(sender, e);
                         }
                         this.Invalidate();
                     }

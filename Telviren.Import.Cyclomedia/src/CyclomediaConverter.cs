@@ -185,9 +185,9 @@ namespace Telviren.Import.Cyclomedia
                                 // 100 of 200, the result is (0.5 + 0.5 × 0.5) × 100 = 75.
                                 ReportProgressEvent(
                                     (int)(
-                                    ((double)xml / (double)_files.Count() + (1.0 / (double)_files.Count()) *
-                                    ((double)dataset / (double)dataPackage.Datasets.Count +
-                                    (1.0 / (double)dataPackage.Datasets.Count) * rec / (double)dataPackage.Datasets.ElementAt(dataset).Recordings.Count)) * 100
+                                    (xml / (double)_files.Count() + (1.0 / _files.Count()) *
+                                    (dataset / (double)dataPackage.Datasets.Count +
+                                    (1.0 / dataPackage.Datasets.Count) * rec / dataPackage.Datasets.ElementAt(dataset).Recordings.Count)) * 100
                                     )
                                 );
                             }

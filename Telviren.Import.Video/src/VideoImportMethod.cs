@@ -413,7 +413,7 @@ namespace Telviren.Import.Video
         public IMessage CurrentMessageCallback(IMessage message)
         {
             //progress percentage
-            _context.ReportProgress(Math.Min((int)((((double)_tick++) / ((double)_framecount)) * 100), 100));
+            _context.ReportProgress(Math.Min((int)((_tick++ / ((double)_framecount)) * 100), 100));
 
             // interval
             double timePerFrame = 1 / _fps; // e.g. 25 frames per second

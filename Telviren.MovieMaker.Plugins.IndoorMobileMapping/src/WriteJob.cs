@@ -194,7 +194,7 @@ namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
 							m.Coordinates.Add(coordinate);
 							m.Coordinates.Add(gps);
 							m.Data.Add(video);
-							recordingWriter.Write(name, (IMessage)m);
+							recordingWriter.Write(name, m);
 						}
 					}
 				}

@@ -497,9 +497,9 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 		{
 			// Each component is an EXIF rational of two little-endian UInt32 values (numerator,
 			// denominator). For example 52/1, 30/1, 36/1 gives 52.51 degrees.
-			double Deg = (double)BitConverter.ToUInt32(propItem.Value, 0) / (double)BitConverter.ToUInt32(propItem.Value, 4);
-			double Min = (double)BitConverter.ToUInt32(propItem.Value, 8) / (double)BitConverter.ToUInt32(propItem.Value, 12);
-			double Sec = (double)BitConverter.ToUInt32(propItem.Value, 16) / (double)BitConverter.ToUInt32(propItem.Value, 20);
+			double Deg = BitConverter.ToUInt32(propItem.Value, 0) / (double)BitConverter.ToUInt32(propItem.Value, 4);
+			double Min = BitConverter.ToUInt32(propItem.Value, 8) / (double)BitConverter.ToUInt32(propItem.Value, 12);
+			double Sec = BitConverter.ToUInt32(propItem.Value, 16) / (double)BitConverter.ToUInt32(propItem.Value, 20);
 
 			double Value = Deg + (Min / 60D) + (Sec / 3600D);
 
@@ -515,7 +515,7 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 		
 		private double ExifAltToDouble(PropertyItem propItemRef, PropertyItem propItem)
 		{
-			double value = (double)BitConverter.ToUInt32(propItem.Value, 0) / (double)BitConverter.ToUInt32(propItem.Value, 4);
+			double value = BitConverter.ToUInt32(propItem.Value, 0) / (double)BitConverter.ToUInt32(propItem.Value, 4);
 			// A nonzero first byte of the ref marks below sea level.
 			bool minus = BitConverter.ToBoolean(propItemRef.Value, 0);
 			if (minus)
@@ -530,9 +530,9 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 		{
 			string timestamp = Encoding.ASCII.GetString(propItemDate.Value);
 
-			double Hour = (double)BitConverter.ToUInt32(propItemTime.Value, 0) / (double)BitConverter.ToUInt32(propItemTime.Value, 4);
-			double Min = (double)BitConverter.ToUInt32(propItemTime.Value, 8) / (double)BitConverter.ToUInt32(propItemTime.Value, 12);
-			double Sec = (double)BitConverter.ToUInt32(propItemTime.Value, 16) / (double)BitConverter.ToUInt32(propItemTime.Value, 20);
+			double Hour = BitConverter.ToUInt32(propItemTime.Value, 0) / (double)BitConverter.ToUInt32(propItemTime.Value, 4);
+			double Min = BitConverter.ToUInt32(propItemTime.Value, 8) / (double)BitConverter.ToUInt32(propItemTime.Value, 12);
+			double Sec = BitConverter.ToUInt32(propItemTime.Value, 16) / (double)BitConverter.ToUInt32(propItemTime.Value, 20);
 
 			int iHour = (int)Hour;
 			int iMin = (int)Min;

@@ -59,7 +59,7 @@ namespace Telviren.MovieMaker.Utils
             }
 
             // This is the central meridian of the zone. Zone 31 gives 31 * 6 - 183 = 3 degrees.
-            double LongOrigin = (double)(ZoneNumber * 6 - 183);
+            double LongOrigin = ZoneNumber * 6 - 183;
             double LongOriginRad = LongOrigin * deg2rad;
 
             double eccPrimeSquared = (eccSquared) / (1 - eccSquared);

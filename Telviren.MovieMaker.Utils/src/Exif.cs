@@ -123,12 +123,12 @@ namespace Telviren.MovieMaker.Utils
         {
             if (image.PropertyItems.Any(p => p.Id == (UInt16) tag))
             {
-                return image.GetPropertyItem((int) (UInt16) tag);
+                return image.GetPropertyItem((UInt16)tag);
             }
             else
             {
                 var p = (PropertyItem) FormatterServices.GetUninitializedObject(typeof (PropertyItem));
-                p.Id = (int) (UInt16) tag;
+                p.Id = (UInt16)tag;
                 return p;
             }
         }

@@ -96,8 +96,8 @@ namespace Telviren.MovieMaker.Utils
             // 
             // pictureBox
             // 
-            this.pictureBox.Anchor = ((AnchorStyles) (((AnchorStyles.Top |  AnchorStyles.Bottom ) 
-                | AnchorStyles.Left) | AnchorStyles.Right));
+            this.pictureBox.Anchor = ((AnchorStyles.Top | AnchorStyles.Bottom)
+                | AnchorStyles.Left) | AnchorStyles.Right;
             this.pictureBox.Location = new System.Drawing.Point(-1, -1);
             this.pictureBox.Name = "pictureBox";
             this.pictureBox.Size = new System.Drawing.Size(1024, 512);
@@ -107,7 +107,7 @@ namespace Telviren.MovieMaker.Utils
             // 
             // buttonOpenHugin
             // 
-            this.buttonOpenHugin.Anchor = ((AnchorStyles) (AnchorStyles.Bottom | AnchorStyles.Right));
+            this.buttonOpenHugin.Anchor = AnchorStyles.Bottom | AnchorStyles.Right;
             this.buttonOpenHugin.Location = new System.Drawing.Point(881, 517);
             this.buttonOpenHugin.Name = "buttonOpenHugin";
             this.buttonOpenHugin.Size = new System.Drawing.Size(127, 23);
@@ -118,7 +118,7 @@ namespace Telviren.MovieMaker.Utils
             // 
             // buttonOK
             // 
-            this.buttonOK.Anchor = ((AnchorStyles) (AnchorStyles.Bottom | AnchorStyles.Left));
+            this.buttonOK.Anchor = AnchorStyles.Bottom | AnchorStyles.Left;
             this.buttonOK.Location = new System.Drawing.Point(12, 517);
             this.buttonOK.Name = "buttonOK";
             this.buttonOK.Size = new System.Drawing.Size(75, 23);

@@ -79,7 +79,7 @@ namespace Emgu.CV
         public static unsafe void cvMinMaxLoc(IntPtr arr, ref double minVal, ref double maxVal, ref Point minLoc, ref Point maxLoc, IntPtr mask)
         {
             MIplImage img = Image(arr);
-            MIplImage? m = mask == IntPtr.Zero ? (MIplImage?)null : Image(mask);
+            MIplImage? m = mask == IntPtr.Zero ? null : Image(mask);
             bool found = false;
             for (int y = 0; y < img.height; y++)
             {

@@ -49,10 +49,10 @@ namespace Microsoft.WindowsAPICodePack.Shell
             // The shell keeps the frame rate in frames per 1000 seconds and the duration in 100 ns
             // units, and shows them as "25.00 frames/second" and "00:01:30" in the user's culture.
             var video = new PropertySystemVideo(new ShellProperty(
-                frameRate.HasValue ? (object)(uint)Math.Round(frameRate.Value * 1000) : null,
+                frameRate.HasValue ? (uint)Math.Round(frameRate.Value * 1000) : null,
                 frameRate.HasValue ? frameRate.Value.ToString("0.00", CultureInfo.CurrentCulture) + " frames/second" : ""));
             var media = new PropertySystemMedia(
-                new ShellProperty(seconds.HasValue ? (object)(ulong)(seconds.Value * TimeSpan.TicksPerSecond) : null,
+                new ShellProperty(seconds.HasValue ? (ulong)(seconds.Value * TimeSpan.TicksPerSecond) : null,
                     seconds.HasValue ? TimeSpan.FromSeconds(Math.Floor(seconds.Value)).ToString(@"hh\:mm\:ss", CultureInfo.CurrentCulture) : ""),
                 new ShellProperty(encoded, encoded.HasValue ? encoded.Value.ToString(CultureInfo.CurrentCulture) : ""));
             return new ShellObject(new ShellProperties(new ShellPropertySystem(video, media)));

@@ -53,7 +53,7 @@ namespace NetTopologySuite.IO
         /// (i - 1)-th dBase field.</summary>
         public object GetValue(int i)
         {
-            return i == 0 ? (object)Geometry : _reader.Fields[i - 1].Value;
+            return i == 0 ? Geometry : _reader.Fields[i - 1].Value;
         }
 
         public void Dispose()

@@ -137,7 +137,7 @@ namespace Tools.CoordinateMatching
 
                 if (numbers.Count >= 2)
                 {
-                    samples.Add(new PosSample(ToUtc(time, zone), numbers[0], numbers[1], numbers.Count > 2 ? numbers[2] : (double?)null));
+                    samples.Add(new PosSample(ToUtc(time, zone), numbers[0], numbers[1], numbers.Count > 2 ? numbers[2] : null));
                 }
             }
             return samples;

@@ -54,7 +54,7 @@ namespace PositionFixer.Views.oxyplots
             {
                 // X is the sample index, not a time. Ulong values above 2^53 lose precision as
                 // doubles.
-                series.Points.Add(new DataPoint(i, (double)values[i]));
+                series.Points.Add(new DataPoint(i, values[i]));
             }
 
             this._plotModel.Series.Add(series);

@@ -637,7 +637,7 @@ namespace MovieMaker
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
-            this.BackColor = System.Drawing.Color.FromArgb(((int)(((byte)(200)))), ((int)(((byte)(210)))), ((int)(((byte)(240)))));
+            this.BackColor = System.Drawing.Color.FromArgb(((byte)(200)), ((byte)(210)), ((byte)(240)));
             this.ClientSize = new System.Drawing.Size(299, 316);
             this.Controls.Add(this.groupBox1);
             this.Controls.Add(this.comboBoxMethod);

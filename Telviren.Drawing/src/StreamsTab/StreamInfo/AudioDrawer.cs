@@ -24,7 +24,7 @@ namespace Telviren.Drawing.StreamsTab.StreamInfo
 
                 // The line reaches box.Height / 2.5 above and below the middle, so intensity 1
                 // fills 80% of the height.
-                int amp = (int)(((float)box.Height / 2.5) * (stream.Intensity(i, 1).First()));
+                int amp = (int)((box.Height / 2.5) * (stream.Intensity(i, 1).First()));
                 
                 int middle = box.Y + ((int)((float)box.Height / 2));
 
