@@ -326,8 +326,7 @@ namespace Telviren.Recorder.PipelineBuilder.Data
         private static ILGenerator CreateStaticConstructor(TypeBuilder tb)
         {
             ConstructorBuilder staticConstructorBuilder = tb.DefineTypeInitializer();
-            ILGenerator staticConstructorGenerator = staticConstructorBuilder.GetILGenerator();
-            return staticConstructorGenerator;
+            return staticConstructorBuilder.GetILGenerator();
         }
 
         private static void CreateIndexer(TypeBuilder tb)

@@ -87,8 +87,7 @@ namespace Telviren.Recorder.PipelineBuilder.Data
 
             var ddd = new ItemsSourceAttribute(typeof(DummyItemsSource));
 
-            var ret = new MyItemsSourceAttributeEditor(ddd, list).ResolveEditor(propertyItem);
-            return ret;
+            return new MyItemsSourceAttributeEditor(ddd, list).ResolveEditor(propertyItem);
         }
     }
 }

@@ -42,8 +42,7 @@ namespace Telviren.Recorder.PipelineBuilder.Data
             // The base editor requires an ItemsSourceAttribute; this one supplies an empty list
             // and is never used for the real items.
             ItemsSourceAttribute attribute = new ItemsSourceAttribute(typeof(DummyItemsSource));
-            System.Windows.FrameworkElement editor = new MyItemsSourceAttributeEditor(attribute, items).ResolveEditor(propertyItem);
-            return editor;
+            return new MyItemsSourceAttributeEditor(attribute, items).ResolveEditor(propertyItem);
             
         }
 

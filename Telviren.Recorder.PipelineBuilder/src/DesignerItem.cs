@@ -111,8 +111,7 @@ namespace Telviren.Recorder.PipelineBuilder
 
         public static ControlTemplate GetConnectorDecoratorTemplate(UIElement element)
         {
-            var t = (ControlTemplate)element.GetValue(ConnectorDecoratorTemplateProperty);
-            return t;
+            return (ControlTemplate)element.GetValue(ConnectorDecoratorTemplateProperty);
         }
 
         public static void SetConnectorDecoratorTemplate(UIElement element, ControlTemplate value)

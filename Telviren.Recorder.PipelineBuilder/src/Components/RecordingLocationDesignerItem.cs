@@ -40,14 +40,12 @@ namespace Telviren.Recorder.PipelineBuilder.Components
         /// </summary>
         private Border WrapInBorder(UIElement control)
         {
-            var border = new Border() { Child = control, BorderThickness = new Thickness(1), BorderBrush = Brushes.Gray };
-            return border;
+            return new Border() { Child = control, BorderThickness = new Thickness(1), BorderBrush = Brushes.Gray };
         }
 
         private Border WrapInBorder(UIElement control, Thickness thickness)
         {
-            var border = new Border() { Child = control, BorderThickness = thickness, BorderBrush = Brushes.Gray };
-            return border;
+            return new Border() { Child = control, BorderThickness = thickness, BorderBrush = Brushes.Gray };
         }
 
         protected override UIElement CreateContent(ResourceDictionary resources)
@@ -187,8 +185,7 @@ namespace Telviren.Recorder.PipelineBuilder.Components
         {
             // Looks the panel up by name each time it is needed. The result is null until the
             // template has produced the content, and in that case AddChildItem refuses the child.
-            Panel panel = this.FindDescendants<Panel>().FirstOrDefault(x => x.Name == "ContainerControl");
-            return panel;
+            return this.FindDescendants<Panel>().FirstOrDefault(x => x.Name == "ContainerControl");
         }
 
         protected override void OnPropertiesObjectPropertyChanged(object sender, PropertyChangedEventArgs e)

@@ -42,8 +42,7 @@ namespace Telviren.SDK.Decoding
                 }
                 else if( ((PixelFormat)(image.Codec as IStreamCodec).PixelFormat).ToString().ToUpper().Contains("BAYER"))
                 {
-                    var decoder = new ImageDecodingStream(new BayerDecoder());
-                    return decoder;
+                    return new ImageDecodingStream(new BayerDecoder());
                 }
 
                 return CreateStreamDecoder(device, (image.Codec as IStreamCodec), options);

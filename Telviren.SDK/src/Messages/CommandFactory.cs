@@ -223,8 +223,7 @@ namespace Telviren.SDK.Messages
         /// </summary>
         static Unit.UnitType MapUnits(Interfaces.Enumerations.Units units)
         {
-            var unit = (Unit.UnitType)units;
-            return unit;
+            return (Unit.UnitType)units;
         }
 
         static Orientation.OffsetType MapOffset(OffsetTypes offsetType)

@@ -93,8 +93,7 @@ namespace Telviren.SDK.Messages {
             if (input.DataIdSpecified) {
                 dataId = input.DataId;
             }
-            var retval = new Text(dataId, timebase, buffer);
-            return retval;
+            return new Text(dataId, timebase, buffer);
         }
         private static IMedia GetMedia(ProtocolBuffers.Data.Data input)
         {

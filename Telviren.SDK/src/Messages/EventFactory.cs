@@ -90,8 +90,7 @@ namespace Telviren.SDK.Messages
 
         internal static ProtocolBuffers.Events.GenericEventMessage Transform(IGenericEvent evt)
         {
-            var result = new ProtocolBuffers.Events.GenericEventMessage { Type = evt.Type, Id = evt.Id };
-            return result;
+            return new ProtocolBuffers.Events.GenericEventMessage { Type = evt.Type, Id = evt.Id };
         }
 	}
 }

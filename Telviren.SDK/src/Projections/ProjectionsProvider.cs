@@ -220,8 +220,7 @@ namespace Telviren.SDK.Projections
         /// <returns></returns>
         public ProjectionInfo FromProj4String(string proj4)
         {
-            ProjectionInfo pInfo = ProjectionInfo.FromProj4String(proj4);
-            return pInfo;
+            return ProjectionInfo.FromProj4String(proj4);
         }
 
         public enum ProjectionType

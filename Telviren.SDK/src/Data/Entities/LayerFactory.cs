@@ -148,8 +148,7 @@ namespace Telviren.SDK.Data.Entities
 
         private ILayer InternalLayer(string name)
         {
-            var layer = new Layer(name);
-            return layer;
+            return new Layer(name);
         }
 
         public IFeature Feature(IGeometry geom)

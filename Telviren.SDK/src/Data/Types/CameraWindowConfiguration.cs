@@ -104,8 +104,7 @@ namespace Telviren.SDK.Data.Types
                 {
                     // Plain XML is tried first; any failure falls back to reading the file as
                     // gzip.
-                    var cfg = serializer.Deserialize(rawFile) as CameraWindowConfiguration;
-                    return cfg;
+                    return serializer.Deserialize(rawFile) as CameraWindowConfiguration;
                 }
                 catch (Exception)
                 {
@@ -114,8 +113,7 @@ namespace Telviren.SDK.Data.Types
                     rawFile.Position = 0;
                     compressedFile = new GZipStream(rawFile, CompressionMode.Decompress);
 
-                    var cfg = serializer.Deserialize(compressedFile) as CameraWindowConfiguration;
-                    return cfg;
+                    return serializer.Deserialize(compressedFile) as CameraWindowConfiguration;
                 }
             }
             finally

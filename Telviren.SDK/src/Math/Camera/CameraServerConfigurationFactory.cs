@@ -199,8 +199,7 @@ namespace Telviren.SDK.Math.Camera
 			var grid = CreateUniformGrid(horizontal_segments, vertical_segments);
 			var deformed = DeformGrid(grid, k1, k2, horizontalFlip, verticalFlip);
 			var mapped = MapTo3D(deformed, sphereRadius, yaw, pitch, roll, horizontal_fov, vertical_fov, tx, ty, tz);
-			var quads = GenerateQuads(mapped, horizontal_segments, vertical_segments);
-			return quads;
+			return GenerateQuads(mapped, horizontal_segments, vertical_segments);
 		}
 
 		private static List<Vertex> GenerateEquiRectangular(
@@ -214,8 +213,7 @@ namespace Telviren.SDK.Math.Camera
 			var grid = CreateFullUniformGrid(horizontal_segments, vertical_segments);
 			var deformed = DeformGrid(grid, k1, k2, horizontalFlip, verticalFlip);
 			var mapped = MapToSphere(deformed, sphereRadius, yaw, pitch, roll, horizontal_fov, vertical_fov);
-			var quads = GenerateQuads(mapped, horizontal_segments, vertical_segments);
-			return quads;
+			return GenerateQuads(mapped, horizontal_segments, vertical_segments);
 		}
 
 		private static List<Vertex> MapTo3D(List<Vertex> grid, double sphereRadius, double yaw, double pitch, double roll,

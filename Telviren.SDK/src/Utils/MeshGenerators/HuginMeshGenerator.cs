@@ -201,8 +201,7 @@ namespace Telviren.SDK.Utils.MeshGenerators
                 }
             }
 
-            List<Vertex> quads = GenerateQuads(vertices, horizontalVertices, verticalVertices);
-            return quads;
+            return GenerateQuads(vertices, horizontalVertices, verticalVertices);
         }
 
         /// <summary>

@@ -176,8 +176,7 @@ namespace Telviren.SDK.Recorder.Networking
 
 	    private byte[] Receive(NetMQSocketEventArgs a)
 	    {
-	        byte[] message = a.Socket.Receive();
-	        return message;
+	        return a.Socket.Receive();
 	    }
 
 		public void Dispose()

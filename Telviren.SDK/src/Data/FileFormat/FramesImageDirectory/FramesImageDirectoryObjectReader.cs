@@ -25,8 +25,7 @@ namespace Telviren.SDK.Data.FileFormat.FramesImageDirectory
         public IMessage FetchMessage(string device, long offset)
         {
             //No need to support for frame directory since messages needs to be frame precise
-            Message message = new Message();
-            return message;
+            return new Message();
         }
 
         /// <summary>

@@ -28,8 +28,7 @@ namespace Telviren.SDK.Data.FileFormat.Legacy
 
       OnProgress(2, 5);
 
-      IFramesDataSet result = BuildFrames(entryList);
-      return result;
+      return BuildFrames(entryList);
     }
 
     private IFramesDataSet BuildFrames(List<IIndexFileEntry> entries)

@@ -180,8 +180,7 @@ namespace Telviren.SDK.Data.FileFormat.PGR
 
         private static Data.Types.Vertex CreateVertex(LadybugPoint3d p1, double p1u, double p1v)
         {
-            var v1 = new Data.Types.Vertex { X = p1.fY, Y = p1.fZ, Z = p1.fX, S = (float)p1u, T = (float)p1v };
-            return v1;
+            return new Data.Types.Vertex { X = p1.fY, Y = p1.fZ, Z = p1.fX, S = (float)p1u, T = (float)p1v };
         }
 
         private static MeshVertex GetRowColumnVertex(List<MeshVertex> points, int r, int c, int cols)

@@ -48,8 +48,7 @@ namespace Telviren.SDK.Data.Internal.Converters {
       //reserialize geometry as WKT
       var wkt = _wrkWriter.Write(geoGeometry);
       //constructor WKT using telviren assembly LayerFactory
-      var resultingGeometry = new LayerFactory().Geometry(wkt,geoGeometry.SRID );
-      return resultingGeometry;
+      return new LayerFactory().Geometry(wkt,geoGeometry.SRID );
     }
 
     static NetTopologySuite.IO.WKTReader _wktReader = new NetTopologySuite.IO.WKTReader();

@@ -223,14 +223,12 @@ namespace Telviren.SDK.Data.Internal.Layer
         {
             // Builds through the wrapped factory and keeps only its shell, so the new polygon
             // belongs to this factory. Any holes are dropped.
-            var holes = new Polygon(_defaultFactory.CreatePolygon(coordinates).Shell, this);
-            return holes;
+            return new Polygon(_defaultFactory.CreatePolygon(coordinates).Shell, this);
         }
 
         public IPolygon CreatePolygon(ICoordinateSequence coordinates)
         {
-            var holes = new Polygon(_defaultFactory.CreatePolygon(coordinates).Shell, this);
-            return holes;
+            return new Polygon(_defaultFactory.CreatePolygon(coordinates).Shell, this);
         }
     }
 }

@@ -127,8 +127,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf.FrameBuilding
             // The frame's NMEA is the first value stored, which is the earliest sentence added, or
             // null if none.
             frameNmea = nmeas.Any() ? nmeas.Values.First() : null;
-            GPSReading gps = GPSReading.Parse(nmeas.Values);
-            return gps;
+            return GPSReading.Parse(nmeas.Values);
         }
 
         internal void AddFrameDatasetRows(GPSReading gps, String nmea, IFramesDataSet dataSet, List<ProtobufIndexEntry> frame)

@@ -19,8 +19,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf.FrameBuilding
 
             var timeGroupedData = GroupEntriesWithTrigger(signals.TypedEntries).ToList();
 
-            var frames = timeGroupedData.Where(x => x.Key != null).GroupBy(x => x.Key.Stamp).Select(x => x.Select(y => y.Value).ToList()).ToList();
-            return frames;
+            return timeGroupedData.Where(x => x.Key != null).GroupBy(x => x.Key.Stamp).Select(x => x.Select(y => y.Value).ToList()).ToList();
         }
 
 
