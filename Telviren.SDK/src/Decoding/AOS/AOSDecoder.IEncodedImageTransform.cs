@@ -46,7 +46,7 @@ namespace Telviren.SDK.Decoding.AOS
                 _imageWidth = codec.Width;
                 _imageHeight = codec.Height;
                 _modulatedWidth = image.ImageData.Length / _imageHeight;
-                _demodulatedWidth = Module1.pfDoubleRate_GetDeModulatedWidth(_modulatedWidth);
+                _demodulatedWidth = NativeMethods.pfDoubleRate_GetDeModulatedWidth(_modulatedWidth);
                 if (_demodulatedWidth < _imageWidth)
                     throw new NotSupportedException("The double-rate library (version " + _version + ") cannot demodulate images of " + _modulatedWidth + " bytes a row into " + _imageWidth + " pixels");
                 _buffer = new byte[_demodulatedWidth * _imageHeight];
@@ -66,7 +66,7 @@ namespace Telviren.SDK.Decoding.AOS
             fixed (byte* dst = _buffer)
             fixed (byte* src = image.ImageData)
             {
-                result = Module1.pfDoubleRate_DeModulateImage(dst, src, _modulatedWidth, _imageHeight, _isColor ? 1 : 0);
+                result = NativeMethods.pfDoubleRate_DeModulateImage(dst, src, _modulatedWidth, _imageHeight, _isColor ? 1 : 0);
             }
             if (result != 0)
                 throw new InvalidOperationException("The double-rate library could not demodulate the image: error " + result);

@@ -17,13 +17,13 @@ namespace Telviren.SDK.Decoding.AOS
         public AOSDecoder()
         {
             // The version is read once at construction and kept for the lifetime of this instance.
-            _version = Module1.pfDoubleRate_GetVersion();
+            _version = NativeMethods.pfDoubleRate_GetVersion();
             // The decoder starts uninitialized; a decode must not assume the frame dimensions
             // below are set yet.
             _isInitialized = false;
             _isColor = true;
             // The native thread count is fixed at four here, before any frame is decoded.
-            Module1.pfDoubleRate_SetNrOfThreads(4);
+            NativeMethods.pfDoubleRate_SetNrOfThreads(4);
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ namespace Telviren.SDK.Encoding.LibJpegTurbo
     /// libturbojpeg.so.0 in Telviren.SDK.Encoding.LibJpegTurbo.dll.config) and the C++ operators new
     /// and delete.
     /// </summary>
-    internal static unsafe class Module1
+    internal static unsafe class NativeMethods
     {
         private const string TurboJpeg = "turbojpeg";
 

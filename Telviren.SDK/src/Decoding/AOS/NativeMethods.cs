@@ -6,7 +6,7 @@ namespace Telviren.SDK.Decoding.AOS
     /// The native calls of the AOS decoder: Photonfocus' double-rate library ("pfDoubleRate",
     /// mapped in Telviren.SDK.dll.config to the stand-in built from stubs/PhotonfocusDoubleRate).
     /// </summary>
-    internal static unsafe class Module1
+    internal static unsafe class NativeMethods
     {
         private const string DoubleRate = "pfDoubleRate";
 
