@@ -196,19 +196,19 @@ namespace Telviren.SDK.Data
             return images;
         }
 
-        private string GetDeviceForImage(IImageIndexEntry frame)
+        private string GetDeviceForImage(IImageIndexEntry imageIndexEntry)
         {
             string device;
             // A path of "/" or an empty path is treated as root, so the device is just the file
             // name. Otherwise the path and file are joined with the platform separator, for
             // example "a" and "b" become "a\b" on Windows.
-            if (frame.Path != "/" && !string.IsNullOrEmpty(frame.Path))
+            if (imageIndexEntry.Path != "/" && !string.IsNullOrEmpty(imageIndexEntry.Path))
             {
-                device = Path.Combine(frame.Path, frame.File);
+                device = Path.Combine(imageIndexEntry.Path, imageIndexEntry.File);
             }
             else
             {
-                device = frame.File;
+                device = imageIndexEntry.File;
             }
 
             return device;

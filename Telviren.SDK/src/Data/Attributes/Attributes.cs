@@ -120,9 +120,7 @@ namespace Telviren.SDK.Data.Attributes
             // Example: range 0 to 100 with input 50 gives 0.5, then 127.5, which truncates to
             // index 127. Input 100 gives 255, and inputs outside the clamps are pulled in first.
             var index = (int)(normalizedOffsetInput * 255.0);
-            var value =  _colors[index];
-
-            return value;
+            return _colors[index];
         }
     }
 

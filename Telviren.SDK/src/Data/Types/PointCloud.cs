@@ -258,11 +258,11 @@ namespace Telviren.SDK.Data.Types
                 // above is replaced.
                 returnValue = new PointCloudPoint(double.Parse(parts[0], CultureInfo.InvariantCulture), double.Parse(parts[1], CultureInfo.InvariantCulture), double.Parse(parts[2], CultureInfo.InvariantCulture), 0, 0, 0, 0);
                 // Colour is picked from Z on a fixed ramp of -6 to 0.
-                var _rgb = FauxColourRGB(returnValue.Coordinates.First().Z, -6, 0); ;
+                var rgb = FauxColourRGB(returnValue.Coordinates.First().Z, -6, 0); ;
                 returnValue.A = 255;
-                returnValue.R = _rgb[0];
-                returnValue.G = _rgb[1];
-                returnValue.B = _rgb[2];
+                returnValue.R = rgb[0];
+                returnValue.G = rgb[1];
+                returnValue.B = rgb[2];
             }
             #endregion
 

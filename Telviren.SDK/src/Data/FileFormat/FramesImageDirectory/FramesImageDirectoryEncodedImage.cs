@@ -16,7 +16,7 @@ namespace Telviren.SDK.Data.FileFormat.FramesImageDirectory
         /// Stream index is kept as given; the reader passes the long offset cast to int.
         /// </summary>
         private int _streamIndex;
-        private FileInfo _f;
+        private FileInfo _file;
         private byte[] _data=null;
         private readonly object _lock = new object();
 
@@ -28,12 +28,12 @@ namespace Telviren.SDK.Data.FileFormat.FramesImageDirectory
         public FramesImageDirectoryEncodedImage(int streamIndex, FileInfo f)
         {
             _streamIndex = streamIndex;
-            _f = f;
-            if (_f.Exists)
+            _file = f;
+            if (_file.Exists)
             {
                 // The timestamp comes from the file's creation time and stays at default(DateTime)
                 // when the file does not exist.
-                GrabberStamp = File.GetCreationTime(_f.FullName);
+                GrabberStamp = File.GetCreationTime(_file.FullName);
             }
         }
 
@@ -52,7 +52,7 @@ namespace Telviren.SDK.Data.FileFormat.FramesImageDirectory
                     {
                         if (_data == null)
                         {
-                            _data = File.ReadAllBytes(_f.FullName);
+                            _data = File.ReadAllBytes(_file.FullName);
                         }
                     }
                 }

@@ -119,9 +119,7 @@ internal class DeviceStreamLadybugImageReader : DeviceStreamImageReader
             Resolution = imageObject.resolution
         };
 
-        var encodedImage = new EncodedImage(imageObject.pData, imageObject.stamp, codec);
-
-        return encodedImage;
+        return new EncodedImage(imageObject.pData, imageObject.stamp, codec);
     }
 }
 

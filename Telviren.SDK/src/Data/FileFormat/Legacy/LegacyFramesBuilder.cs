@@ -21,12 +21,12 @@ namespace Telviren.SDK.Data.FileFormat.Legacy
     public override IFramesDataSet BuildFrames()
     {
       var reader = new IndexFileReader(RecordingInfo);
-      OnProgress(1, 5);
+      OnProgress(1, TotalSteps);
 
       IIndexSignalCollection signals = reader.ReadEntries();
       List<IIndexFileEntry> entryList = signals == null ? null : signals.SelectMany(x => x).ToList();
 
-      OnProgress(2, 5);
+      OnProgress(2, TotalSteps);
 
       return BuildFrames(entryList);
     }
@@ -40,7 +40,7 @@ namespace Telviren.SDK.Data.FileFormat.Legacy
         entries.Sort((x, y) => x.GrabberStamp.CompareTo(y.GrabberStamp));
         //Check diferent frame pool mode
         List<List<IIndexFileEntry>> newFramePool = CreateFrameList(entries);
-        OnProgress(3, 5);
+        OnProgress(3, TotalSteps);
 
         using (RecordingObjectReader imageReader = new RecordingObjectReader(RecordingInfo))
         {
@@ -48,9 +48,9 @@ namespace Telviren.SDK.Data.FileFormat.Legacy
           result = interpolator.Interpolate(newFramePool);
         }
 
-        OnProgress(4, 5);
+        OnProgress(4, TotalSteps);
         //END Interpolation
-        OnProgress(5, 5);
+        OnProgress(5, TotalSteps);
       }
 
       OnCompleted();

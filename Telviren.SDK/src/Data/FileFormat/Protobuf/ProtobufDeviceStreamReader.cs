@@ -113,9 +113,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
             // This step back assumes TryReadLengthPrefix consumed the four prefix bytes; at end of
             // stream, when it reads nothing, the position moves four bytes before the offset.
             _stream.Position -= 4; // Step back over the length prefix so it is read again below
-            var base_message = Serializer.DeserializeWithLengthPrefix<BaseType>(_stream, PrefixStyle.Fixed32);
-
-            return base_message;
+            return Serializer.DeserializeWithLengthPrefix<BaseType>(_stream, PrefixStyle.Fixed32);
         }
 
         internal BaseType GetRaw(long offset)

@@ -190,12 +190,12 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
         {
         var protoEntry = new IndexEntry(){ Offset = offset, Length = length };
             protoEntry.Coordinates.AddRange(message.Coordinates);
-            foreach (var blocks in message.Data)
+            foreach (var dataBlock in message.Data)
             {
                 var coordinates = new IndexEntryDataCoordinates();
-                coordinates.Coordinates.AddRange(blocks.Coordinates);
+                coordinates.Coordinates.AddRange(dataBlock.Coordinates);
                 protoEntry.DataCoordinates.Add(coordinates);
-                protoEntry.Data.Add(CopyDataBlockExceptBuffer(blocks));
+                protoEntry.Data.Add(CopyDataBlockExceptBuffer(dataBlock));
             }
             return protoEntry;
         }

@@ -139,9 +139,7 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
             if (reader == null)
                 return null;
             // The raw object at the offset is converted to a message by MessageTransformFactory.
-            IMessage message = MessageTransformFactory.TransformMessage(reader.GetRaw(offset));
-
-            return message;
+            return MessageTransformFactory.TransformMessage(reader.GetRaw(offset));
         }
     }
 }

@@ -198,8 +198,7 @@ namespace Telviren.SDK.Data.IO.TelvirenProject
             doc.Name = dir.FullName;
             doc.GXBalloonVisibility = true;
 
-            var arry = rec.Frames.Cast<SDK.Interfaces.IFrame>();
-            var newArray = RamerDouglasPeuker.Reduce(arry, epsilon, maxFramePerLine);
+            var newArray = RamerDouglasPeuker.Reduce(rec.Frames.Cast<SDK.Interfaces.IFrame>(), epsilon, maxFramePerLine);
             
             Vector lastSegment = null;
             SDK.Interfaces.IFrame lastFrame = null;

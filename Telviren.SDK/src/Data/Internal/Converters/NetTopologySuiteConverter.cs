@@ -39,14 +39,14 @@ namespace Telviren.SDK.Data.Internal.Converters {
       return resultingTable;
     }
 
-    static NetTopologySuite.IO.WKTWriter _wrkWriter = new NetTopologySuite.IO.WKTWriter();
+    static NetTopologySuite.IO.WKTWriter _wktWriter = new NetTopologySuite.IO.WKTWriter();
     /// <summary>
     /// The geometry is rebuilt from its WKT text. WKT carries no SRID, so the SRID is passed
     /// separately to keep it.
     /// </summary>
     public static IGeometry Convert(GeoAPI.Geometries.IGeometry geoGeometry) {
       //reserialize geometry as WKT
-      var wkt = _wrkWriter.Write(geoGeometry);
+      var wkt = _wktWriter.Write(geoGeometry);
       //constructor WKT using telviren assembly LayerFactory
       return new LayerFactory().Geometry(wkt,geoGeometry.SRID );
     }

@@ -175,22 +175,22 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf.FrameBuilding
                 {
                     // The summary position is preferred and the fixed-data position is the
                     // fallback. A missing section yields no position.
-                    var _gps = FindFilledPosition(
+                    var position = FindFilledPosition(
                         gps.Summary?.Position,
                         gps.FixedGpsData?.Position);
 
                     // The frame time is the earliest grabber stamp among its entries.
                     frameInstance.Stamp = frame.Min(x => x.GrabberStamp);
 
-                    if (_gps != null)
+                    if (position != null)
                     {
-                        if (_gps.Latitude != null)
+                        if (position.Latitude != null)
                         {
-                            frameInstance.Latitude = _gps.Latitude.ToDouble();
+                            frameInstance.Latitude = position.Latitude.ToDouble();
                         }
-                        if (_gps.Longitude != null)
+                        if (position.Longitude != null)
                         {
-                            frameInstance.Longitude = _gps.Longitude.ToDouble();
+                            frameInstance.Longitude = position.Longitude.ToDouble();
                         }
                         // A vector heading, when present, is applied later and overwrites this
                         // summary heading.

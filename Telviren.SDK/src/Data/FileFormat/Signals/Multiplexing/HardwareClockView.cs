@@ -23,10 +23,10 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Multiplexing
         {
             if (_signal.HardwareClocks.ContainsKey(entry.Device))
             {
-                var width = _signal.HardwareClocks[entry.Device].Time.Where(x => x.Tag == entry).FirstOrDefault();
-                if (width != null)
+                var hardwareTime = _signal.HardwareClocks[entry.Device].Time.Where(x => x.Tag == entry).FirstOrDefault();
+                if (hardwareTime != null)
                 {
-                    return width.ProcessedTime;
+                    return hardwareTime.ProcessedTime;
                 }
             }
             return null;

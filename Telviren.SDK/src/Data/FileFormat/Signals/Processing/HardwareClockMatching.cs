@@ -50,9 +50,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
          {
              // One group per right-hand device, so each non-reference clock gets its own fit
              // against the reference clock.
-             IEnumerable<List<Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock.TimeSeriesMatch>> _m = _matches.GroupBy(x => x.Rhs.Clock.Device).Select(g => g.ToList());
+             IEnumerable<List<Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock.TimeSeriesMatch>> matchesByDevice = _matches.GroupBy(x => x.Rhs.Clock.Device).Select(g => g.ToList());
 
-             foreach (var x in _m)
+             foreach (var x in matchesByDevice)
              {
                  SynchronizeClocks(x);
 
@@ -157,11 +157,11 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
             List<FileInfo> hardwareClockFiles = hwDirectory.GetFiles("*.csv").ToList();
             foreach (FileInfo f in hardwareClockFiles)
             {
-                string kvp = _filterSignal.Keys.Where(x => x == Path.GetFileNameWithoutExtension(f.Name)).FirstOrDefault();
+                string key = _filterSignal.Keys.Where(x => x == Path.GetFileNameWithoutExtension(f.Name)).FirstOrDefault();
 
                 {
 
-                    if (kvp != null)
+                    if (key != null)
                     {
                         StringBuilder strbldCmd_readHardwareClock = new StringBuilder();
                         StringBuilder strbldCmd = new StringBuilder();
@@ -173,8 +173,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
 
                         // Index + 1 because MATLAB arrays start at 1, and the same shifted index
                         // also picks the entry from c.Time.
-                        IEnumerable<int> index = _filterSignal[kvp].Select(x => x.Index + 1);
-                        var c = _signal.HardwareClocks[kvp];
+                        IEnumerable<int> index = _filterSignal[key].Select(x => x.Index + 1);
+                        var c = _signal.HardwareClocks[key];
 
                         List<UInt64> value = new List<ulong>();
                         foreach(var i in index)
@@ -185,11 +185,11 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
                         strbldCmd_readHardwareClock.AppendLine("time = [" + string.Join(" ", index) + "];");
                         strbldCmd_readHardwareClock.AppendLine("value = [" + string.Join(" ", value) + "];");
                         strbldCmd_readHardwareClock.AppendLine("plot(time,value,'s');");
-                        strbldCmd_readHardwareClock.AppendLine("legend('" + kvp + "');");
+                        strbldCmd_readHardwareClock.AppendLine("legend('" + key + "');");
                         strbldCmd_readHardwareClock.AppendLine("hold off;");
 
                         // Overwrites any earlier script for this clock.
-                        using (StreamWriter sw = new StreamWriter(hwDirectory.FullName + @"\" + kvp + @"_pause.m", false))
+                        using (StreamWriter sw = new StreamWriter(hwDirectory.FullName + @"\" + key + @"_pause.m", false))
                         {
                             sw.Write(strbldCmd_readHardwareClock.ToString());
                         }

@@ -179,7 +179,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
         /// cyclic only if every kept entry has a cycle format with a length, and all lengths are
         /// equal.
         /// </summary>
-        private List<Clock> ProcessRegular(IIndexSignal protoSigcol)
+        private List<Clock> ProcessRegular(IIndexSignal protoSignal)
         {
             List<IHardwareTime> list = new List<IHardwareTime>();
             List<Clock> clocks = new List<Clock>();
@@ -187,7 +187,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
 
 
             var count = 0;
-            foreach (var item in protoSigcol)
+            foreach (var item in protoSignal)
             {
                 var x = (ProtobufIndexEntry)item;
                 var hw = x.Times.Where(t=>
@@ -222,7 +222,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
             // More than one distinct cycle length rejects the whole signal as a hardware clock.
             if (list.Any() && cycles.Count <= 1)
             {
-                var clockHw = new Clock(protoSigcol.Name, list);
+                var clockHw = new Clock(protoSignal.Name, list);
                 // A mix of cycle-stamped and plain entries makes the clock non-cyclic, so its
                 // deltas are taken as plain differences.
                 clockHw.isCyclic = count == clockHw.Times.Count;
@@ -233,12 +233,12 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
 
                 clocks.Add(clockHw);
 
-                 _signal.SignalProperties[protoSigcol.Name].MuxingType = FrameType.HARDWARE_CLOCK;
-                _signal.LogWriter.WriteLine("{0} does contain valid hardwareclock", protoSigcol.Name);
+                 _signal.SignalProperties[protoSignal.Name].MuxingType = FrameType.HARDWARE_CLOCK;
+                _signal.LogWriter.WriteLine("{0} does contain valid hardwareclock", protoSignal.Name);
             }
             else
             {
-                _signal.LogWriter.WriteLine("{0} does not contain valid hardwareclock", protoSigcol.Name);
+                _signal.LogWriter.WriteLine("{0} does not contain valid hardwareclock", protoSignal.Name);
             }
             return clocks;
 
@@ -246,11 +246,11 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
 
         private List<Clock> ProcessProtobuff(ITelvirenRawSignal signal)
         {
-            IIndexSignalCollection<ProtobufIndexEntry> protoSacat =
+            IIndexSignalCollection<ProtobufIndexEntry> signalCollection =
                 (IIndexSignalCollection<ProtobufIndexEntry>)signal.SignalCollection;
 
             List<Clock> clocks = new List<Clock>();
-            foreach (var item in protoSacat)
+            foreach (var item in signalCollection)
             {
 
                 if (item.Name == NMEA_HARDWARE_CLOCK)
@@ -267,12 +267,12 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
             return clocks;
         }
 
-        private IEnumerable<Clock> ExtractNmeaClock(IIndexSignal protoSigcol)
+        private IEnumerable<Clock> ExtractNmeaClock(IIndexSignal protoSignal)
         {
             IComparableFrameIdentifier nidFrameIdentifier = new SystemNmeaView(true);
 
             List<IHardwareTime> list = new List<IHardwareTime>();
-            var total = protoSigcol.Count();
+            var total = protoSignal.Count();
             var count=0;
 
             if (_signal.FrameBuilderConfiguration.SelectedNmeaTalkerForBaseSignal != null)
@@ -282,7 +282,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
                 );
             }
 
-            foreach (var item in protoSigcol)
+            foreach (var item in protoSignal)
             {
                 count++;
                 var x = (ProtobufIndexEntry)item;
@@ -306,7 +306,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
             }
             // Unlike regular signals, an NMEA clock is always returned, even with no samples, and
             // isCyclic stays at its default.
-            return new List<Clock>() { new Clock(protoSigcol.Name, list) };
+            return new List<Clock>() { new Clock(protoSignal.Name, list) };
         }
 
         /// <summary>

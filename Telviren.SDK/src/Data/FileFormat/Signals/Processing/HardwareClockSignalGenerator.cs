@@ -49,17 +49,17 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing {
             _signal.Frames = new List<ICompareableFrame>();
             // ComparableFrameIdentifier always keeps the hardware clock view, even when a
             // talker-filtered view is used locally below.
-            var nnn = _signal.ComparableFrameIdentifier = new HardwareClockView(_signal);
+            var identifier = _signal.ComparableFrameIdentifier = new HardwareClockView(_signal);
             var defaultSignal = _signal.SignalCollection.Where(x => x.Name.Equals(name)).FirstOrDefault();
 
             if(_signal.FrameBuilderConfiguration.SelectedNmeaTalkerForBaseSignal != null)
-                nnn = new SystemNmeaViewByTalkerId(_signal.FrameBuilderConfiguration.SelectedNmeaTalkerForBaseSignal);
+                identifier = new SystemNmeaViewByTalkerId(_signal.FrameBuilderConfiguration.SelectedNmeaTalkerForBaseSignal);
 
             // defaultSignal is null when no collection entry carries this name, and enumerating it
             // would then throw.
             foreach (var entry in defaultSignal)
             {
-                var comparer = nnn.Identifier(entry);
+                var comparer = identifier.Identifier(entry);
                 // Entries the view cannot identify produce no frame.
                 if (comparer == null)
                     continue;

@@ -35,11 +35,11 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
         /// </summary>
         public bool HasSystemCoordinatesOnly(string device)
         {            
-            var notSystem = new SystemNmeaView(true);
+            var systemView = new SystemNmeaView(true);
             var indexes = _signal.SignalCollection.Where(x => x.Name.Equals(device)).FirstOrDefault();            
             foreach (var index in indexes)
             {
-                var cmp = notSystem.Identifier(index);
+                var cmp = systemView.Identifier(index);
                 if (cmp != null)
                 {
                     return true;

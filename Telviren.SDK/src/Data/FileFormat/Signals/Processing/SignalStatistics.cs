@@ -60,8 +60,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
                     // entries; the cost is signals times frames times entries.
                     for (int i = 0; i != signal.Frames.Count; i++)
                     {
-                        var fram = signal.Frames[i];
-                        var ent = fram.Entries;
+                        var frame = signal.Frames[i];
+                        var ent = frame.Entries;
                         int count = ent.Count(y => y.Device == sig.Name);
                         if (count != 1)
                         {

@@ -40,11 +40,11 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
                 // for any other boxed type.
                 GenerateSignal(signal, (UInt64)min, (UInt64)max);
 
-                foreach (var videoName in signal.SignalCollection)
+                foreach (var indexSignal in signal.SignalCollection)
                 {
-                    if (triggerSignals.Contains(videoName.Name))
+                    if (triggerSignals.Contains(indexSignal.Name))
                     {
-                        signal.SignalProperties[videoName.Name].ToBeMuxed = true;
+                        signal.SignalProperties[indexSignal.Name].ToBeMuxed = true;
                     }
                 }
 

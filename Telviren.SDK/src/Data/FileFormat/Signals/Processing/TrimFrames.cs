@@ -19,16 +19,16 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
         /// <param name="signal"></param>
         public void Process(Interfaces.Signals.ITelvirenRawSignal signal)
         {
-            int a = signal.FrameBuilderConfiguration.FrameStartIdx;
+            int start = signal.FrameBuilderConfiguration.FrameStartIdx;
             // A stop index of -1 means up to the last frame.
-            int b = (signal.FrameBuilderConfiguration.FrameStopIdx == -1 ? signal.Frames.Count : signal.FrameBuilderConfiguration.FrameStopIdx);
-            signal.LogWriter.WriteLine("Recording-frames  start:" + a + "stop: " + b);
+            int stop = (signal.FrameBuilderConfiguration.FrameStopIdx == -1 ? signal.Frames.Count : signal.FrameBuilderConfiguration.FrameStopIdx);
+            signal.LogWriter.WriteLine("Recording-frames  start:" + start + "stop: " + stop);
 
             // Trimming is skipped unless 0 <= start < stop. A stop past the end is clamped by
             // Take, and a start past the end empties the list. For example, start 10 and stop 50
             // keep frames 10 to 49.
-            if ( a >= 0 && b > 0 && b > a )
-                signal.Frames = signal.Frames.Skip(a).Take(b - a).ToList();
+            if ( start >= 0 && stop > 0 && stop > start )
+                signal.Frames = signal.Frames.Skip(start).Take(stop - start).ToList();
         }
 
 

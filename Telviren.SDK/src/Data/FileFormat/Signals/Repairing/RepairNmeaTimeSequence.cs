@@ -17,9 +17,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Repairing
     {
         public void Process(ITelvirenRawSignal signal)
         {
-            var frames = signal.SignalProperties.Where(x => x.Value.MuxingType == FrameType.NMEA);
+            var nmeaSignals = signal.SignalProperties.Where(x => x.Value.MuxingType == FrameType.NMEA);
 
-            if (frames.Any())
+            if (nmeaSignals.Any())
             {
                 signal.ComparableFrameIdentifier = new SystemNmeaView();
                 signal.ComparableFrameProvider   = new ComparableProtobufFrameProvider<ProtobufIndexEntry, IIndexSignal<ProtobufIndexEntry>>();

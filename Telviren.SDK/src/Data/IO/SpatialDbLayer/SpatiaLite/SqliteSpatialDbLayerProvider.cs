@@ -562,7 +562,7 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
 
             SQLiteCommand cmd = new SQLiteCommand(command, _connection);
             SQLiteDataReader reader = cmd.ExecuteReader();
-            var i = prop.SpatiaLiteTypeConverter;
+            var converter = prop.SpatiaLiteTypeConverter;
 
             while (reader.Read())
             {
@@ -596,7 +596,7 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
                                 {
                                     // When the converter cannot map a value, the raw SQLite value
                                     // is kept rather than dropped.
-                                    if (i.Convert(a.Key, internalObject, out output))
+                                    if (converter.Convert(a.Key, internalObject, out output))
                                     {
                                         f.Attributes.Add(a.Key, output);
                                     }
@@ -679,23 +679,23 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
                     // This also sets the provider-wide GeometryName.
                     this.GeometryName = (string)reader["f_geometry_column"];
                     prop.GeometryName = GeometryName;
-                    int ol1 = reader.GetOrdinal("srid");
-                    int ol2 = reader.GetOrdinal("coord_dimension");
-                    Type srid_type = reader.GetFieldType(ol1);
-                    Type change_type = reader.GetFieldType(ol2);
+                    int sridOrdinal = reader.GetOrdinal("srid");
+                    int dimensionOrdinal = reader.GetOrdinal("coord_dimension");
+                    Type srid_type = reader.GetFieldType(sridOrdinal);
+                    Type change_type = reader.GetFieldType(dimensionOrdinal);
                     // The srid column can come back as Int64, Int32 or Int16, depending on how the
                     // metadata table was created.
                     if (srid_type == typeof(System.Int64))
                     {
-                        prop.SRID = (int)reader.GetInt64(ol1);
+                        prop.SRID = (int)reader.GetInt64(sridOrdinal);
                     }
                     else if (srid_type == typeof(Int32))
                     {
-                        prop.SRID = reader.GetInt32(ol1);
+                        prop.SRID = reader.GetInt32(sridOrdinal);
                     }
                     else
                     {
-                        prop.SRID = reader.GetInt16(ol1);
+                        prop.SRID = reader.GetInt16(sridOrdinal);
                     }
                     try
                     {
@@ -707,7 +707,7 @@ namespace Telviren.SDK.Data.IO.SpatialDbLayer.SpatiaLite
                     }
                     catch (Exception)
                     {
-                        prop.Is3D = reader.GetInt64(ol2) == 3;
+                        prop.Is3D = reader.GetInt64(dimensionOrdinal) == 3;
                         break;
                     }
                 }

@@ -133,7 +133,7 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
             var geometry = (IGeometry)_factory.CreateLineString(_coordinates.ToArray());
             _coordinates.Clear();
             _feature.Geometry = geometry;
-            var args = _feature;
+            var feature = _feature;
             // Cleared before the event is raised so the next click starts a new feature.
             _feature = null;
             // Ready is true only during this one notification, so listeners can tell a completion
@@ -141,7 +141,7 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
             _ready = true;
             NotifyState();
             _ready = false;
-            OnGeometryCompleted(new GeometryCompletedEventArgs(args));
+            OnGeometryCompleted(new GeometryCompletedEventArgs(feature));
         }
 
         /// <summary>

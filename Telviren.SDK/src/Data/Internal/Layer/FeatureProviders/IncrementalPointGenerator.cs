@@ -41,22 +41,22 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
             // Copies the incoming coordinate so later edits by the provider do not move the point.
             var geometry = (IGeometry)_factory.CreatePoint(new Coordinate(x.X, x.Y, x.Z));
 
-            var args2 = new Feature(geometry);
+            var feature = new Feature(geometry);
 
-            args2.Attributes.Add(new ColorAttribute(Color.FromArgb(255, Color.White)));
-            args2.Attributes.Add(new InnerColorAttribute(Color.FromArgb(123, Color.Red)));
-            args2.Attributes.Add(new LineWidthAttribute(2));
-            args2.Attributes.Add(new PointSizeAttribute(5));
+            feature.Attributes.Add(new ColorAttribute(Color.FromArgb(255, Color.White)));
+            feature.Attributes.Add(new InnerColorAttribute(Color.FromArgb(123, Color.Red)));
+            feature.Attributes.Add(new LineWidthAttribute(2));
+            feature.Attributes.Add(new PointSizeAttribute(5));
             // Without a layer the point is built but neither added nor reported as complete.
             if (_layer != null)
             {
-                _layer.Features.Add(args2);
+                _layer.Features.Add(feature);
                 // Ready is true only during this one notification, so listeners can tell a
                 // completion apart from a plain toggle.
                 _ready = true;
                 NotifyState();
                 _ready = false;
-                OnGeometryCompleted(new GeometryCompletedEventArgs(args2));
+                OnGeometryCompleted(new GeometryCompletedEventArgs(feature));
             }
         }
         #endregion

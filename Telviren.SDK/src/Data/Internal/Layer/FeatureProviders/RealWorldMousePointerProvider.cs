@@ -221,29 +221,29 @@ namespace Telviren.SDK.Data.Internal.Layer.FeatureProviders
             var d = distance;
 
 
-            // Despite its name, this holds the destination latitude in radians.
-            var yaw =
+            // The destination latitude in radians.
+            var destinationLat =
                 System.Math.Asin(System.Math.Sin(lat)*System.Math.Cos(d/R) +
                           System.Math.Cos(lat)*System.Math.Sin(d/R)*System.Math.Cos(brng));
 
-            // Despite its name, this holds the destination longitude in radians.
-            var pitch = lon + System.Math.Atan2(System.Math.Sin(brng)*System.Math.Sin(d/R)*System.Math.Cos(lat),
-                System.Math.Cos(d/R) - System.Math.Sin(lat)*System.Math.Sin(yaw));
+            // The destination longitude in radians.
+            var destinationLon = lon + System.Math.Atan2(System.Math.Sin(brng)*System.Math.Sin(d/R)*System.Math.Cos(lat),
+                System.Math.Cos(d/R) - System.Math.Sin(lat)*System.Math.Sin(destinationLat));
 
             // Wraps the longitude into the range -π to π, so that crossing the antimeridian gives
             // a valid longitude. C# % keeps the sign of the dividend, so values far below -π are
             // not fully wrapped.
-            pitch = (pitch + System.Math.PI)%(2*System.Math.PI) - System.Math.PI;
+            destinationLon = (destinationLon + System.Math.PI)%(2*System.Math.PI) - System.Math.PI;
 
             // NaN can come from an out-of-range start latitude or NaN inputs; throwing here stops
             // an invalid point from being returned.
-            if (double.IsNaN(yaw) || double.IsNaN(pitch))
+            if (double.IsNaN(destinationLat) || double.IsNaN(destinationLon))
             {
                 throw new ArithmeticException();
             }
             var s = new GisPoint();
-            s.Lat = ToDegrees(yaw);
-            s.Lon = ToDegrees(pitch);
+            s.Lat = ToDegrees(destinationLat);
+            s.Lon = ToDegrees(destinationLon);
             return s;
         }
 

@@ -62,14 +62,14 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
         private void Process(string line)
         {
             // ok tear the line apart into the bare minimum required
-            var temp = Regex.Split(line, @"\s+");
+            var items = Regex.Split(line, @"\s+");
 
             // nmea-from-mediasignal signalname time-source time-format
-            if (temp.Count() == 4)
+            if (items.Count() == 4)
             {
-                string signalName = temp[1];
-                string deviceIdentifier = temp[2];
-                string timeFormat = temp[3];
+                string signalName = items[1];
+                string deviceIdentifier = items[2];
+                string timeFormat = items[3];
 
                 // ok sop solve the signalname
                 IIndexSignal signal = _signal.Media.Where(x => x.Name.Equals(signalName)).FirstOrDefault();

@@ -83,14 +83,14 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
             // frame, which holds whenever the log could be opened.
             if (imu.Count == t.Count())
             {
-                int cunt = 0;
+                int inconsistentCount = 0;
             for (int i = 0; i != imu.Count; i++)
             {
                     if (imu[i] == null || t[i] == null)
                     {
                         // A slot counts as inconsistent when exactly one side is null; two nulls
                         // agree.
-                        cunt += (imu[i] == null && t[i] == null) ? 0 : 1;
+                        inconsistentCount += (imu[i] == null && t[i] == null) ? 0 : 1;
                     }
                     else
                     {
@@ -99,11 +99,11 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
                         // This compares object references, not time values.
                         if (x != y)
                     {
-                            cunt += 1;
+                            inconsistentCount += 1;
                     }
                 }
             }
-                this._signal.WriteLog("inconsistant signals: " + cunt);
+                this._signal.WriteLog("inconsistant signals: " + inconsistentCount);
             }
 
             if (_signal.FrameBuilderConfiguration.Verbose && imu.Count == t.Count())
@@ -136,8 +136,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
                 {
                     // Assumes the quaternion sensor carries at least four doubles, passed to Pose
                     // in stored order.
-                    var joints = t[i].Sensor.DoubleValue.ToList();
-                    _signal.Dataset.Frames[datasetIdx].Pose = new Data.Types.Pose(joints[0], joints[1], joints[2], joints[3]);
+                    var quaternion = t[i].Sensor.DoubleValue.ToList();
+                    _signal.Dataset.Frames[datasetIdx].Pose = new Data.Types.Pose(quaternion[0], quaternion[1], quaternion[2], quaternion[3]);
                 }
             }
         }

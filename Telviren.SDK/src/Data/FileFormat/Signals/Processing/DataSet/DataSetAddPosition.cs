@@ -160,10 +160,10 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
                     var s = pair.Value.NMEA;
                     // Keyed by the first comma field, the sentence identifier, keeping one
                     // sentence per type.
-                    var fi = s.Split(',').First();
-                    if (!map.ContainsKey(fi))
+                    var key = s.Split(',').First();
+                    if (!map.ContainsKey(key))
                     {
-                        map.Add(fi, s);
+                        map.Add(key, s);
                     }
                 }
             }

@@ -50,10 +50,10 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
 
                 if (_signal.FrameBuilderConfiguration.UseGPSReadingReferenceStream)
                 {
-                    var n = _signal.GpsReadingreference.FindNext(_signal.Frames[frameIdx].Comparer);
+                    var reference = _signal.GpsReadingreference.FindNext(_signal.Frames[frameIdx].Comparer);
                     // A reference reading that lacks any of the three angles does not stop the
                     // later sources from being tried.
-                    if (n != null && frame.Any() && Update(datasetIdx, n.GPSreading()))
+                    if (reference != null && frame.Any() && Update(datasetIdx, reference.GPSreading()))
                     {
                         continue;
                     }

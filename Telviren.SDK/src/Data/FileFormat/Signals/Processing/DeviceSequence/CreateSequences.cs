@@ -231,8 +231,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence
                     _fragments.Add(key, new List<DateTime> { isig.First().GrabberStamp });
                     if (String.IsNullOrEmpty(_sequenceConfig.Fragments(key)))
                     {
-                        KeyValuePair<Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate, Telviren.SDK.ProtocolBuffers.Coordinates.Geographic> _g = ((ProtobufIndexEntry)isig.First()).Geographic.First();
-                        int start = int.Parse(_g.Value.NMEA.Split(new Char[] { ',', '*' })[3]);
+                        KeyValuePair<Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate, Telviren.SDK.ProtocolBuffers.Coordinates.Geographic> firstGeographic = ((ProtobufIndexEntry)isig.First()).Geographic.First();
+                        int start = int.Parse(firstGeographic.Value.NMEA.Split(new Char[] { ',', '*' })[3]);
                         int time = (int)((ProtobufIndexEntry)isig.First()).Message.Data[0].Coordinates.OfType<ITriggerTimeCoordinate>().Where(x => x.Source == TimeSource.Device).First().Stamp;
 
                         foreach (IIndexFileEntry e in isig)

@@ -43,8 +43,8 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock
             // Precondition: one clock is marked Leading; otherwise FirstOrDefault yields a null
             // Value.
             IHardwareClock visitClock = _context.HardwareClocks.Where(x => x.Value.Leading).FirstOrDefault().Value;
-            FindOffsetByCumSum err = new FindOffsetByCumSum(_context, visitClock.Device);
-            Dictionary<string, List<double>> diffs = err.DetermineOffset();
+            FindOffsetByCumSum offsetFinder = new FindOffsetByCumSum(_context, visitClock.Device);
+            Dictionary<string, List<double>> diffs = offsetFinder.DetermineOffset();
 
 
             if (_signal.FrameBuilderConfiguration.Matlab)

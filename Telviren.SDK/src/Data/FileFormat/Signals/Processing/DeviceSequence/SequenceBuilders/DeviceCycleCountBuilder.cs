@@ -24,18 +24,18 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.Sequenc
             int count = 0;
             foreach (var entry in signal)
             {
-               if (entry is ProtobufIndexEntry exercise)
+               if (entry is ProtobufIndexEntry protobufIndexEntry)
                {
-                  var message = exercise.Message;
+                  var message = protobufIndexEntry.Message;
                   if (message.Data.Count() != 1)
                   {
                      return false;
                   }
-                  var created = message.Data[0].Coordinates.OfType<ITriggerTimeCoordinate>()
+                  var hasRequiredTimes = message.Data[0].Coordinates.OfType<ITriggerTimeCoordinate>()
                      .Any(x => x.Source == TimeSource.Device)
                      && message.Coordinates.OfType<ICycleTimeCoordinate>().Any()
                      && message.Data[0].Coordinates.OfType<IUTCTimeCoordinate>().Any();
-                  if( created )
+                  if( hasRequiredTimes )
                   {
                      count += 1;
                   }
@@ -113,9 +113,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.Sequenc
       private void ResolveCycleTime(Signal signal, Dictionary<int, RawData> raw, ulong cyclelength)
       {
          var entries = signal._entries.Where(x => !x.masked).ToList();
-         // The cycle length is in microseconds, so dividing by 10^6 gives seconds despite the
-         // name. For example, 128000000 gives 128 s and 128000 ms.
-         double inMicroSeconds = cyclelength / (1000.0 * 1000.0);
+         // The cycle length is in microseconds, so dividing by 10^6 gives seconds. For example,
+         // 128000000 gives 128 s and 128000 ms.
+         double inSeconds = cyclelength / (1000.0 * 1000.0);
          double inMilliseconds = cyclelength / 1000.0;
          double incs_repair = 0;
          for ( int i = 1; i != raw.Count; i++ )
@@ -128,10 +128,10 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.Sequenc
                incs_repair += inMilliseconds;
             }
 
-            if ((crr.dtime - prev.dtime).TotalSeconds > inMicroSeconds)
+            if ((crr.dtime - prev.dtime).TotalSeconds > inSeconds)
             {
                var d = (crr.dtime - prev.dtime).TotalSeconds;
-               var floor = (uint)(d / inMicroSeconds);
+               var floor = (uint)(d / inSeconds);
                incs_repair += (floor * inMilliseconds);
             }
 

@@ -107,8 +107,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
             sb.Append(" cc = [");
             foreach (double c in crosscorr)
             {
-                double dd = c;
-                sb.Append(" " + dd.ToString(CultureInfo.InvariantCulture));
+                sb.Append(" " + c.ToString(CultureInfo.InvariantCulture));
             }
             sb.AppendLine("];");
 

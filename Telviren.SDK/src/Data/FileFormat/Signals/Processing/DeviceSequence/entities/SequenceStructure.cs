@@ -88,7 +88,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
         /// </summary>
         public Signal Read(IIndexSignal proto, List<IIndexFileEntry> entries)
         {
-            Dictionary<int, double> _mine = new Dictionary<int, double>();
+            Dictionary<int, double> elements = new Dictionary<int, double>();
 
             foreach (var entry in proto)
             {
@@ -127,7 +127,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
                                 // A duplicate sequence number throws here, and the catch below
                                 // drops that sentence, so the entry is not added either. The same
                                 // happens for a bad index or a number that does not parse.
-                                _mine.Add(seq, time);
+                                elements.Add(seq, time);
                                 entries.Add(entry);
 
                                 found = true;
@@ -141,7 +141,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.entitie
                 }
             }
 
-            return new Signal(_mine);
+            return new Signal(elements);
         }
 
         public enum TimeUnits : int
