@@ -186,7 +186,7 @@ namespace Telviren.SDK.Decoding {
                 HandleError(Telviren.SDK.Decoding.Ladybug.Ladybug.LoadConfig(context, _calibrationFile.FullName));
             }
             HandleError(Telviren.SDK.Decoding.Ladybug.Ladybug.SetAlphaMasking(context, true));
-            HandleError(Telviren.SDK.Decoding.Ladybug.Ladybug.ConfigureOutputImages(context,4096));
+            HandleError(Telviren.SDK.Decoding.Ladybug.Ladybug.ConfigureOutputImages(context,(uint)LadybugOutputImage.LADYBUG_PANORAMIC));
             HandleError(Telviren.SDK.Decoding.Ladybug.Ladybug.SetColorProcessingMethod(context, colorProcessingMethod));
             _setup = true;
         }

@@ -376,8 +376,7 @@ namespace Telviren.SDK.Decoding
         {
             if (error != LadybugError.LADYBUG_OK)
             {
-                Exception exception = new Exception(error.ToString());
-                throw exception;
+                throw new Exception(error.ToString());
             }
         }
 

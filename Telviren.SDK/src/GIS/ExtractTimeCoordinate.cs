@@ -54,7 +54,7 @@ namespace Telviren.SDK.GIS
 	    private static double SecondsOfWeek(DateTime t)
 	    {
 		    var sunday = new DateTime(t.Year, t.Month, t.Day, 0, 0, 0);
-		    while (sunday.DayOfWeek != 0) sunday = sunday.AddDays(-1);
+		    while (sunday.DayOfWeek != DayOfWeek.Sunday) sunday = sunday.AddDays(-1);
 		    return (t - sunday).TotalSeconds;
 	    }
     }

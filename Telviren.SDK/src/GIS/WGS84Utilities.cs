@@ -32,11 +32,11 @@ namespace Telviren.SDK.GIS
             var serverCoordinateTransformed = trans.MathTransform.Transform(new[] { point1.X, point1.Y });
             var mobileCoordinateTransformed = trans.MathTransform.Transform(new[] { point2.X, point2.Y });
 
-            var pgeo = gfutm.CreatePoint(new GeoAPI.Geometries.Coordinate(serverCoordinateTransformed[0], serverCoordinateTransformed[1]));
+            var serverPoint = gfutm.CreatePoint(new GeoAPI.Geometries.Coordinate(serverCoordinateTransformed[0], serverCoordinateTransformed[1]));
             IPoint point = gfutm.CreatePoint(new GeoAPI.Geometries.Coordinate(mobileCoordinateTransformed[0], mobileCoordinateTransformed[1]));
 
             // Planar Euclidean distance in the UTM plane, in meters.
-            return pgeo.Distance(point);
+            return serverPoint.Distance(point);
         }
 
         public static UTMResult ToUtm(double lat, double lon)
@@ -104,15 +104,15 @@ namespace Telviren.SDK.GIS
                       };
 
             // These take the longitude offset from the zone's central meridian, not the latitude.
-            double cosLat = System.Math.Cos(longRad);
-            double sinLat = System.Math.Sin(longRad);
+            double cosLong = System.Math.Cos(longRad);
+            double sinLong = System.Math.Sin(longRad);
             double t = System.Math.Tan(latRad);
             // Together with the next line this turns tan(lat) into the tangent of the conformal
             // latitude, held in tauPrime2.
             double tauPrime = System.Math.Sinh(e * Trig.Atanh(e * t / System.Math.Sqrt(1 + (t * t))));
             double tauPrime2 = t * System.Math.Sqrt(1 + tauPrime * tauPrime) - tauPrime * System.Math.Sqrt(1 + t * t);
-            double xiPrime = System.Math.Atan2(tauPrime2, cosLat);
-            double etaPrime = Trig.Asinh(sinLat / System.Math.Sqrt(tauPrime2 * tauPrime2 + cosLat * cosLat));
+            double xiPrime = System.Math.Atan2(tauPrime2, cosLong);
+            double etaPrime = Trig.Asinh(sinLong / System.Math.Sqrt(tauPrime2 * tauPrime2 + cosLong * cosLong));
 
             //northing series
             double xi = xiPrime;
@@ -143,12 +143,12 @@ namespace Telviren.SDK.GIS
             }
 
             // Three decimals on a meter value keeps millimeters.
-            decimal easting6 = System.Math.Round(Convert.ToDecimal(easting), 3); //round to millimeters
-            decimal northing6 = System.Math.Round(Convert.ToDecimal(northing), 3); //round to millimeters
+            decimal roundedEasting = System.Math.Round(Convert.ToDecimal(easting), 3); //round to millimeters
+            decimal roundedNorthing = System.Math.Round(Convert.ToDecimal(northing), 3); //round to millimeters
 
             result.Zone = longZone;
-            result.Easting = easting6;
-            result.Northing = northing6;
+            result.Easting = roundedEasting;
+            result.Northing = roundedNorthing;
 
             return result;
         }

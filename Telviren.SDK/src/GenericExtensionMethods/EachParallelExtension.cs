@@ -73,10 +73,10 @@ namespace Telviren.SDK.GenericExtensionMethods
                         {
                             try
                             {
-                                var temp = action((T)data);
+                                var actionResult = action((T)data);
                                 lock (resultLock)
                                 {
-                                    result.Add(temp);
+                                    result.Add(actionResult);
                                 }
                             }
                             finally

@@ -50,10 +50,10 @@ namespace Telviren.SDK.Messages
 
                 foreach (var attribute in protobufEvent.Attributes)
                 {
-                    var temp = AttributeFactory.Transform(attribute);
-                    if (temp != null)
+                    var transformedAttribute = AttributeFactory.Transform(attribute);
+                    if (transformedAttribute != null)
                     {
-                        evt.Attributes.Add(temp);
+                        evt.Attributes.Add(transformedAttribute);
                     }
                 }
 

@@ -99,19 +99,19 @@ namespace Telviren.SDK.Messages
         {
             foreach (var info in systemInfos)
             {
-                var temp = new SystemInfo.SystemInfo();
+                var systemInfo = new SystemInfo.SystemInfo();
 
                 // CPU usage is copied only when present and otherwise keeps its default.
                 if (info.CpuUsageSpecified)
                 {
-                    temp.CpuUsage = info.CpuUsage;
+                    systemInfo.CpuUsage = info.CpuUsage;
                 }
                 foreach (var space in info.DiskSpaceInfo)
                 {
-                    temp.DiskSpaceInfoCollection.Add(new DiskSpaceInfo(space));
+                    systemInfo.DiskSpaceInfoCollection.Add(new DiskSpaceInfo(space));
                 }
 
-                result.SystemInfoCollection.Add(temp);
+                result.SystemInfoCollection.Add(systemInfo);
             }
         }
 
@@ -120,9 +120,9 @@ namespace Telviren.SDK.Messages
         /// </summary>
         private static void AddCoordinates(Message result, List<Coordinate> coordinates)
         {
-            foreach (var temp in coordinates)
+            foreach (var coordinate in coordinates)
             {
-                var c = CoordinateFactory.Transform(temp);
+                var c = CoordinateFactory.Transform(coordinate);
                 if (c != null)
                 {
                     result.Coordinates.Add(c);

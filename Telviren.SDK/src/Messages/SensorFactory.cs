@@ -13,43 +13,43 @@ namespace Telviren.SDK.Messages
         /// </summary>
         public static ISensor GetSensor(ProtocolBuffers.Sensors.Sensor proto)
         {
-            Sensor message = new Sensor();
+            Sensor sensor = new Sensor();
 
             // The Specified checks keep an unsent field at null or enum zero rather than copying a
             // protocol default into it.
             if (proto.NameSpecified)
             {
-                message.Name = proto.Name;
+                sensor.Name = proto.Name;
             }
             if (proto.DataSpecified)
             {
                 // The enum casts rely on the protocol and interface enums sharing numeric values;
                 // an unknown number passes through as an undefined enum value.
-                message.Data = (Interfaces.Enumerations.DataTypes)proto.Data;
+                sensor.Data = (Interfaces.Enumerations.DataTypes)proto.Data;
             }
             // Units is a nested message, so its presence is tested by null instead of a Specified
             // flag.
             if (proto.Units != null)
             {
-                message.Units = (Interfaces.Enumerations.Units)(proto.Units.UnitValue);
+                sensor.Units = (Interfaces.Enumerations.Units)(proto.Units.UnitValue);
             }
             if (proto.StructureSpecified)
             {
-                message.Structure = (Interfaces.Enumerations.StructureTypes)proto.Structure;
+                sensor.Structure = (Interfaces.Enumerations.StructureTypes)proto.Structure;
             }
 
             // Every list is copied into a new List before wrapping, so later changes to the proto
             // collections do not show through; an empty repeated field gives an empty list, never
             // null.
-            message.Dimension = new List<int>(proto.Dimension).AsReadOnly();
-            message.StrValue = new List<String>(proto.StrValue).AsReadOnly();
-            message.IntValue = new List<Int32>(proto.IntValue).AsReadOnly();
-            message.DoubleValue = new List<double>(proto.DoubleValue).AsReadOnly();
-            message.FloatValue = new List<float>(proto.FloatValue).AsReadOnly();
-            message.LongValue = new List<long>(proto.LongValue).AsReadOnly();
-            message.UnsignedIntValue = new List<uint>(proto.UnsignedIntValue).AsReadOnly();
-            message.UnsignedLongValue = new List<ulong>(proto.UnsignedLongValue).AsReadOnly();
-            return message;
+            sensor.Dimension = new List<int>(proto.Dimension).AsReadOnly();
+            sensor.StrValue = new List<String>(proto.StrValue).AsReadOnly();
+            sensor.IntValue = new List<Int32>(proto.IntValue).AsReadOnly();
+            sensor.DoubleValue = new List<double>(proto.DoubleValue).AsReadOnly();
+            sensor.FloatValue = new List<float>(proto.FloatValue).AsReadOnly();
+            sensor.LongValue = new List<long>(proto.LongValue).AsReadOnly();
+            sensor.UnsignedIntValue = new List<uint>(proto.UnsignedIntValue).AsReadOnly();
+            sensor.UnsignedLongValue = new List<ulong>(proto.UnsignedLongValue).AsReadOnly();
+            return sensor;
         }
     }
 }

@@ -90,8 +90,7 @@ namespace Telviren.SDK.Decoding.Rectification
             }
             // If no window matched, the state is still BUILD_MATRICES here; forcing FAILED keeps
             // Rectify from recursing on BUILD_MATRICES forever.
-            bool flag = _state != State.BUILD_MAP;
-            if (flag)
+            if (_state != State.BUILD_MAP)
             {
                 _state = State.FAILED;
             }
@@ -127,12 +126,10 @@ namespace Telviren.SDK.Decoding.Rectification
         /// </summary>
         public void RectifyInplace(ref Bitmap bitmap)
         {
-            bool flag = _state == State.FAILED;
-            if (!flag)
+            if (_state != State.FAILED)
             {
                 IImageRectificationResult imageRectificationResult = this.Rectify(bitmap);
-                bool succes = imageRectificationResult.Succes;
-                if (succes)
+                if (imageRectificationResult.Succes)
                 {
                     imageRectificationResult.Original.Dispose();
                     bitmap = imageRectificationResult.Rectified;
@@ -178,8 +175,7 @@ namespace Telviren.SDK.Decoding.Rectification
             imageRectificationResult.Original = bitmap;
             try
             {
-                State state = this._state;
-                switch (state)
+                switch (this._state)
                 {
                     // Each setup step advances the state and then recurses; since every step ends
                     // in BUILD_MAP, READY or FAILED, recursion stops after at most two extra
@@ -197,14 +193,14 @@ namespace Telviren.SDK.Decoding.Rectification
                     case State.READY:
                     {
                         Image<Bgr, byte> image = new Image<Bgr, byte>(bitmap);
-                        Image<Bgr, byte> image2 = image.Clone();
+                        Image<Bgr, byte> remapped = image.Clone();
                         // Interpolation flag 8 with a default scalar fills pixels that map outside
                         // the source with zero.
-                        CvInvoke.cvRemap(image.Ptr, image2.Ptr, this._mapx.Ptr, this._mapy.Ptr, 8, default(MCvScalar));
-                        Bitmap bitmap2 = image2.ToBitmap();
+                        CvInvoke.cvRemap(image.Ptr, remapped.Ptr, this._mapx.Ptr, this._mapy.Ptr, 8, default(MCvScalar));
+                        Bitmap rectified = remapped.ToBitmap();
                         image.Dispose();
-                        image2.Dispose();
-                        imageRectificationResult.Rectified = bitmap2;
+                        remapped.Dispose();
+                        imageRectificationResult.Rectified = rectified;
                         imageRectificationResult.Message = "Succes";
                         break;
                     }

@@ -91,15 +91,15 @@ namespace Telviren.SDK.GIS.GPS
         /// </summary>
         public NmeaFrame FindNext(IComparable coordinate)
         {
-            int loop = 1;
+            int comparison = 1;
             // Advances while the coordinate is greater than the frame's smallest coordinate;
             // returns the frame only on an exact match, otherwise null. After Reset, _current is
             // -1 and indexing throws.
-            while (_current < _frames.Count && (loop = coordinate.CompareTo(_frames[_current].Coordinate())) > 0)
+            while (_current < _frames.Count && (comparison = coordinate.CompareTo(_frames[_current].Coordinate())) > 0)
             {
                 ++_current;
             }
-            if (loop == 0)
+            if (comparison == 0)
                 return _frames[_current];
             return null;
         }

@@ -43,19 +43,19 @@ namespace Telviren.SDK.GIS.GPS
 
         public double ToDouble()
         {
-            var decimaldegrees = Convert.ToDouble(this.Degrees);
+            var degreesAndMinutes = Convert.ToDouble(this.Degrees);
             // Degrees hold ddmm.mmmm. For 4807.038, deg = 48 and the result is 48 + 7.038/60 ≈
             // 48.1173.
-            uint deg = (uint)((double)decimaldegrees / 100);
-            var minute = deg + ((decimaldegrees - (deg * 100)) / 60);
+            uint deg = (uint)((double)degreesAndMinutes / 100);
+            var decimalDegrees = deg + ((degreesAndMinutes - (deg * 100)) / 60);
 
             // South and West become negative decimal degrees.
             if (this.Direction == Direction.South || this.Direction == Direction.West)
             {
-                minute = minute * -1;
+                decimalDegrees = decimalDegrees * -1;
             }
 
-            return minute;
+            return decimalDegrees;
         }
     }
 }

@@ -52,14 +52,14 @@ namespace Telviren.SDK.Math.Camera
 
 			// One window covers the full 360 by 180 degrees with a denser 64 by 64 grid, and its
 			// mesh comes from the spherical mapping instead of the flat-plane one.
-			var ww = CameraWindow.CreateSpherical(Config_Radius, Config_Distance, 64, 64, yaw, Config_Pitch, Config_Roll, 360, 180, Config_K1, Config_K2, Config_HorizontalFlip, Config_VerticalFlip);
-			ww.Mesh = GenerateEquiRectangular(ww.SphereRadius, ww.SphereDistance, ww.HorizontalMeshSegments, ww.VerticalMeshSegments, ww.MeshYaw, ww.MeshPitch, ww.MeshRoll, ww.HorizontalFov, ww.VerticalFov, ww.DeformParamater_K1, ww.DeformParamater_K2, ww.HorizontalFlip, ww.VerticalFlip);
+			var cameraWindow = CameraWindow.CreateSpherical(Config_Radius, Config_Distance, 64, 64, yaw, Config_Pitch, Config_Roll, 360, 180, Config_K1, Config_K2, Config_HorizontalFlip, Config_VerticalFlip);
+			cameraWindow.Mesh = GenerateEquiRectangular(cameraWindow.SphereRadius, cameraWindow.SphereDistance, cameraWindow.HorizontalMeshSegments, cameraWindow.VerticalMeshSegments, cameraWindow.MeshYaw, cameraWindow.MeshPitch, cameraWindow.MeshRoll, cameraWindow.HorizontalFov, cameraWindow.VerticalFov, cameraWindow.DeformParamater_K1, cameraWindow.DeformParamater_K2, cameraWindow.HorizontalFlip, cameraWindow.VerticalFlip);
 
-			ww.ID = "stream";
-			ww.StreamIndex = 1;
-			ww.URL = "";
-			ww.MaskValue = 2;
-			configuration.CameraWindows.Add(ww);
+			cameraWindow.ID = "stream";
+			cameraWindow.StreamIndex = 1;
+			cameraWindow.URL = "";
+			cameraWindow.MaskValue = 2;
+			configuration.CameraWindows.Add(cameraWindow);
 
 			cameraServer.CameraWindowConfiguration = configuration;
 			input.AddCameraServer(cameraServer);
@@ -146,17 +146,17 @@ namespace Telviren.SDK.Math.Camera
 
 		private static CameraWindow CreateCameraWindow(double yaw, string id, int streamIndex, bool isLadyBug)
 		{
-			var ww = CameraWindow.CreateSpherical(Config_Radius, Config_Distance, Config_HorizontalMeshSegments, Config_VerticalMeshSegments,
+			var cameraWindow = CameraWindow.CreateSpherical(Config_Radius, Config_Distance, Config_HorizontalMeshSegments, Config_VerticalMeshSegments,
 				yaw, Config_Pitch, Config_Roll, Config_HorizontalFov, Config_VerticalFov, Config_K1, Config_K2, Config_HorizontalFlip, Config_VerticalFlip);
 			// Ladybug windows are meshed with a 90 degree roll, but the stored MeshRoll keeps the
 			// default, so RegenerateCameraWindow rebuilds them without that roll.
-			var roll = isLadyBug ? 90 : ww.MeshRoll;
-			ww.Mesh = Generate(ww.SphereRadius, ww.SphereDistance, ww.HorizontalMeshSegments, ww.VerticalMeshSegments, ww.MeshYaw, ww.MeshPitch, roll, ww.HorizontalFov, ww.VerticalFov, ww.DeformParamater_K1, ww.DeformParamater_K2, ww.HorizontalFlip, ww.VerticalFlip);
+			var roll = isLadyBug ? 90 : cameraWindow.MeshRoll;
+			cameraWindow.Mesh = Generate(cameraWindow.SphereRadius, cameraWindow.SphereDistance, cameraWindow.HorizontalMeshSegments, cameraWindow.VerticalMeshSegments, cameraWindow.MeshYaw, cameraWindow.MeshPitch, roll, cameraWindow.HorizontalFov, cameraWindow.VerticalFov, cameraWindow.DeformParamater_K1, cameraWindow.DeformParamater_K2, cameraWindow.HorizontalFlip, cameraWindow.VerticalFlip);
 
-			ww.ID = id;
-			ww.StreamIndex = streamIndex;
-			ww.URL = "";
-			return ww;
+			cameraWindow.ID = id;
+			cameraWindow.StreamIndex = streamIndex;
+			cameraWindow.URL = "";
+			return cameraWindow;
 		}
 
 		private static void RegenerateCameraWindow(CameraWindow cameraWindow)

@@ -34,16 +34,16 @@ namespace Telviren.SDK.Math.Geometries
 
 			// Trace-based conversion. When 1 + trace is near zero, the branch on the largest
 			// diagonal element avoids dividing by a tiny S.
-			double somethings = 1 + m.M11 + m.M22 + m.M33;
+			double onePlusTrace = 1 + m.M11 + m.M22 + m.M33;
 			double S = 0;
 			double qx = 0;
 			double qy = 0;
 			double qz = 0;
 			double qw = 0;
 
-			if (somethings > 0.0000001)
+			if (onePlusTrace > 0.0000001)
 			{
-				S = System.Math.Sqrt(somethings) * 2;
+				S = System.Math.Sqrt(onePlusTrace) * 2;
 				qx = (m.M23 - m.M32) / S;
 				qy = (m.M31 - m.M13) / S;
 				qz = (m.M12 - m.M21) / S;

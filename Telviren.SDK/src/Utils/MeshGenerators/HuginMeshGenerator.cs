@@ -171,10 +171,10 @@ namespace Telviren.SDK.Utils.MeshGenerators
             int lineNr = 0;
             for (int v = 0; v < verticalVertices; v++)
             {
-                double u = v * basisVertexVertical;
+                double vert = v * basisVertexVertical;
                 for (int h = 0; h < horizontalVertices; h++)
                 {
-                    double l = h * basisVertexHorizontal;
+                    double horz = h * basisVertexHorizontal;
 
                     // Output lines are taken in the same order as the input samples; fewer output
                     // lines than samples throws here.
@@ -193,8 +193,8 @@ namespace Telviren.SDK.Utils.MeshGenerators
                     float y = 10 * (float)(System.Math.Sin(lat_rad));
                     float z = 10 * (float)(System.Math.Cos(lat_rad) * System.Math.Sin(lon_rad));
 
-                    float um = (float)(l / _cameraSize[cameraNr].Width);
-                    float vm = (float)(u / _cameraSize[cameraNr].Height);
+                    float um = (float)(horz / _cameraSize[cameraNr].Width);
+                    float vm = (float)(vert / _cameraSize[cameraNr].Height);
                     Vertex vertex = new Vertex(x, y, z, um, vm);
 
                     vertices.Add(vertex);

@@ -31,13 +31,11 @@ namespace Telviren.SDK.Utils.MeshGenerators
 
             foreach (MeshVertex vertex in mesh)
             {
-                MeshVertex v = vertex;
-
-                sb.Append(v.Coord.X.ToString());
+                sb.Append(vertex.Coord.X.ToString());
                 sb.Append("\t");
-                sb.Append(v.Coord.Y.ToString());
+                sb.Append(vertex.Coord.Y.ToString());
                 sb.Append("\t");
-                sb.Append(v.Coord.Z.ToString());
+                sb.Append(vertex.Coord.Z.ToString());
                 sb.Append(Environment.NewLine);
             }
 

@@ -20,8 +20,8 @@ namespace Telviren.SDK.Utils.MeshGenerators
 
             foreach(MyQuad q in quads)
             {
-                List<MyQuad> lowPitch = ToEquiRectangularQuad(q, yawOffset, pitchOffset);
-                foreach(MyQuad mq in lowPitch)
+                List<MyQuad> equirectangularQuads = ToEquiRectangularQuad(q, yawOffset, pitchOffset);
+                foreach(MyQuad mq in equirectangularQuads)
                 {
                     res.AddRange(mq.GetVertices());
                 }
@@ -158,29 +158,25 @@ namespace Telviren.SDK.Utils.MeshGenerators
             }
             else if (quadT.ContainsX(180))
             {
-                MyQuad res1 = TransposeQuad(-360, quadT);
-                quads.Add(res1);
+                quads.Add(TransposeQuad(-360, quadT));
 
                 quads.Add(quadT);            
             }
             else if(quadT.ContainsX(-180))
             {
-                MyQuad res1 = TransposeQuad(360, quadT);
-                quads.Add(res1);
+                quads.Add(TransposeQuad(360, quadT));
 
                 quads.Add(quadT);
             }
             else if(quadT.XLargerThan(180))
             {
-                MyQuad res1 = TransposeQuad(-360, quadT);
-                quads.Add(res1);
+                quads.Add(TransposeQuad(-360, quadT));
 
                 quads.Add(quadT);
             }
             else if (quadT.XSmallerThan(-180))
             {
-                MyQuad res1 = TransposeQuad(+360, quadT);
-                quads.Add(res1);
+                quads.Add(TransposeQuad(+360, quadT));
 
                 quads.Add(quadT);
             }

@@ -152,7 +152,7 @@ namespace Telviren.SDK.Utils.OpenGL
 
             if (_invalid)
             {
-                IList<IFeatureRenderBuffer> tmp = new List<IFeatureRenderBuffer>();
+                IList<IFeatureRenderBuffer> updatedFeatures = new List<IFeatureRenderBuffer>();
 
                 // we need to add/remove features
                 IList<IFeature> found = new List<IFeature>();
@@ -162,7 +162,7 @@ namespace Telviren.SDK.Utils.OpenGL
                     // the feature count.
                     if (_layer.Features.Contains(frb.Feature))
                     {
-                        tmp.Add(frb);
+                        updatedFeatures.Add(frb);
                         found.Add(frb.Feature);
                         frb.SetLongitudeLatitudeAltitudeYawPitchRoll(_longitude, _latitude, _altitude, _yaw, _pitch, _roll);
                         frb.Invalidate();
@@ -185,13 +185,13 @@ namespace Telviren.SDK.Utils.OpenGL
                         nfrb.CurrentShader = _shader;
                         nfrb.Invalid = true;
                         feature.FeatureChanged += _featureChangedHandler;
-                        tmp.Add(nfrb);
+                        updatedFeatures.Add(nfrb);
                     }
                 }
 
                 _features.Clear();
 
-                _features = new List<IFeatureRenderBuffer>(tmp.AsEnumerable());
+                _features = new List<IFeatureRenderBuffer>(updatedFeatures.AsEnumerable());
 
                 // The flag is cleared only after the list has been swapped, while still holding
                 // the write lock.

@@ -40,7 +40,7 @@ namespace Telviren.SDK.Utils.OpenGL
                 // Proxy mode projects to local east-north-up around this buffer's position on the
                 // WGS84 ellipsoid and reorders the axes to (-east, up, north). Otherwise raw X, Y
                 // and the checked altitude are used.
-                double alt=0.0, xayl=alt, yayl=alt, zayl=alt;
+                double alt=0.0, x=alt, y=alt, z=alt;
                 bool proxy = this.Proxy;
 
                 SelectionVertexBuffer.glBegin(BeginMode.LineStrip);
@@ -59,10 +59,10 @@ namespace Telviren.SDK.Utils.OpenGL
                                     Double.IsNaN(point.Y) ? 0.0 : point.Y,
                                     Double.IsNaN(point.X) ? 0.0 : point.X,
                                     alt,
-                                    6.378137e+06, 298.257222101, ref xayl, ref yayl, ref zayl);
+                                    6.378137e+06, 298.257222101, ref x, ref y, ref z);
 
-                        _lineBufferObject.glVertex3f(ToFloat(xayl * -1), ToFloat(zayl), ToFloat(yayl));
-                        SelectionVertexBuffer.glVertex3f(ToFloat(xayl * -1), ToFloat(zayl), ToFloat(yayl));
+                        _lineBufferObject.glVertex3f(ToFloat(x * -1), ToFloat(z), ToFloat(y));
+                        SelectionVertexBuffer.glVertex3f(ToFloat(x * -1), ToFloat(z), ToFloat(y));
                     }
                     else
                     {

@@ -41,7 +41,7 @@ namespace Telviren.SDK.Utils.OpenGL
                 // In proxy mode, points are converted to east-north-up relative to this buffer's
                 // latitude, longitude and altitude. The WGS84 semi-major axis and inverse
                 // flattening are used, and axes are swapped to GL order (-east, up, north).
-                double alt=0.0, xayl=alt, yayl=alt, zayl=alt;
+                double alt=0.0, x=alt, y=alt, z=alt;
                 bool proxy = this.Proxy;
 
                 SelectionVertexBuffer.glBegin(BeginMode.LineLoop);
@@ -63,10 +63,10 @@ namespace Telviren.SDK.Utils.OpenGL
                                     Double.IsNaN(point.Y) ? 0.0 : point.Y,
                                     Double.IsNaN(point.X) ? 0.0 : point.X,
                                     alt,
-                                    6.378137e+06, 298.257222101, ref xayl, ref yayl, ref zayl);
+                                    6.378137e+06, 298.257222101, ref x, ref y, ref z);
 
-                        _lineBufferObject.glVertex3f(ToFloat(xayl * -1), ToFloat(zayl), ToFloat(yayl));
-                        SelectionVertexBuffer.glVertex3f(ToFloat(xayl * -1), ToFloat(zayl), ToFloat(yayl));
+                        _lineBufferObject.glVertex3f(ToFloat(x * -1), ToFloat(z), ToFloat(y));
+                        SelectionVertexBuffer.glVertex3f(ToFloat(x * -1), ToFloat(z), ToFloat(y));
                     }
                     else
                     {
@@ -80,8 +80,8 @@ namespace Telviren.SDK.Utils.OpenGL
                   
                     if (proxy)
                     {
-                        _lineBufferObject.glVertex3f(ToFloat(xayl * -1), ToFloat(zayl), ToFloat(yayl));
-                        SelectionVertexBuffer.glVertex3f(ToFloat(xayl * -1), ToFloat(zayl), ToFloat(yayl));
+                        _lineBufferObject.glVertex3f(ToFloat(x * -1), ToFloat(z), ToFloat(y));
+                        SelectionVertexBuffer.glVertex3f(ToFloat(x * -1), ToFloat(z), ToFloat(y));
                     }
                     else
                     {

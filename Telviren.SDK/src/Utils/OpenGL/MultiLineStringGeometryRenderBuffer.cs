@@ -30,15 +30,15 @@ namespace Telviren.SDK.Utils.OpenGL
         {
             if (Invalid)
             {
-                double a, v, z, x;
-                a = v = z = x = 0;
+                double up, alt, z, x;
+                up = alt = z = x = 0;
                 // White is used unless the attributes carry a COLOR value.
                 var rColor = Color.FromArgb(255, Color.White);
                 var colorConverter = new AttributesTableToValueConverter<Color>(Attributes, "COLOR");
                 if (colorConverter.Assigned)
                     rColor = colorConverter.Value;
 
-                var p = Proxy;
+                var proxy = Proxy;
                 // Every part is written as separate line segments, so the end of one part is not
                 // joined to the start of the next.
                 _multiLineBufferObject.glBegin(BeginMode.Lines);
@@ -57,26 +57,26 @@ namespace Telviren.SDK.Utils.OpenGL
                 var repeat = coordinates.Length < 2 ? 0 : (j == 0 || j == coordinates.Length - 1 ? 1 : 2);
                 for (var k = 0; k < repeat; k++)
                 {
-                    v = CheckZ(point.Z, Altitude);
+                    alt = CheckZ(point.Z, Altitude);
                     // In proxy mode coordinates become local offsets from this buffer's longitude,
                     // latitude and altitude. NaN X or Y is treated as 0, and the last two
                     // arguments are the WGS84 semi-major axis and inverse flattening.
-                    if (p)
+                    if (proxy)
                     {
                         Transform.geographic2enu(Latitude, Longitude, Altitude, double.IsNaN(point.Y) ? 0 : point.Y,
-                            double.IsNaN(point.X) ? 0 : point.X, v, 6378137.0, 298.257222101, ref x, ref z, ref a);
+                            double.IsNaN(point.X) ? 0 : point.X, alt, 6378137.0, 298.257222101, ref x, ref z, ref up);
 
                         // The east offset is negated and the up offset goes to the second (Y)
                         // component.
                         _multiLineBufferObject.glVertex3f(
                             ToFloat(x*-1),
-                            ToFloat(a),
+                            ToFloat(up),
                             ToFloat(z)
                             );
 
                         SelectionVertexBuffer.glVertex3f(
                             ToFloat(x*-1),
-                            ToFloat(a),
+                            ToFloat(up),
                             ToFloat(z)
                             );
                     }
@@ -86,13 +86,13 @@ namespace Telviren.SDK.Utils.OpenGL
                         _multiLineBufferObject.glVertex3f(
                             ToFloat(point.X),
                             ToFloat(point.Y),
-                            ToFloat(v)
+                            ToFloat(alt)
                             );
 
                         SelectionVertexBuffer.glVertex3f(
                             ToFloat(point.X),
                             ToFloat(point.Y),
-                            ToFloat(v)
+                            ToFloat(alt)
                             );
                     }
                 }

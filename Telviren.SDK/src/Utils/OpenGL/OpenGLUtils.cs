@@ -69,7 +69,7 @@ namespace Telviren.SDK.Utils.OpenGL
             double ryaw = yaw * System.Math.PI / 180;
             double rpitch = pitch * System.Math.PI / 180;
 
-            double cossinyaw = System.Math.Cos(ryaw);
+            double cosyaw = System.Math.Cos(ryaw);
             double sinyaw = System.Math.Sin(ryaw);
             double costhetax = System.Math.Cos(rpitch);
             double sinthetax = System.Math.Sin(rpitch);
@@ -77,7 +77,7 @@ namespace Telviren.SDK.Utils.OpenGL
             lv.X = (float)(sinyaw * costhetax);
 
             lv.Y = (float)(-sinthetax);
-            lv.Z = (float)(cossinyaw * costhetax);
+            lv.Z = (float)(cosyaw * costhetax);
 
             return lv;
         }
@@ -90,18 +90,18 @@ namespace Telviren.SDK.Utils.OpenGL
         /// </summary>
         public static float SetFOV(float fov, float delta)
         {
-            float tmp = fov - delta;
+            float newFov = fov - delta;
 
-            if (tmp > 140)
+            if (newFov > 140)
             {
-                tmp = 140;
+                newFov = 140;
             }
-            if (tmp < 3)
+            if (newFov < 3)
             {
-                tmp = 3;
+                newFov = 3;
             }
 
-            return tmp;
+            return newFov;
         }
 
         #endregion

@@ -139,21 +139,21 @@ namespace Telviren.SDK.Utils.OpenGL
             // earlier point's attributes win over the current ones.
             if (collapseCommonVertices && PointMap.ContainsKey(querykey))
             {
-                return PointMap[querykey];  // ok, return message number
+                return PointMap[querykey];  // ok, return point index
             }
             else
             {
                 Point newpoint = new Point(x, y, z, c_nx, c_ny, c_nz, c_r, c_g, c_b, c_a, c_s, c_t);
                 PointVec.Add(newpoint);
 
-                uint msg_num = (uint)(PointVec.Count-1);
+                uint pointIndex = (uint)(PointVec.Count-1);
 
                 if (collapseCommonVertices)
                 {
-                    PointMap[querykey] = msg_num;
+                    PointMap[querykey] = pointIndex;
                 }
 
-                return msg_num;
+                return pointIndex;
             }
         }
         /// <summary>
@@ -423,8 +423,8 @@ namespace Telviren.SDK.Utils.OpenGL
         public void glVertex3f(float x, float y, float z)
         {
             hasVertices = true;
-            uint num = this.AddVertex(x, y, z);
-            ElementVec.Add(num);
+            uint pointIndex = this.AddVertex(x, y, z);
+            ElementVec.Add(pointIndex);
         }
 
         public void glVertex3fv(float[] xyz)

@@ -133,19 +133,19 @@ namespace Telviren.SDK.Views.RenderStrategies
                     return;
                 }
                 //Show the camera on the screen
-                int rem = 0;
+                int meshIndex = 0;
                 foreach (int cam in this.Meshes.Keys)
                 {
                     // Cameras are matched by their position in the dictionary's key order, not by
                     // their id.
-                    if (rem == cameraRow * _rows + cameraColumn)
+                    if (meshIndex == cameraRow * _rows + cameraColumn)
                     {
                         this.SelectedCam = cam;
                         //Notify any one interested about selected camera
                         ThreadPool.QueueUserWorkItem(EmitSelectedCam, cam);
                         break;
                     }
-                    rem++;
+                    meshIndex++;
                 }
             }
             else

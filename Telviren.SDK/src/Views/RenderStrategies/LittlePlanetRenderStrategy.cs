@@ -1111,10 +1111,9 @@ namespace Telviren.SDK.Views.RenderStrategies
         {
             // The perspective angle is set absolutely to the given value, while the little planet
             // angle changes relative to its current value.
-            var fov_calc = zoom;
             var fov_calc_lp = _fovVerticalLittleplanet + (_move_fov * zoom) * 10f;
 
-            _fovVertical = System.Math.Min(System.Math.Max(fov_calc, MIN_FOV), MAX_FOV);
+            _fovVertical = System.Math.Min(System.Math.Max(zoom, MIN_FOV), MAX_FOV);
             _fovVerticalLittleplanet = System.Math.Min(System.Math.Max(fov_calc_lp, MIN_FOV), MAX_FOV_LITTLEPLANET);
             this._fovHorizontal = CalculateHorizontalFieldOfView(this._fovVertical);
         }

@@ -127,8 +127,7 @@ namespace Telviren.SDK.Views.RenderStrategies
                 return;
             }
             var currentWindows = config.CameraServerCollection.SelectMany(cs => cs.CameraWindowConfig.CameraWindowCollection).ToList();
-            var testId = config.CameraServerCollection.Any(cs => cs.Type.ToLower().Contains("ladybug"));
-            _ladybugConfig = testId;
+            _ladybugConfig = config.CameraServerCollection.Any(cs => cs.Type.ToLower().Contains("ladybug"));
             foreach (Telviren.SDK.Data.Types.CameraWindow window in currentWindows)
             {
                 // A repeated StreamIndex is skipped, so only the first window with that index
@@ -188,8 +187,7 @@ namespace Telviren.SDK.Views.RenderStrategies
             // Ladybug quads map the texture a quarter turn, as the coordinates below show, so the
             // on-screen width comes from the image height. That is why the ratio is inverted
             // there.
-            var imageRatio = _ladybugConfig ? _selectedMesh.Material.Size.Height / (float)_selectedMesh.Material.Size.Width : _selectedMesh.Material.Size.Width / (float)_selectedMesh.Material.Size.Height;
-            var aspectImage = imageRatio;
+            var aspectImage = _ladybugConfig ? _selectedMesh.Material.Size.Height / (float)_selectedMesh.Material.Size.Width : _selectedMesh.Material.Size.Width / (float)_selectedMesh.Material.Size.Height;
             var aspectScreen = _controlSize.Width / (float)_controlSize.Height;
             // The image is fitted inside the control, and the axis with spare room is widened. For
             // example, a 4:3 image (1.333) on a 16:9 control (1.778) gives left/right of ±1.333

@@ -292,9 +292,9 @@ namespace Telviren.SDK.Views.RenderStrategies
         public void Drag(int deltaX, int deltaY)
         {
             // Divides by _controlSize, which is zero until a non-empty viewport has been set.
-            float yaw = _fovHorizontal * deltaX / _controlSize.Width;
-            float pitch = _fovVertical * deltaY / _controlSize.Height;
-            float[] newPositions = SphericalMovement(Yaw, Pitch, yaw, -pitch);
+            float yawDelta = _fovHorizontal * deltaX / _controlSize.Width;
+            float pitchDelta = _fovVertical * deltaY / _controlSize.Height;
+            float[] newPositions = SphericalMovement(Yaw, Pitch, yawDelta, -pitchDelta);
             Yaw = newPositions[0];
             Pitch = newPositions[1];
             _target = Utils.OpenGL.OpenGLUtils.CreateVector(Yaw, Pitch);

@@ -280,7 +280,7 @@ namespace Telviren.SDK.Views.Window
 
         private void Loop()
 		{
-			var what = WindowGLStates.SKIP;
+			var state = WindowGLStates.SKIP;
 
 			_fpsTimer.Start();
 
@@ -297,9 +297,9 @@ namespace Telviren.SDK.Views.Window
 				{
 					try
 					{
-					what = Dequeue();
+					state = Dequeue();
 
-					switch (what)
+					switch (state)
 					{
 						case WindowGLStates.MAKE_CURRENT:
 							_offScreen.StateMakeCurrent();

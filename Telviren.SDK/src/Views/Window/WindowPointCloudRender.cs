@@ -249,12 +249,12 @@ namespace Telviren.SDK.Views.Window
 
             // Horizontal drag turns yaw scaled by the horizontal FOV, so one window width turns by
             // one field of view. With 106° across 800 px, dx = 80 gives 10.6°.
-            var pitch = _fovHorizontal * dx / Size.Width;
-            var yaw = _fovVertical * dy / Size.Height;
+            var yawDelta = _fovHorizontal * dx / Size.Width;
+            var pitchDelta = _fovVertical * dy / Size.Height;
 
-            _yawfv += pitch;
+            _yawfv += yawDelta;
             // Screen Y grows downward, so dragging down lowers the pitch angle.
-            _pitchfv -= yaw;
+            _pitchfv -= pitchDelta;
             _target = OpenGLUtils.CreateVector(_yawfv, _pitchfv);
 
             // The next move is measured from here, so turns accumulate.

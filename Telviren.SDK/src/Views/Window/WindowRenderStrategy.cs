@@ -441,10 +441,10 @@ namespace Telviren.SDK.Views.Window
             renderorder.Add(streamindex);
             // The order is copied so it can be restored after the shot renders only the chosen
             // stream.
-            var og = RenderStrategy.RenderOrder.ToList();
+            var originalOrder = RenderStrategy.RenderOrder.ToList();
             RenderStrategy.RenderOrder = renderorder;
             Bitmap bmp = ScreenShot();
-            RenderStrategy.RenderOrder = og;
+            RenderStrategy.RenderOrder = originalOrder;
             return bmp;
         }
 

@@ -87,7 +87,7 @@ namespace Telviren.SDK.Math.Graph.PointReduction
         public static IEnumerable<Point> Reduce(IEnumerable<Point> path, double epsilon)
         {
             List<Point> result = new List<Point>();
-            double total = 0;
+            double maxDistance = 0;
             int farthest = 0;
 
             Line virtual_line = new Line(path.First(), path.Last());                        
@@ -98,14 +98,14 @@ namespace Telviren.SDK.Math.Graph.PointReduction
                 var distance = virtual_line.PerpendiculaDistance(path.ElementAt(i));
 
                 distances.Add(distance);
-                if (distance > total)
+                if (distance > maxDistance)
                 {
-                    total = distance;
+                    maxDistance = distance;
                     farthest = i;
                 }                
             }
             
-            if (total > epsilon)
+            if (maxDistance > epsilon)
             {
                 result.AddRange(Reduce(path.Take(farthest), epsilon));
                 // The farthest point opens the second half, so it is kept as that half's first
