@@ -14,6 +14,7 @@ using Telviren.Recorder.Frontend.Core.Attributes;
 
 using Telviren.SDK.Recorder.Interfaces;
 using Telviren.SDK.Recorder.Interfaces.EventArgs;
+using Telviren.SDK.Recorder.Interfaces.Enumerations;
 
 
 namespace Telviren.Recorder.Frontend.Application
@@ -117,9 +118,9 @@ namespace Telviren.Recorder.Frontend.Application
 		/// </summary>
 		private void OnDisconnected(object sender, EventArgs e)
 		{
-			// Zero values are passed as the pipeline and recording state, because no state is
+			// NoPipeline is passed as the pipeline and recording state, because no state is
 			// known while disconnected.
-			View.ShowRecorderState(false, 0, 0);
+			View.ShowRecorderState(false, PipelineState.NoPipeline, RecordingState.NoPipeline);
 		}
 
 		/// <summary>

@@ -31,7 +31,7 @@ namespace Telviren.Recorder.Frontend.Services
             _updater = new PeriodicUpdater<int>(x => Update(x), TimeSpan.FromSeconds(1));
         }
 
-        private void Update(int nope)
+        private void Update(int ignored)
         {
             // Same lock as AddNmeaString, so the dictionary is not changed while it is read and
             // cleared.
@@ -69,24 +69,24 @@ namespace Telviren.Recorder.Frontend.Services
                 // ignored by Update.
                 _updater.TryUpdate(0);
 
-                string first6chars;
+                string key;
                 if (nmea.StartsWith("$GPGSV"))
                 { 
                     //get the first ten characters, $GPGSV comes as several independent strings,
                     //so we need the extra specificity there
-                    first6chars = nmea.Substring(0, Math.Min(10, nmea.Length));
+                    key = nmea.Substring(0, Math.Min(10, nmea.Length));
                 }
                 else
                 {
-                    first6chars = nmea.Substring(0, 6);
+                    key = nmea.Substring(0, 6);
                 }
-                if (!_nmeas.ContainsKey(first6chars))
-                    _nmeas.Add(first6chars, nmea);
+                if (!_nmeas.ContainsKey(key))
+                    _nmeas.Add(key, nmea);
                 else
                 {
                     // A newer sentence with the same key replaces the older one, so each key keeps
                     // only its latest sentence until the next update.
-                    _nmeas[first6chars] = nmea;
+                    _nmeas[key] = nmea;
                 }
             }
         }

@@ -24,10 +24,10 @@ namespace Telviren.Recorder.Frontend.Tabs.Actions
         {
             // The same button bar instance is handed to the view and to the tab so both refer to
             // one bar.
-            var _ButtonBars = new ActionsTabButtonBar(application);
-            var _View = new ActionsTab(application, _ButtonBars);
+            var buttonBar = new ActionsTabButtonBar(application);
+            var view = new ActionsTab(application, buttonBar);
 
-            return new Tab<ActionsTab>(this.Header, _View, _ButtonBars);
+            return new Tab<ActionsTab>(this.Header, view, buttonBar);
         }
     }
 }

@@ -44,13 +44,13 @@ namespace Telviren.Recorder.Frontend.Tabs.Actions
             // nothing.
             if (grabber == null || _plugins == null)
                 return;
-            var p = _plugins.FirstOrDefault(x => x.Name == grabber.GrabberPluginName);
-            if (p == null)
+            var plugin = _plugins.FirstOrDefault(x => x.Name == grabber.GrabberPluginName);
+            if (plugin == null)
                 return;
 
             // Only the first runtime-available property is used; a plugin with none gives a button
             // that does nothing.
-            var property = p.Properties.FirstOrDefault(x => x.Availability == PropertyAvailability.Runtime);
+            var property = plugin.Properties.FirstOrDefault(x => x.Availability == PropertyAvailability.Runtime);
             if (property == null)
                 return;
 

@@ -119,13 +119,12 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
 
             Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate coordinate = new Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate();
             coordinate.MyType = Telviren.SDK.ProtocolBuffers.Coordinates.Coordinate.Type.Time;
-            Time tmp = new Time
+            Time time = new Time
             {
                 Format = Telviren.SDK.ProtocolBuffers.Coordinates.Time.TimeFormat.UtcEpoch,
                 Source = Telviren.SDK.ProtocolBuffers.Coordinates.Time.TimeSource.Grabber
             };
 
-            Time time = tmp;
             DateTime time_now = DateTime.UtcNow;
             // Convert to unix timestamp
             var span = (time_now.Subtract(new DateTime(1970, 1, 1)));
@@ -133,9 +132,8 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
             // tick is 100 nanoseconds, so ten ticks make a microsecond.
             time.Stamp = (ulong)(span.Ticks / 10);
             // The Time value goes in as protobuf extension field 101 on the coordinate, so the
-            // reader must look up that field number; tmp and time are the same object, so the
-            // stamp set above is included.
-            Extensible.AppendValue(coordinate, 101, tmp);
+            // reader must look up that field number; the stamp set above is included.
+            Extensible.AppendValue(coordinate, 101, time);
             pb.Coordinates.Add(coordinate);
 
             Telviren.SDK.ProtocolBuffers.Data.Data data = new Telviren.SDK.ProtocolBuffers.Data.Data();

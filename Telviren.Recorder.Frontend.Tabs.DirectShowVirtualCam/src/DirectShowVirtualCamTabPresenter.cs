@@ -337,7 +337,7 @@ namespace Telviren.Recorder.Frontend.Tabs.DirectShowVirtualCam
 		{
 			try
 			{
-				CameraControl panGesture = new CameraControl(true);
+				CameraControl cameraControl = new CameraControl(true);
 			}
 			catch (Exception)
 			{

@@ -245,10 +245,10 @@ namespace Telviren.Recorder.Frontend.Tabs.Grabbers
 
 			// Values are compared with Object.Equals against the first one; any mismatch, such as
 			// 5, 5 and 7, makes the whole setting indeterminate instead of choosing a value.
-			for (int count = 1; count < values.Count; count++)
+			for (int index = 1; index < values.Count; index++)
 			{
 				if (!Object.Equals(
-					values[count],
+					values[index],
 					values[0]))
 				{
 					return new PropertyValue();

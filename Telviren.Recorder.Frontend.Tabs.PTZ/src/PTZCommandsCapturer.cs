@@ -128,22 +128,22 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
                 // command.
                 if (index == 0) index++;
 
-                RecordedMessage message4 = _messages[index];
-                RecordedMessage message3 = _messages[index-1];
+                RecordedMessage message = _messages[index];
+                RecordedMessage previousMessage = _messages[index-1];
                 // The wait equals the original gap between the two commands, e.g. entries at 10.0
                 // s and 12.5 s give a 2.5 s sleep.
-                Thread.Sleep(message4.Time - message3.Time);
+                Thread.Sleep(message.Time - previousMessage.Time);
 
                 // A Dispose during the wait sends nothing more.
                 if (_presenter != null && _mode != Mode.DISPOSING)
                 {
-                    if (message4.Entry == null)
+                    if (message.Entry == null)
                     {
-                        _presenter.SendMessage(message4.Message);
+                        _presenter.SendMessage(message.Message);
                     }
                     else
                     {
-                        _presenter.SendMessage(message4.Entry, message4.Message);
+                        _presenter.SendMessage(message.Entry, message.Message);
                     }
                 }
 

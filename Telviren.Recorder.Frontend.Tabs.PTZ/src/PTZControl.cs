@@ -70,7 +70,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
             {
                 foreach (var item in _cameraControls)
                 {
-                    foreach (var cameraControl in item.Value.Orienations)
+                    foreach (var orientation in item.Value.Orienations)
                     {
                         this.OnPaint(e, item.Key, item.Value.Orienations);
                     }
@@ -83,22 +83,22 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
         /// and (90 - PAN_RIGHT degrees) over 180 give y. For example, tilt 180 and pan 0 land at
         /// (0.5, 0.5), the centre.
         /// </summary>
-        private void OnPaint(PaintEventArgs e, string p, List<IOrientation> list)
+        private void OnPaint(PaintEventArgs e, string cameraId, List<IOrientation> list)
         {
             double x = 0;
             double y = 0;
-            foreach (var cameraControl in list)
+            foreach (var orientation in list)
             {
-                switch (cameraControl.Units)
+                switch (orientation.Units)
                 {
                     case Units.Degree:
-                        switch (cameraControl.Orientation)
+                        switch (orientation.Orientation)
                         {     
                             case OrientationActions.RIGHT:
-                                y = (90d - cameraControl.Quantity) / 180d;
+                                y = (90d - orientation.Quantity) / 180d;
                                 break;
                             case OrientationActions.UP:
-                                x = cameraControl.Quantity / 360d;
+                                x = orientation.Quantity / 360d;
                                 break;
                         }
                         break;

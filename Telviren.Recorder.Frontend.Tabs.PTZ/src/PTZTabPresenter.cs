@@ -151,14 +151,12 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
 
         internal void SendPosition(ICatalogEntry entry, double relativeX, double relativeY)
         {
-            var message = ConstructMessage(relativeX, relativeY, _offsetType);
-            SendMessage(entry, message);
+            SendMessage(entry, ConstructMessage(relativeX, relativeY, _offsetType));
         }
 
         internal void SendPosition(ICatalogEntry entry, double roll)
         {
-            var message = ConstructMessage(roll, _offsetType);
-            SendMessage(entry, message);
+            SendMessage(entry, ConstructMessage(roll, _offsetType));
         }
 
         internal void SendZoom(ICatalogEntry entry, double normalized)
@@ -182,7 +180,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
 
         internal void SendFocus(ICatalogEntry entry, double normalized)
         {
-            CameraLens zoom = new CameraLens()
+            CameraLens focus = new CameraLens()
             {
                 LensAction = LensActions.FOCUS,
                 Offset = OffsetTypes.RELATIVE,
@@ -190,7 +188,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
                 Quantity = normalized,
             };
 
-            CameraControl cameraControl = new CameraControl(new List<ILens>() { zoom });
+            CameraControl cameraControl = new CameraControl(new List<ILens>() { focus });
             Message message = new Message("Frontend");
             message.Commands.Add(new PTZCommand(cameraControl));
 
@@ -199,8 +197,7 @@ namespace Telviren.Recorder.Frontend.Tabs.PTZ
 
         internal void SendZoom(ICatalogEntry entry, Zoom zoom)
         {
-            var message = ConstructMessage(zoom);
-            SendMessage(entry, message);
+            SendMessage(entry, ConstructMessage(zoom));
         }
 
         /// <summary>

@@ -203,13 +203,13 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors
 
                 var xScale = zedGraphControl1.GraphPane.XAxis.Scale;
 
-                var yvalue = (Environment.TickCount- tickStart) / 1000.0;
+                var time = (Environment.TickCount- tickStart) / 1000.0;
 
                 // Scrolls once elapsed time comes within one major step of the right edge; at t =
                 // 26 the axis becomes 21..31, a 10 second window.
-                if (yvalue > xScale.Max - xScale.MajorStep)
+                if (time > xScale.Max - xScale.MajorStep)
                 {
-                    xScale.Max = yvalue + xScale.MajorStep;
+                    xScale.Max = time + xScale.MajorStep;
                     xScale.Min = xScale.Max - 10;
                 }
             }

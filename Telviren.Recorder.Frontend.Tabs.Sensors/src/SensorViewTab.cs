@@ -13,7 +13,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors
         /// Keyed by source id; a null value means the page is queued but not yet built on the UI
         /// thread.
         /// </summary>
-        SensorTabPresenter _stp;
+        SensorTabPresenter _presenter;
         private object _lock = new object();
         private System.Collections.Generic.Dictionary<string, SensorGraph> _graphs = new System.Collections.Generic.Dictionary<string, SensorGraph>();
         
@@ -39,8 +39,8 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors
             : this()
         {
             Application = application;
-            _stp = new SensorTabPresenter(this, application);
-            _stp.OnSensorEvent += _stp_OnSensorEvent;
+            _presenter = new SensorTabPresenter(this, application);
+            _presenter.OnSensorEvent += _presenter_OnSensorEvent;
         }
 
         public SensorViewTab(IApplication application, ITabPresenter dockedPresenter)
@@ -49,7 +49,7 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors
             TabPresenter = dockedPresenter;
         }
 
-        void _stp_OnSensorEvent(string src, ISensor sensor)
+        void _presenter_OnSensorEvent(string src, ISensor sensor)
         {
             // Readings arriving before the handle exists are dropped, since BeginInvoke needs a
             // window handle.

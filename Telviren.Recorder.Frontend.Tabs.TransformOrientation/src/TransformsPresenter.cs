@@ -69,10 +69,10 @@ namespace Telviren.Recorder.Frontend.Tabs.TransformOrientation
             // A new editor is created for every selection; the tab disposes the previous one, so
             // handlers hooked here live only as long as that control.
             var control = new RotationControl(comp,this);
-            var cv = control as ITransformView;
-            if (cv != null)
+            var transformView = control as ITransformView;
+            if (transformView != null)
             {
-                cv.RefreshClicked += OnViewRefreshClicked;
+                transformView.RefreshClicked += OnViewRefreshClicked;
             }
 
             return control;

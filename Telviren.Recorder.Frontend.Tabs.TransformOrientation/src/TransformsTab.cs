@@ -145,9 +145,9 @@ namespace Telviren.Recorder.Frontend.Tabs.TransformOrientation
 
             // Raised only after the new editor is in place, so the values requested on this event
             // are delivered to it.
-            var vc = ViewChanged;
-            if (vc != null)
-                vc(this, EventArgs.Empty);
+            var handler = ViewChanged;
+            if (handler != null)
+                handler(this, EventArgs.Empty);
         }
 
         internal void UpdateValues(Dictionary<string, List<object>> values)

@@ -189,10 +189,10 @@ namespace Telviren.Recorder.Frontend.Tabs
             View.FrameViewerLoaded += OnViewFrameViewerLoaded;
 
             // A full-screen copy takes the docked tab's render mode so that both views match.
-            var dockedTab = DockedPresenter as CameraStreamsTabPresenter;
-            if (dockedTab != null)
+            var dockedPresenter = DockedPresenter as CameraStreamsTabPresenter;
+            if (dockedPresenter != null)
             {
-                View.RenderMode = dockedTab.View.RenderMode;
+                View.RenderMode = dockedPresenter.View.RenderMode;
             }
         }
 
@@ -285,8 +285,8 @@ namespace Telviren.Recorder.Frontend.Tabs
         {
             // A full-screen copy takes the docked bar's current, possibly unsaved, values; only
             // the docked tab reads the stored user settings.
-            CameraStreamsTabPresenter dockedTab = DockedPresenter as CameraStreamsTabPresenter;
-            if (dockedTab == null)
+            CameraStreamsTabPresenter dockedPresenter = DockedPresenter as CameraStreamsTabPresenter;
+            if (dockedPresenter == null)
             {
                 _buttonBar.SensitivityX = Application.Settings.UserSettings.SensitivityX;
                 _buttonBar.SensitivityY = Application.Settings.UserSettings.SensitivityY;
@@ -297,12 +297,12 @@ namespace Telviren.Recorder.Frontend.Tabs
             }
             else
             {
-                _buttonBar.SensitivityX = dockedTab._buttonBar.SensitivityX;
-                _buttonBar.SensitivityY = dockedTab._buttonBar.SensitivityY;
-                _buttonBar.SensitivityZoom = dockedTab._buttonBar.SensitivityZoom;
-                _buttonBar.InvertX = dockedTab._buttonBar.InvertX;
-                _buttonBar.InvertY = dockedTab._buttonBar.InvertY;
-                _buttonBar.Flip = dockedTab._buttonBar.Flip;
+                _buttonBar.SensitivityX = dockedPresenter._buttonBar.SensitivityX;
+                _buttonBar.SensitivityY = dockedPresenter._buttonBar.SensitivityY;
+                _buttonBar.SensitivityZoom = dockedPresenter._buttonBar.SensitivityZoom;
+                _buttonBar.InvertX = dockedPresenter._buttonBar.InvertX;
+                _buttonBar.InvertY = dockedPresenter._buttonBar.InvertY;
+                _buttonBar.Flip = dockedPresenter._buttonBar.Flip;
             }
         }
 
@@ -320,12 +320,12 @@ namespace Telviren.Recorder.Frontend.Tabs
         {
             ToggleFullScreen();
 
-            var dockedTab = DockedPresenter as CameraStreamsTabPresenter;
-            if (dockedTab != null)
+            var dockedPresenter = DockedPresenter as CameraStreamsTabPresenter;
+            if (dockedPresenter != null)
             {
                 // Carries the render mode back to the docked tab when a double-click leaves or
                 // enters full screen.
-                dockedTab.View.RenderMode = View.RenderMode;
+                dockedPresenter.View.RenderMode = View.RenderMode;
             }
         }
 
@@ -459,14 +459,14 @@ namespace Telviren.Recorder.Frontend.Tabs
             {
                 // The flag passed to CameraControl is given as the SDK takes it. The resulting
                 // control is sent as the viewer's initial settings, not as a live command.
-                var test = new CameraControl(true);
-                test.Add(CameraOrientation.SensitivityX(_buttonBar.SensitivityX));
-                test.Add(CameraOrientation.SensitivityY(_buttonBar.SensitivityY));
-                test.Add(CameraLens.ZoomSensitivity(_buttonBar.SensitivityZoom));
-                test.Add(CameraOrientation.InvertedX(_buttonBar.InvertX));
-                test.Add(CameraOrientation.InvertedY(_buttonBar.InvertY));
-                test.Add(CameraOrientation.Flip(_buttonBar.Flip));
-                View.InitCameraControl(test);
+                var cameraControl = new CameraControl(true);
+                cameraControl.Add(CameraOrientation.SensitivityX(_buttonBar.SensitivityX));
+                cameraControl.Add(CameraOrientation.SensitivityY(_buttonBar.SensitivityY));
+                cameraControl.Add(CameraLens.ZoomSensitivity(_buttonBar.SensitivityZoom));
+                cameraControl.Add(CameraOrientation.InvertedX(_buttonBar.InvertX));
+                cameraControl.Add(CameraOrientation.InvertedY(_buttonBar.InvertY));
+                cameraControl.Add(CameraOrientation.Flip(_buttonBar.Flip));
+                View.InitCameraControl(cameraControl);
             }
             catch (Exception)
             {

@@ -571,18 +571,18 @@ namespace Telviren.Recorder.Frontend.Tabs
             // Works on a snapshot because removing from the Overlays collection while enumerating
             // it would throw.
             var overlays = gMapControl1.Overlays.ToList();
-            foreach (var routeOverlay in overlays)
+            foreach (var overlay in overlays)
             {
                 // Every overlay that holds routes is removed from the map, including loaded
                 // shapefile lines, not only the breadcrumb overlay; the past-routes overlay stays
                 // on the map and only its routes are cleared.
-                if (routeOverlay == _pastRoutesOverlay)
+                if (overlay == _pastRoutesOverlay)
                 {
                     _pastRoutesOverlay.Routes.Clear();
                 }
-                else if (routeOverlay.Routes.Any())
+                else if (overlay.Routes.Any())
                 {
-                    gMapControl1.Overlays.Remove(routeOverlay);
+                    gMapControl1.Overlays.Remove(overlay);
                 }
             }
         }
@@ -675,10 +675,10 @@ namespace Telviren.Recorder.Frontend.Tabs
 
         private void AddPolygonToOverlay(GMapOverlay overlay, Brush brush, Pen pen, IPolygon polygon)
         {
-            var route = new GMapPolygon(TransformPoints(polygon.Coordinates).ToList(), string.Empty);
-            route.Fill = brush;
-            route.Stroke = pen;
-            overlay.Polygons.Add(route);
+            var mapPolygon = new GMapPolygon(TransformPoints(polygon.Coordinates).ToList(), string.Empty);
+            mapPolygon.Fill = brush;
+            mapPolygon.Stroke = pen;
+            overlay.Polygons.Add(mapPolygon);
         }
 
         private void AddLineStringToOverlay(GMapOverlay overlay, ILineString lineString, Pen pen)

@@ -364,10 +364,10 @@ namespace Telviren.Recorder.Frontend.Tabs
 				// Public static provider fields are ordered by name length so that a prefix
 				// matches the shortest name. For example, "Bing" picks BingMap over longer Bing
 				// variants.
-				var types =
+				var providerFields =
 					typeof(GMapProviders).GetFields(System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.Public).Where(
 						x => typeof(GMapProvider).IsAssignableFrom(x.FieldType)).OrderBy(x => x.Name.Length);
-				var selected = types.FirstOrDefault(x => x.Name.StartsWith(mapProvider, StringComparison.OrdinalIgnoreCase));
+				var selected = providerFields.FirstOrDefault(x => x.Name.StartsWith(mapProvider, StringComparison.OrdinalIgnoreCase));
 				if (selected != null)
 				{
 					return (GMapProvider) selected.GetValue(null);

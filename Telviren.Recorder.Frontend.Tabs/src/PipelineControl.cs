@@ -318,8 +318,7 @@ namespace Telviren.Recorder.Frontend.Tabs
                 return;
             }
 
-            var size = DetermineSize();
-            Size = size;
+            Size = DetermineSize();
             Invalidate();
         }
         
@@ -446,9 +445,9 @@ namespace Telviren.Recorder.Frontend.Tabs
                 return;
 
             // DoubleBuffered is protected on Control, so it is set through reflection.
-            PropertyInfo aProp = typeof(System.Windows.Forms.Control).GetProperty("DoubleBuffered", BindingFlags.NonPublic | BindingFlags.Instance);
+            PropertyInfo doubleBufferedProperty = typeof(System.Windows.Forms.Control).GetProperty("DoubleBuffered", BindingFlags.NonPublic | BindingFlags.Instance);
 
-            aProp.SetValue(c, true, null);
+            doubleBufferedProperty.SetValue(c, true, null);
         }
 
         /// <summary>

@@ -143,19 +143,19 @@ namespace Telviren.Recorder.Frontend.Tabs
         private RecordingLocationRadioButton GetOrCreateRadioButtonForRecordingLocation(string key, string path)
         {
             var existingButtons = flowLayoutPanel1.Controls.OfType<RecordingLocationRadioButton>().ToList();
-            var serviceInstance = existingButtons.FirstOrDefault(x => x.RecordingLocationId == key);
-            if (serviceInstance == null)
+            var radioButton = existingButtons.FirstOrDefault(x => x.RecordingLocationId == key);
+            if (radioButton == null)
             {
-                serviceInstance = new RecordingLocationRadioButton(key) { CurrentPath = path, Appearance = Appearance.Button, AutoSize = true, Padding = new Padding(10) };
-                serviceInstance.CheckedChanged += OnRecordingLocationCheckedChanged;
-                flowLayoutPanel1.Controls.Add(serviceInstance);
+                radioButton = new RecordingLocationRadioButton(key) { CurrentPath = path, Appearance = Appearance.Button, AutoSize = true, Padding = new Padding(10) };
+                radioButton.CheckedChanged += OnRecordingLocationCheckedChanged;
+                flowLayoutPanel1.Controls.Add(radioButton);
 
                 // The first location is checked automatically, which starts the tree load, and the
                 // group is hidden. Only when a second location arrives does the group become
                 // visible for choosing.
                 if (flowLayoutPanel1.Controls.OfType<RecordingLocationRadioButton>().Count() == 1)
                 {
-                    serviceInstance.Checked = true;
+                    radioButton.Checked = true;
                     recordingLocationsPanel.Visible = false;
                 }
                 else
@@ -164,7 +164,7 @@ namespace Telviren.Recorder.Frontend.Tabs
                 }
             }
 
-            return serviceInstance;
+            return radioButton;
         }
 
         private void OnRecordingLocationCheckedChanged(object sender, EventArgs e)
@@ -498,8 +498,7 @@ namespace Telviren.Recorder.Frontend.Tabs
 
         void treeView1_AfterExpand(object sender, TreeViewEventArgs e)
         {
-            TreeNode node = e.Node;
-            FileSystemTreeViewNode folder = node as FileSystemTreeViewNode;
+            FileSystemTreeViewNode folder = e.Node as FileSystemTreeViewNode;
             // Only a node whose sole child is the placeholder is loaded. Later expansions keep the
             // children already loaded.
             if (folder != null && folder.Nodes.Count == 1 && folder.Nodes[0] is DummyTreeNode)

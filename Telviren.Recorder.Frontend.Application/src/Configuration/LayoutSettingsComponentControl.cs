@@ -48,28 +48,28 @@ namespace Telviren.Recorder.Frontend.Application.Configuration
 
         public void UpdateGUI(ISettingsPage page)
         {
-            var gui = (ILayoutSettingsPage)page;
+            var layoutSettings = (ILayoutSettingsPage)page;
             // These setters throw ArgumentOutOfRangeException if a stored size lies outside
             // 0..250, the range both spinners get in InitializeComponent.
-            buttonHeightNumericUpDown.Value = gui.LayoutButtonHeight;
-            buttonWidthNumericUpDown.Value = gui.LayoutButtonWidth;
-            windowStateComboBox.SelectedItem = gui.LayoutInitialWindowState;
-            startupScreenComboBox.SelectedItem = gui.LayoutInitialScreenPosition.NearPoint();
-            showButtonBarCheckBox.Checked = gui.ShowButtonBar;
-            startupLayoutPathTextBox.SelectedPath = gui.InitialLayoutConfigurationPath;
+            buttonHeightNumericUpDown.Value = layoutSettings.LayoutButtonHeight;
+            buttonWidthNumericUpDown.Value = layoutSettings.LayoutButtonWidth;
+            windowStateComboBox.SelectedItem = layoutSettings.LayoutInitialWindowState;
+            startupScreenComboBox.SelectedItem = layoutSettings.LayoutInitialScreenPosition.NearPoint();
+            showButtonBarCheckBox.Checked = layoutSettings.ShowButtonBar;
+            startupLayoutPathTextBox.SelectedPath = layoutSettings.InitialLayoutConfigurationPath;
         }
 
         public void PersistControlValues(ISettingsPage page)
         {
-            var gui = (ILayoutSettingsPage)page;
-            gui.LayoutButtonHeight = (int)buttonHeightNumericUpDown.Value;
-            gui.LayoutButtonWidth = (int)buttonWidthNumericUpDown.Value;
-            gui.LayoutInitialWindowState = (WindowState)windowStateComboBox.SelectedItem;
+            var layoutSettings = (ILayoutSettingsPage)page;
+            layoutSettings.LayoutButtonHeight = (int)buttonHeightNumericUpDown.Value;
+            layoutSettings.LayoutButtonWidth = (int)buttonWidthNumericUpDown.Value;
+            layoutSettings.LayoutInitialWindowState = (WindowState)windowStateComboBox.SelectedItem;
             // Only the chosen screen's top-left corner is stored, e.g. (1920, 0) for a monitor to
             // the right of a 1920-wide primary. A screen must be selected here.
-            gui.LayoutInitialScreenPosition = ((Screen)startupScreenComboBox.SelectedItem).Bounds.Location;
-            gui.ShowButtonBar = showButtonBarCheckBox.Checked;
-            gui.InitialLayoutConfigurationPath = startupLayoutPathTextBox.SelectedPath;
+            layoutSettings.LayoutInitialScreenPosition = ((Screen)startupScreenComboBox.SelectedItem).Bounds.Location;
+            layoutSettings.ShowButtonBar = showButtonBarCheckBox.Checked;
+            layoutSettings.InitialLayoutConfigurationPath = startupLayoutPathTextBox.SelectedPath;
         }
 
         void saveLayoutButton_Click(object sender, EventArgs e)

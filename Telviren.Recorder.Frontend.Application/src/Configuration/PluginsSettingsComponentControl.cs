@@ -33,15 +33,15 @@ namespace Telviren.Recorder.Frontend.Application.Configuration
             // The list is rebuilt from the factory headers on every call, so all items start
             // unchecked. With a null TabsToLoad, every item gets checked.
             SetupTabitems();
-            var gui = (IPluginsSettingsPage)page;
+            var pluginsSettings = (IPluginsSettingsPage)page;
 
-            if (gui.TabsToLoad != null)
+            if (pluginsSettings.TabsToLoad != null)
             {
                 for (int i = 0; i < tabsListBox.Items.Count; i++)
                 {
                     // Matching uses exact, case-sensitive header text, and items with duplicate
                     // headers end up checked or unchecked together.
-                    var isChecked = gui.TabsToLoad.Contains((string)tabsListBox.Items[i]);
+                    var isChecked = pluginsSettings.TabsToLoad.Contains((string)tabsListBox.Items[i]);
                     tabsListBox.SetItemChecked(i, isChecked);
                 }
             }
@@ -65,11 +65,11 @@ namespace Telviren.Recorder.Frontend.Application.Configuration
 
         public void PersistControlValues(ISettingsPage page)
         {
-            var gui = (IPluginsSettingsPage)page;
+            var pluginsSettings = (IPluginsSettingsPage)page;
             // The collection is replaced, not merged, so saved names of tabs whose factory is not
             // currently loaded are dropped.
-            gui.TabsToLoad = new StringCollection();
-            gui.TabsToLoad.AddRange(tabsListBox.CheckedItems.Cast<string>().ToArray());
+            pluginsSettings.TabsToLoad = new StringCollection();
+            pluginsSettings.TabsToLoad.AddRange(tabsListBox.CheckedItems.Cast<string>().ToArray());
         }
 
         protected override void Dispose(bool disposing)

@@ -21,9 +21,7 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
             double width = image.Width;
             double height = image.Height;
 
-            double theta = angle*Math.PI/180.0;
-
-            double radians = theta;
+            double radians = angle*Math.PI/180.0;
             // Only negative angles are wrapped. Angles of a full turn or more stay as they are and
             // fall through to the final corner case.
             while (radians < 0)
@@ -52,9 +50,9 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
 
             // Rounding up keeps every corner inside the bitmap. The corner points below truncate
             // to int, so a fraction of a pixel can fall short.
-            int wFactor = (int) Math.Ceiling(newWidth);
-            int hFactor = (int) Math.Ceiling(newHeight);
-            var rotatedImage = new Bitmap(wFactor, hFactor);
+            int bitmapWidth = (int) Math.Ceiling(newWidth);
+            int bitmapHeight = (int) Math.Ceiling(newHeight);
+            var rotatedImage = new Bitmap(bitmapWidth, bitmapHeight);
 
             using (var g = Graphics.FromImage(rotatedImage))
             {
@@ -72,7 +70,7 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
                     corners = new[]
                     {
                         new Point((int) D, 0),
-                        new Point(wFactor, (int) B),
+                        new Point(bitmapWidth, (int) B),
                         new Point(0, (int) C)
                     };
                 }
@@ -80,8 +78,8 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
                 {
                     corners = new[]
                     {
-                        new Point(wFactor, (int) B),
-                        new Point((int) A, hFactor),
+                        new Point(bitmapWidth, (int) B),
+                        new Point((int) A, bitmapHeight),
                         new Point((int) D, 0)
                     };
                 }
@@ -89,9 +87,9 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
                 {
                     corners = new[]
                     {
-                        new Point((int) A, hFactor),
+                        new Point((int) A, bitmapHeight),
                         new Point(0, (int) C),
-                        new Point(wFactor, (int) B)
+                        new Point(bitmapWidth, (int) B)
                     };
                 }
                 else
@@ -100,7 +98,7 @@ namespace Telviren.Recorder.Frontend.Core.Utilities
                     {
                         new Point(0, (int) C),
                         new Point((int) D, 0),
-                        new Point((int) A, hFactor)
+                        new Point((int) A, bitmapHeight)
                     };
                 }
 

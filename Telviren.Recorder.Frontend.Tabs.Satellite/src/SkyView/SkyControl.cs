@@ -60,11 +60,11 @@ namespace SkyView
                 g.FillRectangle(_blackBrush, 0, 0, this.Width, this.Height);
 
                 //find center of the window
-                int cur = this.Width < this.Height ? this.Width : this.Height;
+                int shortestSide = this.Width < this.Height ? this.Width : this.Height;
                 float x = this.Width / 2;
                 float y = this.Height / 2;
-                // Integer division, so w is whole pixels: with cur 513, w = 513/10 = 51.
-                float w = cur / (RING_COUNT + 1);
+                // Integer division, so w is whole pixels: with shortestSide 513, w = 513/10 = 51.
+                float w = shortestSide / (RING_COUNT + 1);
 
                 //rings for commonly mentioned elevations
                 for (int i = 0; i != RING_COUNT; i++)
@@ -93,12 +93,12 @@ namespace SkyView
                 foreach (var sat in _satellites)
                 {
                     //convert our el angle to a scalar so that center of radar is directly overhead
-                    var dd = (max_distance) - max_distance / (Math.PI / 2) * sat.AngleEl;
+                    var distance = (max_distance) - max_distance / (Math.PI / 2) * sat.AngleEl;
                     
                     //convert our polar coordinates into an xy point
-                    var xx = (float)(dd * Math.Cos(sat.Az));
+                    var xx = (float)(distance * Math.Cos(sat.Az));
                     // Y is subtracted when drawing, because screen y grows downward.
-                    var yy = (float)(dd * Math.Sin(sat.Az));
+                    var yy = (float)(distance * Math.Sin(sat.Az));
 
                     //draw our icons
                     g.FillEllipse(sat.UsedInFixed ? _blueBrush : _redBrush, (float)(x + xx - size), (float)y - yy - half_size, (float)(size * 2), (float)size);
@@ -110,7 +110,7 @@ namespace SkyView
             }
         }
 
-        internal void Draw(GPSReading gPSReading)
+        internal void Draw(GPSReading gpsReading)
         {
             lock (_lock)
             {
@@ -130,7 +130,7 @@ namespace SkyView
                 //SatellitesInView = total number of satellites in view
 
                 //PRN is PSEUDO RANDOM NOISE
-                foreach (var item in gPSReading.SatellitesInView)
+                foreach (var item in gpsReading.SatellitesInView)
                 {
                     foreach (var satellite in item.Satellites)
                     {

@@ -62,18 +62,18 @@ namespace Telviren.SDK.Recorder.Data
 					return TimeSpan.FromMilliseconds(intValue); 
 				} 
  
-				var target = TypeDescriptor.GetConverter(targetType); 
-				if ((target != null) && target.CanConvertFrom(typeof(string))) 
+				var targetConverter = TypeDescriptor.GetConverter(targetType); 
+				if ((targetConverter != null) && targetConverter.CanConvertFrom(typeof(string))) 
 				{ 
 					//Convert directly to an instance of the output type, in the invariant culture that the serializer writes 
-					return target.ConvertFromInvariantString(value); 
+					return targetConverter.ConvertFromInvariantString(value); 
 				} 
  
-				var sourceType = TypeDescriptor.GetConverter(typeof(string)); 
-				if ((sourceType != null) && sourceType.CanConvertTo(targetType)) 
+				var stringConverter = TypeDescriptor.GetConverter(typeof(string)); 
+				if ((stringConverter != null) && stringConverter.CanConvertTo(targetType)) 
 				{ 
 					// Convert using an object stage (needed for some value types (int for ex) 
-					return sourceType.ConvertTo(value, targetType); 
+					return stringConverter.ConvertTo(value, targetType); 
 				} 
 			} 
  

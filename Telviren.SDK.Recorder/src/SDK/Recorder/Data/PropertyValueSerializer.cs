@@ -40,17 +40,17 @@ namespace Telviren.SDK.Recorder.Data
 				return MakePropertyValueList(value as Blob); 
 			} 
  
-			var converter1 = TypeDescriptor.GetConverter(value.GetType()); 
-			if (converter1 != null && converter1.CanConvertTo(typeof(string))) 
+			var valueConverter = TypeDescriptor.GetConverter(value.GetType()); 
+			if (valueConverter != null && valueConverter.CanConvertTo(typeof(string))) 
 			{ 
 				// Invariant culture keeps decimal separators stable across client locales.
-				return MakePropertyValueList(converter1.ConvertToInvariantString(value)); 
+				return MakePropertyValueList(valueConverter.ConvertToInvariantString(value)); 
 			} 
  
-			var converter2 = TypeDescriptor.GetConverter(typeof(string)); 
-			if (converter2 != null && converter2.CanConvertFrom(value.GetType())) 
+			var stringConverter = TypeDescriptor.GetConverter(typeof(string)); 
+			if (stringConverter != null && stringConverter.CanConvertFrom(value.GetType())) 
 			{ 
-				return MakePropertyValueList((string)converter2.ConvertFrom(value.GetType())); 
+				return MakePropertyValueList((string)stringConverter.ConvertFrom(value.GetType())); 
 			} 
  
 			throw new InvalidOperationException("Cannot serialize " + value.GetType() + " to string"); 

@@ -189,7 +189,7 @@ namespace Telviren.SDK.Recorder.Networking
             }
 
             // Subscribe to higher levels
-            for (var level = (int) LogVerbosity; level <= 5; level++)
+            for (var level = (int) LogVerbosity; level <= (int) LogVerbosity.Fatal; level++)
             {
                 var verbosity = (LogVerbosity) level;
                 _eventClient.Subscribe("log-"+verbosity.ToString().ToLowerInvariant());

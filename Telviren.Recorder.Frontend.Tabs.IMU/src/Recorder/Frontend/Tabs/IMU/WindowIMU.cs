@@ -12,7 +12,7 @@ namespace Telviren.Recorder.Frontend.Tabs.IMU
     public class WindowIMU
         : WindowBase
     {
-        private IMesh _vb;
+        private IMesh _cube;
         private IMesh _line;
         private Matrix4d _rotate = Matrix4d.Identity;
         private Matrix4d _nextRotation = Matrix4d.Identity;
@@ -27,7 +27,7 @@ namespace Telviren.Recorder.Frontend.Tabs.IMU
         protected override void Exit()
         {
             // The null checks cover Exit running when Init never created the meshes.
-            if (_vb != null) _vb.Dispose();
+            if (_cube != null) _cube.Dispose();
             if (_line != null) _line.Dispose();
         }
 
@@ -37,84 +37,84 @@ namespace Telviren.Recorder.Frontend.Tabs.IMU
             GL.Disable(EnableCap.Lighting);
             GL.LineWidth(3);
 
-            _vb = MeshFactory.CreateMesh();
+            _cube = MeshFactory.CreateMesh();
             _line = MeshFactory.CreateMesh();
-            _vb.Vertices = VertexBufferFactory.CreateVertexBuffer();
+            _cube.Vertices = VertexBufferFactory.CreateVertexBuffer();
             _line.Vertices = VertexBufferFactory.CreateVertexBuffer();
             // Depth testing lets near faces cover far ones whatever order the quads were emitted
             // in.
-            _vb.DepthCheck = true;
+            _cube.DepthCheck = true;
             _line.DepthCheck = true;
 
             // draw a big cube
-            _vb.Vertices.glBegin(BeginMode.Quads);
+            _cube.Vertices.glBegin(BeginMode.Quads);
             // back
-            _vb.Vertices.glColor3f(1, 1, 0);
-            _vb.Vertices.glNormal3f(0, 0, -1);
-            _vb.Vertices.glVertex3f(0.5f, -0.25f, -1f);
-            _vb.Vertices.glNormal3f(0, 0, -1);
-            _vb.Vertices.glVertex3f(0.5f, 0.25f, -1f);
-            _vb.Vertices.glNormal3f(0, 0, -1);
-            _vb.Vertices.glVertex3f(-0.5f, 0.25f, -1f);
-            _vb.Vertices.glNormal3f(0, 0, -1);
-            _vb.Vertices.glVertex3f(-0.5f, -0.25f, -1f);
+            _cube.Vertices.glColor3f(1, 1, 0);
+            _cube.Vertices.glNormal3f(0, 0, -1);
+            _cube.Vertices.glVertex3f(0.5f, -0.25f, -1f);
+            _cube.Vertices.glNormal3f(0, 0, -1);
+            _cube.Vertices.glVertex3f(0.5f, 0.25f, -1f);
+            _cube.Vertices.glNormal3f(0, 0, -1);
+            _cube.Vertices.glVertex3f(-0.5f, 0.25f, -1f);
+            _cube.Vertices.glNormal3f(0, 0, -1);
+            _cube.Vertices.glVertex3f(-0.5f, -0.25f, -1f);
             // Ends the current quad so the next face's four vertices start a new one.
-            _vb.Vertices.RestartPrimitive();
+            _cube.Vertices.RestartPrimitive();
             // front
-            _vb.Vertices.glColor3f(.25f, .25f, .25f);
-            _vb.Vertices.glNormal3f(0, 0, 1);
-            _vb.Vertices.glVertex3f(0.5f, -0.25f, 1f);
-            _vb.Vertices.glNormal3f(0, 0, 1);
-            _vb.Vertices.glVertex3f(0.5f, 0.25f, 1f);
-            _vb.Vertices.glNormal3f(0, 0, 1);
-            _vb.Vertices.glVertex3f(-0.5f, 0.25f, 1f);
-            _vb.Vertices.glNormal3f(0, 0, 1);
-            _vb.Vertices.glVertex3f(-0.5f, -0.25f, 1f);
-            _vb.Vertices.RestartPrimitive();
+            _cube.Vertices.glColor3f(.25f, .25f, .25f);
+            _cube.Vertices.glNormal3f(0, 0, 1);
+            _cube.Vertices.glVertex3f(0.5f, -0.25f, 1f);
+            _cube.Vertices.glNormal3f(0, 0, 1);
+            _cube.Vertices.glVertex3f(0.5f, 0.25f, 1f);
+            _cube.Vertices.glNormal3f(0, 0, 1);
+            _cube.Vertices.glVertex3f(-0.5f, 0.25f, 1f);
+            _cube.Vertices.glNormal3f(0, 0, 1);
+            _cube.Vertices.glVertex3f(-0.5f, -0.25f, 1f);
+            _cube.Vertices.RestartPrimitive();
             // left
-            _vb.Vertices.glColor3f(1, 0, 1);
-            _vb.Vertices.glNormal3f(1, 0, 0);
-            _vb.Vertices.glVertex3f(0.5f, -0.25f, -1f);
-            _vb.Vertices.glNormal3f(1, 0, 0);
-            _vb.Vertices.glVertex3f(0.5f, 0.25f, -1f);
-            _vb.Vertices.glNormal3f(1, 0, 0);
-            _vb.Vertices.glVertex3f(0.5f, 0.25f, 1f);
-            _vb.Vertices.glNormal3f(1, 0, 0);
-            _vb.Vertices.glVertex3f(0.5f, -0.25f, 1f);
-            _vb.Vertices.RestartPrimitive();
+            _cube.Vertices.glColor3f(1, 0, 1);
+            _cube.Vertices.glNormal3f(1, 0, 0);
+            _cube.Vertices.glVertex3f(0.5f, -0.25f, -1f);
+            _cube.Vertices.glNormal3f(1, 0, 0);
+            _cube.Vertices.glVertex3f(0.5f, 0.25f, -1f);
+            _cube.Vertices.glNormal3f(1, 0, 0);
+            _cube.Vertices.glVertex3f(0.5f, 0.25f, 1f);
+            _cube.Vertices.glNormal3f(1, 0, 0);
+            _cube.Vertices.glVertex3f(0.5f, -0.25f, 1f);
+            _cube.Vertices.RestartPrimitive();
             // right
-            _vb.Vertices.glColor3f(0, 1, 0);
-            _vb.Vertices.glNormal3f(-1, 0, 0);
-            _vb.Vertices.glVertex3f(-0.5f, -0.25f, 1f);
-            _vb.Vertices.glNormal3f(-1, 0, 0);
-            _vb.Vertices.glVertex3f(-0.5f, 0.25f, 1f);
-            _vb.Vertices.glNormal3f(-1, 0, 0);
-            _vb.Vertices.glVertex3f(-0.5f, 0.25f, -1f);
-            _vb.Vertices.glNormal3f(-1, 0, 0);
-            _vb.Vertices.glVertex3f(-0.5f, -0.25f, -1f);
-            _vb.Vertices.RestartPrimitive();
+            _cube.Vertices.glColor3f(0, 1, 0);
+            _cube.Vertices.glNormal3f(-1, 0, 0);
+            _cube.Vertices.glVertex3f(-0.5f, -0.25f, 1f);
+            _cube.Vertices.glNormal3f(-1, 0, 0);
+            _cube.Vertices.glVertex3f(-0.5f, 0.25f, 1f);
+            _cube.Vertices.glNormal3f(-1, 0, 0);
+            _cube.Vertices.glVertex3f(-0.5f, 0.25f, -1f);
+            _cube.Vertices.glNormal3f(-1, 0, 0);
+            _cube.Vertices.glVertex3f(-0.5f, -0.25f, -1f);
+            _cube.Vertices.RestartPrimitive();
             // top
-            _vb.Vertices.glColor3f(0, 0, 1);
-            _vb.Vertices.glNormal3f(0, 1, 0);
-            _vb.Vertices.glVertex3f(0.5f, 0.25f, 1f);
-            _vb.Vertices.glNormal3f(0, 1, 0);
-            _vb.Vertices.glVertex3f(0.5f, 0.25f, -1f);
-            _vb.Vertices.glNormal3f(0, 1, 0);
-            _vb.Vertices.glVertex3f(-0.5f, 0.25f, -1f);
-            _vb.Vertices.glNormal3f(0, 1, 0);
-            _vb.Vertices.glVertex3f(-0.5f, 0.25f, 1f);
-            _vb.Vertices.RestartPrimitive();
+            _cube.Vertices.glColor3f(0, 0, 1);
+            _cube.Vertices.glNormal3f(0, 1, 0);
+            _cube.Vertices.glVertex3f(0.5f, 0.25f, 1f);
+            _cube.Vertices.glNormal3f(0, 1, 0);
+            _cube.Vertices.glVertex3f(0.5f, 0.25f, -1f);
+            _cube.Vertices.glNormal3f(0, 1, 0);
+            _cube.Vertices.glVertex3f(-0.5f, 0.25f, -1f);
+            _cube.Vertices.glNormal3f(0, 1, 0);
+            _cube.Vertices.glVertex3f(-0.5f, 0.25f, 1f);
+            _cube.Vertices.RestartPrimitive();
             // bottom
-            _vb.Vertices.glColor3f(1, 1, 1);
-            _vb.Vertices.glNormal3f(0, -1, 0);
-            _vb.Vertices.glVertex3f(0.5f, -0.25f, -1f);
-            _vb.Vertices.glNormal3f(0, -1, 0);
-            _vb.Vertices.glVertex3f(0.5f, -0.25f, 1f);
-            _vb.Vertices.glNormal3f(0, -1, 0);
-            _vb.Vertices.glVertex3f(-0.5f, -0.25f, 1f);
-            _vb.Vertices.glNormal3f(0, -1, 0);
-            _vb.Vertices.glVertex3f(-0.5f, -0.25f, -1f);
-            _vb.Vertices.glEnd();
+            _cube.Vertices.glColor3f(1, 1, 1);
+            _cube.Vertices.glNormal3f(0, -1, 0);
+            _cube.Vertices.glVertex3f(0.5f, -0.25f, -1f);
+            _cube.Vertices.glNormal3f(0, -1, 0);
+            _cube.Vertices.glVertex3f(0.5f, -0.25f, 1f);
+            _cube.Vertices.glNormal3f(0, -1, 0);
+            _cube.Vertices.glVertex3f(-0.5f, -0.25f, 1f);
+            _cube.Vertices.glNormal3f(0, -1, 0);
+            _cube.Vertices.glVertex3f(-0.5f, -0.25f, -1f);
+            _cube.Vertices.glEnd();
 
             // draw the coordinate frame
             _line.Vertices.glBegin(BeginMode.Lines);
@@ -170,7 +170,7 @@ namespace Telviren.Recorder.Frontend.Tabs.IMU
             GL.PushMatrix();
             GL.MultMatrix(ref _rotate);
             _line.Render();
-            _vb.Render();
+            _cube.Render();
             GL.PopMatrix();
         }
 

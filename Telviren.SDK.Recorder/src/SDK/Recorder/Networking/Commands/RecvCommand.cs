@@ -11,7 +11,7 @@ namespace Telviren.SDK.Recorder.Networking.Commands
 	{ 
 		#region Private properties 
 		private ReceiveHandlerInternal<T> _callback; 
-		private bool _timeout; 
+		private bool _respondOnTimeout; 
 		#endregion 
  
 		#region Construction 
@@ -23,7 +23,7 @@ namespace Telviren.SDK.Recorder.Networking.Commands
 		public RecvCommand(ReceiveHandlerInternal<T> callback, bool respondOnTimeout) 
 		{ 
 			_callback = callback; 
-			_timeout = respondOnTimeout; 
+			_respondOnTimeout = respondOnTimeout; 
 		} 
 		#endregion 
  
@@ -34,7 +34,7 @@ namespace Telviren.SDK.Recorder.Networking.Commands
 		/// <param name="client">A instance of the client we operate on</param> 
 		public override void Execute(T client) 
 		{ 
-			if (!_timeout) 
+			if (!_respondOnTimeout) 
 			{ 
 				ReadReply(client); 
 				return; 
