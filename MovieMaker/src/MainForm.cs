@@ -122,7 +122,7 @@ namespace MovieMaker
         private System.Windows.Forms.Timer _timer;
 
         private object _timerLock = new object();
-        private int _fps;
+        private int _frameIntervalMs;
         private bool _toolSwitchOn;
         private int _totalFrames;
 
@@ -875,10 +875,10 @@ namespace MovieMaker
 
         private void addTourToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            foreach (var i in _streamInfoBuilder.New(typeof (CameraPosePath), null))
+            foreach (var info in _streamInfoBuilder.New(typeof (CameraPosePath), null))
             {
-                _infos.Add(i);
-                i.Index = _infos.Count;
+                _infos.Add(info);
+                info.Index = _infos.Count;
                 streamsTab.repaintAll();
             }
         }
@@ -931,8 +931,8 @@ namespace MovieMaker
 
 		private void editHuginOutputToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			String pto = _recording.RecordingInfo.Path + "\\stitch";
-			HuginUtils.editHuginProjectFile(pto + "\\setup.pto");
+			String stitchDir = _recording.RecordingInfo.Path + "\\stitch";
+			HuginUtils.editHuginProjectFile(stitchDir + "\\setup.pto");
 		}
 
         private void enableButtons(bool fileIsOpen)
@@ -1018,16 +1018,16 @@ namespace MovieMaker
         private void importDataToolStripMenuItem_Click(object sender, EventArgs e)
         {
 			
-			var core = PluginsManager.Instance.ImportPlugins.SelectMany(x => x.GetImportMethods()).ToList();
-			core.Add(new ConverterImportMethod("Ladybug PGR streams", "Ladybug streams (*.pgr)|*.pgr", (files, writer) =>
+			var methods = PluginsManager.Instance.ImportPlugins.SelectMany(x => x.GetImportMethods()).ToList();
+			methods.Add(new ConverterImportMethod("Ladybug PGR streams", "Ladybug streams (*.pgr)|*.pgr", (files, writer) =>
 				{ var converter = new PGRConverter(files, new Telviren.SDK.Messages.MessageFactory(), writer); converter.ProgressEvent += PgrConverterProgressEvent; converter.Convert(); }));
-			core.Add(new ConverterImportMethod("Cyclomedia delivery", "Cyclomedia data packages (*.xml)|*.xml", (files, writer) =>
+			methods.Add(new ConverterImportMethod("Cyclomedia delivery", "Cyclomedia data packages (*.xml)|*.xml", (files, writer) =>
 				{ var converter = new CyclomediaConverter(files, new Telviren.SDK.Messages.MessageFactory(), writer); converter.ProgressEvent += CycloMediaConverterProgressEvent; converter.Convert(); }));
 			
 			IImportMethod method = null;
-			if (core.Count >= 1)
+			if (methods.Count >= 1)
 			{
-				var selectMethodDialog = new ImportMethodSelectionDialog(core);
+				var selectMethodDialog = new ImportMethodSelectionDialog(methods);
 				if (selectMethodDialog.ShowDialog(this) == DialogResult.OK)
 				{
 					method = selectMethodDialog.SelectedMethod;
@@ -1417,7 +1417,7 @@ namespace MovieMaker
             
             if (this._export == null)
             {
-                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, 1000 / this._fps, this.mem);
+                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, 1000 / this._frameIntervalMs, this.mem);
                 this._export.ExportDone += this._export_exportDone;
                 this._export.ExportProgress += this._export_exportProgress;
                 
@@ -1784,39 +1784,37 @@ namespace MovieMaker
 
             for (int r = 0; r < this._recordings.Count; r++)
             {
-                var tempFrameStamps = _recordings[r].Frames.ToList();
-                for (int f = 0; f < tempFrameStamps.Count; f++)
+                var frames = _recordings[r].Frames.ToList();
+                for (int f = 0; f < frames.Count; f++)
                 {
-                    nrStreams = tempFrameStamps[f].ImageIndex.Count();
+                    nrStreams = frames[f].ImageIndex.Count();
                     for (int i = 0; i < nrStreams; i++)
                     {
-                        var streamName = tempFrameStamps[f].ImageIndex[i].File;
+                        var streamName = frames[f].ImageIndex[i].File;
 
-                        byte nrOfCamsOnFirstStream = (byte)tempFrameStamps[f].ImageIndex.Count(x => x.File == streamName);
+                        byte nrOfCamsOnFirstStream = (byte)frames[f].ImageIndex.Count(x => x.File == streamName);
                         var streamInfoIndex = indexStreamInInfoList(streamName);
                         if (streamInfoIndex< 0) // the stream has not been loaded before, load it now
                         {
-                            var tempcollection = _contentsProvider.GetFrameContents(tempFrameStamps[f], new List<string> { streamName });
+                            var contents = _contentsProvider.GetFrameContents(frames[f], new List<string> { streamName });
 
-                            if (tempcollection.Audio.Count() > 0)
+                            if (contents.Audio.Count() > 0)
                             {
-                                var tempAudioCollection = tempcollection.Audio;
-                                foreach(var audioImage in tempAudioCollection){
+                                foreach(var audio in contents.Audio){
                                     var info = new StreamInfo(r, i, streamName, length);
                                     info.Frames[f + j] = nrOfCamsOnFirstStream;
                                     _infos.Add(info);
 
-                                    IStreamInfoUpdater stateProgresser = StreamInfoUpdaterProvider.Get(info, _recordings[r]);
-                                    stateProgresser.Start();
+                                    IStreamInfoUpdater updater = StreamInfoUpdaterProvider.Get(info, _recordings[r]);
+                                    updater.Start();
                                 }
                             }
 
                             
 
-                            if (tempcollection.Images.Count() > 0)
+                            if (contents.Images.Count() > 0)
                             {
-                                var tempImageCollection = tempcollection.Images;
-                                foreach (var t in tempImageCollection)
+                                foreach (var t in contents.Images)
                                 {
 									int index = indexStreamInInfoList(streamName);
 									if (index < 0)
@@ -1915,8 +1913,8 @@ namespace MovieMaker
 
         private void toolStripComboBoxView_SelectedIndexChanged(object sender, EventArgs e)
         {
-            SetupFileEntry directory = (SetupFileEntry)toolStripComboBoxView.SelectedItem;
-            string fileName = directory.Directory + "\\" + directory.Name;
+            SetupFileEntry entry = (SetupFileEntry)toolStripComboBoxView.SelectedItem;
+            string fileName = entry.Directory + "\\" + entry.Name;
             //load hsf file
 
             if (fileName != "")
@@ -2064,7 +2062,7 @@ namespace MovieMaker
         {
             if (this._export == null)
             {
-                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, 1000 / this._fps, this.mem);
+                this._export = new ExportWorker(this._recordings, this._infos, this._offScreenWindow, 1000 / this._frameIntervalMs, this.mem);
                 this._export.ExportDone += this._export_exportDone;
                 this._export.ExportProgress += this._export_exportProgress;
             }
@@ -2256,7 +2254,7 @@ namespace MovieMaker
                 _recordingInfo += "Recording ended at: " + end + Environment.NewLine;
                 _recordingInfo += "Length of this recording: " + (end - start) + Environment.NewLine;
 
-                _fps = CalculateTimerInterval(record);
+                _frameIntervalMs = CalculateTimerInterval(record);
             }
 
             textBoxStreamInfo.Text = _recordingInfo;

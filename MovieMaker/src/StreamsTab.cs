@@ -295,16 +295,16 @@ namespace MovieMaker {
             createStreamsImage();
 
             _cbs = new List<CheckBox>();
-            CheckBox cballlist = new CheckBox();
-            cballlist.Location = new Point(5, 27);
-            cballlist.Name = "cbAll";
-            cballlist.Text = "";
-            cballlist.Width = 12;
-            cballlist.Height = 12;
-            cballlist.Checked = true;
-            cballlist.CheckedChanged += new EventHandler(cbAll_CheckedChanged);
-            _cbs.Add(cballlist);
-            this.Controls.Add(cballlist);
+            CheckBox cbAll = new CheckBox();
+            cbAll.Location = new Point(5, 27);
+            cbAll.Name = "cbAll";
+            cbAll.Text = "";
+            cbAll.Width = 12;
+            cbAll.Height = 12;
+            cbAll.Checked = true;
+            cbAll.CheckedChanged += new EventHandler(cbAll_CheckedChanged);
+            _cbs.Add(cbAll);
+            this.Controls.Add(cbAll);
 
             for (int i = 0; i < streams.Count; i++) {
                 CheckBox cb = new CheckBox();

@@ -56,12 +56,11 @@ namespace Telviren.Import.Cyclomedia
         /// </summary>
         public void Convert()
         {
-            FileInfo ifoj;
+            FileInfo metadataFile;
             string cyclomediaFolderPath = null;
             FileStream fileStream = null;
             DataPackage dataPackage = null;
             double[] wgs84Coordinate = new double[3] { 0, 0, 0 };
-            double[] rdCoordinate;
             FileInfo fileInfo = null;
             Bitmap src = new Bitmap(1, 1), dst = new Bitmap(1, 1), img = new Bitmap(1, 1), imgOrg = new Bitmap(1, 1);
             Telviren.SDK.Interfaces.Messages.Data.IVideo video = null;
@@ -83,8 +82,8 @@ namespace Telviren.Import.Cyclomedia
                 XmlSerializer serializer = new XmlSerializer(typeof(DataPackage));
                 try
                 {
-                    ifoj = new FileInfo(_files.ElementAt(xml));
-                    cyclomediaFolderPath = ifoj.DirectoryName;
+                    metadataFile = new FileInfo(_files.ElementAt(xml));
+                    cyclomediaFolderPath = metadataFile.DirectoryName;
                     // If parsing throws, this stream is not closed, because the catch below does
                     // nothing with it.
                     fileStream = new FileStream(_files.ElementAt(xml), FileMode.Open, FileAccess.Read);
@@ -145,16 +144,14 @@ namespace Telviren.Import.Cyclomedia
                                 wgs84Coordinate[2] = recording.Height + recording.GroundLevelOffset;
 
 
-                                // This copies the reference only, so the values are still WGS84
-                                // degrees; latitude is at index 1 and longitude at index 0.
-                                rdCoordinate = wgs84Coordinate;
-
+                                // The values are WGS84 degrees; latitude is at index 1 and
+                                // longitude at index 0.
                                 wgs84Coord = new GeoGraphicCoordinateSimple(
                                     true,
                                     recording.RecordedAt.DateTime,
-                                    rdCoordinate[1],
-                                    rdCoordinate[0],
-                                    rdCoordinate[2],
+                                    wgs84Coordinate[1],
+                                    wgs84Coordinate[0],
+                                    wgs84Coordinate[2],
                                     0,
                                     0,
                                     (recording.RecorderDirection + 90) % 360

@@ -45,33 +45,33 @@ namespace Telviren.Import.Ladybug
             add
             {
                 ReportProgress handler = _reportProgressEvent;
-                ReportProgress handler2;
+                ReportProgress previous;
 
                 // This is a lock-free compare-and-swap: if another thread changed the handler list
                 // between the read and the swap, it retries with the new list, so no subscription
                 // is lost.
                 do
                 {
-                    handler2 = handler;
-                    ReportProgress handler3 = (ReportProgress) Delegate.Combine(handler2, value);
-                    handler = Interlocked.CompareExchange<ReportProgress>(ref _reportProgressEvent, handler3, handler2);
+                    previous = handler;
+                    ReportProgress updated = (ReportProgress) Delegate.Combine(previous, value);
+                    handler = Interlocked.CompareExchange<ReportProgress>(ref _reportProgressEvent, updated, previous);
                 }
-                while (handler != handler2);
+                while (handler != previous);
             }
             remove
             {
                 ReportProgress handler = _reportProgressEvent;
-                ReportProgress handler2;
+                ReportProgress previous;
 
                 // This works the same way as add: it retries until the removal is applied to the
                 // current list.
                 do
                 {
-                    handler2 = handler;
-                    ReportProgress handler3 = (ReportProgress) Delegate.Remove(handler2, value);
-                    handler = Interlocked.CompareExchange<ReportProgress>(ref _reportProgressEvent, handler3, handler2);
+                    previous = handler;
+                    ReportProgress updated = (ReportProgress) Delegate.Remove(previous, value);
+                    handler = Interlocked.CompareExchange<ReportProgress>(ref _reportProgressEvent, updated, previous);
                 }
-                while (handler != handler2);
+                while (handler != previous);
             }
         }
 
@@ -237,8 +237,8 @@ namespace Telviren.Import.Ladybug
                     // The ticks count from the start of year 1, not from 1970, so this is
                     // microseconds since year 1. Since the milliseconds above were truncated, the
                     // value is a whole number of milliseconds times 1000.
-                    UInt64 tmp = (UInt64)(t.TotalMilliseconds * 1000);
-                    ICoordinate ptsCoordinate = _messageFactory.GetPtsTimeCoordinate(false, tmp);
+                    UInt64 ptsMicroseconds = (UInt64)(t.TotalMilliseconds * 1000);
+                    ICoordinate ptsCoordinate = _messageFactory.GetPtsTimeCoordinate(false, ptsMicroseconds);
                     ICoordinate triggerCoordinate = _messageFactory.GetTriggerTimeCoordinate(false, ladybugImage.imageInfo.ulSequenceId);
                     ICoordinate timeCoordindate = _messageFactory.GetUTCTimeCoordinate(timeValue);
                     StoreImages(ref ladybugImage, ptsCoordinate, triggerCoordinate, timeCoordindate, rational);
@@ -252,8 +252,8 @@ namespace Telviren.Import.Ladybug
                         error = Ladybug.ReadImageFromStream(_streamContext, out ladybugImage);
                         timeValue = FromUnixTime(ladybugImage.timeStamp.ulSeconds, ladybugImage.timeStamp.ulMicroSeconds / 1000);
                         t = TimeSpan.FromTicks(timeValue.Ticks);
-                        tmp = (UInt64)(t.TotalMilliseconds * 1000);
-                        ptsCoordinate = _messageFactory.GetPtsTimeCoordinate(false, tmp);
+                        ptsMicroseconds = (UInt64)(t.TotalMilliseconds * 1000);
+                        ptsCoordinate = _messageFactory.GetPtsTimeCoordinate(false, ptsMicroseconds);
                         triggerCoordinate = _messageFactory.GetTriggerTimeCoordinate(false, ladybugImage.imageInfo.ulSequenceId);
                         timeCoordindate = _messageFactory.GetUTCTimeCoordinate(timeValue);
                         if (checkError(error, "ReadImageFromStream()"))

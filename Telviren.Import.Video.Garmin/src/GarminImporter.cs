@@ -239,7 +239,7 @@ namespace Telviren.Import.Video.Garmin
                     double lon = 0;
                     double alt = 0;
                     double ts = 0;
-                    double timestamp = 0;
+                    double timestampMs = 0;
                     if (e.mesg.Name.Equals("GpsMetadata"))
                     {
                         foreach (Field field in e.mesg.Fields)
@@ -259,14 +259,14 @@ namespace Telviren.Import.Video.Garmin
                                 case "EnhancedAltitude":
                                     alt = double.Parse(field.GetValue(0).ToString()); break;
                                 case "TimestampMs":
-                                    timestamp = double.Parse(field.GetValue(0).ToString()); break;
+                                    timestampMs = double.Parse(field.GetValue(0).ToString()); break;
 
                             }
                         }
 
                         var videoMetadata = new VideoMetadata();
                         // The sample time is the base plus the message's seconds and milliseconds.
-                        videoMetadata.Stamp = vStamp.AddSeconds(ts).AddMilliseconds(timestamp);
+                        videoMetadata.Stamp = vStamp.AddSeconds(ts).AddMilliseconds(timestampMs);
                         videoMetadata.Latitude = Convert.ToDecimal(lat);
                         videoMetadata.Longitude = Convert.ToDecimal(lon);
                         videoMetadata.Altitude = Convert.ToDecimal(alt);

@@ -21,10 +21,10 @@ namespace Telviren.Import.Video.Generic
             DataTable dt = new DataTable();
 
             // Create a 2-dim matrix out of the file contents
-            string[,] testData = CreateMatrix(delimiter);
+            string[,] matrix = CreateMatrix(delimiter);
 
             // Treat first row as data or as column names?
-            for (int j = 0; j < testData.GetLength(1); j++)
+            for (int j = 0; j < matrix.GetLength(1); j++)
             {
                 // Columns are added one at a time, and each column is filled before the next one
                 // is created.
@@ -32,7 +32,7 @@ namespace Telviren.Import.Video.Generic
 
                 if (hasHeader)
                 {
-                    string columnName = testData[0, j];
+                    string columnName = matrix[0, j];
                     // An empty header cell falls back to the column index, so an unnamed third
                     // column becomes "2". A name repeated in the header makes the ColumnName
                     // assignment throw.
@@ -47,7 +47,7 @@ namespace Telviren.Import.Video.Generic
 
                 // With a header, file row i goes to table row i - 1, so the table has one row
                 // fewer than the file.
-                for (int i = (hasHeader ? 1 : 0); i < testData.GetLength(0); i++)
+                for (int i = (hasHeader ? 1 : 0); i < matrix.GetLength(0); i++)
                 {
                     // Add more rows to Datatableifneccesary
 
@@ -59,7 +59,7 @@ namespace Telviren.Import.Video.Generic
                         dt.Rows.Add(drNew);
                     }
 
-                    dt.Rows[hasHeader ? i - 1 : i][dc] = testData[i, j];
+                    dt.Rows[hasHeader ? i - 1 : i][dc] = matrix[i, j];
                 }
             }
             return dt;

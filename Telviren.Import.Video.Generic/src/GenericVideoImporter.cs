@@ -200,7 +200,7 @@ namespace Telviren.Import.Video.Generic
         private void PopulateVideoMetadata()
         {
             var timeConverter = new TimeConverter();
-            CultureInfo English = CultureInfo.InvariantCulture;
+            CultureInfo invariantCulture = CultureInfo.InvariantCulture;
 
             foreach (DataRow row in _metadataTable.Rows)
             {
@@ -223,7 +223,7 @@ namespace Telviren.Import.Video.Generic
                         {
                             // The invariant culture means '.' is always the decimal separator,
                             // whatever the system locale.
-                            decimal number = Convert.ToDecimal(row[Mappings[key]], English);
+                            decimal number = Convert.ToDecimal(row[Mappings[key]], invariantCulture);
 
                             switch (key)
                             {
@@ -298,17 +298,17 @@ namespace Telviren.Import.Video.Generic
             // last digits.
             var tempDegree = Convert.ToDouble(degrees);
             // Sets the integer part of the input value
-            var tempInt = (uint)(((double)tempDegree) / 100);
+            var wholeDegrees = (uint)(((double)tempDegree) / 100);
 
             // Decimals is the value minus integer value times 100 divided by 60
-            double latDeg = tempInt + (tempDegree - (tempInt * 100)) / 60;
+            double decimalDegrees = wholeDegrees + (tempDegree - (wholeDegrees * 100)) / 60;
 
             // Hemisphere is applied only as a sign. South latitudes and West longitudes become
             // negative.
             if (flip)
-                latDeg *= -1;
+                decimalDegrees *= -1;
 
-            return Convert.ToDecimal(latDeg);
+            return Convert.ToDecimal(decimalDegrees);
         }
 
         private List<IVideoMetadata> _videoDataList = new List<IVideoMetadata>();

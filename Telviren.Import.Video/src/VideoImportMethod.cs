@@ -299,8 +299,7 @@ namespace Telviren.Import.Video
 
             var factory = new MessageFactory();
 
-            string _recordingName = new FileInfo(this.VideoFile).DirectoryName;
-            string _recordingPath = _recordingName;
+            string _recordingPath = new FileInfo(this.VideoFile).DirectoryName;
             string _recName = null;
             string _recParentDir = null;
             string _fullPath = null;
@@ -332,12 +331,12 @@ namespace Telviren.Import.Video
                     // The duration must be exactly hh:mm:ss, so a duration of a day or more, or
                     // any other layout, throws and ends up in the conversion-error handler below.
                     var span = TimeSpan.ParseExact(dur, @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);
-                    double framecountD = span.TotalSeconds;
+                    double durationSeconds = span.TotalSeconds;
                     // Frame count is the whole-frames-per-second times the whole seconds, each
                     // rounded by Convert.ToUInt32; e.g. 29.97 fps over 00:01:30 gives 30 * 90 =
                     // 2700. It only drives the progress percentage, which is why it is clamped to
                     // 100 there.
-                    _framecount = Convert.ToUInt32(_fps) * Convert.ToUInt32(framecountD);
+                    _framecount = Convert.ToUInt32(_fps) * Convert.ToUInt32(durationSeconds);
                     #endregion
 
                     Dictionary<int, string> labels = new Dictionary<int, string>

@@ -216,16 +216,14 @@ namespace Telviren.Import
         {
             if (disposing)
             {
-                IntPtr ocharPtr = new IntPtr(_filename);
-                Marshal.FreeHGlobal(ocharPtr);
+                Marshal.FreeHGlobal(new IntPtr(_filename));
                 MediaConverterInternal* intrnl = _internal;
                 if (intrnl != null)
                 {
-                    MediaConverterInternal* internalPtr = intrnl;
                     // The native state is torn down first so nothing refers to the memory released
                     // on the next line.
-                    MediaConverterInternal.Destroy(ref *internalPtr);
-                    Destroy(internalPtr);
+                    MediaConverterInternal.Destroy(ref *intrnl);
+                    Destroy(intrnl);
                 }
             }
         }

@@ -117,26 +117,26 @@ namespace Telviren.MovieMaker.CommandLine.commands
                     {
                         _index = i;
                         int d = i + 2;
-                        List<string> lst = new List<string>();
+                        List<string> tokens = new List<string>();
                         // Pairs start two positions after the switch and stop at the next argument
                         // beginning with "-", so a value cannot start with "-".
                         for (; (d < args.Length && !args[d].StartsWith("-")); d++)
                         {
-                            lst.Add(args[d]);
+                            tokens.Add(args[d]);
                         }
                         // An odd number of pair tokens silently drops this import.
-                        if (lst.Count % 2 == 0)
+                        if (tokens.Count % 2 == 0)
                         {
-                            Dictionary<string, string> dd = new Dictionary<string, string>();
-                            for (int c = 0; c != lst.Count; c = c + 2)
+                            Dictionary<string, string> pairs = new Dictionary<string, string>();
+                            for (int c = 0; c != tokens.Count; c = c + 2)
                             {
                                 // A duplicate key throws here. The exception is caught and
                                 // printed, and this import is skipped.
-                                dd.Add(lst[c], lst[c + 1]);
+                                pairs.Add(tokens[c], tokens[c + 1]);
                             }
                             // A missing name after the switch throws IndexOutOfRange, which is
                             // caught above.
-                            r.Add(new Importer(i, args[i + 1], dd));
+                            r.Add(new Importer(i, args[i + 1], pairs));
                         }
                     }
                     catch (Exception e)

@@ -107,7 +107,7 @@ namespace Telviren.MovieMaker.Core
                     for (int currFrame = fragments[j].In.Index; currFrame <= fragments[j].Out.Index; currFrame++)
                     {
                         Frame f;
-                        Frame prevF;
+                        Frame sourceFrame;
 
                         // The frame is cloned because its ImageIndex is cleared and rebuilt below,
                         // while the uncloned frame at the shifted index supplies the image entry
@@ -116,15 +116,15 @@ namespace Telviren.MovieMaker.Core
                         // StartFrom shifts which frame supplies this stream's image, so a stream
                         // can be aligned against the others; the image comes from the frame at
                         // currFrame + startOffset.
-                        prevF = (Frame)context.Streams[i].GetFrame(context.Recordings, currFrame + startOffset);
+                        sourceFrame = (Frame)context.Streams[i].GetFrame(context.Recordings, currFrame + startOffset);
 
                         // This runs before the null check below, so a null from GetFrame fails
                         // here rather than being skipped.
                         f.ImageIndex.Clear();
 
-                        if (f != null && prevF != null)
+                        if (f != null && sourceFrame != null)
                         {
-                            IImageIndexEntry devImage = prevF.ImageIndex.Where(x => x.File == context.Streams[i].Name).FirstOrDefault();
+                            IImageIndexEntry devImage = sourceFrame.ImageIndex.Where(x => x.File == context.Streams[i].Name).FirstOrDefault();
 
                             if (devImage != null)
                             {
@@ -369,8 +369,7 @@ namespace Telviren.MovieMaker.Core
                                     // 2,000,000 bit/s. Without a space the default bit rate stays.
                                     if (context.Quality.LastIndexOf(' ') > 0)
                                     {
-                                        string bitrate = context.Quality.Substring(0, context.Quality.LastIndexOf(' '));
-                                        bitRate = 1000 * Convert.ToInt32(bitrate);
+                                        bitRate = 1000 * Convert.ToInt32(context.Quality.Substring(0, context.Quality.LastIndexOf(' ')));
                                     }
 
                                     int width = context.Streams[stream].Width;
@@ -618,16 +617,16 @@ namespace Telviren.MovieMaker.Core
                     for (int currFrame = start; currFrame < end; currFrame++)
                     {
                         Frame f;
-                        Frame prevF;
+                        Frame sourceFrame;
 
                         f = (Frame)((ICloneable)context.Streams[i].GetFrame(recordings, currFrame)).Clone();
-                        prevF = (Frame)context.Streams[i].GetFrame(recordings, currFrame + startOffset);
+                        sourceFrame = (Frame)context.Streams[i].GetFrame(recordings, currFrame + startOffset);
 
                         f.ImageIndex.Clear();
 
-                        if (f != null && prevF != null)
+                        if (f != null && sourceFrame != null)
                         {
-                            IImageIndexEntry devImage = prevF.ImageIndex.Where(x => x.File == context.Streams[i].Name).FirstOrDefault();
+                            IImageIndexEntry devImage = sourceFrame.ImageIndex.Where(x => x.File == context.Streams[i].Name).FirstOrDefault();
 
                             if (devImage != null)
                             {
@@ -847,11 +846,11 @@ namespace Telviren.MovieMaker.Core
                             }
                         }
 
-                        foreach (var image in streamIndexToTiffMapping.Keys)
+                        foreach (var streamIndex in streamIndexToTiffMapping.Keys)
                         {
 
-                            var tiff = context.CameraOffScreenWindow.ScreenShotAlpha(image);
-                            tiff.Save(streamIndexToTiffMapping[image], ImageFormat.Tiff);
+                            var tiff = context.CameraOffScreenWindow.ScreenShotAlpha(streamIndex);
+                            tiff.Save(streamIndexToTiffMapping[streamIndex], ImageFormat.Tiff);
                             tiff.Dispose();
                         }
 
@@ -999,8 +998,7 @@ namespace Telviren.MovieMaker.Core
                                 int bitRate = 1000000;
                                 if (context.Quality.LastIndexOf(' ') > 0)
                                 {
-                                    string bitrate = context.Quality.Substring(0, context.Quality.LastIndexOf(' '));
-                                    bitRate = 1000 * Convert.ToInt32(bitrate);
+                                    bitRate = 1000 * Convert.ToInt32(context.Quality.Substring(0, context.Quality.LastIndexOf(' ')));
                                 }
                                 int aviFps = context.FPS;
 
@@ -1050,11 +1048,11 @@ namespace Telviren.MovieMaker.Core
                         var crsc = recording.RecordingInfo.CameraServerConfiguration;
                         // The setup file next to the panoramas describes the equirectangular
                         // output, keeping only the camera height from the source.
-                        var brew = CameraServerConfigurationFactory.CreateEquirectangularCameraServerConfiguration();
+                        var equirectangularConfiguration = CameraServerConfigurationFactory.CreateEquirectangularCameraServerConfiguration();
 
-                        brew.CameraHeight = crsc.CameraHeight;
+                        equirectangularConfiguration.CameraHeight = crsc.CameraHeight;
 
-                        CameraServerConfiguration.Save(brew, filename, "setup.hsf");
+                        CameraServerConfiguration.Save(equirectangularConfiguration, filename, "setup.hsf");
                     }
                     catch (Exception)
                     {

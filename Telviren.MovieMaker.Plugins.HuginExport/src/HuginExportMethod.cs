@@ -239,7 +239,7 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
                         byte[] imageData = new byte[bytes];
                         Marshal.Copy(ptr, imageData, 0, bytes);
 
-                        var facMes = new MessageFactory();
+                        var messageFactory = new MessageFactory();
 
                         // The writer is created lazily on the first stitched frame, so a fragment
                         // with no successful stitch never creates a recording.
@@ -251,30 +251,30 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
 
                         // A timebase of 1/8 makes each step (1000 / 8) * 1 = 125 ms in integer
                         // math.
-                        var timeBase = facMes.GetRational(1, 8); //hard-code
-                        var videoCodec = facMes.GetVideoCodec(
+                        var timeBase = messageFactory.GetRational(1, 8); //hard-code
+                        var videoCodec = messageFactory.GetVideoCodec(
                                     VideoCodecType.ImageBGR,
                                     PixelFormatType.Bgr24,
                                     (uint)(stitchbmp.Width), (uint)(stitchbmp.Height),
                                     (uint)(stitchbmp.Width),(uint)(stitchbmp.Height));
 
                         // The stream name "cam1" must match the name passed to rw.Write below.
-                        var video = facMes.GetVideo("cam1", imageData, timeBase, false, videoCodec);
+                        var video = messageFactory.GetVideo("cam1", imageData, timeBase, false, videoCodec);
 
-                        var message2 = facMes.GetMessage();
+                        var frameMessage = messageFactory.GetMessage();
 
-                        var uTCTimeCoordinate = facMes.GetUTCTimeCoordinate(timestamp); //hard-code
+                        var uTCTimeCoordinate = messageFactory.GetUTCTimeCoordinate(timestamp); //hard-code
 
-                        var ptsTimeCoordinate = facMes.GetPtsTimeCoordinate(false, (ulong)timestamp.Ticks); //hard-code
+                        var ptsTimeCoordinate = messageFactory.GetPtsTimeCoordinate(false, (ulong)timestamp.Ticks); //hard-code
 
-                        message2.Data.Add(video);
-                        facMes.AddCoordinateToData(video, uTCTimeCoordinate);
-                        facMes.AddCoordinateToData(video, ptsTimeCoordinate);
+                        frameMessage.Data.Add(video);
+                        messageFactory.AddCoordinateToData(video, uTCTimeCoordinate);
+                        messageFactory.AddCoordinateToData(video, ptsTimeCoordinate);
 
-                        message2.Coordinates.Add(uTCTimeCoordinate);
-                        message2.Coordinates.Add(ptsTimeCoordinate);
+                        frameMessage.Coordinates.Add(uTCTimeCoordinate);
+                        frameMessage.Coordinates.Add(ptsTimeCoordinate);
 
-                        rw.Write("cam1", message2);
+                        rw.Write("cam1", frameMessage);
                         timestamp =timestamp.AddMilliseconds((1000 / timeBase.Denominator) * timeBase.Numerator); //hard-code 
                         stitchbmp.UnlockBits(bmpData);
                         stitchbmp.Dispose();
@@ -364,7 +364,7 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
                 var from = fragments[f].In.Index;
                 var to = fragments[f].Out.Index;
 
-                var video = false;
+                var videoOpen = false;
                 Telviren.SDK.Encoding.VideoWriter writer = null;
 
                 if (context.WriteMetadata)
@@ -427,7 +427,7 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
                         }   
                         Bitmap image = new Bitmap(stitchPath);
 
-                        if (!video)
+                        if (!videoOpen)
                         {
                             // Open video file for writing.
                             writer = new Telviren.SDK.Encoding.VideoWriter();
@@ -463,7 +463,7 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
                                 frameRate, Telviren.SDK.Encoding.VideoCodec.MPEG4, bitRate);
 
                             // Check encoder state if it is opened correctly or not.
-                            video = writer.IsOpen;
+                            videoOpen = writer.IsOpen;
                         }
                         // Each frame waits 100 ms before it is written.
                         System.Threading.Thread.Sleep(100);
@@ -489,7 +489,7 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
                 }
 
                 // Only a writer that opened successfully is closed.
-                if (video)
+                if (videoOpen)
                 {
                     // Close and free memory of writer.
                     writer.Close();

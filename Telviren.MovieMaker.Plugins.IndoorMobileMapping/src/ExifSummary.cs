@@ -20,11 +20,11 @@ namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
 			try
 			{
 				Valid = false;
-				var goodAlt = reader.GetTagValue<double>(ExifTags.GPSAltitude, out Altitude);
-				goodAlt = reader.GetTagValue<double[]>(ExifTags.GPSLongitude, out Longitude);
-				goodAlt = reader.GetTagValue<double[]>(ExifTags.GPSLatitude, out Latitude);
-				goodAlt = reader.GetTagValue<double[]>(ExifTags.GPSTimeStamp, out Timestamp);
-				goodAlt = reader.GetTagValue(ExifTags.DateTime, out Date);
+				var tagFound = reader.GetTagValue<double>(ExifTags.GPSAltitude, out Altitude);
+				tagFound = reader.GetTagValue<double[]>(ExifTags.GPSLongitude, out Longitude);
+				tagFound = reader.GetTagValue<double[]>(ExifTags.GPSLatitude, out Latitude);
+				tagFound = reader.GetTagValue<double[]>(ExifTags.GPSTimeStamp, out Timestamp);
+				tagFound = reader.GetTagValue(ExifTags.DateTime, out Date);
 
 				// ProjectNr is the GPS time of day in whole seconds, so photos sharing a timestamp
 				// form one project. For example, 10:05:03 gives 36000 + 300 + 3 = 36303.

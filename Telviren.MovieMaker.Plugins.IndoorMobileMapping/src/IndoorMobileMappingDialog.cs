@@ -103,10 +103,10 @@ namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
 		{
 			if (_worker == null)
 			{
-				Button project = (Button)sender;
+				Button button = (Button)sender;
 				_worker = new BackgroundWorker();
 				// Output always goes to an "output" subfolder of the base directory.
-				_writeJob = new WriteJob(new DirectoryInfo(textBoxBaseDir.Text), new DirectoryInfo(Path.Combine(textBoxBaseDir.Text, "output")), _worker, (MobileMappingProject)project.Tag);
+				_writeJob = new WriteJob(new DirectoryInfo(textBoxBaseDir.Text), new DirectoryInfo(Path.Combine(textBoxBaseDir.Text, "output")), _worker, (MobileMappingProject)button.Tag);
 				_worker.DoWork += _writeJob.DoWork;
 				_worker.RunWorkerCompleted += write_workCompleted;
 				_worker.ProgressChanged += worker_ProgressChanged;

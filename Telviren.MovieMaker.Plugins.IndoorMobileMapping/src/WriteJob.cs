@@ -125,10 +125,9 @@ namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
 			// Column 1 is an offset in milliseconds from the run start. Columns 3 and 4 are the
 			// coordinate values.
 			System.DateTime relTime = time + new TimeSpan(0, 0, 0, 0, (int) values[1]);
-			var coord = new GeoGraphicCoordinateSimple(true,
+			return new GeoGraphicCoordinateSimple(true,
 				relTime,
 				values[3], values[4], 0, 0, 0, 0);
-			return coord;
 		}
 
 		private Dictionary<int, List<double>> BuildPositionMatrix()

@@ -331,9 +331,9 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 							// Microseconds since 1970 in UTC. The time is subtracted without any
 							// time-zone conversion, so a local EXIF time is counted as if it were
 							// UTC.
-							ulong ULongCount = (ulong)((time - _epoch).TotalMilliseconds * 1000.0);
+							ulong microsecondsSinceEpoch = (ulong)((time - _epoch).TotalMilliseconds * 1000.0);
 
-							ICoordinate cycleTime = _messageFactory.GetCycleTimeCoordinate(false, ULongCount, 128000000UL);
+							ICoordinate cycleTime = _messageFactory.GetCycleTimeCoordinate(false, microsecondsSinceEpoch, 128000000UL);
 							ICoordinate triggerTime = _messageFactory.GetTriggerTimeCoordinate(false, count);
 
 							_messageFactory.AddCoordinateToData(video, triggerTime);
@@ -450,11 +450,11 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 				string timestamp = Encoding.ASCII.GetString(propItemDateTime.Value).Trim('\0');
 				// The sub-second digits are read as a fraction, so "5" becomes 0.5. That gives 500
 				// ms, and "123" gives 123 ms.
-				string strings = "0." + Encoding.ASCII.GetString(propItemSubSecTime.Value).Trim('\0');
+				string fraction = "0." + Encoding.ASCII.GetString(propItemSubSecTime.Value).Trim('\0');
 
 				int milli = 0;
 				double parsedDouble;
-				if (double.TryParse(strings, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedDouble))
+				if (double.TryParse(fraction, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedDouble))
 					milli = (int)parsedDouble;
 				if (milli == 0)
 					milli = (int)(parsedDouble * 1000);
@@ -538,7 +538,7 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 			int iMin = (int)Min;
 			int iSec = (int)Sec;
 
-			int outInt = (int)((Sec - iSec) * 1000); // should get milli seconds
+			int milliseconds = (int)((Sec - iSec) * 1000); // should get milli seconds
 
 			const string format = "yyyy:MM:dd";
 			DateTime date;
@@ -549,7 +549,7 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 				return null;
 			}
 
-			TimeSpan span = new TimeSpan(0, iHour, iMin, iSec, outInt);
+			TimeSpan span = new TimeSpan(0, iHour, iMin, iSec, milliseconds);
 			
 			// The fraction of the seconds rational becomes milliseconds: 30.25 s gives 30 s plus
 			// 250 ms.

@@ -37,10 +37,10 @@ namespace Telviren.MovieMaker.Streams.ThirdPartyCodecs
             var l = new List<IStreamInfo>();
             // Top folder only, and EndsWith here is case-sensitive and culture-aware, so
             // "CLIP.AVI" or "clip.Mp4" is skipped. Only lowercase .avi, .mpg and .mp4 names match.
-            var testFiles = from q in Directory.GetFiles(path.FullName, "*.*")
-                            where (q.EndsWith(".avi")||q.EndsWith(".mpg")||q.EndsWith(".mp4"))
-                            select q;
-            foreach (string t in testFiles)
+            var videoFiles = from q in Directory.GetFiles(path.FullName, "*.*")
+                             where (q.EndsWith(".avi")||q.EndsWith(".mpg")||q.EndsWith(".mp4"))
+                             select q;
+            foreach (string t in videoFiles)
             {
                 // Convert always returns null, so each matched file adds a null entry; the count
                 // equals the number of matches.

@@ -30,14 +30,14 @@ namespace Telviren.MovieMaker.Streams
 
         public IEnumerable<List<ToolStripItem>> CreateToolStripItemGroups()
         {
-            foreach (var item in _streamInfoFactories)
+            foreach (var factory in _streamInfoFactories)
             {
-                var items = item.CreateToolStripItems();
+                var items = factory.CreateToolStripItems();
                 foreach (var p in items)
                 {
                     // The Tag holds the factory that made the item, so a click handler can tell
                     // which provider it belongs to.
-                    p.Tag = item;
+                    p.Tag = factory;
                 }
                 
                 // This is a lazy iterator, so a factory is asked for its items only when its group

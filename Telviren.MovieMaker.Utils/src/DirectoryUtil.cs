@@ -24,15 +24,15 @@ namespace Telviren.MovieMaker.Utils
             try
             {
                 FileInfo[] files = dinfo.GetFiles();
-                Boolean b1 = false;
-                Boolean b2 = false;
+                Boolean hasDat = false;
+                Boolean hasIdx = false;
                 for (int i = 0; i < files.Length; i++)
                 {
                     String f = files[i].Name.ToLower();
                     // The .dat and .idx flags persist across iterations, so the pair may be found
                     // in different files in any order.
-                    if (f.EndsWith(".dat")) b1 = true;
-                    if (f.EndsWith(".idx")) b2 = true;
+                    if (f.EndsWith(".dat")) hasDat = true;
+                    if (f.EndsWith(".idx")) hasIdx = true;
 
                     //check if standard file (.hrs):
                     if (f.EndsWith(".hrs")) return true;
@@ -40,7 +40,7 @@ namespace Telviren.MovieMaker.Utils
                     if (f.EndsWith(".avi")) return true;
                     if (f.EndsWith(".mpg")) return true;
 
-                    if (b1 && b2)
+                    if (hasDat && hasIdx)
                         return true;
 
 
@@ -103,8 +103,8 @@ namespace Telviren.MovieMaker.Utils
             }
             var p = s[0].Substring(0, k);
 
-            var hasBackslashIndex = p.LastIndexOf('\\');
-            return p.Substring(0, hasBackslashIndex + 1);
+            var lastBackslashIndex = p.LastIndexOf('\\');
+            return p.Substring(0, lastBackslashIndex + 1);
         }
 
 

@@ -354,14 +354,14 @@ namespace Telviren.MovieMaker.Utils
         /// </summary>
         public static Sexagesimal GetSexagesimal(Double value)
         {
-            Double doubled = Math.Abs(value);
-            var d = (UInt32) doubled;
-            doubled = (doubled - d)*60;
-            var m = (UInt32) doubled;
-            doubled = (doubled - m)*60;
+            Double remaining = Math.Abs(value);
+            var d = (UInt32) remaining;
+            remaining = (remaining - d)*60;
+            var m = (UInt32) remaining;
+            remaining = (remaining - m)*60;
             
             // Truncation, not rounding, so the last digit can be one low.
-            var s = (UInt32)(doubled * 10000);
+            var s = (UInt32)(remaining * 10000);
 
             return new Sexagesimal
             {
@@ -557,13 +557,13 @@ namespace Telviren.MovieMaker.Utils
         {
             Double? result = null;
             Sexagesimal? value = GetSexagesimal(image, valueTag);
-            String latRef = GetString(image, refTag);
+            String coordinateRef = GetString(image, refTag);
 
-            if (value.HasValue && !String.IsNullOrEmpty(latRef))
+            if (value.HasValue && !String.IsNullOrEmpty(coordinateRef))
             {
                 result = GetDouble(value.Value);
                 // The value is stored unsigned, so southern and western refs make it negative.
-                if (latRef.StartsWith("S") || latRef.StartsWith("W"))
+                if (coordinateRef.StartsWith("S") || coordinateRef.StartsWith("W"))
                 {
                     result *= -1;
                 }

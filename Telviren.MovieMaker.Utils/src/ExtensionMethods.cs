@@ -18,11 +18,11 @@ namespace Telviren.MovieMaker.Utils
         public static Bitmap ConvertToRgb(this Bitmap bmp)
         {
             var converted = new Bitmap(bmp.Width, bmp.Height, PixelFormat.Format24bppRgb);
-            using (var clone = Graphics.FromImage(converted))
+            using (var graphics = Graphics.FromImage(converted))
             {
                 // Drawing into the destination rectangle keeps the size fixed even when the source
                 // DPI differs.
-                clone.DrawImage(bmp, new Rectangle(0, 0, converted.Width, converted.Height));
+                graphics.DrawImage(bmp, new Rectangle(0, 0, converted.Width, converted.Height));
             }
             return converted;
         }

@@ -68,12 +68,12 @@ namespace Telviren.MovieMaker.Utils
         /// </summary>
         public static void editHuginProjectFile(string file)
         {
-            string str = whereIsHuginInstalled();
-            if (str != null)
+            string huginDir = whereIsHuginInstalled();
+            if (huginDir != null)
             {
                 if (File.Exists(file))
                 {
-                    startProgram(str + @"\bin\hugin.exe", $"\"{file}\"");
+                    startProgram(huginDir + @"\bin\hugin.exe", $"\"{file}\"");
                 }
                 else
                 {
@@ -130,13 +130,13 @@ namespace Telviren.MovieMaker.Utils
                 File.Delete(str);
             }
             File.Delete($"{imDir}\\result.jpg");
-            string str2 = "AUTO";
+            string canvas = "AUTO";
             if (!size.IsEmpty)
             {
                 // Example: 4096x2048 gives "--canvas=4096x2048 --crop=0,4096,0,2048".
-                str2 = $"{size.Width}x{size.Height}";
+                canvas = $"{size.Width}x{size.Height}";
             }
-            startProgram($"{huginDir}\\bin\\pano_modify.exe", $"--canvas={str2} --crop=0,{size.Width},0,{size.Height} --fov=360x180 -o \"{huginFile}\" \"{huginFile}\"");
+            startProgram($"{huginDir}\\bin\\pano_modify.exe", $"--canvas={canvas} --crop=0,{size.Width},0,{size.Height} --fov=360x180 -o \"{huginFile}\" \"{huginFile}\"");
             // The makefile is always built from imDir\project.pto, so pano_modify's changes reach
             // it only when huginFile is that file.
             startProgram($"{huginDir}\\bin\\pto2mk.exe", $"-o \"{imDir}\\project.pto.mk\" -p \"{imDir}\\prefix\" \"{imDir}\\project.pto\"");
@@ -156,26 +156,26 @@ namespace Telviren.MovieMaker.Utils
             {
                 File.Delete(str);
             }
-            string str2 = "jpg";
+            string extension = "jpg";
             if (type == "PNG")
             {
-                str2 = "png";
+                extension = "png";
             }
             else if (type == "BMP")
             {
-                str2 = "bmp";
+                extension = "bmp";
             }
-            string str3 = "AUTO";
+            string canvas = "AUTO";
             if (!size.IsEmpty)
             {
-                str3 = $"{size.Width}x{size.Height}";
+                canvas = $"{size.Width}x{size.Height}";
             }
-            startProgram($"{huginDir}\\bin\\pano_modify.exe", $"--canvas={str3} --crop=0,{size.Width},0,{size.Height} --fov=360x180 -o \"{huginFile}\" \"{huginFile}\"");
+            startProgram($"{huginDir}\\bin\\pano_modify.exe", $"--canvas={canvas} --crop=0,{size.Width},0,{size.Height} --fov=360x180 -o \"{huginFile}\" \"{huginFile}\"");
             startProgram($"{huginDir}\\bin\\pto2mk.exe", $"-o \"{imDir}\\project.pto.mk\" -p \"{imDir}\\prefix\" \"{imDir}\\project.pto\"");
             startProgram($"{huginDir}\\bin\\make.exe", $"-f \"{imDir}\\project.pto.mk\" all");
             startProgram($"{huginDir}\\bin\\nona.exe", $"-m TIFF_m -o \"{imDir}\\project\" \"{huginFile}\"");
-            startProgram($"{huginDir}\\bin\\enblend.exe", $"-o \"{imDir}\\result{imCount}.{str2}\" \"{imDir}\\project*.tif\"");
-            return $"{imDir}\\result{imCount}.{str2}";
+            startProgram($"{huginDir}\\bin\\enblend.exe", $"-o \"{imDir}\\result{imCount}.{extension}\" \"{imDir}\\project*.tif\"");
+            return $"{imDir}\\result{imCount}.{extension}";
         }
 
         /// <summary>

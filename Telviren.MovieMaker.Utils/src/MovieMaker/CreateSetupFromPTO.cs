@@ -324,16 +324,16 @@ namespace MovieMaker
             // Crop and Blend values are percentages of the 256-pixel side. For example, CropLeft
             // 10 gives startx = (int)25.6 = 25, and BlendLeft 5 then gives startblendx = 25 + 12 =
             // 37.
-            double conv_test = 256.0;
-            int startx = (int)(conv_test * cw.CropLeft / 100);
-            int endx = 256 - (int)(conv_test * cw.CropRight / 100);
-            int starty = (int)(conv_test * cw.CropUp / 100);
-            int endy = 256 - (int)(conv_test * cw.CropDown / 100);
+            double maskSize = 256.0;
+            int startx = (int)(maskSize * cw.CropLeft / 100);
+            int endx = 256 - (int)(maskSize * cw.CropRight / 100);
+            int starty = (int)(maskSize * cw.CropUp / 100);
+            int endy = 256 - (int)(maskSize * cw.CropDown / 100);
 
-            int startblendx = startx + (int)(conv_test * cw.BlendLeft / 100);
-            int endblendx = endx - (int)(conv_test * cw.BlendRight / 100);
-            int startblendy = starty + (int)(conv_test * cw.BlendUp / 100);
-            int endblendy = endy - (int)(conv_test * cw.BlendDown / 100);
+            int startblendx = startx + (int)(maskSize * cw.BlendLeft / 100);
+            int endblendx = endx - (int)(maskSize * cw.BlendRight / 100);
+            int startblendy = starty + (int)(maskSize * cw.BlendUp / 100);
+            int endblendy = endy - (int)(maskSize * cw.BlendDown / 100);
 
             if (startx > 0)
             {
@@ -420,19 +420,19 @@ namespace MovieMaker
                 }
             }
 
-            // foreach over a 2D array goes row by row, so cdp is the mask in row-major order. This
-            // matches the bitmap layout, because a 256-wide 8bpp row has a stride of exactly 256
-            // bytes.
-            var cdp = new byte[localmask.Length];
+            // foreach over a 2D array goes row by row, so maskBytes is the mask in row-major order.
+            // This matches the bitmap layout, because a 256-wide 8bpp row has a stride of exactly
+            // 256 bytes.
+            var maskBytes = new byte[localmask.Length];
             int ii = 0;
             foreach (var b in localmask)
             {
-                cdp[ii] = b;
+                maskBytes[ii] = b;
                 ii++;
             }
             var bitmapData = cw.Mask.LockBits(new Rectangle(new Point(0, 0), cw.Mask.Size), System.Drawing.Imaging.ImageLockMode.WriteOnly,
                 cw.Mask.PixelFormat);
-            System.Runtime.InteropServices.Marshal.Copy(cdp, 0, bitmapData.Scan0, cdp.Length);
+            System.Runtime.InteropServices.Marshal.Copy(maskBytes, 0, bitmapData.Scan0, maskBytes.Length);
 
             cw.Mask.UnlockBits(bitmapData);
             if (cw.VerticalFlip)
