@@ -22,10 +22,10 @@ namespace PositionFixer.Views
     {
         public DirectoryInfo Directory { get; set; }
 
-        public FTDirectoryNode(DirectoryInfo fi) : base(fi.Name)
+        public FTDirectoryNode(DirectoryInfo di) : base(di.Name)
         {
             this.ImageIndex = 0;
-            Directory = fi;
+            Directory = di;
         }
 
     }  

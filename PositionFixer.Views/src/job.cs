@@ -43,10 +43,10 @@ namespace PositionFixer.Views
                     {
                         // The Root prefix is swapped for the target, e.g. Root C:\src, dir D:\out
                         // and C:\src\a\b give D:\out\a\b.
-                        var rel = d.FullName.Replace(Root.FullName, dir.FullName);
-                        var rd = new DirectoryInfo(rel);
-                        if (!rd.Exists)
-                            rd.Create();
+                        var targetPath = d.FullName.Replace(Root.FullName, dir.FullName);
+                        var targetDirectory = new DirectoryInfo(targetPath);
+                        if (!targetDirectory.Exists)
+                            targetDirectory.Create();
                     }
                     catch (Exception e)
                     {
@@ -65,9 +65,9 @@ namespace PositionFixer.Views
                 {
                     try
                     {
-                        var rel = f.FullName.Replace(Root.FullName, dir.FullName);
+                        var targetPath = f.FullName.Replace(Root.FullName, dir.FullName);
                         // An existing target file is overwritten.
-                        f.CopyTo(rel, true);
+                        f.CopyTo(targetPath, true);
                     }
                     catch (Exception e)
                     {

@@ -395,11 +395,11 @@ namespace StreamTools
                                             Environment.Exit(1);
                                         }
                                         
-                                        var stream_ = currentAssembly.GetManifestResourceStream(resourcePath);
+                                        var resourceStream = currentAssembly.GetManifestResourceStream(resourcePath);
 
                                         using (var ms = new MemoryStream())
                                         {
-                                            stream_.CopyTo(ms);
+                                            resourceStream.CopyTo(ms);
                                             jpeg = ms.ToArray();
                                         }
 

@@ -18,13 +18,13 @@ namespace StreamTools
                 return null;
             }
 
-            FixLadybugImageTooSmall flits = new FixLadybugImageTooSmall();
-            flits.StreamName = arguments[1];
+            FixLadybugImageTooSmall operation = new FixLadybugImageTooSmall();
+            operation.StreamName = arguments[1];
             // A third argument of "embedded" selects a bundled picture. Any other value is read as
             // a picture file path.
-            if (arguments.Length > 2) flits.JpegName = arguments[2];
+            if (arguments.Length > 2) operation.JpegName = arguments[2];
 
-            return flits;
+            return operation;
         }
     }
 }

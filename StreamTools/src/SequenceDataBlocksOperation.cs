@@ -13,8 +13,8 @@ namespace StreamTools
 
         public void Execute()
         {
-            var left = new FileInfo(StreamName);
-            Execute(left);
+            var streamFile = new FileInfo(StreamName);
+            Execute(streamFile);
         }
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace StreamTools
         /// </summary>
         private void Execute(FileInfo streamFile)
         {
-            bool hax = false;
+            bool outputStreamsCreated = false;
             long offset;
             var outputStreams = new List<Stream>();
             using (Stream stream = File.Open(streamFile.FullName, FileMode.Open, FileAccess.Read, FileShare.ReadWrite))
@@ -38,14 +38,14 @@ namespace StreamTools
                         // The output files are created from the first item only; later items must
                         // have the same block count and order, or the indexing into outputStreams
                         // breaks.
-                        if (!hax)
+                        if (!outputStreamsCreated)
                         {
                             for (int i = 0; i < item.Data.Count; i++)
                             {
                                 string streamFileName = Path.Combine(streamFile.DirectoryName, Path.GetFileNameWithoutExtension(streamFile.FullName)) + "_" + item.Data[i].StreamIndices[0] + ".dat";
                                 outputStreams.Add(File.Open(streamFileName, FileMode.Create));
                             }
-                            hax = true;
+                            outputStreamsCreated = true;
                         }
 
                         for (int i = 0; i < item.Data.Count; i++)

@@ -21,7 +21,7 @@ namespace Telviren.Recorder.PipelineBuilder.Data
 
                 public object[] Arguments { get; set; }
             }
-            private string __name;
+            private string _name;
 
             public PropertyDescriptor(PropertyInfo reflectionProperty)
             {
@@ -167,11 +167,11 @@ namespace Telviren.Recorder.PipelineBuilder.Data
 
             public string Name
             {
-                get { return this.__name; }
+                get { return this._name; }
 
                 set
                 {
-                    this.__name = value;
+                    this._name = value;
                  
 
                 }
@@ -337,10 +337,8 @@ namespace Telviren.Recorder.PipelineBuilder.Data
             var fieldName = "_" + property.Name;
             FieldBuilder field = tb.DefineField(fieldName, property.PropertyType, FieldAttributes.Private);
 
-            var efPropertyName = property.Name;
-
             PropertyBuilder propertyBuilder = tb.DefineProperty(
-                efPropertyName,
+                property.Name,
                 PropertyAttributes.HasDefault,
                 property.PropertyType,
                 null);
@@ -454,8 +452,8 @@ namespace Telviren.Recorder.PipelineBuilder.Data
                 var types = sensorTypes.Cast<Type>().ToArray();
                 
                 var newItemTypesAttribute = typeof (NewItemTypesAttribute).GetConstructor(new[] {typeof (Type[])});
-                var arg = new CustomAttributeBuilder(newItemTypesAttribute, new object[] {types});
-                propertyBuilder.SetCustomAttribute(arg);
+                var newItemTypesAttributeBuilder = new CustomAttributeBuilder(newItemTypesAttribute, new object[] {types});
+                propertyBuilder.SetCustomAttribute(newItemTypesAttributeBuilder);
             }
 
 
@@ -495,26 +493,26 @@ namespace Telviren.Recorder.PipelineBuilder.Data
             MethodBuilder methodBuilder = typeBuilder.DefineMethod("RaisePropertyChanged",
                                                                     MethodAttributes.Family | MethodAttributes.Virtual,
                                                                     null, new[] { typeof(string) });
-            var methopGen = methodBuilder.GetILGenerator();
-            Label ifEnd = methopGen.DefineLabel();
+            var methodIL = methodBuilder.GetILGenerator();
+            Label ifEnd = methodIL.DefineLabel();
             EventInfo eventInfo = typeof(DynamicObject).GetEvent("PropertyChanged");
             FieldInfo propChangedEventField = typeof(DynamicObject).GetField(eventInfo.Name, BindingFlags.NonPublic | BindingFlags.Instance);
 
-            methopGen.Emit(
+            methodIL.Emit(
                 OpCodes.Ldarg_0); // first we put 'this' on the stack, used when invoking our event with .Invoke
-            methopGen.Emit(OpCodes.Ldfld, propChangedEventField); // push the contents of the field
-            methopGen.Emit(OpCodes.Ldnull); // push a null-ref onto the stack
-            methopGen.Emit(OpCodes.Ceq); // compare them for equality
-            methopGen.Emit(OpCodes.Brtrue, ifEnd); // jump to ifEnd-label if the two was equal
+            methodIL.Emit(OpCodes.Ldfld, propChangedEventField); // push the contents of the field
+            methodIL.Emit(OpCodes.Ldnull); // push a null-ref onto the stack
+            methodIL.Emit(OpCodes.Ceq); // compare them for equality
+            methodIL.Emit(OpCodes.Brtrue, ifEnd); // jump to ifEnd-label if the two was equal
 
-            methopGen.Emit(OpCodes.Ldarg_0); // push 'this' onto the stack
-            methopGen.Emit(OpCodes.Ldfld, propChangedEventField); // push the field onto the stack
-            methopGen.Emit(OpCodes.Ldarg_0); // push 'this' onto the stack
-            methopGen.Emit(OpCodes.Ldarg_1); // push the properyName (second argument of this method)
-            methopGen.Emit(OpCodes.Newobj, typeof(PropertyChangedEventArgs).GetConstructor(new[] { typeof(string) })); // create a new instance of the PropertyChangedEventArgs class
-            methopGen.EmitCall(OpCodes.Callvirt, typeof(PropertyChangedEventHandler).GetMethod("Invoke"), null); // and finally, call our event
-            methopGen.MarkLabel(ifEnd); // we jump here when the event-handler-field was null, OR after we called the event with Invoke. It's a label used to jump to
-            methopGen.Emit(OpCodes.Ret);
+            methodIL.Emit(OpCodes.Ldarg_0); // push 'this' onto the stack
+            methodIL.Emit(OpCodes.Ldfld, propChangedEventField); // push the field onto the stack
+            methodIL.Emit(OpCodes.Ldarg_0); // push 'this' onto the stack
+            methodIL.Emit(OpCodes.Ldarg_1); // push the properyName (second argument of this method)
+            methodIL.Emit(OpCodes.Newobj, typeof(PropertyChangedEventArgs).GetConstructor(new[] { typeof(string) })); // create a new instance of the PropertyChangedEventArgs class
+            methodIL.EmitCall(OpCodes.Callvirt, typeof(PropertyChangedEventHandler).GetMethod("Invoke"), null); // and finally, call our event
+            methodIL.MarkLabel(ifEnd); // we jump here when the event-handler-field was null, OR after we called the event with Invoke. It's a label used to jump to
+            methodIL.Emit(OpCodes.Ret);
             return methodBuilder;
         }
 

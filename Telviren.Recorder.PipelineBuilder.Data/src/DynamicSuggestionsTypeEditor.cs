@@ -85,9 +85,9 @@ namespace Telviren.Recorder.PipelineBuilder.Data
                 }
             }
 
-            var ddd = new ItemsSourceAttribute(typeof(DummyItemsSource));
+            var attribute = new ItemsSourceAttribute(typeof(DummyItemsSource));
 
-            return new MyItemsSourceAttributeEditor(ddd, list).ResolveEditor(propertyItem);
+            return new MyItemsSourceAttributeEditor(attribute, list).ResolveEditor(propertyItem);
         }
     }
 }

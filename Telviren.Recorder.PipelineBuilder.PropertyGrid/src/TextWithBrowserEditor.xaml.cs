@@ -28,14 +28,14 @@ namespace Telviren.Recorder.PipelineBuilder.PropertyGrid
             if (tb != null) { tb.HorizontalAlignment = HorizontalAlignment.Stretch; }
             // The controller comes from the hosting window only if that window implements
             // IMainWindow. Otherwise it stays null and is passed to the dialog as null.
-            var imw = FindAncestor<Window>(propertyItem.ParentElement) as IMainWindow;
-            if (imw != null)
+            var mainWindow = FindAncestor<Window>(propertyItem.ParentElement) as IMainWindow;
+            if (mainWindow != null)
             {
-                _controller = imw.Controller;
+                _controller = mainWindow.Controller;
             }
 
-            var sp = new Grid();
-            sp.Children.Add(tb);
+            var grid = new Grid();
+            grid.Children.Add(tb);
 
             Button b = new Button()
             {
@@ -44,8 +44,8 @@ namespace Telviren.Recorder.PipelineBuilder.PropertyGrid
                 Padding = new Thickness(6, 0, 6, 0)
             };
             b.Click += OnButtonClick;
-            sp.Children.Add(b);
-            return sp;
+            grid.Children.Add(b);
+            return grid;
         }
 
         #endregion

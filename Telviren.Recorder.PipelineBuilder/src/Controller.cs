@@ -332,10 +332,10 @@ namespace Telviren.Recorder.PipelineBuilder
 
         private static void RemoveElementFromCanvas(UIElement element)
         {
-            var info = element.FindAncestor<Canvas>();
-            if (info != null)
+            var canvas = element.FindAncestor<Canvas>();
+            if (canvas != null)
             {
-                info.Children.Remove(element);
+                canvas.Children.Remove(element);
             }
         }
 

@@ -37,11 +37,11 @@ namespace Telviren.Recorder.PipelineBuilder
         {
             err = "";
             var streamIndices = new System.Collections.Generic.HashSet<int>();
-            foreach (var listItems in this.GrabberListItems.Where(x => x.IsChecked))
+            foreach (var listItem in this.GrabberListItems.Where(x => x.IsChecked))
             {
                 try
                 {
-                    foreach (var index in listItems.StreamIndices)
+                    foreach (var index in listItem.StreamIndices)
                     {
                         if (!streamIndices.Add(index))
                         {

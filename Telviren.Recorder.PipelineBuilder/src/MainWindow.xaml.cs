@@ -288,9 +288,9 @@ namespace Telviren.Recorder.PipelineBuilder
             var pi = bindingExpr.DataItem as Xceed.Wpf.Toolkit.PropertyGrid.PropertyItem;
 
             // get the expression we need to mark valid/invalid
-            BindingExpression thatDamnExpression = pi.GetBindingExpression(Xceed.Wpf.Toolkit.PropertyGrid.CustomPropertyItem.ValueProperty);
-            Validation.MarkInvalid(thatDamnExpression, e.Error);
-            var strMsg = Validation.GetHasError(pi);
+            BindingExpression valueBindingExpression = pi.GetBindingExpression(Xceed.Wpf.Toolkit.PropertyGrid.CustomPropertyItem.ValueProperty);
+            Validation.MarkInvalid(valueBindingExpression, e.Error);
+            var hasError = Validation.GetHasError(pi);
 
         }
 

@@ -210,10 +210,10 @@ namespace Telviren.Recorder.PipelineBuilder
             Point transformed = component.TransformToAncestor(canvas).Transform(new Point(0, 0));
             layout.Location = new Data.Point { X = transformed.X, Y = transformed.Y };
             layout.Size = new Data.Size {Width = component.ActualWidth, Height = component.ActualHeight};
-            var parentId = canvas.FindAncestor<DesignerItem>();
+            var parentItem = canvas.FindAncestor<DesignerItem>();
             // A ParentId of -1 marks a top-level item. A parent item not yet in Mapping makes this
             // lookup throw.
-            layout.ParentId = parentId != null ? Mapping[parentId] : -1;
+            layout.ParentId = parentItem != null ? Mapping[parentItem] : -1;
             Layout.Components.Add(layout);
         }
 

@@ -44,11 +44,11 @@ namespace Telviren.Recorder.PipelineBuilder
 
 
             // Compose MEF container so that upgrades can be loaded
-            AssemblyCatalog pipelineLoader2_5AssemblyCatalog = new AssemblyCatalog(typeof(PipelineLoader).Assembly);
-            CompositionContainer pipelineLoader2_5container = new CompositionContainer(pipelineLoader2_5AssemblyCatalog);
+            AssemblyCatalog catalog = new AssemblyCatalog(typeof(PipelineLoader).Assembly);
+            CompositionContainer container = new CompositionContainer(catalog);
 
             // Fulfill the imports of this object
-            pipelineLoader2_5container.ComposeParts(this);
+            container.ComposeParts(this);
         }
 
         /// <summary>

@@ -145,27 +145,27 @@ namespace Telviren.Tools.PositionFixer {
 
             // The yyyy-MM-dd pattern is tried first. Because the leading ".*" is greedy, the last
             // date-like run in the name is captured.
-            var datesInMonNames = new Regex(@".*(\d{4}-\d{2}-\d{2}).*");
-            var datesInNumerals = new Regex(@".*(\d{2}-\d{2}-\d{4}).*");
+            var yearFirstDates = new Regex(@".*(\d{4}-\d{2}-\d{2}).*");
+            var dayFirstDates = new Regex(@".*(\d{2}-\d{2}-\d{4}).*");
 
             foreach (var x in recordingFolders) {
                 var preparedPath = PrepareForDateFromPath(x);
-                var matched1 = datesInMonNames.Match(preparedPath);
+                var yearFirstMatch = yearFirstDates.Match(preparedPath);
 
-                if (matched1.Success) {
+                if (yearFirstMatch.Success) {
                     ret.Add(
                         new KeyValuePair<DateTime, string>(
                             DateTime.ParseExact(
-                                matched1.Groups[1].Value,
+                                yearFirstMatch.Groups[1].Value,
                                 "yyyy-MM-dd",
                                 CultureInfo.InvariantCulture),
                             x));
                 } else {
-                    var matched2 = datesInNumerals.Match(preparedPath);
+                    var dayFirstMatch = dayFirstDates.Match(preparedPath);
                     DateTime numeralDate;
 
-                    if (matched2.Success && DateTime.TryParseExact(
-                                  matched2.Groups[1].Value,
+                    if (dayFirstMatch.Success && DateTime.TryParseExact(
+                                  dayFirstMatch.Groups[1].Value,
                                   "dd-MM-yyyy",
                                   CultureInfo.InvariantCulture,
                                   DateTimeStyles.None,
@@ -198,23 +198,23 @@ namespace Telviren.Tools.PositionFixer {
                 // Names are lower-cased, so the checks ignore case. Any .idx file alone qualifies,
                 // since its own base name matches. Otherwise a .pgr and .xml pair sharing a base
                 // name qualifies.
-                var l = di.GetFiles().Select(x => x.Name.ToLowerInvariant()).ToList();
-                if (l.Contains("index.hrs") || l.Contains("frames.xml")) {
+                var fileNames = di.GetFiles().Select(x => x.Name.ToLowerInvariant()).ToList();
+                if (fileNames.Contains("index.hrs") || fileNames.Contains("frames.xml")) {
                     return true;
                 }
 
-                var bu = l.Select(Path.GetFileNameWithoutExtension).ToList();
+                var baseNames = fileNames.Select(Path.GetFileNameWithoutExtension).ToList();
 
-                foreach (var f in bu) {
-                    if (l.Contains(f + ".idx")) {
+                foreach (var f in baseNames) {
+                    if (fileNames.Contains(f + ".idx")) {
                         return true;
                     }
                 }
 
-                bu = l.Select(Path.GetFileNameWithoutExtension).ToList();
+                baseNames = fileNames.Select(Path.GetFileNameWithoutExtension).ToList();
 
-                foreach (var f in bu) {
-                    if (l.Contains(f + ".pgr") && l.Contains(f + ".xml")) {
+                foreach (var f in baseNames) {
+                    if (fileNames.Contains(f + ".pgr") && fileNames.Contains(f + ".xml")) {
                         return true;
                     }
                 }
@@ -412,11 +412,11 @@ namespace Telviren.Tools.PositionFixer {
             var di = new DirectoryInfo(recording.RecordingInfo.Path);
 
             if (!recording.RecordingInfo.HasFramesXml) {
-                var l = di.GetFiles().Select(x => x.Name.ToLowerInvariant()).ToList();
-                var bu = l.Select(Path.GetFileNameWithoutExtension).ToList();
+                var fileNames = di.GetFiles().Select(x => x.Name.ToLowerInvariant()).ToList();
+                var baseNames = fileNames.Select(Path.GetFileNameWithoutExtension).ToList();
 
-                foreach (var f in bu) {
-                    if (l.Contains(f + ".pgr") && l.Contains(f + ".xml")) {
+                foreach (var f in baseNames) {
+                    if (fileNames.Contains(f + ".pgr") && fileNames.Contains(f + ".xml")) {
                         return true;
                     }
                 }
@@ -591,13 +591,11 @@ namespace Telviren.Tools.PositionFixer {
         /// carry null zones.
         /// </summary>
         private Job ConstructJob() {
-            var ret = new Job {
+            return new Job {
                 Algorithm = comboBox1.SelectedValue as IPositionFixingAlgorithm,
                 RegenerateFramesXml = regenerateFrames.Checked,
                 BuildFile = _buildFile,
             };
-
-            return ret;
         }
 
         private void exitToolStripMenuItem_Click(object sender, EventArgs e) {

@@ -95,7 +95,7 @@ namespace PositionFixer.Views.myproject
                     // after a listing has been loaded.
                     ResetNode((ProjectTreeNode)_treeView.Nodes[0]);
                     // Index 2 is the third image added to the list above.
-                    node.ImageIndex = 2;
+                    node.ImageIndex = (int)ImageType.ACCEPT;
                     _currentDirectory = node.Directory;
                 }
             }
@@ -232,26 +232,26 @@ namespace PositionFixer.Views.myproject
         {
             if (path.Any())
             {
-                ProjectTreeNode nnode = null;
+                ProjectTreeNode childNode = null;
                 if (node.Nodes.ContainsKey(path[0]))
                 {
-                    nnode = (ProjectTreeNode)node.Nodes.Find(path[0], false)[0];
+                    childNode = (ProjectTreeNode)node.Nodes.Find(path[0], false)[0];
                 }
                 else
                 {
-                    nnode = new ProjectTreeNode(path[0]);
-                    node.Nodes.Add(nnode);
+                    childNode = new ProjectTreeNode(path[0]);
+                    node.Nodes.Add(childNode);
                 }
                 
                 if (path.Count == 1)
                 {
-                    nnode.CanStoreRecordings = true;
-                    nnode.Directory = dir;
+                    childNode.CanStoreRecordings = true;
+                    childNode.Directory = dir;
                 }
 
                 // Mutates the caller's list; every call from CreateTree passes a fresh one.
                 path.RemoveAt(0);
-                AddTreeNode(nnode, dir, path);
+                AddTreeNode(childNode, dir, path);
             }
         }
 
@@ -277,9 +277,9 @@ namespace PositionFixer.Views.myproject
 
         public bool ZoomAndCenterPolygons(string overlayId)
         {
-            RectLatLng? z = GetRectOfAllPolygons(overlayId);
+            RectLatLng? rect = GetRectOfAllPolygons(overlayId);
 
-            return z.HasValue && _gMapControl.SetZoomToFitRect(z.Value);
+            return rect.HasValue && _gMapControl.SetZoomToFitRect(rect.Value);
         }
 
         /// <summary>

@@ -78,7 +78,7 @@ namespace PositionFixer.Views.myproject
         {
             HttpWebRequest httpWebRequest = (HttpWebRequest)WebRequest.Create(EndPoint(task));
 
-            string directories = Webresponse(httpWebRequest);
+            string response = Webresponse(httpWebRequest);
         }
 
         /// <summary>
@@ -96,11 +96,11 @@ namespace PositionFixer.Views.myproject
                 streamWriter.Write(request);
             }
 
-            string directories = Webresponse(httpWebRequest);
+            string response = Webresponse(httpWebRequest);
 
-            if (directories != null)
+            if (response != null)
             {
-                TaskStatus status = JsonConvert.DeserializeObject<TaskStatus>(directories);
+                TaskStatus status = JsonConvert.DeserializeObject<TaskStatus>(response);
                 status.Id = task;
 
                 Task.Factory.StartNew(() =>
@@ -121,9 +121,7 @@ namespace PositionFixer.Views.myproject
                 HttpWebResponse httpWebResponse = (HttpWebResponse)httpWebRequest.GetResponse();
                 using (StreamReader streamReader = new StreamReader(httpWebResponse.GetResponseStream()))
                 {
-                    var result = streamReader.ReadToEnd();
-
-                    return result;
+                    return streamReader.ReadToEnd();
                 }
             }
             catch (WebException ex)

@@ -25,15 +25,15 @@ namespace PositionFixer.Views.oxyplots
 
         public RelativeTimeSeries(RelativeTimeReport rep, string stream) : this()
         {
-            RelativeTimeSeriesPlot pictureBox = new RelativeTimeSeriesPlot(rep, stream);
+            RelativeTimeSeriesPlot plot = new RelativeTimeSeriesPlot(rep, stream);
 
-            this.Controls.Add(pictureBox);
+            this.Controls.Add(plot);
             // Controls[0] is the plot only because it is the first control added.
             this.Controls[0].Dock = DockStyle.Fill;
 
             // The plot forwards its key presses here. Space maximizes, Escape closes, and other
             // keys do nothing.
-            pictureBox.UserKeyDown += this.OnUserKeyEvent;
+            plot.UserKeyDown += this.OnUserKeyEvent;
 
         }
 

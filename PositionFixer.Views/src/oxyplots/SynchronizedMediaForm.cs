@@ -26,15 +26,15 @@ namespace PositionFixer.Views.oxyplots
          
         public SynchronizedMediaForm(SynchronizedMediaReport rep, string key) : this()
         {
-            SynchronizedMediaPlot pictureBox = new SynchronizedMediaPlot(rep, key);
+            SynchronizedMediaPlot plot = new SynchronizedMediaPlot(rep, key);
 
-            this.Controls.Add(pictureBox);
+            this.Controls.Add(plot);
             // Controls[0] is the plot only because it is the first control added.
             this.Controls[0].Dock = DockStyle.Fill;
 
             // The plot forwards its key presses here. Space maximizes, Escape closes, and other
             // keys do nothing.
-            pictureBox.UserKeyDown += this.OnUserKeyEvent;
+            plot.UserKeyDown += this.OnUserKeyEvent;
 
         }
 

@@ -74,9 +74,9 @@ namespace Telviren.Recorder.PipelineBuilder.Components
             // Each space in the display name becomes a line break, so the Viewbox can shrink a
             // multi-word name onto several lines. StretchDirection DownOnly means short names are
             // never scaled up.
-            var textBox = new TextBlock { Text = DisplayName.Replace(" ", Environment.NewLine), IsHitTestVisible = false, FontSize = 12, VerticalAlignment = VerticalAlignment.Bottom, Foreground = Brushes.Black, HorizontalAlignment = HorizontalAlignment.Stretch };
+            var textBlock = new TextBlock { Text = DisplayName.Replace(" ", Environment.NewLine), IsHitTestVisible = false, FontSize = 12, VerticalAlignment = VerticalAlignment.Bottom, Foreground = Brushes.Black, HorizontalAlignment = HorizontalAlignment.Stretch };
             // Scale done with a viewbox
-            var viewBox = new Viewbox { Child = textBox, VerticalAlignment = VerticalAlignment.Bottom, HorizontalAlignment = HorizontalAlignment.Stretch, StretchDirection = StretchDirection.DownOnly };
+            var viewBox = new Viewbox { Child = textBlock, VerticalAlignment = VerticalAlignment.Bottom, HorizontalAlignment = HorizontalAlignment.Stretch, StretchDirection = StretchDirection.DownOnly };
 
             grid.Children.Add(new Border() { Child = content });
             grid.Children.Add(viewBox);

@@ -58,28 +58,28 @@ namespace Telviren.Recorder.PipelineBuilder.Components
             // two must stay the same. ClipToBounds hides any child that is dragged past the
             // panel's edge.
             var containerControlPanel = new Canvas() { HorizontalAlignment = HorizontalAlignment.Stretch, VerticalAlignment = VerticalAlignment.Stretch, Name = "ContainerControl", ClipToBounds = true, Background = Brushes.White };
-            var headerGrid = WrapInBorder(null, new Thickness(0,0,0,1));
+            var headerBorder = WrapInBorder(null, new Thickness(0,0,0,1));
 
-            headerGrid.Background = resources["LightBrush"] as Brush;
+            headerBorder.Background = resources["LightBrush"] as Brush;
 
             var headerTextBlock = new TextBlock() { Name="HeaderTextBlock", FontFamily=new FontFamily("SegoeUI"), FontSize=12, Foreground= new SolidColorBrush(Color.FromRgb(76, 76, 76)),  HorizontalAlignment = HorizontalAlignment.Center, VerticalAlignment = VerticalAlignment.Center };
 
             var headerImage = new Image() { Source= DefaultImage, HorizontalAlignment= HorizontalAlignment.Left, MaxHeight=50, MaxWidth=50 };
 
-            var headerGrid2 = new Grid();
-            headerGrid2.Children.Add(headerImage);
-            headerGrid2.Children.Add(headerTextBlock);
+            var headerGrid = new Grid();
+            headerGrid.Children.Add(headerImage);
+            headerGrid.Children.Add(headerTextBlock);
 
-            headerGrid.Child = headerGrid2;
+            headerBorder.Child = headerGrid;
 
-            // headerTextBlock is a child of headerGrid2, which has no row definitions, so setting
+            // headerTextBlock is a child of headerGrid, which has no row definitions, so setting
             // its row has no effect on layout.
             Grid.SetRow(headerTextBlock, 0);
             Grid.SetRow(containerControlPanel, 1);
             grid.Children.Add(containerControlPanel);
             // The header is added after the container panel, so it draws on top where the two
             // overlap.
-            grid.Children.Add(headerGrid);
+            grid.Children.Add(headerBorder);
 
             return WrapInBorder(grid);
         }

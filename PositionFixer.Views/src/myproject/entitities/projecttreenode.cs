@@ -5,18 +5,18 @@ namespace PositionFixer.Views.myproject.entitities
 {
     public class ProjectTreeNode : TreeNode
     {
-        private bool _store;
+        private bool _canStoreRecordings;
         public bool CanStoreRecordings
         {
             get
             {
-                return _store;
+                return _canStoreRecordings;
             }
             set
             {
-                _store = value;
+                _canStoreRecordings = value;
                 // Keeps Image and ImageIndex in step: true shows Directory, false HdDirectory.
-                Image = _store ? ImageType.Directory : ImageType.HdDirectory;
+                Image = _canStoreRecordings ? ImageType.Directory : ImageType.HdDirectory;
                 ImageIndex = (int)Image;
             }
         }
