@@ -169,7 +169,6 @@ namespace Telviren.Tests
                 {
                     Remember(form, "lastSnapshotLocation", folder);
                     Field<ToolStripItem>(form, "toolStripSnapshot").PerformClick();
-                    var saved = Path.Combine(folder, Path.GetFileName(recording));
                     // The worker reports the saved images in a message box once it has written them.
                     Pump(() => Answered.Contains("Image(s) saved") && Application.OpenForms.Count == 1);
                     return true;
