@@ -17,7 +17,7 @@ namespace Telviren.SDK.ProtocolBuffers.Commands
         {
             // The ?? gives back null when the buffer is null, so this getter returns the field
             // unchanged.
-            get { return _Buffer ?? null; }
+            get { return _Buffer; }
             set { _Buffer = value; }
         }
 

@@ -41,7 +41,7 @@ namespace Telviren.SDK.ProtocolBuffers.Data {
     private byte[] _Buffer;
     [global::ProtoBuf.ProtoMember(2, IsRequired = false, Name=@"Buffer", DataFormat = global::ProtoBuf.DataFormat.Default)]
     public byte[] Buffer {
-      get { return _Buffer ?? null; }
+      get { return _Buffer; }
       set { _Buffer = value; }
     }
     /// <summary>Gets whether the "buffer" field is set</summary>
