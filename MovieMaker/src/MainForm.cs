@@ -147,7 +147,7 @@ namespace MovieMaker
 			ProgramStateChanged += MainForm_ProgramStateChanged;
 
 			// Setup the autoupdater
-			AutoUpdater.Start(@"http://updates.example/software/update/update.xml", false);
+			AutoUpdater.Start(@"https://updates.example/software/update/update.xml", false);
 		    AllowPopup = true;
 
             var parser=new CommandLine(this,this,this);
@@ -1902,7 +1902,7 @@ namespace MovieMaker
 
         private void toolStripButtonUpdate_Click(object sender, EventArgs e)
         {
-			AutoUpdater.Start(@"http://updates.example/software/update/update.xml", true);
+			AutoUpdater.Start(@"https://updates.example/software/update/update.xml", true);
         }
         private void toolStripCloseRecording_Click(object sender, EventArgs e)
         {
@@ -2312,7 +2312,7 @@ namespace MovieMaker
 
         private void updateToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            AutoUpdater.Start(@"http://updates.example/software/update/update.xml", true);
+            AutoUpdater.Start(@"https://updates.example/software/update/update.xml", true);
         }
 
         private void gammaTextBox_Leave(object sender, EventArgs e)

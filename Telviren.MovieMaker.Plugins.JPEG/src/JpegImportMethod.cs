@@ -542,9 +542,9 @@ namespace Telviren.MovieMaker.Plugins.JPEG
 
 			const string format = "yyyy:MM:dd";
 			DateTime date;
-			// GPS date and time are UTC. Only the date part is parsed, and the hour, minute and
-			// second rationals are added on top of it.
-			if (!DateTime.TryParseExact(timestamp.Substring(0, format.Length), format, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal, out date))
+			// GPS date and time are UTC. Only the date part is parsed, kept in UTC so that it stays
+			// the same day, and the hour, minute and second rationals are added on top of it.
+			if (!DateTime.TryParseExact(timestamp.Substring(0, format.Length), format, CultureInfo.InvariantCulture, DateTimeStyles.AssumeUniversal | DateTimeStyles.AdjustToUniversal, out date))
 			{
 				return null;
 			}

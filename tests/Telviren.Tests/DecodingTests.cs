@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
+using System.Runtime.InteropServices;
 using Telviren.SDK.Data;
 using Telviren.SDK.Data.Types;
 using Telviren.SDK.Decoding;
@@ -94,6 +95,42 @@ namespace Telviren.Tests
                     Assert.Equal(64, decoded.Height);
                     Assert.True(MeanDifference(bitmap, decoded.Bitmap) < 3);
                 }
+            }
+        }
+
+        [Fact]
+        public void PngInAnImageDirectoryGoesToTheBitmapDecoderWhateverTheJpegDecoder()
+        {
+            using (var bitmap = Pattern(32, 16))
+            {
+                bitmap.Save(Path.Combine(_dir, "frame.png"), ImageFormat.Png);
+                var image = new Telviren.SDK.Data.FileFormat.FramesImageDirectory.FramesImageDirectoryEncodedImage(1, new FileInfo(Path.Combine(_dir, "frame.png")));
+                var options = new ImageOptions { Decoding = new DecodingOptions { JPEGDecoder = JPEGDecoderType.LibJpegTurbo } };
+                using (IImageDecoder decoder = ImageDecoderFactory.CreateDecoder("camera", image, options))
+                using (IBitmapHandle decoded = decoder.Decode(image).Single())
+                    Assert.True(MeanDifference(bitmap, decoded.Bitmap) < 1);
+            }
+        }
+
+        [Fact]
+        public void ALadybugGsvRecordIsReadWithItsSatellitesInline()
+        {
+            var record = new byte[Marshal.SizeOf(typeof(Telviren.SDK.Decoding.Ladybug.LadybugNMEAGPGSV))];
+            record[3] = 2;
+            record[4 + 6] = 17;
+            record[364] = 1;
+            var handle = GCHandle.Alloc(record, GCHandleType.Pinned);
+            try
+            {
+                var gsv = (Telviren.SDK.Decoding.Ladybug.LadybugNMEAGPGSV)Marshal.PtrToStructure(handle.AddrOfPinnedObject(), typeof(Telviren.SDK.Decoding.Ladybug.LadybugNMEAGPGSV));
+                Assert.Equal(428, record.Length);
+                Assert.Equal(2, gsv.ucNumberOfSatellitesInView);
+                Assert.Equal(17, gsv.satelliteInfo[1].wSatelliteID);
+                Assert.Equal(1u, gsv.ulCount);
+            }
+            finally
+            {
+                handle.Free();
             }
         }
 

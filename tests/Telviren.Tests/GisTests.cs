@@ -71,6 +71,8 @@ namespace Telviren.Tests
             Assert.True(Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath.GetAtt<bool>(features[0], "keyframe"));
             Assert.Equal(-5f, Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath.GetAtt<float>(features[1], "pitch"));
             Assert.Equal(1, Telviren.SDK.Data.IO.CameraPosePath.CameraPosePath.GetAtt<int>(features[1], "index"));
+            var position = features[1].Geometry.Coordinates.First();
+            Assert.Equal(new[] { 5.2, 52.2, 4 }, new[] { position.X, position.Y, position.Z });
         }
 
         [Fact]
@@ -110,6 +112,9 @@ namespace Telviren.Tests
             layer.Features.Remove(line);
             Assert.Equal(new[] { line }, removed);
             Assert.Equal(1, layer.Features.Count);
+
+            // The services that the factory registers make factories with the SRID asked for.
+            Assert.Equal(4326, GeoAPI.GeometryServiceProvider.Instance.CreateGeometryFactory(4326).SRID);
         }
 
         [Fact]
@@ -229,6 +234,12 @@ namespace Telviren.Tests
             Assert.Equal(52.25f, vertices[0].GetValue("y"));
             Assert.Equal(-2f, vertices[1].GetValue("z"));
             Assert.Equal((byte)30, vertices[1].GetValue("diffuse_blue"));
+
+            // The point cloud reader keeps a full line's colours and colours a shorter one from Z.
+            File.WriteAllLines(path, new[] { "ply", "end_header", "1 2 3 10 20 30 255", "1 2 -3" });
+            var points = PointCloud.ReadFromPly(path).Points.Cast<PointCloudPoint>().ToList();
+            Assert.Equal(new[] { 255, 10, 20, 30 }, new[] { points[0].A, points[0].R, points[0].G, points[0].B });
+            Assert.Equal(PointCloud.FauxColourRGB(-3, -6, 0).Select(x => (int)x), new[] { points[1].R, points[1].G, points[1].B });
         }
 
         [Fact]

@@ -376,6 +376,15 @@ namespace Telviren.Tests
                 .SelectMany(x => x.CameraWindowConfiguration.CameraWindows).Select(x => x.StreamIndex).OrderBy(x => x);
             Assert.Equal(new[] { 2, 5 }, windows);
             Assert.Contains("sequence-leading cam2", File.ReadAllLines(Path.Combine(recording, "build.txt")));
+
+            // The GPS date and time stamps are UTC, and stay on their day in any time zone.
+            Jpeg(Path_("gps.jpg"), Tag(0x001D, MovieMaker.Utils.ExifType.Ascii, Ascii("2021:03:04")), Tag(0x0007, MovieMaker.Utils.ExifType.Rational, Rationals(10, 5, 3)));
+            using (var image = System.Drawing.Image.FromFile(Path_("gps.jpg")))
+            {
+                var gps = method.GetGpsTime(image).Value;
+                Assert.Equal(new DateTime(2021, 3, 4, 10, 5, 3), gps);
+                Assert.Equal(DateTimeKind.Utc, gps.Kind);
+            }
         }
 
         // Indoor mobile mapping

@@ -47,6 +47,20 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void TheReferenceStreamStartsAFrameAtEachNewTimeStampAlsoPastMidnight()
+        {
+            var stream = new GPSReadingReferenceStream();
+            stream.Insert(1, Gga.Replace("123519", "235959"));
+            stream.Insert(2, Rmc.Replace("123519", "235959"));
+            stream.Insert(3, Gga.Replace("123519", "000000"));
+            stream.Reset();
+            var sentences = new System.Collections.Generic.List<int>();
+            while (stream.Inc())
+                sentences.Add(stream.Current().Sentences.Count);
+            Assert.Equal(new[] { 2, 1 }, sentences);
+        }
+
+        [Fact]
         public void ExtractsTheTimeOfAFixInSecondsOfTheDay()
         {
             // 12:35:19 is 45319 seconds after midnight.

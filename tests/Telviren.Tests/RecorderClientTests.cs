@@ -131,11 +131,15 @@ namespace Telviren.Tests
             Assert.Equal(FileSystemEntryType.Disk, disk.Type);
             Assert.Equal("Data", disk.Name);
 
-            var created = new TaskCompletionSource<bool>();
-            _client.CreateDirectoryCompleted += (s, e) => created.TrySetResult(true);
+            var created = new TaskCompletionSource<Exception>();
+            _client.CreateDirectoryCompleted += (s, e) => created.TrySetResult(e.Error);
             _client.CreateDirectoryAsync(@"Data\Day 1");
-            Result(created);
+            Assert.Null(Result(created));
             Assert.True(Directory.Exists(Path.Combine(_folder, "Day 1")));
+            // A folder off the recorder's disk is refused, and the reply's error reaches the caller.
+            created = new TaskCompletionSource<Exception>();
+            _client.CreateDirectoryAsync(@"Elsewhere\Day 2");
+            Assert.NotNull(Result(created));
             Assert.Contains(ListDirectory("Data"), x => x.Name == "Day 1" && x.Type == FileSystemEntryType.Directory);
 
             var deleted = new TaskCompletionSource<string>();

@@ -204,6 +204,19 @@ namespace Telviren.Tests
             var signals = IndexFileReaderFactory.GetReaderForRecording(new Folder(Recording)).ReadEntries();
             Assert.Equal(new[] { 0L }, signals.Single(x => x.Name == "cam1").Select(x => x.Offset));
             Assert.Equal(new[] { 0L, 1 }, signals.Single(x => x.Name == "LadyBug").Select(x => x.Offset));
+
+            // Outside the SDK only the framework's value types are bound: a Guid, as codecs hold
+            // one, is read, any other type that a file names is refused.
+            var formatter = new System.Runtime.Serialization.Formatters.Binary.BinaryFormatter { Binder = new Telviren.SDK.Data.FileFormat.Legacy.NewNamespaceSerializationBinder() };
+            using (var stream = new MemoryStream())
+            {
+                var guid = Guid.NewGuid();
+                formatter.Serialize(stream, guid);
+                formatter.Serialize(stream, new System.Text.StringBuilder("text"));
+                stream.Position = 0;
+                Assert.Equal(guid, formatter.Deserialize(stream));
+                Assert.Throws<System.Runtime.Serialization.SerializationException>(() => formatter.Deserialize(stream));
+            }
         }
 
         /// <summary>

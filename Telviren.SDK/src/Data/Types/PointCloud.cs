@@ -252,10 +252,9 @@ namespace Telviren.SDK.Data.Types
 
             #region GSAD Feed Format
             // GSAD Feed Format
-            if (parts.Length >= 3)
+            else if (parts.Length >= 3)
             {
-                // Any line with three or more fields lands here too, so a seven-field result from
-                // above is replaced.
+                // Lines with three to six fields are coloured from Z.
                 returnValue = new PointCloudPoint(double.Parse(parts[0], CultureInfo.InvariantCulture), double.Parse(parts[1], CultureInfo.InvariantCulture), double.Parse(parts[2], CultureInfo.InvariantCulture), 0, 0, 0, 0);
                 // Colour is picked from Z on a fixed ramp of -6 to 0.
                 var rgb = FauxColourRGB(returnValue.Coordinates.First().Z, -6, 0); ;
@@ -268,10 +267,9 @@ namespace Telviren.SDK.Data.Types
 
             #region PointCloudPlayer Output Format
             // PointCloudPlayer Output Format
-            if (parts.Length >= 3)
+            else if (parts.Length >= 3)
             {
-                // Runs last for every line with three or more fields, so the point always ends
-                // with all four colour channels 0.
+                // Not reached: every line with three or more fields is taken above.
                 returnValue = new PointCloudPoint(double.Parse(parts[0], CultureInfo.InvariantCulture), double.Parse(parts[1], CultureInfo.InvariantCulture), double.Parse(parts[2], CultureInfo.InvariantCulture), 0, 0, 0, 0);               
             }
             #endregion 

@@ -9,38 +9,31 @@ namespace Telviren.SDK.Decoding.Ladybug
     /**
      * Defines e structure for the GPGSV NMEA message
      */
-    [StructLayout(LayoutKind.Explicit, Size = 3424 / 8)]
+    /// <remarks>
+    /// Sequential, so that the array can be marshalled inline: the fields fall at offsets 0, 1,
+    /// 2, 3, 4 (60 entries of 6 bytes), 364 and 368, while the runtime places the array's
+    /// reference where it may in memory.
+    /// </remarks>
+    [StructLayout(LayoutKind.Sequential, Size = 3424 / 8)]
     public struct LadybugNMEAGPGSV
     {
-
-        /// <summary>
-        /// The MarshalAs attribute after the blank line still applies to bValidData.
-        /// </summary>
-        [FieldOffset(0)]
-
         [MarshalAs(UnmanagedType.I1)]
         public bool bValidData;
 
-        [FieldOffset(1)]
         public byte ucGSVNumberOfSentences;
 
-        [FieldOffset(2)]
         public byte ucGSVSequenceNumber;
 
         /// <summary>
         /// One byte, so the counter wraps above 255.
         /// </summary>
-        [FieldOffset(3)]
         public byte ucNumberOfSatellitesInView;
 
-        // 8, not 4: a reference field must sit on a pointer-size boundary on 64-bit runtimes.
-        [FieldOffset(8)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 60)]
         public LadybugNMEAGPGSVSatelliteInfo_t[] satelliteInfo;
 
-        [FieldOffset(364)]
         public uint ulCount;
 
-        [FieldOffset(368)]
         public Reserved ulReserved;
 
         [StructLayout(LayoutKind.Sequential, Size = 480 / 8)]

@@ -54,9 +54,9 @@ namespace Telviren.SDK.GIS.GPS
 
         private void Compare(double utc)
         {
-            // A new frame starts only when the time stamp grows; equal or older stamps append to
-            // the current frame.
-            if (!_frames.Any() || (_frames.Last().Utc < utc))
+            // A new frame starts when the time stamp changes, also when it wraps at midnight; equal
+            // stamps append to the current frame.
+            if (!_frames.Any() || (_frames.Last().Utc != utc))
                 _frames.Add(new NmeaFrame(utc));
         }
 

@@ -126,8 +126,8 @@ namespace Telviren.SDK.Views.RenderStrategies
             //Clicking either the back bar or selected camera changes view status i.e. show choice screen or camera screen 
             if (_showSelected)
             {
-                //Check if selection column is out of range
-                if (cameraColumn >= _rows)
+                //Check if selection column is out of range: the side panel is two tiles wide
+                if (cameraColumn >= 2)
                 {
                     this._showSelected = false;
                     return;
@@ -137,8 +137,8 @@ namespace Telviren.SDK.Views.RenderStrategies
                 foreach (int cam in this.Meshes.Keys)
                 {
                     // Cameras are matched by their position in the dictionary's key order, not by
-                    // their id.
-                    if (meshIndex == cameraRow * _rows + cameraColumn)
+                    // their id, counting two tiles a row as Render lays them out.
+                    if (meshIndex == cameraRow * 2 + cameraColumn)
                     {
                         this.SelectedCam = cam;
                         //Notify any one interested about selected camera

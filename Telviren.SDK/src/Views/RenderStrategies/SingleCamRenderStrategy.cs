@@ -255,12 +255,12 @@ namespace Telviren.SDK.Views.RenderStrategies
 
         public void ZoomIn()
         {
-            Zoom(-100);
+            Zoom(100);
         }
 
         public void ZoomOut()
         {
-            Zoom(100);
+            Zoom(-100);
         }
 
         public void Zoom(int delta)

@@ -452,6 +452,9 @@ namespace Telviren.SDK.Views.Window
         protected override void Dispose(bool disposing)
         {
             if (_disposed) return;
+            // The base stops and joins the render thread first, so that Render and Images no
+            // longer use what is disposed below.
+            base.Dispose(disposing);
             if (disposing)
             {
                 // The configuration is disposed here and again by Exit on the render thread.
@@ -460,9 +463,6 @@ namespace Telviren.SDK.Views.Window
                 _imageUploader.Dispose();
             }
             _disposed = true;
-
-            // The base is still called so the render thread is stopped and joined.
-            base.Dispose(disposing);
         }
         private bool _disposed = false;
     }

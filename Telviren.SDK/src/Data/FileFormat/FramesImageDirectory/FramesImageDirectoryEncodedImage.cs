@@ -60,9 +60,9 @@ namespace Telviren.SDK.Data.FileFormat.FramesImageDirectory
             }
         }
         /// <summary>
-        /// Gets the codec on the image
+        /// Gets the codec on the image: a png file goes to the bitmap decoder, a jpg file to a JPEG one
         /// </summary>
-        public IImageCodec Codec { get { return new JPEGCodec(); } }
+        public IImageCodec Codec { get { return _file.Extension.Equals(".png", StringComparison.OrdinalIgnoreCase) ? (IImageCodec)new ImageCodec() : new JPEGCodec(); } }
         /// <summary>
         /// Gets or sets the timestamp of image saving
         /// </summary>

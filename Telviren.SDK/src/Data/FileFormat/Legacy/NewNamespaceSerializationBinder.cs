@@ -29,6 +29,15 @@ namespace Telviren.SDK.Data.FileFormat.Legacy
         type = FindTypeByShortName(assembly, shortName);
       }
 
+      // The formatter loads any type the file names when the binder returns null, so outside
+      // this assembly only the framework's plain value types (such as a codec's Guid) are bound.
+      if (type == null)
+      {
+        type = typeof(object).Assembly.GetType(typeName);
+        if (type == null || !type.IsValueType || type.IsGenericType)
+          throw new SerializationException("Type not allowed in a recording: " + typeName);
+      }
+
       return type;
     }
 

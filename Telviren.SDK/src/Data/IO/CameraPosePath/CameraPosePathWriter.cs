@@ -66,12 +66,12 @@ namespace Telviren.SDK.Data.IO.CameraPosePath
 
             foreach (var item in path.Layer.Features)
             {
-                // The location is written as 0,0,0 here, so a file saved from a path carries index
-                // and angles but no route position.
+                // The point's coordinate is X = longitude, Y = latitude, Z = altitude.
+                var position = item.Geometry.Coordinates.First();
                 AddPlacemark(
                     document,
                     CameraPosePath.GetAtt<int>(item, "index"),
-                    0, 0, 0,
+                    position.Y, position.X, position.Z,
                     CameraPosePath.GetAtt<float>(item, "roll"),
                     CameraPosePath.GetAtt<float>(item, "pitch"),
                     CameraPosePath.GetAtt<float>(item, "yaw"),

@@ -26,6 +26,11 @@ namespace Telviren.SDK.Data.Internal.Layer
             _defaultFactory = new GeometryFactory(new PrecisionModel(PrecisionModels.Floating), srid);
         }
 
+        public GeometryFactoryInternal(IPrecisionModel precisionModel, int srid, ICoordinateSequenceFactory coordinateSequenceFactory)
+        {
+            _defaultFactory = new GeometryFactory(precisionModel, srid, coordinateSequenceFactory);
+        }
+
         /// <summary>
         /// Returns the CoordinateSequenceFactory created by this factory
         /// </summary>

@@ -14,14 +14,14 @@ namespace Telviren.SDK.Data.Internal.Layer
         #region IGeometryServices Members
 
         /// <summary>
-        /// Every overload ends here, and the precision model, SRID and sequence factory arguments
-        /// are not passed on; the result is always a fresh GeometryFactoryInternal.
+        /// Every overload ends here, with the precision model, SRID and sequence factory passed on
+        /// to a fresh GeometryFactoryInternal.
         /// </summary>
         public GeoAPI.Geometries.IGeometryFactory CreateGeometryFactory(GeoAPI.Geometries.IPrecisionModel precisionModel,
                                                              int srid,
                                                              GeoAPI.Geometries.ICoordinateSequenceFactory coordinateSequenceFactory)
         {
-            return new GeometryFactoryInternal();
+            return new GeometryFactoryInternal(precisionModel, srid, coordinateSequenceFactory);
         }
 
         /// <summary>

@@ -12,9 +12,9 @@ namespace Telviren.SDK.Recorder.Networking.EventArgs
 	internal class CreateDirectoryCompletedEventArgs : AsyncCompletedEventArgs, ICreateDirectoryCompletedEventArgs, IAsyncCompletedEventArgs 
 	{ 
 		/// <summary>
-		/// The response is ignored, so Error is always null.
+		/// Errors that the response lists become Error.
 		/// </summary>
-		public CreateDirectoryCompletedEventArgs(object userState, ResponseBase response) : base(null, false, userState) 
+		public CreateDirectoryCompletedEventArgs(object userState, ResponseBase response) : base(response, userState) 
 		{ 
 		} 
  
