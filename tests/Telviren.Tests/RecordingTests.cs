@@ -212,9 +212,12 @@ namespace Telviren.Tests
             {
                 var guid = Guid.NewGuid();
                 formatter.Serialize(stream, guid);
+                formatter.Serialize(stream, new Telviren.SDK.Data.Types.SerializebleStream { codec = new Telviren.SDK.Data.Types.Codec { width = 640 } });
                 formatter.Serialize(stream, new System.Text.StringBuilder("text"));
                 stream.Position = 0;
                 Assert.Equal(guid, formatter.Deserialize(stream));
+                // Of the SDK's types named Codec, a video stream's is the legacy data type.
+                Assert.Equal(640, ((Telviren.SDK.Data.Types.SerializebleStream)formatter.Deserialize(stream)).codec.Width);
                 Assert.Throws<System.Runtime.Serialization.SerializationException>(() => formatter.Deserialize(stream));
             }
         }

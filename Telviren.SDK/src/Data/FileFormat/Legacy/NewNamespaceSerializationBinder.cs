@@ -64,8 +64,9 @@ namespace Telviren.SDK.Data.FileFormat.Legacy
       }
       else if (allMatchingTypes.Count > 1)
       {
-        // ambiguity - decide which one of the matching types to return
-        type = allMatchingTypes.FirstOrDefault(x => x.FullName.StartsWith("Telviren"));
+        // ambiguity - decide which one of the matching types to return: the legacy data types
+        // stand beside SerializebleImage, while every type here starts with "Telviren"
+        type = allMatchingTypes.FirstOrDefault(x => x.Namespace == typeof(SerializebleImage).Namespace);
         // if no old types match, then just grab the first one
         type = type ?? allMatchingTypes[0];
       }
