@@ -466,9 +466,9 @@ namespace StreamTools
                                 Console.Write($"\rProcessing frame {frameNumber}");
                             }
 
-                            // Every frame, patched or not, is written to the repaired copy, so it
-                            // keeps all frames in order.
-                            if (jpegSize > 0)
+                            // Every block, patched or not, is written to the repaired copy once,
+                            // after its last frame, so it keeps all frames in order.
+                            if (jpegSize > 0 && data == globalBase.Data.Last())
                             {
                                 Serializer.SerializeWithLengthPrefix(fixStream, globalBase, PrefixStyle.Fixed32);
                                 fixStream.Flush();

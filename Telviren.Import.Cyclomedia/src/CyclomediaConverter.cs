@@ -51,8 +51,8 @@ namespace Telviren.Import.Cyclomedia
         }
 
         /// <summary>
-        /// Files that fail to open or parse are skipped without error, and the setup file is still
-        /// saved at the end.
+        /// A file that fails to open, parse or convert ends the run with its exception, so no
+        /// setup is saved and 100 is not reported for an incomplete recording.
         /// </summary>
         public void Convert()
         {
@@ -84,8 +84,6 @@ namespace Telviren.Import.Cyclomedia
                 {
                     metadataFile = new FileInfo(_files.ElementAt(xml));
                     cyclomediaFolderPath = metadataFile.DirectoryName;
-                    // If parsing throws, this stream is not closed, because the catch below does
-                    // nothing with it.
                     fileStream = new FileStream(_files.ElementAt(xml), FileMode.Open, FileAccess.Read);
                     dataPackage = serializer.Deserialize(fileStream) as DataPackage;
 
@@ -194,7 +192,11 @@ namespace Telviren.Import.Cyclomedia
                     fileStream.Close();
                     fileStream.Dispose();
                 }
-                catch { }
+                catch
+                {
+                    fileStream?.Dispose();
+                    throw;
+                }
             }
         
             src.Dispose();

@@ -64,8 +64,10 @@ namespace Telviren.Import.Video.GoPro
             using (var setFile = ShellObject.FromParsingName(_parent.VideoFile))
             {
                 var videoTime = setFile.Properties.System.Media.DateEncoded;
-                // The cast throws when the file has no encoding date, since ValueAsObject is then
-                // null.
+                // Without an encoding date the stamps have no day to stand on, so nothing is
+                // read and the import reports that the metadata could not be parsed.
+                if (videoTime.ValueAsObject == null)
+                    return;
                 creationDate = (DateTime)videoTime.ValueAsObject;
             }
             // The extension of the chosen metadata file decides the path: .mp4 or .360 means GPMF

@@ -133,8 +133,8 @@ namespace Telviren.Import.Video
             needed.Add("Equirect");
 
             // The type name must match an importer's Name exactly. If none matches, _importer
-            // stays unset and no MetadataRead handler is attached, which leaves the wait below
-            // with nothing to release it.
+            // stays unset and no MetadataRead handler is attached, so the method fails before
+            // the wait below, which nothing would release.
             foreach (var imp in _videoImporters)
             {
                 // Indexing the config throws KeyNotFoundException if any of the keys listed in
@@ -145,6 +145,12 @@ namespace Telviren.Import.Video
                     _importer.Connect(this);
                     _importer.MetadataRead += importer_MetadataRead;
                 }
+            }
+
+            if (_importer == null)
+            {
+                _logging[ICommandLineImportMethodConstants.ERROR_MSG] = "Invalid video type!";
+                return false;
             }
 
             decimal dec = 0;
@@ -325,9 +331,9 @@ namespace Telviren.Import.Video
                         dur = prop.FormatForDisplay(PropertyDescriptionFormatOptions.None);
                     }
                     // Only digits and separators are kept from the shell's display text, so a
-                    // string like "25.00 frames/second" becomes "25.00"; a comma is left in place
-                    // and is not a decimal point under the invariant culture.
-                    _fps = Double.Parse(new String(fr.Where(c => c.Equals('.') || c.Equals(',') || Char.IsDigit(c)).ToArray()), System.Globalization.CultureInfo.InvariantCulture);
+                    // string like "25.00 frames/second" becomes "25.00"; a comma, as a
+                    // comma-decimal locale writes "25,00", is read as the decimal point.
+                    _fps = Double.Parse(new String(fr.Where(c => c.Equals('.') || c.Equals(',') || Char.IsDigit(c)).ToArray()).Replace(',', '.'), System.Globalization.CultureInfo.InvariantCulture);
                     // The duration must be exactly hh:mm:ss, so a duration of a day or more, or
                     // any other layout, throws and ends up in the conversion-error handler below.
                     var span = TimeSpan.ParseExact(dur, @"hh\:mm\:ss", System.Globalization.CultureInfo.InvariantCulture);
@@ -394,7 +400,8 @@ namespace Telviren.Import.Video
                 {
                     System.Windows.Forms.MessageBox.Show(error);
                 }
-                
+                // Nothing was made to write the coordinates onto or to open.
+                return;
             }
 
             ///

@@ -36,12 +36,14 @@ namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
 			var total = files.Count();
 			foreach (var file in files)
 			{
-				// A file whose EXIF cannot be read is logged and left out of Data.
+				// A file whose EXIF cannot be read, or lacks a GPS tag, is logged and left out of
+				// Data.
 				try
 				{
 					var reader = new ExifReader(file);
 					var summary = new ExifSummary(reader,file);
-					_data.Add(file,summary);
+					if (summary.Valid)
+						_data.Add(file,summary);
 				}
 				catch(Exception ex)
 				{

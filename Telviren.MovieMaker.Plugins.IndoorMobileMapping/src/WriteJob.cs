@@ -61,7 +61,7 @@ namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
 							{
 								gps = GetPosition(positions, summary, time);
 								_geoPos.Add(summary.FrameNr, gps);
-								this.WriteGPS(gps, recordingWriter, time);
+								this.WriteGPS(gps, recordingWriter, _time[summary.FrameNr]);
 							}
 							ProcessEntry(recordingWriter, gps, stream.Key, summary);
 							progress++;
@@ -207,7 +207,7 @@ namespace Telviren.MovieMaker.Plugins.IndoorMobileMapping
 		private void WriteGPS(GeoGraphicCoordinateSimple coordinate, RecordingWriter writer, System.DateTime time)
 		{
 			var message = _messageFactory.GetMessage("gps");
-			// The GPS message is stamped with the job start time, not the frame's offset time.
+			// The GPS message is stamped with the frame's time: the job start plus its offset.
 			var timeCoordinate = _messageFactory.GetUTCTimeCoordinate(time);
 			message.Coordinates.Add(coordinate);
 			message.Coordinates.Add(timeCoordinate);

@@ -19,6 +19,14 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors
             : base(view, application)
         {
             Application.StreamsManager.CatalogEntryAdded += OnCatalogEntryAdded;
+            // A disposed tab takes no more entries and drops its streams.
+            view.Disposed += (s, e) => Close();
+        }
+
+        public override void Close()
+        {
+            Application.StreamsManager.CatalogEntryAdded -= OnCatalogEntryAdded;
+            base.Close();
         }
 
         void OnCatalogEntryAdded(object sender, ICatalogEntryAddedEventArgs e)

@@ -252,13 +252,13 @@ namespace Telviren.Recorder.Frontend.Tabs
 				MapService.RecordingAreas.CollectionChanged += RecordingAreas_CollectionChanged;
 
 				// The current contents are drawn first, then the handler is subscribed for later
-				// additions. Handlers only look at NewItems, so removals are not reflected in the
-				// view.
+				// additions. Handlers only look at NewItems, so removals and resets are not
+				// reflected in the view.
 				View.AddBreadCrumbs(MapService.BreadCrumbs.ToList());
 				MapService.BreadCrumbs.CollectionChanged += OnServiceBreadCrumbsCollectionChanged;
 
 				View.AddEvents(MapService.Events);
-				((INotifyCollectionChanged)MapService.Events).CollectionChanged += (s, a) => View.AddEvents(a.NewItems.Cast<ILocalizedEvent>());
+				((INotifyCollectionChanged)MapService.Events).CollectionChanged += (s, a) => { if (a.NewItems != null) View.AddEvents(a.NewItems.Cast<ILocalizedEvent>()); };
 
 				View.AddLoadedPaths(MapService.LoadedPaths.ToList());
 				MapService.LoadedPaths.CollectionChanged += OnServiceLoadedPathsCollectionChanged;

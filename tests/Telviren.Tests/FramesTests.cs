@@ -96,11 +96,24 @@ namespace Telviren.Tests
         public void BuildingFramesSyncsImagesAndNmeaIntoFramesXml()
         {
             WriteRecording(5, 2, Jpeg);
-            File.WriteAllText(Path.Combine(Recording, "build.txt"), "matlab\n");
+            File.WriteAllText(Path.Combine(Recording, "build.txt"), "matlab\nverbose\ndataset-gps-filter min-distance 0.5\n");
+            // a stream without entries keeps its own row in signals.csv
+            File.WriteAllBytes(Path.Combine(Recording, "imu.dat"), new byte[0]);
+            File.WriteAllBytes(Path.Combine(Recording, "imu.idx"), new byte[0]);
 
-            var recording = new Recording(Recording);
-            Assert.False(recording.RecordingInfo.HasFramesXml);
-            Assert.Equal(10, recording.Frames.Count);
+            // the build file's numbers have a dot also where a comma is the decimal separator
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("nl-NL");
+            Recording recording;
+            try
+            {
+                recording = new Recording(Recording);
+                Assert.False(recording.RecordingInfo.HasFramesXml);
+                Assert.Equal(10, recording.Frames.Count);
+            }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+            Assert.Contains("[min-distance, 0,5(meters)]", File.ReadAllText(Path.Combine(Recording, "log.txt")));
+            Assert.Contains("imu , 0,", File.ReadAllLines(Path.Combine(Recording, "signals.csv")));
             Assert.True(recording.RecordingInfo.HasFramesXml);
 
             var set = new FramesDataSet();

@@ -216,6 +216,13 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void AMeasurementFileThatCannotBeReadIsNotReportedAsInserted()
+        {
+            var missing = new FileInfo(Path.Combine(_dir.FullName, "missing.met"));
+            Assert.False(Telviren.SDK.Data.IO.Met.MetLoader.TryInsert(new LayerFactory().Layer("met"), missing, 28992, Telviren.SDK.Data.IO.Met.MetLoader.MetType.POINTS));
+        }
+
+        [Fact]
         public void LayerPointsWrittenAsPlyAreParsedBackWithProjectionAndColours()
         {
             var layer = new LayerFactory().Layer("cloud");

@@ -177,6 +177,15 @@ namespace Telviren.Tests
             // 20 frames at 10 a second, each kept at an interval of 0.1 s
             Assert.Equal(20, Read(recording, "cam1").Count);
             Assert.Equal("cam1", CameraServerConfiguration.CreateFromFile(Path.Combine(recording, "setup.hsf")).CameraServers.Single().CameraWindowConfiguration.CameraWindows.Single().ID);
+
+            // a video that cannot be converted is reported, and no recording is handed on
+            File.WriteAllBytes(Path_("broken.mp4"), new byte[64]);
+            var broken = VideoWithMetadata("Typhoon", Path_("typhoon.csv"), out configured, Path_("broken.mp4"));
+            Assert.True(configured);
+            broken.ImportCompleted += (s, e) => Assert.True(false, "completed");
+            broken.Run(new Context());
+            Assert.Contains("Conversion Error", broken.Logging[ICommandLineImportMethodConstants.EXCEPTION]);
+            Assert.Empty(broken.Result());
         }
 
         [Fact]
@@ -210,10 +219,24 @@ namespace Telviren.Tests
             Assert.True(configured);
             Assert.Equal(3, method.MetaDataList.Count);
 
-            var fixes = Read(RunVideoImport(method), "NMEA");
+            // the shell shows the frame rate as "10,00 frames/second" where a comma is the decimal separator
+            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("nl-NL");
+            string recording;
+            try { recording = RunVideoImport(method); }
+            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+            Assert.Equal(20, Read(recording, "cam1").Count);
+            var fixes = Read(recording, "NMEA");
             Assert.Equal(2, fixes.Count);
             Assert.Equal(Start.AddSeconds(2.5), Utc(fixes[1]));
             Assert.Equal(52 + 23.5 / 60, Position(fixes[1]).Latitude.Value, 6);
+
+            // a video without an encoding date, and a type that no importer has, are refused
+            VideoWithMetadata("GoPro", Path_("gopro.log"), out configured, MakeVideo("undated.mp4", 1));
+            Assert.False(configured);
+            var unknown = System.Threading.Tasks.Task.Run(() => { VideoWithMetadata("Hero", Path_("gopro.log"), out bool known); return known; });
+            Assert.True(unknown.Wait(TimeSpan.FromSeconds(30)), "configuring waits for metadata that nothing reads");
+            Assert.False(unknown.Result);
         }
 
         static byte[] FitRecord(byte header, params byte[][] parts) => new[] { header }.Concat(parts.SelectMany(x => x)).ToArray();
@@ -405,7 +428,7 @@ namespace Telviren.Tests
             var exif = new MovieMaker.Plugins.IndoorMobileMapping.ExifJob(new DirectoryInfo(Path_("base")), worker);
             exif.DoWork(null, null);
             Assert.Equal(4, exif.Data.Values.Count(x => x.Valid));
-            Assert.False(exif.Data[Path_("base/broken.jpg")].Valid);
+            Assert.DoesNotContain(Path_("base/broken.jpg"), exif.Data.Keys);
             var project = new MovieMaker.Plugins.IndoorMobileMapping.MobileMappingProject(36303);
             project.exifs.AddRange(exif.Data.Values.Where(x => x.ProjectNr == 36303));
             Assert.Equal(4, project.exifs.Count);
@@ -419,6 +442,8 @@ namespace Telviren.Tests
             var fixes = Read(recording, "gps");
             Assert.Equal(2, fixes.Count);
             Assert.Equal(5.1, Position(fixes[0]).Longitude.Value, 6);
+            // each fix is stamped at its frame's offset in the HRS file
+            Assert.Equal(TimeSpan.FromMilliseconds(500), Utc(fixes[1]) - Utc(fixes[0]));
         }
 
         // Ladybug and Cyclomedia, MovieMaker's own converters, as File → Import Data… runs them
@@ -461,6 +486,17 @@ namespace Telviren.Tests
             // the camera height is the mean ground level offset of all three recordings
             Assert.Equal(3m, CameraServerConfiguration.CreateFromFile(Path.Combine(recording, "setup.hsf")).CameraHeight);
             Assert.Equal(100, progress.Last());
+
+            // a corrupt image ends the run with its error: nothing reported complete
+            Directory.CreateDirectory(Path_("corrupt"));
+            File.Copy(Path_("delivery/package.xml"), Path_("corrupt/package.xml"));
+            File.WriteAllBytes(Path_("corrupt/IMG0.jpg"), new byte[] { 1, 2, 3 });
+            progress.Clear();
+            recording = null;
+            Set(method, "_files", new[] { Path_("corrupt/package.xml") });
+            Assert.ThrowsAny<Exception>(() => method.Run(new Context()));
+            Assert.Null(recording);
+            Assert.DoesNotContain(100, progress);
         }
 
         [Fact]

@@ -104,6 +104,9 @@ namespace Telviren.Tests
         {
             using (var server = new Server())
             {
+                // opened elsewhere first: a second Open moves the socket
+                server.Open("tcp://127.0.0.1:" + RecorderClientTests.FreePorts());
+                Assert.True(SpinWait.SpinUntil(() => server.IsOpen, Wait));
                 server.Open(_url);
                 var provider = new NetworkImageProviderFactory().Create(_url, "PublishSubscribe");
                 var images = Images(provider);
@@ -130,6 +133,28 @@ namespace Telviren.Tests
                 Assert.True(provider.IsConnected);
                 provider.Dispose();
                 Assert.False(provider.IsConnected);
+            }
+        }
+
+        [Fact]
+        public void AnImageSharedByTwoListenersIsReleasedWhenBothHaveDisposedIt()
+        {
+            using (var server = new Server())
+            {
+                server.Open(_url);
+                var provider = new NetworkImageProviderFactory().Create(_url, "PublishSubscribe");
+                var images = Images(provider);
+                var second = new TaskCompletionSource<bool>();
+                provider.NewFrameImages += (s, e) => { foreach (var x in e) x.Dispose(); second.TrySetResult(true); };
+                provider.Start();
+
+                PublishUntil(server, images.Task, Image());
+                var image = Result(images).Single();
+                Result(second);
+                Assert.InRange(image.Bitmap.GetPixel(32, 24).R, 240, 255);
+                image.Dispose();
+                Assert.ThrowsAny<Exception>(() => image.Bitmap.GetPixel(0, 0));
+                provider.Dispose();
             }
         }
 

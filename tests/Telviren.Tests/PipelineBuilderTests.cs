@@ -151,6 +151,8 @@ namespace Telviren.Tests
             Func<Type, string, object> read = (t, x) => TypeDescriptor.GetConverter(t).ConvertFrom(null, CultureInfo.InvariantCulture, x);
 
             Assert.Equal("5120", write(read(typeof(FileSize), "5KB")));
+            // a span longer than int.MaxValue milliseconds, as a 30-day retention
+            Assert.Equal(TimeSpan.FromDays(30), PropertyValueDeserializer.DeserializeFromString(write(TimeSpan.FromDays(30)), typeof(TimeSpan)));
 
             Assert.Equal("name,key,value", write(read(typeof(KVPList), "name,key,value")));
             Assert.Null(read(typeof(KVPList), "name,key"));

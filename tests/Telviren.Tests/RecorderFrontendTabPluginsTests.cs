@@ -370,6 +370,16 @@ namespace Telviren.Tests
             WaitFor(() => All<TabPage>(tab.TabControl).Any(x => x.Text == "Serial-Sensor 1"));
             var graph = All<ZedGraph.ZedGraphControl>(tab.TabControl).Single();
             WaitFor(() => graph.GraphPane.CurveList.Count == 3 && graph.GraphPane.CurveList[2].Points.Count > 0);
+
+            // a closed tab's presenter gets no more readings
+            var presenter = (Telviren.Recorder.Frontend.Tabs.Sensors.SensorTabPresenter)Field(tab.TabControl, "_presenter");
+            tab.TabControl.Dispose();
+            System.Threading.Thread.Sleep(200);
+            var readings = 0;
+            presenter.OnSensorEvent += (src, sensor) => readings++;
+            var watch = Stopwatch.StartNew();
+            WaitFor(() => watch.Elapsed > TimeSpan.FromSeconds(1));
+            Assert.Equal(0, readings);
         }
 
         [Fact]

@@ -45,6 +45,19 @@ namespace Telviren.Tests
         }
 
         [Fact]
+        public void TheOffScreenWindowTellsItsListenersOfANewFieldOfView()
+        {
+            using (var window = new Telviren.SDK.Window.CameraOffScreenWindow())
+            {
+                window.RenderMode = Telviren.SDK.Interfaces.RenderMode.Spherical;
+                var changes = 0;
+                window.FieldOfViewChangedEvent += () => changes++;
+                window.SetFieldOfView(60);
+                Assert.Equal(1, changes);
+            }
+        }
+
+        [Fact]
         public void AConfigurationsMountRotationTurnsTheViewAsTheNextLookDoes()
         {
             var strategy = new SphericalRenderStrategy();

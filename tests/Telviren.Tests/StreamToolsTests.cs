@@ -256,13 +256,16 @@ namespace Telviren.Tests
         public void FixLadybugImageTooSmallFillsTheMissingTilesWithTheEmbeddedJpegAndListsTheFrame()
         {
             using (var writer = new RecordingWriter(_parent, "rec"))
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < 3; i++)
                 {
                     var codec = _factory.GetVideoCodec((int)Telviren.SDK.Decoding.Ladybug.LadybugDataFormat.JPEG8, false, 0, 12, 1232, 1024, 2464, 2048, null, null);
                     var video = _factory.GetVideo("ladybug", LadybugImage(6u + (uint)i, i == 1 ? 5 : -1), _factory.GetRational(1, 25), true, codec);
                     IMessage message = _factory.GetMessage("ladybug");
                     message.Coordinates.Add(_factory.GetUTCTimeCoordinate(Start.AddSeconds(i)));
                     message.Data.Add(video);
+                    // the last block holds two frames
+                    if (i == 2)
+                        message.Data.Add(_factory.GetVideo("ladybug", LadybugImage(9, -1), _factory.GetRational(1, 25), true, codec));
                     Assert.True(writer.Write("ladybug", message));
                 }
             var rec = Path.Combine(_parent, "rec");
@@ -275,7 +278,10 @@ namespace Telviren.Tests
                 File.ReadAllLines(Path.Combine(_parent, "ladybug_image_too_small_test.csv")));
 
             var jpeg = ReadResource("StreamTools.Resources.1232x1024_8.jpg");
-            var fixedFrames = ReadDat(Path.Combine(rec, "fix", "ladybug.dat")).Select(x => x.Data.Single().Buffer).ToList();
+            var blocks = ReadDat(Path.Combine(rec, "fix", "ladybug.dat"));
+            Assert.Equal(3, blocks.Count);
+            Assert.Equal(2, blocks[2].Data.Count);
+            var fixedFrames = blocks.Take(2).Select(x => x.Data.Single().Buffer).ToList();
             Assert.Equal(LadybugImage(6, -1), fixedFrames[0]);
             var image = fixedFrames[1];
             uint BigEndianAt(int at) => (uint)(image[at] << 24 | image[at + 1] << 16 | image[at + 2] << 8 | image[at + 3]);

@@ -129,9 +129,10 @@ namespace Telviren.Recorder.Frontend.Core.Streams
                 return;
             }
 
-            // ref count - each client needs to dispose
+            // ref count - each client needs to dispose its own share
             var cloned = args.FrameImages.Select(x => new ReferenceCountedFrameImage(x, localHandler.GetInvocationList().Length)).ToList();
-            localHandler(sender, new ImageReceivedEventArgs(cloned));
+            foreach (GenericEventHandler<IImageReceivedEventArgs> handler in localHandler.GetInvocationList())
+                handler(sender, new ImageReceivedEventArgs(cloned.Select(x => (IFrameImage)x.Share()).ToList()));
         }
 
         internal void Block()

@@ -147,6 +147,8 @@ namespace Telviren.SDK.Window
             if (RenderStrategy is ICanSetFieldOfView)
             {
                 ((ICanSetFieldOfView)RenderStrategy).SetFieldOfView (fov) ;
+                if (FieldOfViewChangedEvent != null)
+                    FieldOfViewChangedEvent () ;
             }
         }
 

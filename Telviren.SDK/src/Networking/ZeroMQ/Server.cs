@@ -144,6 +144,7 @@ namespace Telviren.SDK.Networking.ZeroMQ
         private void StateDisconnect()
         {
             _packets.Clear();
+            Close();
         }
 
         private void StateSend()

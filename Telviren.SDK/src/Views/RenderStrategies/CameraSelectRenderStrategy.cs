@@ -37,6 +37,7 @@ namespace Telviren.SDK.Views.RenderStrategies
 
         //Dimensions of window 
         private System.Drawing.Size _controlSize;
+        private bool _yInverted;
         //Row and Columns
         public int Columns
         {
@@ -179,6 +180,7 @@ namespace Telviren.SDK.Views.RenderStrategies
         {
             this._controlSize = size;
             AdjustRowAndColums();
+            _yInverted = false;
 
             Utils.OpenGL.OpenGLUtils.SetViewPort(size, 0, _columns, _rows, 0);
 
@@ -188,6 +190,7 @@ namespace Telviren.SDK.Views.RenderStrategies
         {
             this._controlSize = size;
             AdjustRowAndColums();
+            _yInverted = true;
 
             // Same as SetViewPort, but with the vertical bounds swapped so the y axis points the
             // other way.
@@ -274,8 +277,9 @@ namespace Telviren.SDK.Views.RenderStrategies
             AdjustRowAndColums();
 
             // The projection covers columns by rows units, so each camera's unit quad fills
-            // exactly one grid cell.
-            OpenGLUtils.SetViewPort(_controlSize,0, _columns, _rows, 0);
+            // exactly one grid cell, in the Y orientation that the last SetViewPort or
+            // SetViewPortYInverted chose.
+            OpenGLUtils.SetViewPort(_controlSize,0, _columns, _yInverted ? 0 : _rows, _yInverted ? _rows : 0);
         }
 
         //Method to make sure that cameras are rendered in proper aspect ratio

@@ -21,6 +21,7 @@ namespace Telviren.SDK.Views.RenderStrategies
         private Dictionary<int, int> _camTranslationVector = new Dictionary<int, int>();
         private bool _ladybugConfig;
         private int _camTranslationVectorCurrentId;
+        private bool _yInverted;
 
         #endregion
 
@@ -61,6 +62,7 @@ namespace Telviren.SDK.Views.RenderStrategies
             // The grid must be worked out before the viewport, because the viewport's extents are
             // the column and row counts.
             AdjustRowAndColums();
+            _yInverted = false;
             OpenGLUtils.SetViewPort(size, 0, _columns, _rows, 0);
         }
 
@@ -68,6 +70,7 @@ namespace Telviren.SDK.Views.RenderStrategies
         {
             _controlSize = size;
             AdjustRowAndColums();
+            _yInverted = true;
             OpenGLUtils.SetViewPort(size, 0, _columns, 0, _rows);
         }
 
@@ -162,9 +165,9 @@ namespace Telviren.SDK.Views.RenderStrategies
 
             // Order the list of render strategy based on the stream index
             RenderOrder = RenderOrder.OrderBy(o => o).ToList();
-            // The viewport is set again because the grid may have changed. The Y orientation used
-            // here is the non-inverted one.
-            OpenGLUtils.SetViewPort(_controlSize, 0, _columns, _rows, 0);
+            // The viewport is set again because the grid may have changed, in the Y orientation
+            // that the last SetViewPort or SetViewPortYInverted chose.
+            OpenGLUtils.SetViewPort(_controlSize, 0, _columns, _yInverted ? 0 : _rows, _yInverted ? _rows : 0);
         }
 
         private void AdjustRowAndColums()

@@ -101,8 +101,9 @@ namespace Telviren.SDK.Views.RenderStrategies
             set
             {
                 // Old meshes are cleared first, so meshes from a previous configuration never stay
-                // selectable.
+                // selectable; until a new one is chosen a bare mesh is shown, as at construction.
                 ClearRenderStrategy();
+                _selectedMesh = MeshFactory.CreateMesh(OpenGLUtils.GetDefaultVersion());
                 _iRenderConfiguration = value;
                 if (_iRenderConfiguration != null && _iRenderConfiguration.CameraServerConfiguration != null)
                 {

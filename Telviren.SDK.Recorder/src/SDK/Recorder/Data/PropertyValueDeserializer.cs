@@ -56,10 +56,11 @@ namespace Telviren.SDK.Recorder.Data
 				} 
  
 				// TimeSpans travel as whole milliseconds; for example, "1500" gives 1.5 seconds,
-				// the reverse of what the serializer writes.
-				if (targetType == typeof(TimeSpan) && Int32.TryParse(value, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out intValue)) 
+				// the reverse of what the serializer writes. A long count keeps spans past 24.8 days.
+				long longValue; 
+				if (targetType == typeof(TimeSpan) && Int64.TryParse(value, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out longValue)) 
 				{ 
-					return TimeSpan.FromMilliseconds(intValue); 
+					return TimeSpan.FromMilliseconds(longValue); 
 				} 
  
 				var targetConverter = TypeDescriptor.GetConverter(targetType); 

@@ -283,7 +283,13 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
                 return true;
             }
 
+            // The entries fall back with the signal, so a later request for the default
+            // coordinate does not read the values of the one tried before.
             DefaultSort();
+            foreach (var entry in TypedEntries)
+            {
+                entry.DefaultSort();
+            }
             return false;
         }
 

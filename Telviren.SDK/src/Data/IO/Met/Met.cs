@@ -17,7 +17,7 @@ namespace Telviren.SDK.Data.IO.Met
 
         /// <summary>
         /// Only files whose first VERSIE node holds "1.0" are parsed. Any exception is written to
-        /// the console and swallowed, so ProfielList may be empty or partly filled.
+        /// the console and passed on, so a file that cannot be read is not taken as read.
         /// </summary>
         public Met(FileInfo f)
         {
@@ -34,6 +34,7 @@ namespace Telviren.SDK.Data.IO.Met
             catch (Exception e)
             {
                 Console.WriteLine(e);
+                throw;
             }
         }
     }

@@ -43,9 +43,9 @@ namespace Telviren.SDK.Networking.ZeroMQ.Providers
         }
 
         /// <summary>
-        /// _disposed is per wrapper, but one wrapper instance is handed to every listener. Each
-        /// Dispose on the same instance after the first does nothing, so every listener that shares
-        /// it must dispose it for the count to reach zero.
+        /// One wrapper instance is handed to every listener, so each listener's Dispose counts
+        /// down; the inner image is disposed when the count reaches zero, and later calls do
+        /// nothing.
         /// </summary>
         protected virtual void Dispose(bool disposing)
         {
@@ -57,9 +57,8 @@ namespace Telviren.SDK.Networking.ZeroMQ.Providers
             if (disposing && Interlocked.Decrement(ref _count) == 0)
             {
                 _frameImage.Dispose();
+                _disposed = true;
             }
-
-            _disposed = true;
         }
     }
 }

@@ -216,6 +216,7 @@ namespace Telviren.Recorder.Frontend.Tabs.IMU
             _roll = Math.PI * roll / 180.0;
             _pitch = Math.PI * pitch / 180.0;
             _yaw = Math.PI * yaw / 180.0;
+            useQuad = false;
             Release();
             // Marks the transformation as changed and requests GL preparation, so the new angles
             // reach Upload and the next frame.

@@ -28,6 +28,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
 
             // Rebuilt on every call, so results from an earlier signal never mix into this one.
             _filterSignal = new Dictionary< string, List<Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock.TimeSeries>>();
+            _matches.Clear();
             _hardwareClockNmea = signal.FrameBuilderConfiguration.HardwareClockNmea;
 
             foreach (KeyValuePair<string, IHardwareClock> pair in signal.HardwareClocks)
@@ -103,8 +104,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
          
          
         /// <summary>
-        /// Kept across calls to Process, so matches from earlier signals remain and are regrouped
-        /// on later runs.
+        /// Cleared by each call to Process, so only this signal's matches are grouped and fitted.
         /// </summary>
         private List<Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock.TimeSeriesMatch> _matches = new List<Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock.TimeSeriesMatch>();
          
@@ -113,9 +113,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
         public void FindMatches()
         {
         
-            // Without a configured reference clock no matches are made and SynchronizeClocks has
-            // nothing to fit.
-            if (_hardwareClockNmea != null)
+            // Without a configured reference clock among the signal's clocks no matches are made
+            // and SynchronizeClocks has nothing to fit.
+            if (_hardwareClockNmea != null && _filterSignal.ContainsKey(_hardwareClockNmea))
             { 
                 var Tacho = _filterSignal.Where(x => x.Key.Equals(_hardwareClockNmea)).FirstOrDefault();
                 foreach (var p in _filterSignal)

@@ -27,8 +27,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
                 writer.Write(s.Name + " , " + s.Count() + ",");
 
                 // Signals without properties, such as those dropped for having no entries, get
-                // only name and count and no line break, so the next row continues on the same
-                // line.
+                // only name and count on their row.
                 if (signal.SignalProperties.ContainsKey(s.Name))
                 {
                     ISignalProperties prop = signal.SignalProperties[s.Name];
@@ -42,9 +41,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
                     {
                         writer.Write("," + type);
                     }
-
-                    writer.Write(Environment.NewLine);
                 }
+
+                writer.Write(Environment.NewLine);
             }
 
             writer.WriteLine();

@@ -219,9 +219,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DataSet
 
                 if (items[1].Equals("min-distance") && items.Count() > 2)
                 {
-                    // Parses with the current culture, unlike Pos, so the decimal separator
-                    // depends on the machine.
-                    S_HAS_MIN_DISTANCE = double.TryParse(items[2], out S_MIN_DISTANCE);
+                    // Parses with the invariant culture, like Pos, so the decimal separator is
+                    // a dot on every machine.
+                    S_HAS_MIN_DISTANCE = double.TryParse(items[2], NumberStyles.Float, CultureInfo.InvariantCulture, out S_MIN_DISTANCE);
                 }
 
                 if (items[1].Equals("frame-location") && items.Count() == 6)

@@ -14,8 +14,9 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.Sequenc
    {
       /// <summary>
       /// Accepted only when every protobuf entry has exactly one data item carrying a device
-      /// trigger time, a UTC time and a cycle time. The final count check rejects signals that also
-      /// hold entries of other types.
+      /// trigger time, a UTC time and a cycle time. The final count check rejects empty signals,
+      /// which have no first entry to take the cycle length from, and signals that also hold
+      /// entries of other types.
       /// </summary>
       public bool Supports(IIndexSignal signal)
       {
@@ -45,7 +46,7 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing.DeviceSequence.Sequenc
                   }
                }
             }
-            return count == signal.Count();
+            return count > 0 && count == signal.Count();
          }
          return false;
       }
