@@ -102,8 +102,8 @@ namespace Telviren.Tests
             File.WriteAllBytes(Path.Combine(Recording, "imu.idx"), new byte[0]);
 
             // the build file's numbers have a dot also where a comma is the decimal separator
-            var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
-            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("nl-NL");
+            var culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("nl-NL");
             Recording recording;
             try
             {
@@ -111,7 +111,7 @@ namespace Telviren.Tests
                 Assert.False(recording.RecordingInfo.HasFramesXml);
                 Assert.Equal(10, recording.Frames.Count);
             }
-            finally { System.Threading.Thread.CurrentThread.CurrentCulture = culture; }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
             Assert.Contains("[min-distance, 0,5(meters)]", File.ReadAllText(Path.Combine(Recording, "log.txt")));
             Assert.Contains("imu , 0,", File.ReadAllLines(Path.Combine(Recording, "signals.csv")));
             Assert.True(recording.RecordingInfo.HasFramesXml);
