@@ -116,8 +116,7 @@ namespace MovieMaker
                         }
                         this.AudioCodec = encodedAudio.Codec;
 
-                        // For G711 only a player is created here; _waveProvider is left as it was,
-                        // so samples reach the player only if an earlier codec set a provider.
+                        // For G711 the player makes its own mu-law provider.
                         if (this.AudioCodec.Codec == AudioCodecType.G711)
                         {
                             this._audioplayer = new AudioPlayer(
@@ -135,13 +134,13 @@ namespace MovieMaker
                         }
                     }
                     // Packets with null or empty data are dropped without touching the player.
-                    if (this._audioplayer != null && this._waveProvider != null && encodedAudio.Data != null && encodedAudio.Data.Length > 0)
+                    if (this._audioplayer != null && encodedAudio.Data != null && encodedAudio.Data.Length > 0)
                     {
                         try
                         {
                             // Errors while adding samples or playing are swallowed so one bad
                             // packet does not end the loop.
-                            this._waveProvider.AddSamples(encodedAudio.Data, 0, encodedAudio.Data.Length);
+                            this._audioplayer.AddToBuffer(encodedAudio.Data);
                             this._audioplayer.Play();
                         }
                         catch (Exception)

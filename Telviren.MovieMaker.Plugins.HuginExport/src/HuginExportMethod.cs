@@ -194,6 +194,11 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
                     {
                         frameIndex -= context.Recordings[r].Frames.Count;
                     }
+                    // With an interval only the sampled frames are stitched.
+                    if (context.ExportWithInterval && !frames.Contains(context.Recordings[context.ExportWorker.RecordingIndex].Frames[frameIndex]))
+                    {
+                        continue;
+                    }
                     List<IFrameImage> images = new List<SDK.Interfaces.IFrameImage>();
                     for (int s = 0; s < context.Streams.Count; s++)
                     {
@@ -386,6 +391,12 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
                     {
                         context.ReportProgress(0);
                         return;
+                    }
+
+                    // With an interval only the sampled frames are stitched.
+                    if (context.ExportWithInterval && !frames.Contains(context.Recordings[context.ExportWorker.RecordingIndex].Frames[i]))
+                    {
+                        continue;
                     }
 
                     List<IFrameImage> images = new List<SDK.Interfaces.IFrameImage>();

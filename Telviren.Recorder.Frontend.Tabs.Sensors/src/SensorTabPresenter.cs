@@ -18,6 +18,13 @@ namespace Telviren.Recorder.Frontend.Tabs.Sensors
         public SensorTabPresenter(SensorViewTab view, IApplication application)
             : base(view, application)
         {
+            // A tab made after streams exist, such as the full-screen one, takes those as well.
+            foreach (ICatalogEntry entry in Application.StreamsManager.Catalog)
+            {
+                var subscription = Application.StreamsManager.Subscribe(this, entry);
+                if (subscription != null)
+                    subscription.MessageReceived += OnMessageReceived;
+            }
             Application.StreamsManager.CatalogEntryAdded += OnCatalogEntryAdded;
             // A disposed tab takes no more entries and drops its streams.
             view.Disposed += (s, e) => Close();

@@ -151,13 +151,13 @@ namespace Telviren.Tests
             }
 
             /// <summary>The command line's export: DoWork(ref) with a method named "default" or a plug-in's.</summary>
-            public bool Export(string recording, string method, string type, string quality, string target, string huginProject)
+            public bool Export(string recording, string method, string type, string quality, string target, string huginProject, int interval = 0)
             {
                 return With(recording, form =>
                 {
                     form.initExport(false);
-                    IExportMethodContext context = new ExportMethodContext(new DefaultExportMethod { Name = method }, huginProject != null, null, null, null, null, type, false,
-                        quality, target, true, 0, null, new Size(400, 200), 0, false, new Dictionary<string, object> { { "Hugin Project file", huginProject } }, null, 0, true, false, true);
+                    IExportMethodContext context = new ExportMethodContext(new DefaultExportMethod { Name = method }, huginProject != null, null, null, null, null, type, interval > 0,
+                        quality, target, true, interval, null, new Size(400, 200), 0, false, new Dictionary<string, object> { { "Hugin Project file", huginProject } }, null, 0, true, false, true);
                     form.startExport(ref context);
                     return true;
                 });
@@ -293,6 +293,15 @@ namespace Telviren.Tests
                     Assert.InRange(result.Width, 60, 140);
                     var pixel = result.GetPixel(result.Width / 2, result.Height / 2);
                     Assert.InRange(pixel.R, 40 * 2 - 12, 40 * 2 + 12);
+                }
+
+                // With an interval of 1 m (a frame every 0.93 m) frames 0, 2 and 4 are stitched.
+                var sampled = Directory.CreateDirectory(Path.Combine(_parent, "sampled")).FullName;
+                InMovieMaker(x => x.Export(Rec, "Hugin", "JPEG", "100%", sampled, project, 1));
+                Assert.False(File.Exists(Path.Combine(sampled, "result3.jpg")));
+                using (var result = new Bitmap(Path.Combine(sampled, "result1.jpg")))
+                {
+                    Assert.InRange(result.GetPixel(result.Width / 2, result.Height / 2).R, 40 * 2 - 12, 40 * 2 + 12);
                 }
             });
         }

@@ -371,6 +371,12 @@ namespace Telviren.Tests
             var graph = All<ZedGraph.ZedGraphControl>(tab.TabControl).Single();
             WaitFor(() => graph.GraphPane.CurveList.Count == 3 && graph.GraphPane.CurveList[2].Points.Count > 0);
 
+            // a tab made after the streams, as the full-screen one is, graphs them too
+            var later = ((ITabFactory)new Telviren.Recorder.Frontend.Tabs.Sensors.SensorTabFactory()).CreateTab(_application).TabControl;
+            _form.Controls.Add(later);
+            WaitFor(() => All<TabPage>(later).Any(x => x.Text == "Serial-Sensor 1"));
+            later.Dispose();
+
             // a closed tab's presenter gets no more readings
             var presenter = (Telviren.Recorder.Frontend.Tabs.Sensors.SensorTabPresenter)Field(tab.TabControl, "_presenter");
             tab.TabControl.Dispose();

@@ -166,18 +166,12 @@ namespace Telviren.SDK.Utils.OpenGL
         }
 
         /// <summary>
-        /// Replaces the buffer at index, it does not shift it. The old buffer's layer is
-        /// unsubscribed before removal so its events stop reaching this renderer. The index must
-        /// refer to an existing element.
+        /// Inserts the buffer at index and shifts the buffers from there on; an index equal to
+        /// Count adds it at the end.
         /// </summary>
         public void Insert(int index, ILayerRenderBuffer item)
         {
             this._rwLock.EnterWriteLock();
-
-            this._listILayerRenderBuffer[index].Layer.FeatureAdded -= FeatureAddedHandler;
-            this._listILayerRenderBuffer[index].Layer.FeatureChanged -= FeatureChangedHandler;
-            this._listILayerRenderBuffer[index].Layer.FeatureRemoved -= FeatureRemovedHandler;
-            this._listILayerRenderBuffer.RemoveAt(index);
 
             item.Layer.FeatureAdded += FeatureAddedHandler;
             item.Layer.FeatureChanged += FeatureChangedHandler;

@@ -237,6 +237,7 @@ namespace Telviren.SDK.Recorder.Networking
                     return;
                 }
 
+                _pingTimer.Dispose();
                 _eventClient.Dispose();
                 _pirateClient.Dispose();
 

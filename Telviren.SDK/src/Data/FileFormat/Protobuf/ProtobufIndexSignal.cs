@@ -338,8 +338,8 @@ namespace Telviren.SDK.Data.FileFormat.Protobuf
         public override String ToString()
         {
             String Result = "[[Count[" + TypedEntries.Count() + "]]";
-            Result += "[first[" + TypedEntries.First() + "]\n";
-            Result += "[last[" + TypedEntries.Last() + "]\n";
+            Result += "[first[" + TypedEntries.FirstOrDefault() + "]\n";
+            Result += "[last[" + TypedEntries.LastOrDefault() + "]\n";
 
             foreach (var info in _info.Values)
             {

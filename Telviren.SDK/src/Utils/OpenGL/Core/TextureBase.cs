@@ -364,12 +364,15 @@ namespace Telviren.SDK.Utils.OpenGL.Core
                 double scaleHeight = MaxTextureSize.Height / (double)Size.Height;
                 if (scaleWidth < scaleHeight)
                 {
-                    _converter = new Resize(new Size(MaxTextureSize.Width, (int)(Size.Height * scaleWidth)));
+                    Size = new Size(MaxTextureSize.Width, (int)(Size.Height * scaleWidth));
                 }
                 else
                 {
-                    _converter = new Resize(new Size((int)(Size.Width * scaleHeight), MaxTextureSize.Height));
+                    Size = new Size((int)(Size.Width * scaleHeight), MaxTextureSize.Height);
                 }
+                // The texture takes the scaled size, so its storage and uploads match the
+                // converted bitmaps.
+                _converter = new Resize(Size);
             }
 
             //Generate the OpenGL texture
@@ -414,8 +417,8 @@ namespace Telviren.SDK.Utils.OpenGL.Core
             // The unpack alignment must be set before TexImage2D so that rows are read with the
             // matching padding.
             GL.PixelStore(PixelStoreParameter.UnpackAlignment, UnPackAlligment);
-            // Storage is allocated at the unscaled Size with no data, and content comes later
-            // through Upload. The Resize converter produces a smaller bitmap than this.
+            // Storage is allocated at Size with no data, and content comes later through Upload.
+            // The Resize converter produces bitmaps of this size.
             GL.TexImage2D(TextureTarget.Texture2D, 0,
                           InternalFormat,
                           Size.Width, Size.Height, 0,

@@ -171,15 +171,15 @@ namespace Telviren.SDK.Data.FileFormat.Signals.Processing
                         strbldCmd_readHardwareClock.AppendLine("plot(data(:,4),'.');");
                         strbldCmd_readHardwareClock.AppendLine("hold on;");
 
-                        // Index + 1 because MATLAB arrays start at 1, and the same shifted index
-                        // also picks the entry from c.Time.
+                        // Index + 1 because MATLAB arrays start at 1; c.Time is read at the
+                        // zero-based index.
                         IEnumerable<int> index = _filterSignal[key].Select(x => x.Index + 1);
                         var c = _signal.HardwareClocks[key];
 
                         List<UInt64> value = new List<ulong>();
                         foreach(var i in index)
                         {
-                            value.Add(((Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock.Times)c.Time[i]).final);
+                            value.Add(((Telviren.SDK.Data.FileFormat.Signals.Processing.HardwareClock.Times)c.Time[i - 1]).final);
                         }
 
                         strbldCmd_readHardwareClock.AppendLine("time = [" + string.Join(" ", index) + "];");
