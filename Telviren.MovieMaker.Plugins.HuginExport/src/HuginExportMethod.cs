@@ -135,7 +135,8 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
             {
                 // The frames are sampled from the recording currently selected by the export
                 // worker. This selection happens before the frame loop updates RecordingIndex.
-                frames = context.Recordings[context.ExportWorker.RecordingIndex].Frames.Sample(context.Interval);
+                // They are sampled once, as the frame loop looks them up for every frame.
+                frames = context.Recordings[context.ExportWorker.RecordingIndex].Frames.Sample(context.Interval).ToList();
             }
 
             var fragments = context.Streams[0].GetFragments();
@@ -340,7 +341,8 @@ namespace Telviren.MovieMaker.Plugins.HuginExport
             IEnumerable<Frame> frames = null;
             if (context.ExportWithInterval)
             {
-                frames = context.Recordings[context.ExportWorker.RecordingIndex].Frames.Sample(context.Interval);
+                // Sampled once, as the frame loop looks them up for every frame.
+                frames = context.Recordings[context.ExportWorker.RecordingIndex].Frames.Sample(context.Interval).ToList();
             }
 
             var fragments = context.Streams[0].GetFragments();
